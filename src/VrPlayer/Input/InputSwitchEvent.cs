@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace VrPlayer.Input
+{
+    [Serializable]
+    public class InputSwitchEvent : UnityEvent<bool>
+    {
+    }
+}

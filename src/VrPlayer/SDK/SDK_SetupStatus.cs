@@ -1,0 +1,6 @@
+namespace VrPlayer.SDK
+{
+    public class SDK_SetupStatus : SDK_Manager
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace VrPlayer.UGUI
+{
+    public class BrowseHistoryContent : UILoopContent<BrowserHistoryHandler>
+    {
+    }
+
+}

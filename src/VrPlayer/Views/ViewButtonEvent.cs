@@ -1,0 +1,8 @@
+using UnityEngine.Events;
+
+namespace VrPlayer.Views
+{
+    public class ViewButtonEvent : UnityEvent
+    {
+    }
+}
