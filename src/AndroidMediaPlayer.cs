@@ -70,6 +70,8 @@ public class AndroidMediaPlayer : MonoBehaviour
 
     private int m_iCurrentSeekPosition;
     private int m_iDuration;
+    private int m_iLastState;
+    private float m_fVolume = 1.0f;
 
 
 
@@ -135,6 +137,7 @@ public class AndroidMediaPlayer : MonoBehaviour
         print("view width = " + Screen.width + " height = " + Screen.height);
         print("Native player obj = " + mNativePlayer);
         mNativePlayer.Call("SetScreen", Screen.width, Screen.height);
+        mNativePlayer.Call("SetVolume", m_fVolume);
 
 
 
@@ -228,6 +231,8 @@ public class AndroidMediaPlayer : MonoBehaviour
                 m_videoInfo = new VideoInfo();
                 m_videoInfo.width = (uint)mWidth;
                 m_videoInfo.height = (uint)mHeight;
+                m_videoInfo.displayRatio.ratio_num = mWidth;
+                m_videoInfo.displayRatio.ratio_dem = mHeight;
 
 
                 if (null != m_subtInfo)
@@ -258,7 +263,7 @@ public class AndroidMediaPlayer : MonoBehaviour
             //callback playend
             {
 
-                if ((iModleState == STATE_ENDED) || (iModleState == STATE_IDLE))
+                if (((iModleState == STATE_ENDED) || (iModleState == STATE_IDLE)) && (iModleState != m_iLastState))
                 {
                     if ((player != null) && (null != player.OnPlayEnding))
                     {
@@ -267,6 +272,7 @@ public class AndroidMediaPlayer : MonoBehaviour
 
 
                 }
+                m_iLastState = iModleState;
             }
 
             if ((m_3DMode != m_cur3Dmode) || m_MaterialChange)
@@ -601,7 +607,9 @@ public class AndroidMediaPlayer : MonoBehaviour
 
     public void SetVolume(float fVolume)
     {
-
+        m_fVolume = fVolume;
+        if (null != mNativePlayer)
+            mNativePlayer.Call("SetVolume", fVolume);
     }
 
     public int GetCurPosition()

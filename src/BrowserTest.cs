@@ -218,7 +218,7 @@ public class BrowserTest : MonoBehaviour
     private void startProcess()
     {
         ProcessStartInfo p = new ProcessStartInfo();
-        p.EnvironmentVariables["Path"] = Application.dataPath + "\\VrPlayer\\Plugins\\x86_64;" + p.EnvironmentVariables["Path"];
+        p.EnvironmentVariables["Path"] = Application.dataPath + "\\VrPlayer\\Plugins\\x86_64;" + Environment.GetEnvironmentVariable("Path");
         print("key = " + p.EnvironmentVariables["Path"]);
         print("appication path = " + Application.streamingAssetsPath);
         print("data path = " + Application.dataPath);

@@ -33,7 +33,7 @@ public class ControllerTouchpadHandler : MonoBehaviour
 
         if (touchpadReleasedHandler != null)
         {
-            InputCommon.RegisterTouchReleasedEvent(touchpadReleasedHandler);
+            InputCommon.UnRegisterTouchReleasedEvent(touchpadReleasedHandler);
         }
     }
 

@@ -5,13 +5,17 @@ using System.Net.Sockets;
 public class EyeAngleTest : MonoBehaviour
 {
     Thread serverThread;
+    TcpListener tcpListener;
     bool runnig;
 
     Vector3 angles,  fixAngles;
     void Start()
     {
         runnig = true;
+        tcpListener = new TcpListener(System.Net.IPAddress.Any, 8888);
+        tcpListener.Start();
         serverThread = new Thread(new ThreadStart(ServerProc));
+        serverThread.IsBackground = true;
         serverThread.Start();
         print("start server..............\n");
     }
@@ -24,17 +28,23 @@ public class EyeAngleTest : MonoBehaviour
     void OnDestroy()
     {
         runnig = false;
-        serverThread.Abort();
+        tcpListener.Stop();    // Thread.Abort is not supported on .NET: stopping the listener ends the accept loop
         angles = this.transform.eulerAngles;
     }
 
     public void ServerProc()
     {
-        TcpListener tcpListener = new TcpListener(8888);
-        tcpListener.Start();
         while (runnig)
         {
-            TcpClient tcpClient = tcpListener.AcceptTcpClient();
+            TcpClient tcpClient;
+            try
+            {
+                tcpClient = tcpListener.AcceptTcpClient();
+            }
+            catch (SocketException)
+            {
+                return;
+            }
             print("new client received.");
             NetworkStream stream = tcpClient.GetStream();
             if (stream.CanRead)

@@ -18,7 +18,7 @@ using VrPlayer.Front;
 public class SimpleJsonWrapper
 {
     const string STEAM_PROCESS_NAME = "Steam";
-    const string STEAM_VR_SETTINGS_LOCATION =  @"\config\steamvr.vrsettings";
+    static readonly string STEAM_VR_SETTINGS_LOCATION = @"\config\steamvr.vrsettings".Replace('\\', Path.DirectorySeparatorChar);
     const string STEAM_VR_SUPER_SAMPLING = "renderTargetMultiplier";
     const string steamVrStr = "steamvr";
     const string codeclocalization = "Codec/CodecType";

@@ -23,7 +23,7 @@ public class TestUiEvent : MonoBehaviour {
 
     void OnUIPointerElementEnter(object sender, UIPointerEventArgs e)
     {
-        GameObject hand = (GameObject)sender;
+        GameObject hand = ((Component)sender).gameObject;
         if(e.isActive && e.currentTarget.Equals(this.gameObject))
         {
             LogManager.Debug("----- OnUIPointerElementEnter sender  " + hand);

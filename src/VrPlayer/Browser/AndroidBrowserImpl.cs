@@ -34,6 +34,7 @@ namespace VrPlayer.Browser
 
         public override int Browser_Reload()
         {
+            mBrowser.Reload();
             return 0;
         }
 
@@ -67,6 +68,7 @@ namespace VrPlayer.Browser
         {
             Enter();
 
+            mBrowser.SetUserAgent((int)param.mode);
             OpenBrowser();
             LoadUrl(param.urlAddress);
             mBrowserInit = true;
@@ -297,6 +299,7 @@ namespace VrPlayer.Browser
 
         public override void Browser_SetUserAgent(UserAgent mode)
         {
+            mBrowser.SetUserAgent((int)mode);
         }
 
         public override void Browser_Scroll(int distance)

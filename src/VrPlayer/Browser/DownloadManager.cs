@@ -228,7 +228,7 @@ namespace VrPlayer.Browser
                 DownloadInfo item = m_DownloadingQueue[index];
 
                 m_DownloadingQueue.RemoveAt(index);
-                if (current.errorCode == DownloadErrorCode.ErrorCode_SUCCESS)
+                if (current.errorCode == HttpInterfaceError.Hir_Success)
                 {
                     BrowseDownloadRecord record = DatabaseHelper.DatabaseHelper.BrowseDownload_GetRecordByPath(current.m_StorePath);
                     if (record != null)
@@ -334,7 +334,7 @@ namespace VrPlayer.Browser
             }
             else
             {
-                fileInDisk = Directory.GetFiles(directory, strFile);
+                fileInDisk = Directory.GetFiles(directory, Path.GetFileName(strFile));
             }
 
             sameCount = (fileInDisk != null && fileInDisk.Length > 0) ? (fileInDisk.Length + sameCount) : sameCount;

@@ -78,7 +78,7 @@ namespace VrPlayer.DatabaseHelper
         /// <returns>The table.</returns>
         public int CreateTable<T>()
         {
-            return m_Connection.CreateTable<T>();
+            return (int)m_Connection.CreateTable<T>();
         }
 
         /// <summary>

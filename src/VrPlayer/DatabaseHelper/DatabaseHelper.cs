@@ -105,6 +105,8 @@ namespace VrPlayer.DatabaseHelper
                 record.ProgramType = value.ProgramType;
                 record.PlayScreen = value.PlayScreen;
                 record.PlayTime = value.PlayTime;
+                record.Downloading = value.Downloading;
+                record.SubtCode = value.SubtCode;
                 handler.UpdateRecord(record);
             }
             handler.Close();

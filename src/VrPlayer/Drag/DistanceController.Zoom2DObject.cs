@@ -102,7 +102,7 @@ namespace VrPlayer.Drag
                 if (PointerInRightSize(localPointer)) {
                     Vector3 position;
                     float distance = 0;
-                    if (screenMode == ScreenType.Screen_Panel) {
+                    if (screenMode == ScreenType.Screen_Plane) {
                         distance = GeometryTools.DisPoint2Line(pointerPosition, screenTransform.position, m_EndPointer);
                     }
                     else if (screenMode == ScreenType.Screen_Camber) {
@@ -110,9 +110,9 @@ namespace VrPlayer.Drag
                     }
                     ratio = distance / startScreenDistance;
                     LogManager.Debug(" pointerPosition = " + pointerPosition + " screen = " + screenTransform.position + " m_EndPointer = " + m_EndPointer + " distance = " + distance + " ratio = " + ratio);
-                    if (screenMode == ScreenType.Screen_Panel || screenMode == ScreenType.Screen_Camber) {
+                    if (screenMode == ScreenType.Screen_Plane || screenMode == ScreenType.Screen_Camber) {
                         float absFactor = Mathf.Abs(ratio * StartScreenScale.x);
-                        if (screenMode == ScreenType.Screen_Panel) {
+                        if (screenMode == ScreenType.Screen_Plane) {
                             if (absFactor >= PANEL_MIN_FACTOR && absFactor <= PANEL_MAX_FACTOR) {
                                 screenTransform.localScale = new Vector3(ratio * StartScreenScale.x, ratio * StartScreenScale.y, screenTransform.localScale.z);
                                 UGUI.MessageBoxHelper.instance.DisplayMessage(string.Empty);

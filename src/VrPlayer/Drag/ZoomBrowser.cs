@@ -21,7 +21,7 @@ namespace VrPlayer.Drag
                 if (PointerInRightSize(localPointer)) {
                     Vector3 position;
                     float distance = 0;
-                    if (screenMode == ScreenType.Screen_Panel) {
+                    if (screenMode == ScreenType.Screen_Plane) {
                         distance = GeometryTools.DisPoint2Line(pointerPosition, screenTransform.position, m_EndPointer);
                     }
                     else if (screenMode == ScreenType.Screen_Camber) {
@@ -30,7 +30,7 @@ namespace VrPlayer.Drag
                     ratio = distance / startScreenDistance;
                     LogManager.Debug(" pointerPosition = " + pointerPosition + " screen = " + screenTransform.position + " m_EndPointer = " + m_EndPointer + " distance = " + distance + " ratio = " + ratio);
                     float absFactor = Mathf.Abs(ratio * StartScreenScale.x);
-                    if (screenMode == ScreenType.Screen_Panel) {
+                    if (screenMode == ScreenType.Screen_Plane) {
                         if (absFactor >= BROWSER_MIN_FACTOR && absFactor <= BROWSER_MAX_FACTOR) {
                             screenTransform.localScale = new Vector3(ratio * StartScreenScale.x, ratio * StartScreenScale.y, screenTransform.localScale.z);
                             MessageBoxHelper.instance.DisplayMessage(string.Empty);

@@ -50,7 +50,7 @@ namespace VrPlayer.Input
                     JoystickModeHandler(Joystick_MenuMode.JoystickPlayer);
                 }
             }
-            else if (status == PlayController_Status.Normal)
+            else if (status == PlayController_Status.ControllerStop)
             {
                 m_PlayStart = false;
                 if (m_InputStart == false)

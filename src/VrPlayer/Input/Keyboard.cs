@@ -135,13 +135,4 @@ namespace VrPlayer.Input
         DIGIT,
         SOUND,
     }
-
-    /// <summary>
-    /// 输入法类型
-    /// </summary>
-    public enum InputMethodMode
-    {
-        WorldKeyboard,
-        HandleKeyboard,
-    }
 }

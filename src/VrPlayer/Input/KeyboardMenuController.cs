@@ -54,7 +54,7 @@ namespace VrPlayer.Input
 			}
 			else if(code == KeyboardCode.KEY_DOWN)
 			{
-				if(keyboardMode < KeyboardOption.HALF_DIGIT)
+				if(keyboardMode < KeyboardOption.DIGIT)
 				{
 					UpdateKeyboard(keyboardMode + 1);
 				}
@@ -310,7 +310,7 @@ namespace VrPlayer.Input
 				m_Image = hoverSprie;
 				buttonTouchEvents.Invoke(m_KeyCode , keyboardMode);
 			}
-			else if(status == KeyboardStatus.NORMAL)
+			else if(status == KeyboardStatus.UNTOUCH)
 			{
 				m_Color = normalColor;
 				m_Image = normalSprie;

@@ -54,7 +54,7 @@ namespace VrPlayer.PlayController
         private bool isPlayOnline = false;
         private PlayOnlineStopEvent m_StopOnlineHandler = null;
         private bool m_MediaInfoGetting = false;
-        private PlayController_Loop m_LoopMode = PlayController_Loop.LoopOff;
+        private PlayController_Loop m_LoopMode = PlayController_Loop.None;
 
         public void SetLoopMode(PlayController_Loop mode)
         {
@@ -68,7 +68,7 @@ namespace VrPlayer.PlayController
 
         private void NotifyStopPlay()
         {
-            if(m_LoopMode != PlayController_Loop.LoopOff)
+            if(m_LoopMode != PlayController_Loop.None)
             {
                 return;
             }
@@ -459,7 +459,12 @@ namespace VrPlayer.PlayController
 
         public void SetSuperSample(int rate)
         {
-
+            rate = Mathf.Clamp(rate, 0, 100);
+            Player control = Player.GetPlayerController();
+            if (control != null)
+            {
+                control.SetSuperSample(1.0f + rate / 50.0f);
+            }
         }
 
         private void SetRatio(float ratio)

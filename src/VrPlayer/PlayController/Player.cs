@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using VrPlayer.Library;
 
 namespace VrPlayer.PlayController
 {
@@ -156,7 +157,14 @@ namespace VrPlayer.PlayController
         /// <param name="taskId">下载任务的id</param>
         public void StartOnline(int taskId)
         {
-
+            if (m_CurrentStatus != PlayerControllerStatus.STOPED)
+            {
+                LogManager.Warn(" ------- Current status error--- " + m_CurrentStatus);
+                return;
+            }
+            mediaSrc.Load(mSourceName, false);
+            mediaSrc.Play(0, true);
+            m_CurrentStatus = PlayerControllerStatus.STARTED;
         }
 
         /// <summary>
@@ -222,6 +230,7 @@ namespace VrPlayer.PlayController
         /// <param name="value">播放音量（1-10）</param>
         public void SetVolume(int value)
         {
+            mediaSrc.SetVolume(value / 255.0f);
         }
 
         /// <summary>
@@ -259,6 +268,7 @@ namespace VrPlayer.PlayController
                 LogManager.Info(" --------- Current status error ");
                 return;
             }
+            mediaSrc.setSubtitle(SubtIndex, codePage);
         }
 
         /// <summary>
@@ -360,6 +370,7 @@ namespace VrPlayer.PlayController
         /// <param name="rate">值 0 , 1.5f , 2.0f , 2.5f , 3.0f</param>
         public void SetSuperSample(float rate)
         {
+            SimpleJsonWrapper.UpdateSuperSampling(rate);
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using VrPlayer.Library;
+using VRTK;
 
 
 namespace VrPlayer.SDK

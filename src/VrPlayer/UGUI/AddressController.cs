@@ -113,7 +113,7 @@ namespace VrPlayer.UGUI
             {
                 for (int i = 1; i < buttonFields.Count; i++)
                 {
-                    path = path + buttonFields[i].name + Path.DirectorySeparatorChar;
+                    path = path + Path.DirectorySeparatorChar + buttonFields[i].name;
                 }
             }
             return path;

@@ -111,12 +111,8 @@ namespace VrPlayer.UGUI
             }   
             else
             {
-                if (isFinish == false)
-                {
-                    m_FileIcon.fillAmount = m_FillAmountPercent;
-                }
-                
-                else
+                m_FileIcon.fillAmount = m_FillAmountPercent;
+                if (isFinish)
                     CancelInvoke("SetImageFillAmount");//停止该调用
             }
             

@@ -6,9 +6,7 @@ using UnityEngine;
 
 namespace VrPlayer.UGUI
 {
-    internal delegate void PositionUpdated(BoxInfo info);
 
-    public delegate void NotifyDirChanged(string[] contents);
 
     public class DownloadPathController : MonoBehaviour
     {

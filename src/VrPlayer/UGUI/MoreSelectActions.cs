@@ -7,6 +7,7 @@ namespace VrPlayer.UGUI
     using UnityEngine.EventSystems;
     using UnityEngine.UI;
     using VrPlayer.DatabaseHelper;
+    using VrPlayer.Front;
     using VrPlayer.Library;
     using VrPlayer.PlayController;
     using VrPlayer.Views;

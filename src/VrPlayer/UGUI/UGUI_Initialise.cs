@@ -44,7 +44,7 @@ namespace VrPlayer.UGUI
             EnvironmentVariable.volume = record.Volume;
 
             StartCoroutine("SetPlayerConfiguration");
-            MediaInfo mediainfo = MediaInfo.GetMediaInfoController();
+            PlayController.MediaInfo mediainfo = PlayController.MediaInfo.GetMediaInfoController();
             EnvironmentVariable.allVideos = mediainfo.GetMeidaList();
 
             if (hasInstanced)

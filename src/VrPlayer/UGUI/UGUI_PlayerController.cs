@@ -460,7 +460,7 @@ namespace VrPlayer.UGUI
 
         public void SolidModeActions()
         {
-            UGUI_System.SetButtonListener(modeSelectObject, "TopButton", TopBottomAction);
+            UGUI_System.SetButtonListener(modeSelectObject, topBottomStr, TopBottomAction);
             UGUI_System.SetButtonListener(modeSelectObject, leftRightStr, LeftRightAction);
             UGUI_System.SetButtonListener(modeSelectObject, noneStr, NoneAction);
         }

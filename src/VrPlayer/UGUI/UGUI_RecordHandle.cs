@@ -305,9 +305,12 @@ namespace VrPlayer.UGUI
 				//h获得信息结束退出
 				if (getInfoSuccess)
 				{
-					// This branch only fills recordInfo; the panel is updated from it on a later
-					// hover. Because getInfoSuccess stays set, a file that timed out is not read
-					// again until OnEnable clears the flag.
+					// The panel is updated from the filled recordInfo. Because getInfoSuccess stays
+					// set, a file that timed out is not read again until OnEnable clears the flag.
+					if (recordInfo != null)
+					{
+						StartCoroutine(GetMediaInfo());
+					}
 					break;
 				}
 			}

@@ -99,7 +99,7 @@ namespace VrPlayer.Updater
         void LoadLevel() {
             string serverVersionFile = storeBase + "/" + ConfigFile.versionName;
             string serverMd5File = storeBase + "/" + ConfigFile.md5FileName;
-            string localFactoryPath = storeBase + "/MermaidVrInstaller.exe";
+            string localFactoryPath = storeBase + "/" + ConfigFile.alneLixUpdater;
             string md5Data = GetMD5HashFromFile(localFactoryPath).Trim() ;
             if (md5Data.Length > MD5_LENGTH) { // MD5程序生成的时候会自动加空格 截掉重新拼接
                 md5Data = md5Data.Substring(0, MD5_LENGTH);

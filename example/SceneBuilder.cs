@@ -1,0 +1,245 @@
+// The scene in code: the objects, names, components and serialized fields that the program's scene holds.
+// This file is the skeleton (anchors, managers, rig, ViewRoot and its seven views, the first-run panels, the start);
+// each area fills its part in SceneBuilder.<Area>.cs through the partial hooks below.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using VRTK;
+using VrPlayer.Environment;
+using VrPlayer.Input;
+using VrPlayer.Output;
+using VrPlayer.SDK;
+using VrPlayer.UGUI;
+using VrPlayer.Views;
+
+namespace VrPlayer.Example
+{
+    public static partial class SceneBuilder
+    {
+        // Scene roots.
+        public static GameObject Rig;                 // "[VRTK_SDKManager]": VRTK_SDKManager, the headset and the two controllers
+        public static GameObject Headset, LeftController, RightController;
+        public static GameObject Environment;         // parent of the six <X>ScreenController objects (Screens part)
+        public static GameObject Managers;            // parent of the manager objects
+        public static GameObject ViewRootObject;      // "ViewRoot": ViewRoot, InputMethodManager (off until the start enables it),
+                                                      // ItemsTitle; the canvas that UGUI_Initialise shows (uiCanvas)
+        // Views under ViewRootObject, named as MoleMole's UIType names them (inactive until their context is pushed).
+        public static GameObject MainMenuView, BrowserPanelView, ScreenDragView, PlayerView, SettingView, ConfirmationView,
+            FactorySettingView;
+        public static GameObject WorldKeyboard;       // "WorldKeyboard" under ViewRootObject (InputMethodManager finds it): Input part
+        public static GameObject LanguageSetting;     // first-run language panel (UGUI_FactorySetting), under ViewRootObject
+        public static GameObject DownloadSetting;     // first-run download folder panel (FactoryDownloadPathSetting); the
+                                                      // DownloadPathController under it is built by the Settings part
+        public static GameObject Initialise;          // "UGUI_Initialise", the last child of Managers: its Awake is the start
+        public static GameObject SdkManager, SoundEffects, MessageBox, EnvironmentVariableObject, EnvironmentRuntimeObject;
+
+        // A new child named name under parent (a new inactive root when parent is null); a RectTransform when the parent
+        // has one or when listed; components added in order (Awake runs only if the parent is already active).
+        public static GameObject Add(GameObject parent, string name, params Type[] components)
+        {
+            bool rect = components.Contains(typeof(RectTransform)) || (parent != null && parent.transform is RectTransform);
+            GameObject go = rect ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+            if (parent == null)
+            {
+                go.SetActive(false);
+            }
+            else
+            {
+                go.transform.SetParent(parent.transform, false);
+            }
+            foreach (Type type in components)
+            {
+                if (type != typeof(RectTransform) && type != typeof(Transform))
+                {
+                    go.AddComponent(type);
+                }
+            }
+            return go;
+        }
+
+        // A type of the program's assembly by full name (for its internal classes).
+        public static Type ProgramType(string fullName)
+        {
+            return typeof(ViewRoot).Assembly.GetType(fullName, true);
+        }
+
+        static partial void BuildScreens();
+        static partial void BuildPlayer();
+        static partial void BuildBrowser();
+        static partial void BuildDownloads();
+        static partial void BuildMenus();
+        static partial void BuildSettings();
+        static partial void BuildInput();
+        static partial void BuildOther();
+        // Settings part: the DownloadPathController box (as in its download settings) under the first-run panel.
+        static partial void BuildFactoryDownloadPath(GameObject panel);
+        // Late steps: every object exists, nothing is active yet; set the fields that point into other areas.
+        static partial void LinkScreens();
+        static partial void LinkPlayer();
+        static partial void LinkBrowser();
+        static partial void LinkDownloads();
+        static partial void LinkMenus();
+        static partial void LinkSettings();
+        static partial void LinkInput();
+        static partial void LinkOther();
+
+        // Builds every object the scene holds, without the entitlement check, then activates the roots as the scene loads.
+        public static void Build()
+        {
+            BuildSkeleton();
+            BuildScreens();
+            BuildPlayer();
+            BuildBrowser();
+            BuildDownloads();
+            BuildMenus();
+            BuildSettings();
+            BuildFactoryDownloadPath(DownloadSetting);
+            BuildInput();
+            BuildOther();
+            BuildStart();
+            LinkScreens();
+            LinkPlayer();
+            LinkBrowser();
+            LinkDownloads();
+            LinkMenus();
+            LinkSettings();
+            LinkInput();
+            LinkOther();
+            LinkStart();
+            // The rig and the screens first (VRTK_SDKManager.instance, the screens' references), then the managers,
+            // whose last child UGUI_Initialise shows the canvas (ViewRoot and the views wake then).
+            Rig.SetActive(true);
+            Environment.SetActive(true);
+            Managers.SetActive(true);
+            ViewRootObject.SetActive(true);
+        }
+
+        private static void BuildSkeleton()
+        {
+            Rig = Add(null, "[VRTK_SDKManager]", typeof(VRTK_SDKManager));
+            Headset = Add(Rig, "Headset", typeof(Camera));
+            LeftController = Controller("LeftController", ControllerTransformAdjust.TouchHand.LEFT);
+            RightController = Controller("RightController", ControllerTransformAdjust.TouchHand.RIGHT);
+            // The SDK setups, tried in order on the first frame (the Android headset's first); SDK_Manager reads the name.
+            VRTK_SDKManager sdk = Rig.GetComponent<VRTK_SDKManager>();
+            sdk.setups = new[] { "GearVR", "OculusVR" }.Select(name => Add(Rig, name, typeof(VRTK_SDKSetup))).Select(setup =>
+            {
+                setup.SetActive(false);
+                return setup.GetComponent<VRTK_SDKSetup>();
+            }).ToArray();
+
+            Environment = Add(null, "Environment");
+
+            Managers = Add(null, "Managers");
+            EnvironmentVariableObject = Add(Managers, "EnvironmentVariable", typeof(EnvironmentVariable));
+            SdkManager = Add(Managers, "SDK_Manager", typeof(SDK_Manager));
+            SoundEffects = Add(Managers, "SoundEffectManager", typeof(AudioSource), typeof(SoundEffectManager));
+            MessageBox = Add(Managers, "MessageBoxHelper", typeof(RectTransform), typeof(MessageBoxHelper));
+            Add(MessageBox, "Message", typeof(Text)).SetActive(false);
+
+            ViewRootObject = Add(null, "ViewRoot", typeof(RectTransform), typeof(ViewRoot), typeof(InputMethodManager),
+                ProgramType("VrPlayer.Front.ItemsTitle"));
+            ViewRootObject.GetComponent<InputMethodManager>().enabled = false;
+            MainMenuView = View("UGUI_MainMenu", typeof(UGUI_MainMenuView));
+            BrowserPanelView = View("UGUI_BrowserPanel", typeof(UGUI_BrowserPanelView));
+            ScreenDragView = View("UGUI_ScreenDrag", typeof(UGUI_ScreenDragView));
+            PlayerView = View("UGUI_PlayerController", typeof(UGUI_PlayerControllerView));
+            SettingView = View("UGUI_Setting", typeof(UGUI_SettingView));
+            ConfirmationView = View("UGUI_Confirmation", typeof(UGUI_ConfirmationView));
+            FactorySettingView = View("UGUI_FactorySetting", typeof(UGUI_FactorySettingView));
+            WorldKeyboard = Add(ViewRootObject, "WorldKeyboard");
+            WorldKeyboard.SetActive(false);
+            BuildFactoryPanels();
+        }
+
+        // A controller (pose and script alias in one object, as VRTK_DeviceFinder finds it) with the parts that
+        // ControllerTransformAdjust places; the Input and Player parts fill the radial menu (find them by these paths).
+        private static GameObject Controller(string name, ControllerTransformAdjust.TouchHand hand)
+        {
+            GameObject controller = Add(Rig, name);
+            controller.AddComponent<ControllerTransformAdjust>().hand = hand;
+            GameObject ui = Add(Add(controller, "RadialMenu"), "RadialMenuUI", typeof(RectTransform));
+            Add(ui, "Panel").SetActive(false);
+            Add(ui, "Progress");
+            Add(ui, "Volume");
+            GameObject tooltip = Add(Add(controller, "ControllerTooltips"), "TriggerTooltip");
+            Add(Add(tooltip, "TooltipCanvas", typeof(RectTransform)), "Menu");
+            Add(tooltip, "LineStart");
+            return controller;
+        }
+
+        // A view: an inactive child of ViewRootObject; the area parts add the view's behaviour and children to it.
+        private static GameObject View(string name, Type view)
+        {
+            GameObject go = Add(ViewRootObject, name);
+            go.SetActive(false);
+            go.AddComponent(view);
+            return go;
+        }
+
+        // The first-run panels: language list and download folder, each with "Background/GoToNext".
+        private static void BuildFactoryPanels()
+        {
+            // Both are pointer canvases: ViewRoot shows the pointer while one is up.
+            LanguageSetting = Add(ViewRootObject, "LanguageSetting");
+            LanguageSetting.SetActive(false);
+            LanguageSetting.AddComponent<VRTK_UICanvas>();
+            GameObject background = Add(LanguageSetting, "Background");
+            Add(background, "FactoryLanguageName", typeof(Text)).tag = "ItemsTitle";
+            GameObject next = Add(background, "GoToNext", typeof(Button));
+            Add(next, "FactoryNextName", typeof(Text)).tag = "ItemsTitle";
+            GameObject scroll = Add(background, "Scroll View", typeof(ScrollRect));
+            GameObject content = Add(scroll, "Content", typeof(VerticalLayoutGroup));
+            GameObject template = Add(scroll, "Template");
+            template.SetActive(false);
+            template.GetComponent<RectTransform>().sizeDelta = new Vector2(400, 60);    // a press is a click within its height
+            template.AddComponent<MultifunctionalButton>();
+            Add(template, "Text", typeof(Text));
+            UGUI_FactorySetting languages = LanguageSetting.AddComponent<UGUI_FactorySetting>();
+            languages.scrollView = scroll;
+            languages.contentObject = content;
+            languages.template = template;
+
+            DownloadSetting = Add(ViewRootObject, "DownloadSetting");
+            DownloadSetting.SetActive(false);
+            DownloadSetting.AddComponent<VRTK_UICanvas>();
+            background = Add(DownloadSetting, "Background");
+            Add(background, "FactoryDownloadName", typeof(Text)).tag = "ItemsTitle";
+            next = Add(background, "GoToNext", typeof(Button));
+            Add(next, "FactoryNextName", typeof(Text)).tag = "ItemsTitle";
+            languages.downloadSetting = DownloadSetting;
+        }
+
+        // Added after the area parts so that it is the last manager to wake.
+        private static void BuildStart()
+        {
+            EnvironmentRuntimeObject = Add(Managers, "EnvironmentRuntime");
+            Initialise = Add(Managers, "UGUI_Initialise");
+            // The environments that BackgroundSwitch (UGUI_Initialise's base) shows one at a time, and the light.
+            foreach (string id in SystemDefaultConfig.backgrounds)
+            {
+                Add(Initialise, id);
+            }
+            Add(Initialise, "Light");
+        }
+
+        private static void LinkStart()
+        {
+            EnvironmentRuntime runtime = EnvironmentRuntimeObject.AddComponent<EnvironmentRuntime>();
+            Transform screens = Environment.transform;
+            runtime.panel = screens.Find("PanelScreenController");
+            runtime.curve = screens.Find("CurveScreenController");
+            runtime.sphere = screens.Find("SphereScreenController");
+            runtime.hemisphere = screens.Find("HemisphereScreenController");
+            runtime.browser = screens.Find("BrowserScreenController");
+            runtime.cinema = screens.Find("CinemaScreenController");
+            DownloadSetting.AddComponent<FactoryDownloadPathSetting>();
+            SdkManager.GetComponent<SDK_Manager>().prefab = Rig;
+            UGUI_Initialise start = Initialise.AddComponent<UGUI_Initialise>();
+            start.uiCanvas = ViewRootObject;
+            start.languageSetting = LanguageSetting;
+            start.downloadSetting = DownloadSetting;
+        }
+    }
+}

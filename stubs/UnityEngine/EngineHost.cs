@@ -1,0 +1,182 @@
+// Stand-in for the Unity engine: the frame loop (EngineHost), Time, Debug and message dispatch by name.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public static class EngineHost
+    {
+        internal static readonly List<GameObject> Objects = new List<GameObject>();
+        internal static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
+        internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
+        private static readonly List<KeyValuePair<float, Action>> s_delayed = new List<KeyValuePair<float, Action>>();
+        private static readonly Dictionary<(Type, string), MethodInfo> s_methods = new Dictionary<(Type, string), MethodInfo>();
+        private static float s_fixedTime;
+
+        public static bool QuitRequested { get; internal set; }
+        internal static string PressedGuiButton { get; set; }
+        internal static bool InGui { get; private set; }
+
+        public static void PressGuiButton(string label) { PressedGuiButton = label; }
+        public static void SetKey(KeyCode key, bool down) { Input.SetKey(key, down); }
+        public static void SendApplicationPause(bool paused) { Broadcast("OnApplicationPause", paused); }
+        public static void SendApplicationQuit() { Broadcast("OnApplicationQuit", null); }
+
+        public static void RunFrame(float deltaTime)
+        {
+            Time.Advance(deltaTime);
+            foreach (var mb in Live()) if (!mb.m_started) { mb.m_started = true; Call(mb, "Start"); }
+            while (s_fixedTime + Time.fixedDeltaTime <= Time.time)
+            {
+                s_fixedTime += Time.fixedDeltaTime;
+                foreach (var mb in Live()) if (mb.m_started) Call(mb, "FixedUpdate");
+            }
+            foreach (var mb in Live()) if (mb.m_started) Call(mb, "Update");
+            foreach (var mb in Behaviours.ToArray()) if (!mb.m_destroyed && mb.m_invokes.Count > 0) mb.RunInvokes();
+            foreach (var d in s_delayed.Where(d => d.Key <= Time.time).ToArray()) { s_delayed.Remove(d); d.Value(); }
+            foreach (var co in Coroutines.ToArray()) if (!co.Done && !co.WaitsForEndOfFrame && co.Ready) co.Step();
+            foreach (var mb in Live()) if (mb.m_started) Call(mb, "LateUpdate");
+            InGui = true;
+            foreach (var mb in Live()) Call(mb, "OnGUI");
+            InGui = false;
+            PressedGuiButton = null;
+            foreach (var co in Coroutines.ToArray()) if (!co.Done && co.WaitsForEndOfFrame) co.Step();
+            Input.EndFrame();
+        }
+
+        public static void Reset()
+        {
+            foreach (var go in Objects.Where(o => o.transform.parent == null).ToArray()) Object.DestroyImmediate(go);
+            foreach (var go in Objects.ToArray()) Object.DestroyImmediate(go);
+            Objects.Clear();
+            Behaviours.Clear();
+            Coroutines.Clear();
+            s_delayed.Clear();
+            s_fixedTime = 0;
+            QuitRequested = false;
+            PressedGuiButton = null;
+            Time.Reset();
+            Input.Reset();
+            PlayerPrefs.Reset();
+        }
+
+        internal static void Delay(float seconds, Action action) { s_delayed.Add(new KeyValuePair<float, Action>(Time.time + seconds, action)); }
+
+        private static IEnumerable<MonoBehaviour> Live()
+        {
+            return Behaviours.ToArray().Where(mb => !mb.m_destroyed && mb.enabled && mb.gameObject.activeInHierarchy);
+        }
+
+        private static void Broadcast(string message, object arg)
+        {
+            foreach (var mb in Live()) Call(mb, message, arg);
+        }
+
+        // Calls the message method named methodName (private ones and those of base classes included) if the
+        // component has one; exceptions are logged as Unity does. Returns whether a method was found.
+        internal static bool Call(MonoBehaviour target, string methodName, object arg = null)
+        {
+            var m = Find(target.GetType(), methodName);
+            if (m == null) return false;
+            try { Invoke(target, m, arg); }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e, target); }
+            catch (Exception e) { Debug.LogException(e, target); }
+            return true;
+        }
+
+        internal static object Invoke(MonoBehaviour target, string methodName, object arg, bool throwMissing)
+        {
+            var m = Find(target.GetType(), methodName);
+            if (m == null) return null;
+            try { return Invoke(target, m, arg); }
+            catch (TargetInvocationException e) { throw e.InnerException ?? e; }
+        }
+
+        private static object Invoke(object target, MethodInfo m, object arg)
+        {
+            var ps = m.GetParameters();
+            return m.Invoke(target, ps.Length == 0 ? null : new[] { arg ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) });
+        }
+
+        private static MethodInfo Find(Type type, string name)
+        {
+            lock (s_methods)
+            {
+                if (s_methods.TryGetValue((type, name), out var found)) return found;
+                MethodInfo m = null;
+                for (var t = type; t != null && m == null && t != typeof(MonoBehaviour); t = t.BaseType)
+                    m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .Where(x => x.Name == name && x.GetParameters().Length <= 1 && !x.IsGenericMethodDefinition)
+                        .OrderBy(x => x.GetParameters().Length).FirstOrDefault();
+                return s_methods[(type, name)] = m;
+            }
+        }
+    }
+
+    public static class Time
+    {
+        public static float time { get; private set; }
+        public static float deltaTime { get; private set; }
+        public static float unscaledTime { get; private set; }
+        public static float unscaledDeltaTime { get; private set; }
+        public static float smoothDeltaTime { get { return deltaTime; } }
+        public static float realtimeSinceStartup { get; private set; }
+        public static float timeSinceLevelLoad { get { return time; } }
+        public static float fixedTime { get { return time; } }
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float maximumDeltaTime { get; set; } = 0.3333333f;
+        public static float timeScale { get; set; } = 1f;
+        public static int frameCount { get; private set; }
+
+        internal static void Advance(float dt)
+        {
+            frameCount++;
+            unscaledDeltaTime = dt;
+            unscaledTime += dt;
+            realtimeSinceStartup += dt;
+            deltaTime = dt * timeScale;
+            time += deltaTime;
+        }
+
+        internal static void Reset()
+        {
+            time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0;
+            frameCount = 0;
+            timeScale = 1f;
+            fixedDeltaTime = 0.02f;
+        }
+    }
+
+    public enum LogType { Error, Assert, Warning, Log, Exception }
+
+    public static class Debug
+    {
+        public static bool isDebugBuild { get { return true; } }
+        public static void Log(object message) { Write(LogType.Log, message); }
+        public static void Log(object message, Object context) { Write(LogType.Log, message); }
+        public static void LogWarning(object message) { Write(LogType.Warning, message); }
+        public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
+        public static void LogError(object message) { Write(LogType.Error, message); }
+        public static void LogError(object message, Object context) { Write(LogType.Error, message); }
+        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
+        public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
+        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
+        public static void LogException(Exception exception) { LogException(exception, null); }
+        public static void LogException(Exception exception, Object context)
+        {
+            Application.Log(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
+        }
+        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
+        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f, bool depthTest = true) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f, bool depthTest = true) { }
+        public static void Break() { }
+
+        private static void Write(LogType type, object message)
+        {
+            Application.Log(type, message == null ? "Null" : message.ToString(), "");
+        }
+    }
+}

@@ -1,0 +1,193 @@
+// Stand-in for VRTK: pointers (VRTK_DestinationMarker, VRTK_Pointer, VRTK_StraightPointerRenderer, VRTK_UIPointer), VRTK_UICanvas, VRTK_InteractableObject.
+// No ray is cast: the host and the tests raise the marker and UI pointer events through the On<Event> methods.
+namespace VRTK
+{
+    using UnityEngine;
+
+    public struct DestinationMarkerEventArgs
+    {
+        public float distance;
+        public Transform target;
+        public RaycastHit raycastHit;
+        public Vector3 destinationPosition;
+        public VRTK_ControllerReference controllerReference;
+    }
+
+    public delegate void DestinationMarkerEventHandler(object sender, DestinationMarkerEventArgs e);
+
+    public class VRTK_DestinationMarker : MonoBehaviour
+    {
+        public event DestinationMarkerEventHandler DestinationMarkerEnter;
+        public event DestinationMarkerEventHandler DestinationMarkerExit;
+        public event DestinationMarkerEventHandler DestinationMarkerHover;
+        public event DestinationMarkerEventHandler DestinationMarkerSet;
+
+        public virtual void OnDestinationMarkerEnter(DestinationMarkerEventArgs e) { if (DestinationMarkerEnter != null) DestinationMarkerEnter(this, e); }
+        public virtual void OnDestinationMarkerExit(DestinationMarkerEventArgs e) { if (DestinationMarkerExit != null) DestinationMarkerExit(this, e); }
+        public virtual void OnDestinationMarkerHover(DestinationMarkerEventArgs e) { if (DestinationMarkerHover != null) DestinationMarkerHover(this, e); }
+        public virtual void OnDestinationMarkerSet(DestinationMarkerEventArgs e) { if (DestinationMarkerSet != null) DestinationMarkerSet(this, e); }
+    }
+
+    /// <summary>
+    /// While enabled, the selection button of the controller's VRTK_ControllerEvents on the same
+    /// object raises SelectionButtonPressed/Released with this pointer as sender, as VRTK does. The
+    /// hit of an entered or hovered marker becomes the renderer's destination hit until the exit.
+    /// </summary>
+    public class VRTK_Pointer : VRTK_DestinationMarker
+    {
+        public VRTK_StraightPointerRenderer pointerRenderer;
+        public VRTK_ControllerEvents.ButtonAlias selectionButton = VRTK_ControllerEvents.ButtonAlias.TriggerPress;
+        public VRTK_ControllerEvents controllerEvents;
+
+        public event ControllerInteractionEventHandler SelectionButtonPressed;
+        public event ControllerInteractionEventHandler SelectionButtonReleased;
+
+        private VRTK_ControllerEvents.ButtonAlias m_Subscribed = VRTK_ControllerEvents.ButtonAlias.Undefined;
+
+        public virtual void OnSelectionButtonPressed(ControllerInteractionEventArgs e) { if (SelectionButtonPressed != null) SelectionButtonPressed(this, e); }
+        public virtual void OnSelectionButtonReleased(ControllerInteractionEventArgs e) { if (SelectionButtonReleased != null) SelectionButtonReleased(this, e); }
+
+        public override void OnDestinationMarkerEnter(DestinationMarkerEventArgs e) { SetHit(e.raycastHit); base.OnDestinationMarkerEnter(e); }
+        public override void OnDestinationMarkerHover(DestinationMarkerEventArgs e) { SetHit(e.raycastHit); base.OnDestinationMarkerHover(e); }
+        public override void OnDestinationMarkerExit(DestinationMarkerEventArgs e) { SetHit(default(RaycastHit)); base.OnDestinationMarkerExit(e); }
+
+        protected virtual void OnEnable()
+        {
+            if (controllerEvents == null)
+            {
+                controllerEvents = GetComponent<VRTK_ControllerEvents>();
+            }
+            if (controllerEvents != null && selectionButton != VRTK_ControllerEvents.ButtonAlias.Undefined)
+            {
+                m_Subscribed = selectionButton;
+                controllerEvents.SubscribeToButtonAliasEvent(m_Subscribed, true, DoSelectionButtonPressed);
+                controllerEvents.SubscribeToButtonAliasEvent(m_Subscribed, false, DoSelectionButtonReleased);
+            }
+        }
+
+        protected virtual void OnDisable()
+        {
+            if (controllerEvents != null && m_Subscribed != VRTK_ControllerEvents.ButtonAlias.Undefined)
+            {
+                controllerEvents.UnsubscribeToButtonAliasEvent(m_Subscribed, true, DoSelectionButtonPressed);
+                controllerEvents.UnsubscribeToButtonAliasEvent(m_Subscribed, false, DoSelectionButtonReleased);
+            }
+            m_Subscribed = VRTK_ControllerEvents.ButtonAlias.Undefined;
+        }
+
+        private void DoSelectionButtonPressed(object sender, ControllerInteractionEventArgs e) { OnSelectionButtonPressed(e); }
+        private void DoSelectionButtonReleased(object sender, ControllerInteractionEventArgs e) { OnSelectionButtonReleased(e); }
+
+        private void SetHit(RaycastHit hit)
+        {
+            if (pointerRenderer == null)
+            {
+                pointerRenderer = GetComponent<VRTK_StraightPointerRenderer>();
+            }
+            if (pointerRenderer != null)
+            {
+                pointerRenderer.destinationHit = hit;
+            }
+        }
+    }
+
+    public class VRTK_StraightPointerRenderer : MonoBehaviour
+    {
+        internal RaycastHit destinationHit;
+        private GameObject[] m_PointerObjects;
+
+        public virtual RaycastHit GetDestinationHit()
+        {
+            return destinationHit;
+        }
+
+        /// <summary>
+        /// The container, cursor and tracer, made on first use as VRTK names them:
+        /// "[&lt;object name&gt;]StraightPointerRenderer_Container" under this object, holding the
+        /// "..._Cursor" and "..._Tracer" objects.
+        /// </summary>
+        public virtual GameObject[] GetPointerObjects()
+        {
+            if (m_PointerObjects == null || m_PointerObjects[0] == null)
+            {
+                string prefix = "[" + gameObject.name + "]StraightPointerRenderer_";
+                GameObject container = new GameObject(prefix + "Container");
+                container.transform.SetParent(transform, false);
+                GameObject cursor = new GameObject(prefix + "Cursor");
+                cursor.transform.SetParent(container.transform, false);
+                GameObject tracer = new GameObject(prefix + "Tracer");
+                tracer.transform.SetParent(container.transform, false);
+                m_PointerObjects = new GameObject[] { container, cursor, tracer };
+            }
+            return m_PointerObjects;
+        }
+    }
+
+    public struct UIPointerEventArgs
+    {
+        public VRTK_ControllerReference controllerReference;
+        public bool isActive;
+        public GameObject currentTarget;
+        public GameObject previousTarget;
+    }
+
+    public delegate void UIPointerEventHandler(object sender, UIPointerEventArgs e);
+
+    /// <summary>
+    /// The element entered becomes hoveringElement until it is exited.
+    /// </summary>
+    public class VRTK_UIPointer : MonoBehaviour
+    {
+        public enum ActivationMethods
+        {
+            HoldButton,
+            ToggleButton,
+            AlwaysOn
+        }
+
+        public ActivationMethods activationMode = ActivationMethods.HoldButton;
+        public VRTK_ControllerEvents.ButtonAlias selectionButton = VRTK_ControllerEvents.ButtonAlias.TriggerPress;
+        public GameObject hoveringElement;
+
+        public event UIPointerEventHandler UIPointerElementEnter;
+        public event UIPointerEventHandler UIPointerElementExit;
+        public event UIPointerEventHandler UIPointerElementClick;
+
+        public virtual void OnUIPointerElementEnter(UIPointerEventArgs e)
+        {
+            hoveringElement = e.currentTarget;
+            if (UIPointerElementEnter != null) UIPointerElementEnter(this, e);
+        }
+
+        public virtual void OnUIPointerElementExit(UIPointerEventArgs e)
+        {
+            if (hoveringElement == e.previousTarget || hoveringElement == e.currentTarget)
+            {
+                hoveringElement = null;
+            }
+            if (UIPointerElementExit != null) UIPointerElementExit(this, e);
+        }
+
+        public virtual void OnUIPointerElementClick(UIPointerEventArgs e)
+        {
+            if (UIPointerElementClick != null) UIPointerElementClick(this, e);
+        }
+    }
+
+    public class VRTK_UICanvas : MonoBehaviour
+    {
+    }
+
+    public class VRTK_InteractableObject : MonoBehaviour
+    {
+        private GameObject m_GrabbingObject;
+
+        public virtual void Grabbed(GameObject currentGrabbingObject) { m_GrabbingObject = currentGrabbingObject; }
+        public virtual void Ungrabbed(GameObject previousGrabbingObject) { m_GrabbingObject = null; }
+
+        public virtual bool IsGrabbed(GameObject grabbedBy = null)
+        {
+            return m_GrabbingObject != null && (grabbedBy == null || grabbedBy == m_GrabbingObject);
+        }
+    }
+}

@@ -1,0 +1,444 @@
+// Tests of the downloads: a page that answers with a file, the download list, play while downloading, the download
+// location; files come from this file's web server, which can hold the second half of its answers.
+using System;
+using System.Collections;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using VrPlayer.Browser;
+using VrPlayer.DatabaseHelper;
+using VrPlayer.Environment;
+using VrPlayer.Example;
+using VrPlayer.Front;
+using VrPlayer.PlayController;
+using VrPlayer.UGUI;
+using VrPlayer.Views;
+using Xunit;
+using Db = VrPlayer.DatabaseHelper.DatabaseHelper;
+
+namespace VrPlayer.Tests
+{
+    public class DownloadTests : TestScene
+    {
+        private readonly FileHttp m_Http = new FileHttp();
+        private readonly string m_Root;     // the download path
+        private readonly string m_Site;     // its folder for the test server's files
+        private readonly byte[] m_Video = Enumerable.Range(0, 200000).Select(i => (byte)i).ToArray();
+
+        // The next start of the program (the tables exist: the main menu and the browser open), downloading into a
+        // folder of this test.
+        public DownloadTests() : base(false)
+        {
+            ClearBlocks();
+            m_Http.Add("/home", "text/html", new byte[0]);
+            Build();
+            Frames(2);
+            Restart();
+            EnvironmentVariable.homePageAddress = m_Http.Root + "/home";
+            Frames(20);
+            m_Root = SdcardFolder("dltest");
+            m_Site = Path.Combine(m_Root, "127.0.0.1");
+            EnvironmentVariable.downloadPath = m_Root;
+        }
+
+        public override void Dispose()
+        {
+            m_Http.Gate.Set();
+            m_Http.Dispose();
+            ClearBlocks();
+            base.Dispose();
+        }
+
+        // The running downloads are kept in statics of the process; a new process has none.
+        private static void ClearBlocks()
+        {
+            ((IDictionary)typeof(DownloadManager).GetField("downloadBlocks", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            ((IList)typeof(DownloadBase).GetField("downloadBlocks", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+        }
+
+        // Runs frames (with real time between them for the transfers) until done holds.
+        private static void Until(Func<bool> done, int frames = 600)
+        {
+            for (int i = 0; i < frames && !done(); i++)
+            {
+                Frames(1, 0.05f);
+                Thread.Sleep(2);
+            }
+            Assert.True(done());
+        }
+
+        // Types the address into the browser panel and presses Go.
+        private void Go(string path)
+        {
+            ViewRoot.instance.OnClickUi(new UGUI_BrowserPanelContext());
+            Frames(2);
+            Transform panel = SceneBuilder.BrowserPanelView.transform;
+            panel.Find("AddressBar/Address").GetComponentInChildren<Text>(true).text = m_Http.Root + path;
+            Send(panel.Find("AddressBar/Go"), ExecuteEvents.pointerClickHandler);
+        }
+
+        // Opens the page of path (which answers with a file) and waits for its download record.
+        private BrowseDownloadRecord Download(string path, string store)
+        {
+            Go(path);
+            Until(() => Db.BrowseDownload_GetRecordByPath(store) != null);
+            return Db.BrowseDownload_GetRecordByPath(store);
+        }
+
+        private static BrowseDownloadRecord Record(string store)
+        {
+            return Db.BrowseDownload_GetRecordByPath(store);
+        }
+
+        private static void Send<T>(Transform target, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
+        {
+            ExecuteEvents.Execute(target.gameObject, new PointerEventData(EventSystem.current), handler);
+        }
+
+        // A tap on a list row (press and release at once).
+        private static void Tap(Transform row)
+        {
+            Send(row, ExecuteEvents.pointerDownHandler);
+            Send(row, ExecuteEvents.dropHandler);
+            Frames(2);
+        }
+
+        private static Transform[] Rows()
+        {
+            return SceneBuilder.Downloads.transform.Find("Content").Cast<Transform>().Where(r => r.name != "Template" && r.gameObject.activeSelf).ToArray();
+        }
+
+        private static Transform Row(string name)
+        {
+            return Rows().Single(r => r.name == name);
+        }
+
+        // A child by its name (the rows are named by full paths, which Transform.Find would read as a path).
+        private static Transform Child(Transform parent, string name)
+        {
+            return parent.Cast<Transform>().Single(t => t.name == name);
+        }
+
+        // The main menu, its Internet tab, then the page's downloads tab.
+        private static void ShowList()
+        {
+            ViewRoot.instance.OnClickUi(new UGUI_MainMenuContext());
+            Frames(2);
+            Send(SceneBuilder.InternetTab.transform, ExecuteEvents.pointerUpHandler);
+            Send(SceneBuilder.DownloadsTab.transform, ExecuteEvents.pointerUpHandler);
+            Frames(2);
+        }
+
+        // Shows the list and enters the site's folder.
+        private void ShowSite()
+        {
+            ShowList();
+            Assert.Equal(new[] { m_Site }, Rows().Select(r => r.name));
+            Tap(Row(m_Site).Find("Background"));
+        }
+
+        private static Image Fill(Transform row)
+        {
+            return row.Find("Background/Icon").GetComponent<Image>();
+        }
+
+        [Fact]
+        public void PageWithFileDownloadsIntoSiteFolderRenamesSameNameAndListsVideo()
+        {
+            m_Http.Add("/v/clip.mp4", "video/mp4", m_Video);
+            string first = Path.Combine(m_Site, "clip.mp4"), second = Path.Combine(m_Site, "clip(1).mp4");
+            m_Http.Gate.Reset();
+            Assert.Equal(0f, Download("/v/clip.mp4", first).Percent);
+            ShowSite();
+            Transform row = Row(first);
+            Until(() => Fill(row).fillAmount == 0.5f);
+
+            m_Http.Gate.Set();
+            Until(() => Record(first).Percent >= 1);
+            Frames(5, 0.05f);
+            Assert.Equal(m_Video, File.ReadAllBytes(first));
+            Assert.Contains(first, EnvironmentVariable.allVideos);
+            Assert.Equal(0f, Fill(row).fillAmount);
+            Assert.Equal("\"clip.mp4\"", SceneBuilder.BrowserPrompt.GetComponentInChildren<Text>(true).text);
+
+            Download("/v/clip.mp4", second);
+            Until(() => Record(second).Percent >= 1);
+            Assert.Equal(m_Video, File.ReadAllBytes(second));
+            Assert.Equal(m_Video, File.ReadAllBytes(first));
+        }
+
+        [Fact]
+        public void FailingDownloadIsRetriedThenMarkedInvalidAndRestartFromListCompletes()
+        {
+            m_Http.Add("/v/gone.mp4", "video/mp4", m_Video);
+            string store = Path.Combine(m_Site, "gone.mp4");
+            Download("/v/gone.mp4", store);
+            m_Http.Remove("/v/gone.mp4");    // the page answered with the file; the download finds it gone
+            Until(() => Record(store).Invalid, 1200);
+            Frames(40, 0.05f);
+            Assert.Equal(1 + 6, m_Http.Asked("/v/gone.mp4"));
+            Assert.Equal(0f, Record(store).Percent);
+
+            ShowSite();
+            Transform row = Row(store);
+            Assert.Equal(1f, Fill(row).fillAmount);
+            Send(row.Find("Background"), ExecuteEvents.pointerEnterHandler);
+            Frames(3, 0.05f);
+            Assert.True(row.Find("Restart").gameObject.activeSelf);
+            m_Http.Add("/v/gone.mp4", "video/mp4", m_Video);
+            Send(row.Find("Restart"), ExecuteEvents.pointerUpHandler);
+            Assert.False(Record(store).Invalid);
+            Until(() => Record(store).Percent >= 1);
+            Assert.Equal(m_Video, File.ReadAllBytes(store));
+            Assert.Contains(store, EnvironmentVariable.allVideos);
+        }
+
+        [Fact]
+        public void UnfinishedDownloadResumesAtNextStartButInvalidOneDoesNot()
+        {
+            m_Http.Add("/v/r.mp4", "video/mp4", m_Video).Add("/v/x.mp4", "video/mp4", m_Video);
+            string resumed = Path.Combine(m_Site, "r.mp4"), invalid = Path.Combine(m_Site, "x.mp4");
+            Db.BrowseDownload_InsertRecord(new BrowseDownloadRecord { Address = m_Http.Root + "/v/r.mp4", StorePath = resumed, DateAndTime = "1", Percent = 0.3f });
+            Db.BrowseDownload_InsertRecord(new BrowseDownloadRecord { Address = m_Http.Root + "/v/x.mp4", StorePath = invalid, DateAndTime = "2", Invalid = true });
+            Restart();
+            Until(() => Record(resumed).Percent >= 1);
+            Frames(40, 0.05f);
+            Assert.Equal(m_Video, File.ReadAllBytes(resumed));
+            Assert.Equal(0, m_Http.Asked("/v/x.mp4"));
+            Assert.False(File.Exists(invalid));
+        }
+
+        [Fact]
+        public void ListPlaysFinishedVideoDeletesOneRecordAndClearsAll()
+        {
+            m_Http.Add("/v/a.mp4", "video/mp4", m_Video).Add("/v/b.bin", "application/octet-stream", m_Video);
+            string a = Path.Combine(m_Site, "a.mp4"), b = Path.Combine(m_Site, "b.bin");
+            Download("/v/a.mp4", a);
+            Download("/v/b.bin", b);
+            Until(() => Record(a).Percent >= 1 && Record(b).Percent >= 1);
+            Assert.DoesNotContain(b, EnvironmentVariable.allVideos);
+
+            ShowSite();
+            Assert.Equal(new[] { b, a }, Rows().Select(r => r.name));
+            Assert.Equal(new[] { "b.bin", "a.mp4" }, Rows().Select(r => r.Find("Background/Headline").GetComponent<Text>().text));
+            Tap(Row(b).Find("Background"));
+            Assert.NotEqual("UGUI_PlayerController", ViewRoot.GetCurrentUiName());
+            Tap(Row(a).Find("Background"));
+            Assert.Equal("UGUI_PlayerController", ViewRoot.GetCurrentUiName());
+            Assert.Equal(a, Player.GetPlayerController().mSourceName);
+            Assert.False(SceneBuilder.BrowserControlObject.GetComponent<BrowserControl>().browserController.activeSelf);
+
+            ShowList();    // back in the list, in the folder left
+            Assert.Equal(new[] { b, a }, Rows().Select(r => r.name));
+
+            Send(Row(a).Find("Background"), ExecuteEvents.pointerEnterHandler);
+            Frames(3, 0.05f);
+            Send(Row(a).Find("Delete"), ExecuteEvents.pointerUpHandler);
+            Frames(1);
+            Assert.Null(Record(a));
+            Assert.Equal(new[] { b }, Rows().Select(r => r.name));
+            Assert.True(File.Exists(a));
+
+            SceneBuilder.DownloadsDrop.SetActive(true);
+            Send(SceneBuilder.DownloadsDrop.transform.Find("Definite"), ExecuteEvents.pointerUpHandler);
+            Frames(1);
+            Assert.Empty(Db.BrowseDownload_GetAllRecordsDescByTime());
+            Assert.Empty(Rows());
+            Assert.False(SceneBuilder.DownloadsDrop.activeSelf);
+        }
+
+        [Fact]
+        public void PlayWhileDownloadingStartsOnlineAndPlayerFillFollows()
+        {
+            m_Http.Add("/v/live.mp4", "video/mp4", m_Video);
+            string store = Path.Combine(m_Site, "live.mp4");
+            m_Http.Gate.Reset();
+            Download("/v/live.mp4", store);
+            DownloadManager manager = DownloadManager.instance;
+            Until(() => manager.GetScheduleForPlaying(store) == 0.5f);
+
+            UGUI_PlayerController view = SceneBuilder.PlayerView.GetComponent<UGUI_PlayerController>();
+            view.SetPlayContext(new PlayContext(store, new List<ProgramInfo> { new ProgramInfo { path = store, complete = false } }));
+            ViewRoot.instance.OnClickUi(new UGUI_PlayerControllerContext());
+            Frames(2);
+            Send(SceneBuilder.PlayerView.transform.Find("UGUI_MainController/PlayPause"), ExecuteEvents.pointerClickHandler);
+            Frames(10, 0.05f);
+            Assert.Equal(PlayerControllerStatus.STARTED, PlayControl.instance.GetCurrentStatus());
+            Assert.Equal(store, Player.GetPlayerController().mSourceName);
+            Assert.Equal(store, com.alnelix.mediaplayeradapter.NativePlayer.Last.path);
+            Assert.Equal(1u, Db.PlayHistory_GetRecordByName(store).Downloading);
+            Image fill = SceneBuilder.PlayerView.transform.Find("UGUI_MainController/Progress/ProgressBar/Background/Download").GetComponent<Image>();
+            Assert.Equal(0.5f, fill.fillAmount);
+
+            m_Http.Gate.Set();
+            Until(() => Record(store).Percent >= 1);
+            Frames(10, 0.05f);
+            Assert.Equal(0f, fill.fillAmount);
+            Assert.Equal(m_Video, File.ReadAllBytes(store));
+        }
+
+        [Fact]
+        public void DownloadLocationBrowsesFoldersAndSecondClickConfirms()
+        {
+            string dir = SdcardFolder("dlpath");
+            foreach (string sub in new[] { "a/inner", "a/MMDownload", "b" })
+            {
+                Directory.CreateDirectory(Path.Combine(dir, sub));
+            }
+            Transform button = SceneBuilder.DownloadPathButton.transform;
+            Text label = button.GetComponentInChildren<Text>(true);
+            Transform grid = SceneBuilder.DownloadPath.transform.Find("Scroll View/Content");
+            Func<string[]> folders = () => grid.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name).ToArray();
+            Transform field = SceneBuilder.DownloadPath.transform.Find("AddressField");
+            DownloadPathController controller = field.GetComponent<DownloadPathController>();
+
+            ShowList();
+            Send(button, ExecuteEvents.pointerUpHandler);
+            Frames(5);
+            Assert.True(SceneBuilder.DownloadPath.activeInHierarchy);
+            Assert.False(SceneBuilder.Downloads.activeSelf);
+            Assert.Equal(MenuOptionString.m_CurrentLanguage.confirm, label.text);
+            Assert.Equal("/sdcard", controller.addressString);
+            Assert.Contains(dir, folders());
+
+            Tap(Child(grid, dir));
+            Frames(3);
+            Assert.Equal(new[] { dir + "/a", dir + "/b" }, folders());
+            Tap(Child(grid, dir + "/a"));
+            Frames(3);
+            Assert.Equal(dir + "/a", controller.addressString);
+            Assert.Equal(new[] { dir + "/a/inner" }, folders());
+            Assert.Equal("MMDownload", SceneBuilder.DownloadPath.transform.Find("MMDownload").GetComponentInChildren<Text>().text);
+
+            // The breadcrumb: File / sdcard / <dir> / a; a click on <dir> goes back to it.
+            Transform crumb = field.Find("File/sdcard/" + Path.GetFileName(dir));
+            Assert.NotNull(crumb.Find("a"));
+            Send(crumb, ExecuteEvents.pointerClickHandler);
+            Frames(3);
+            Assert.Equal(dir + "/", controller.addressString);
+            Assert.Equal(new[] { dir + "/a", dir + "/b" }, folders());
+            Tap(Child(grid, dir + "/b"));
+            Frames(3);
+
+            Send(button, ExecuteEvents.pointerUpHandler);
+            string chosen = dir + "/b/MMDownload";
+            Assert.Equal(chosen, EnvironmentVariable.downloadPath);
+            Assert.True(Directory.Exists(chosen));
+            Assert.Equal(chosen, Db.UserSetting_GetFirstRecord().DownloadPath);
+            Assert.Equal(MenuOptionString.m_CurrentLanguage.downloadSetting, label.text);
+            Frames(45, 0.05f);
+            Assert.False(SceneBuilder.DownloadPath.activeSelf);
+            Assert.True(SceneBuilder.Downloads.activeSelf);
+        }
+
+        // A web server on 127.0.0.1 that answers each request on its own thread; a file other than a page sends its
+        // first half, then waits for Gate before the rest.
+        private sealed class FileHttp : IDisposable
+        {
+            private readonly HttpListener m_Listener = new HttpListener();
+            private readonly ConcurrentDictionary<string, KeyValuePair<string, byte[]>> m_Files = new ConcurrentDictionary<string, KeyValuePair<string, byte[]>>();
+            private readonly ConcurrentDictionary<string, int> m_Asked = new ConcurrentDictionary<string, int>();
+            public readonly ManualResetEventSlim Gate = new ManualResetEventSlim(true);
+            public readonly string Root;
+
+            public FileHttp()
+            {
+                for (int attempt = 0; ; attempt++)
+                {
+                    int port = new System.Random().Next(20000, 60000);
+                    try
+                    {
+                        m_Listener.Prefixes.Clear();
+                        m_Listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+                        m_Listener.Start();
+                        Root = "http://127.0.0.1:" + port;
+                        break;
+                    }
+                    catch (HttpListenerException) when (attempt < 20)
+                    {
+                    }
+                }
+                new Thread(() =>
+                {
+                    while (m_Listener.IsListening)
+                    {
+                        try
+                        {
+                            HttpListenerContext context = m_Listener.GetContext();
+                            ThreadPool.QueueUserWorkItem(_ => Answer(context));
+                        }
+                        catch (Exception)
+                        {
+                            return;
+                        }
+                    }
+                }) { IsBackground = true }.Start();
+            }
+
+            public FileHttp Add(string path, string type, byte[] body)
+            {
+                m_Files[path] = new KeyValuePair<string, byte[]>(type, body);
+                return this;
+            }
+
+            public void Remove(string path)
+            {
+                m_Files.TryRemove(path, out _);
+            }
+
+            public int Asked(string path)
+            {
+                return m_Asked.TryGetValue(path, out int count) ? count : 0;
+            }
+
+            private void Answer(HttpListenerContext context)
+            {
+                string path = context.Request.Url.AbsolutePath;
+                m_Asked.AddOrUpdate(path, 1, (_, n) => n + 1);
+                try
+                {
+                    if (!m_Files.TryGetValue(path, out KeyValuePair<string, byte[]> file))
+                    {
+                        context.Response.StatusCode = 404;
+                    }
+                    else
+                    {
+                        int half = file.Value.Length / 2;
+                        context.Response.ContentType = file.Key;
+                        context.Response.ContentLength64 = file.Value.Length;
+                        context.Response.OutputStream.Write(file.Value, 0, half);
+                        context.Response.OutputStream.Flush();
+                        if (file.Key != "text/html")
+                        {
+                            Gate.Wait(30000);
+                        }
+                        context.Response.OutputStream.Write(file.Value, half, file.Value.Length - half);
+                    }
+                    context.Response.Close();
+                }
+                catch (Exception)
+                {
+                }
+            }
+
+            public void Dispose()
+            {
+                try
+                {
+                    m_Listener.Stop();
+                    m_Listener.Close();
+                }
+                catch (Exception)
+                {
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,498 @@
+// Tests of the menus: navigation and tabs, all videos, local folders, recent list, the settings panel, language,
+// aspect and background, factory reset, toasts.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using com.alnelix.mediaplayeradapter;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using VRTK;
+using VrPlayer.DatabaseHelper;
+using VrPlayer.Environment;
+using VrPlayer.Example;
+using VrPlayer.Front;
+using VrPlayer.Input;
+using VrPlayer.Library;
+using VrPlayer.PlayController;
+using VrPlayer.UGUI;
+using VrPlayer.Views;
+using Xunit;
+using Db = VrPlayer.DatabaseHelper.DatabaseHelper;
+
+namespace VrPlayer.Tests
+{
+    public class MenuTests : TestScene
+    {
+        // A later start (the database file exists, so the main menu is on top).
+        public MenuTests() : base(false)
+        {
+            typeof(VrPlayer.PlayController.Player).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(VrPlayer.PlayController.MediaInfo).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            File.WriteAllBytes(Path.Combine(DataDir, "PlayerSqlite.db"), new byte[0]);
+        }
+
+        private static string Top
+        {
+            get { return ViewRoot.GetCurrentUiName(); }
+        }
+
+        // Video files (64 bytes each) in a new folder under /sdcard.
+        private string Videos(params string[] names)
+        {
+            string dir = SdcardFolder("menus");
+            foreach (string name in names)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(dir + "/" + name));
+                File.WriteAllBytes(dir + "/" + name, new byte[64]);
+            }
+            return dir;
+        }
+
+        private static void Start()
+        {
+            Build();
+            Frames(10);
+        }
+
+        private static void Send<T>(GameObject target, ExecuteEvents.EventFunction<T> function) where T : IEventSystemHandler
+        {
+            ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current) { pointerPress = target }, function);
+        }
+
+        // A tap on a list row: a press, then the drop on the same spot.
+        private static void Tap(GameObject row)
+        {
+            Send(row, ExecuteEvents.pointerDownHandler);
+            Send(row, ExecuteEvents.dropHandler);
+            Frames(2);
+        }
+
+        private static void Up(GameObject button)
+        {
+            Send(button, ExecuteEvents.pointerUpHandler);
+            Frames(2);
+        }
+
+        private static void Click(GameObject button)
+        {
+            Send(button, ExecuteEvents.pointerClickHandler);
+            Frames(2);
+        }
+
+        private static GameObject Find(GameObject root, string path)
+        {
+            return root.transform.Find(path).gameObject;
+        }
+
+        private static string Text(GameObject root, string path)
+        {
+            return root.transform.Find(path).GetComponent<Text>().text;
+        }
+
+        // The shown rows of a list, by name (a file path for the file lists).
+        private static List<GameObject> Rows(GameObject content)
+        {
+            return Enumerable.Range(0, content.transform.childCount).Select(i => content.transform.GetChild(i).gameObject)
+                .Where(row => row.activeSelf && row.name != "Template").ToList();
+        }
+
+        private static GameObject Row(GameObject content, string name)
+        {
+            return Rows(content).Single(row => row.name == name);
+        }
+
+        private static List<string> Playlist
+        {
+            get { return UGUI_PlayerController.playContext.playList.Select(p => p.path).ToList(); }
+        }
+
+        private static void BackKey()
+        {
+            EngineHost.SetKey(KeyCode.Escape, true);
+            Frames(1);
+            EngineHost.SetKey(KeyCode.Escape, false);
+            Frames(30);
+        }
+
+        private static GameObject VideoContent
+        {
+            get { return Find(SceneBuilder.VideoPanel, "Content"); }
+        }
+
+        private static UserSettingRecord User
+        {
+            get { return Db.UserSetting_GetFirstRecord(); }
+        }
+
+        private static void History(string file, string time, uint downloading = 0)
+        {
+            PlayHistory history = new PlayHistory();
+            history.InsertRecord(new PlayHistoryRecord { FileName = file, PlayTime = time, Downloading = downloading });
+            history.Close();
+        }
+
+        [Fact]
+        public void BackKeyViewsHeaderAndTabsNavigate()
+        {
+            Start();
+            Assert.Equal("UGUI_MainMenu", Top);
+            int quits = OVRManager.confirmQuitRequests;
+            BackKey();
+            Assert.Equal(quits + 1, OVRManager.confirmQuitRequests);
+
+            Click(Find(SceneBuilder.MainMenuView, "Setting"));
+            Assert.Equal("UGUI_Setting", Top);
+            Assert.False(SceneBuilder.MainMenuView.activeSelf);
+            ViewRoot.instance.OnClickUi(new UGUI_ConfirmationContext());
+            Assert.Equal("UGUI_Confirmation", Top);
+            BackKey();
+            Assert.Equal("UGUI_Setting", Top);
+            ViewRoot.instance.OnClickUi(new UGUI_ConfirmationContext());
+            ViewRoot.instance.Header();
+            Assert.Equal("UGUI_MainMenu", Top);
+            Assert.True(SceneBuilder.MainMenuView.activeSelf);
+            Assert.False(SceneBuilder.SettingView.activeSelf || SceneBuilder.ConfirmationView.activeSelf);
+            Assert.Equal(quits + 1, OVRManager.confirmQuitRequests);
+
+            // A key held past 0.75 s is no press.
+            Click(Find(SceneBuilder.MainMenuView, "Setting"));
+            EngineHost.SetKey(KeyCode.Escape, true);
+            Frames(60);
+            EngineHost.SetKey(KeyCode.Escape, false);
+            Frames(30);
+            Assert.Equal("UGUI_Setting", Top);
+            ViewRoot.instance.Header();
+
+            Assert.True(SceneBuilder.VideoPanel.activeSelf);
+            Assert.False(SceneBuilder.LocalPanel.activeSelf);
+            Up(SceneBuilder.LocalTab);
+            Assert.True(SceneBuilder.LocalPanel.activeSelf);
+            Assert.False(SceneBuilder.VideoPanel.activeSelf);
+            Assert.True(SceneBuilder.LocalTab.GetComponent<MutexButton>().selected);
+            Assert.False(SceneBuilder.VideoTab.GetComponent<MutexButton>().selected);
+            Up(SceneBuilder.InternetTab);
+            Assert.True(SceneBuilder.InternetPanel.activeSelf);
+            Assert.False(SceneBuilder.LocalPanel.activeSelf);
+            Assert.True(SceneBuilder.InternetTab.GetComponent<MutexButton>().selected);
+            Assert.False(SceneBuilder.LocalTab.GetComponent<MutexButton>().selected);
+            Up(SceneBuilder.VideoTab);
+            Assert.True(SceneBuilder.VideoPanel.activeSelf);
+            Assert.False(SceneBuilder.InternetPanel.activeSelf);
+        }
+
+        [Fact]
+        public void PointerShownWhileAViewIsUpAndClicksOutsideHideThePlayerOrOpenTheBrowser()
+        {
+            string a = Videos("a.mp4") + "/a.mp4";
+            Start();
+            Assert.True(PointerController.IsActivation());
+            Tap(Row(VideoContent, a));
+            Frames(10);
+            VRTK_ControllerEvents right = SceneBuilder.RightController.GetComponent<VRTK_ControllerEvents>();
+            right.OnTriggerPressed(new ControllerInteractionEventArgs());
+            right.OnTriggerReleased(new ControllerInteractionEventArgs());
+            Frames(15);
+            Assert.False(SceneBuilder.PlayerView.activeSelf);
+            Assert.False(PointerController.IsActivation());
+            right.OnTriggerPressed(new ControllerInteractionEventArgs());
+            Frames(15);
+            Assert.True(SceneBuilder.PlayerView.activeSelf);
+            Assert.True(PointerController.IsActivation());
+
+            // On the main menu a click outside goes to the browser panel while the browser screen is the one shown,
+            // from the controller that holds the pointer (its touchpad takes it from the headset).
+            ViewRoot.instance.Header();
+            EnvironmentVariable.screenType = "BROWSER";
+            right.OnTriggerPressed(new ControllerInteractionEventArgs());
+            Frames(2);
+            Assert.Equal("UGUI_MainMenu", Top);
+            right.OnTouchpadReleased(new ControllerInteractionEventArgs());
+            right.OnTriggerPressed(new ControllerInteractionEventArgs());
+            Frames(2);
+            Assert.Equal("UGUI_BrowserPanel", Top);
+        }
+
+        [Fact]
+        public void AllVideosListThumbnailsOnceHoverInfoAndTapPlaysList()
+        {
+            string dir = Videos("a.mp4", "b.mkv", "notes.txt");
+            string a = dir + "/a.mp4", b = dir + "/b.mkv";
+            Start();
+            Frames(60);
+            List<string> rows = Rows(VideoContent).Select(row => row.name).ToList();
+            Assert.Equal(EnvironmentVariable.allVideos, rows);
+            Assert.Contains(a, rows);
+            Assert.Contains(b, rows);
+            Assert.DoesNotContain(dir + "/notes.txt", rows);
+            LocalVideoRecord record = Db.LocalVideo_GetRecordByFileName(a);
+            Assert.Equal(64, record.FileSize);
+            Assert.True(ThumbnailHelper.instance.ExistThumbnailLocal(a));
+            Assert.NotNull(Find(Row(VideoContent, a), "Image").GetComponent<Image>().sprite.texture);
+            Assert.Equal("a.mp4", Text(Row(VideoContent, a), "Strip/Text"));
+
+            // The next start reads the thumbnail from the cache instead of making it again.
+            Restart();
+            Frames(60);
+            Assert.Equal(record.ThumbName, Db.LocalVideo_GetRecordByFileName(a).ThumbName);
+            Assert.Single(Db.LocalVideo_GetAllRecords().Where(r => r.FileName == a));
+            Assert.NotNull(Find(Row(VideoContent, a), "Image").GetComponent<Image>().sprite);
+
+            GameObject row = Row(VideoContent, b);
+            Send(row, ExecuteEvents.pointerEnterHandler);
+            Frames(10);
+            Assert.Equal(b, Text(SceneBuilder.VideoPanel, "Address/Text"));
+            Assert.Equal("b.mkv", Text(SceneBuilder.MediaContext, "MainInfoProgName/Value"));
+            Assert.Equal("1920X1080", Text(SceneBuilder.MediaContext, "MainInfoResolutionName/Value"));
+            Send(row, ExecuteEvents.pointerExitHandler);
+
+            Tap(row);
+            Frames(5);
+            Assert.Equal("UGUI_PlayerController", Top);
+            Assert.Equal(b, NativePlayer.Last.path);
+            Assert.Equal(EnvironmentVariable.allVideos, Playlist);
+        }
+
+        [Fact]
+        public void LocalFoldersBrowseBreadcrumbAndTapPlaysFolder()
+        {
+            string dir = Videos("a.mp4", "b.mp4", "sub/c.mp4", "notes.txt");
+            string folder = Path.GetFileName(dir);
+            Start();
+            Up(SceneBuilder.LocalTab);
+            GameObject content = Find(SceneBuilder.LocalPanel, "Content");
+            Assert.Contains(dir, Rows(content).Select(row => row.name));
+            Assert.Equal(new[] { "File", "sdcard" }, Crumbs());
+
+            Tap(Row(content, dir));
+            Assert.Equal(new[] { dir + "/a.mp4", dir + "/b.mp4", dir + "/sub" }, Rows(content).Select(row => row.name));
+            Assert.Equal(new[] { "File", "sdcard", folder }, Crumbs());
+            Assert.Equal(dir, EnvironmentVariable.defaultPath);
+            Assert.Equal("b.mp4", Text(Row(content, dir + "/b.mp4"), "Strip/Text"));
+
+            // The "sdcard" crumb goes back to /sdcard.
+            Click(CrumbObjects()[1]);
+            Assert.Equal(new[] { "File", "sdcard" }, Crumbs());
+            Assert.Contains(dir, Rows(content).Select(row => row.name));
+
+            Tap(Row(content, dir));
+            Tap(Row(content, dir + "/b.mp4"));
+            Frames(5);
+            Assert.Equal("UGUI_PlayerController", Top);
+            Assert.Equal(dir + "/b.mp4", NativePlayer.Last.path);
+            Assert.Equal(new[] { dir + "/a.mp4", dir + "/b.mp4" }, Playlist);
+        }
+
+        // The breadcrumb buttons of the address bar, each nested in the one before.
+        private static List<GameObject> CrumbObjects()
+        {
+            return SceneBuilder.AddressBar.GetComponentsInChildren<Button>().Select(button => button.gameObject).ToList();
+        }
+
+        private static List<string> Crumbs()
+        {
+            return CrumbObjects().Select(crumb => crumb.name).ToList();
+        }
+
+        [Fact]
+        public void RecentListsNewestFirstHoverInfoDeleteAndTapPlays()
+        {
+            string dir = Videos("a.mp4", "b.mp4", "c.mp4");
+            string a = dir + "/a.mp4", b = dir + "/b.mp4", c = dir + "/c.mp4";
+            Start();
+            History(a, "2020-01-01 10:00:00");
+            History(b, "2020-01-02 10:00:00");
+            History(c, "2020-01-03 10:00:00", 1);
+            ViewRoot.instance.OnClickUi(new UGUI_SettingContext());
+            ViewRoot.instance.Header();
+            Frames(3);
+            GameObject content = Find(SceneBuilder.RecentList, "Content");
+            Assert.Equal(new[] { b, a }, Rows(content).Select(row => row.name));
+            Assert.Equal("b.mp4", Text(Row(content, b), "Strip/Text"));
+
+            // Hover: the delete key shows; the media info comes.
+            GameObject row = Row(content, a);
+            Send(row, ExecuteEvents.pointerEnterHandler);
+            Frames(10);
+            Assert.True(Find(row, "DeleteButton").activeSelf);
+            Assert.Equal("a.mp4", Text(SceneBuilder.MediaContext, "MainInfoProgName/Value"));
+            Assert.Equal("1920X1080", Text(SceneBuilder.MediaContext, "MainInfoResolutionName/Value"));
+            Send(row, ExecuteEvents.pointerExitHandler);
+            Assert.False(Find(row, "DeleteButton").activeSelf);
+
+            Send(row, ExecuteEvents.pointerEnterHandler);
+            Click(Find(row, "DeleteButton"));
+            Assert.Equal(new[] { b }, Rows(content).Select(r => r.name));
+            Assert.Null(Db.PlayHistory_GetRecordByName(a));
+
+            Tap(Row(content, b));
+            Frames(5);
+            Assert.Equal("UGUI_PlayerController", Top);
+            Assert.Equal(b, NativePlayer.Last.path);
+            Assert.Equal(new[] { c, b }, Playlist);
+            Assert.False(UGUI_PlayerController.playContext.playList[0].complete);
+        }
+
+        // Plays the file from the video list in side-by-side 3D, then opens the settings over the player.
+        private static void PlayThenSettings(string file)
+        {
+            Tap(Row(VideoContent, file));
+            Frames(10);
+            Click(Find(SceneBuilder.PlayerView, "UGUI_MainController/Video3DMode"));
+            Click(Find(SceneBuilder.PlayerView, "SecondLevel/3DSelect/LeftRight"));
+            ViewRoot.instance.OnClickUi(new UGUI_SettingContext());
+            Frames(2);
+        }
+
+        private static Slider Bar(string name)
+        {
+            return Find(SceneBuilder.SettingView, name + "Bar").GetComponentInChildren<Slider>();
+        }
+
+        private static Transform MainScreen
+        {
+            get { return SceneBuilder.Environment.transform.Find("PanelScreenController/MainScreen"); }
+        }
+
+        [Fact]
+        public void SettingsSlidersAndLocksReachPlayerComfirmStoresUserReloads()
+        {
+            string a = Videos("a.mp4") + "/a.mp4";
+            Start();
+            PlayThenSettings(a);
+            Assert.Equal("UGUI_Setting", Top);
+            Bar("Brightness").value = 0.8f;
+            Bar("Contrast").value = 0.7f;
+            Bar("Tinge").value = 0.6f;
+            Bar("Sample").value = 0.9f;
+            Material video = MainScreen.GetComponent<Renderer>().materials[0];
+            Assert.Equal(1.9f, video.GetFloat("_Brightness"), 3);
+            Assert.Equal(1.2f, video.GetFloat("_Contrast"), 3);
+            Assert.Equal(1.1f, video.GetFloat("_Saturation"), 3);
+            Click(Find(SceneBuilder.SettingView, "ExchangeBox/Lock"));
+            Assert.Equal(11, MainScreen.gameObject.layer);    // swapped while the menu shows the video flat
+            ProgramSettingRecord program = Db.ProgSetting_GetRecordByFileName(a);
+            Assert.Equal(new object[] { 80, 70, 60, 90, true, true },
+                new object[] { (int)program.Brightness, (int)program.Contrast, (int)program.Tinge, (int)program.Sample, program.Exchange, program.Modified });
+
+            // The keyboard type is the nine-key one only on the Vive: here its lock stays off.
+            Click(Find(SceneBuilder.SettingView, "KeyboardBox/Lock"));
+            Assert.Equal(0, User.KeyboardType);
+            Assert.Equal(InputMethodMode.WorldKeyboard, VrPlayer.Input.InputMethodManager.m_Instance.methodManager);
+
+            Assert.Equal(50, User.Brightness);
+            Up(Find(SceneBuilder.SettingView, "Comfirm"));
+            Assert.Equal(new object[] { 80, 70, 60, 90, true }, new object[] { (int)User.Brightness, (int)User.Contrast, (int)User.Tinge, (int)User.Sample, User.Exchange });
+
+            Bar("Brightness").value = 0.2f;
+            Assert.Equal(20, Db.ProgSetting_GetRecordByFileName(a).Brightness);
+            Up(Find(SceneBuilder.SettingView, "User"));
+            Assert.Equal(0.8f, Bar("Brightness").value, 3);
+            Assert.Equal(1.9f, video.GetFloat("_Brightness"), 3);
+
+            Up(Find(SceneBuilder.SettingView, "System"));
+            Assert.Equal("UGUI_Confirmation", Top);
+        }
+
+        [Fact]
+        public void LanguagePickRelabelsAndIsStored()
+        {
+            Start();
+            Click(Find(SceneBuilder.MainMenuView, "Setting"));
+            Up(Find(SceneBuilder.SettingView, "LanguageBox/Value"));
+            Assert.True(SceneBuilder.LanguageBox.activeSelf);
+            GameObject content = Find(SceneBuilder.LanguageBox, "Content");
+            Assert.Equal(MenuOptionString.mappingTable.Keys, Rows(content).Select(row => row.name));
+            Assert.Equal("Deutsch", Text(Row(content, "German"), "Text"));
+
+            Tap(Row(content, "German"));
+            Assert.False(SceneBuilder.LanguageBox.activeSelf);
+            Assert.Equal(LanguageType.German, MenuOptionString.GetCurrentLangType());
+            Assert.Equal((int)LanguageType.German, User.Language);
+            Assert.Equal("Helligkeit", Text(SceneBuilder.SettingView, "BrightnessBar/SettingBrightnessName"));
+            Assert.Equal(MenuOptionString.m_CurrentLanguage.setting, Text(SceneBuilder.SettingView, "SettingHeadlineName"));
+            Assert.Equal(MenuOptionString.m_CurrentLanguage.local, Text(SceneBuilder.LocalTab, "MainLocalName"));
+            Assert.Equal("Deutsch", Text(SceneBuilder.SettingView, "LanguageBox/Value/Text"));
+            Assert.Equal("Meeresboden", Text(SceneBuilder.SettingView, "BackgroundBox/Value/Text"));
+
+            // The next start speaks German.
+            Restart();
+            Frames(3);
+            Assert.Equal("Helligkeit", Text(SceneBuilder.SettingView, "BrightnessBar/SettingBrightnessName"));
+        }
+
+        [Fact]
+        public void AspectAndBackgroundAppliedAndStored()
+        {
+            string a = Videos("a.mp4") + "/a.mp4";
+            Start();
+            PlayThenSettings(a);
+            Up(Find(SceneBuilder.SettingView, "RatioBox/Value"));
+            Assert.True(SceneBuilder.RatioBox.activeSelf);
+            Assert.Equal(MenuOptionString.m_CurrentLanguage.auto, Text(SceneBuilder.RatioBox, "Aspect_Auto/Label"));
+            Up(Find(SceneBuilder.RatioBox, "Aspect_221"));
+            Frames(10);
+            Assert.False(SceneBuilder.RatioBox.activeSelf);
+            Assert.Equal("2.2:1", Text(SceneBuilder.SettingView, "RatioBox/Value/Text"));
+            Assert.Equal(3, Db.ProgSetting_GetRecordByFileName(a).Ratio);
+            Assert.Equal(2.21f, Mathf.Abs(MainScreen.localScale.x / MainScreen.localScale.y), 3);
+
+            Up(Find(SceneBuilder.SettingView, "BackgroundBox/Value"));
+            GameObject content = Find(SceneBuilder.BackgroundBox, "Content");
+            Assert.Equal(SystemDefaultConfig.backgroundsName, Rows(content).Select(row => row.name));
+            Tap(Row(content, "Garden"));
+            Assert.False(SceneBuilder.BackgroundBox.activeSelf);
+            Assert.Equal("Garden", BackgroundSwitch.curBackground);
+            Assert.True(Find(SceneBuilder.Initialise, "Garden").activeSelf);
+            Assert.False(Find(SceneBuilder.Initialise, "Seafloor").activeSelf);
+            Assert.Equal("Garden", User.Background);
+            Assert.Equal("Garden", Text(SceneBuilder.SettingView, "BackgroundBox/Value/Text"));
+        }
+
+        [Fact]
+        public void FactoryResetRemakesDatabaseAndGoesHomeNegativeGoesBack()
+        {
+            string a = Videos("a.mp4") + "/a.mp4";
+            Start();
+            History(a, "2020-01-01 10:00:00");
+            UserSettingRecord user = User;
+            user.Brightness = 80;
+            Db.UserSetting_UpdateRecord(user);
+            Vector3 home = MainScreen.position;
+            MainScreen.position = home + new Vector3(0, 3, 0);
+            Click(Find(SceneBuilder.MainMenuView, "Setting"));
+            Up(Find(SceneBuilder.SettingView, "System"));
+            Assert.Equal("UGUI_Confirmation", Top);
+            Up(Find(SceneBuilder.ConfirmationView, "Negative"));
+            Assert.Equal("UGUI_Setting", Top);
+            Assert.NotNull(Db.PlayHistory_GetRecordByName(a));
+
+            Up(Find(SceneBuilder.SettingView, "System"));
+            Up(Find(SceneBuilder.ConfirmationView, "Definite"));
+            Assert.Equal("UGUI_MainMenu", Top);
+            Assert.Null(Db.PlayHistory_GetRecordByName(a));
+            Assert.Equal(50, User.Brightness);
+            Assert.True(home == MainScreen.position);
+        }
+
+        [Fact]
+        public void MissingFileInRecentShowsToastForTwoSeconds()
+        {
+            string gone = Videos() + "/gone.mp4";
+            Start();
+            History(gone, "2020-01-01 10:00:00");
+            ViewRoot.instance.OnClickUi(new UGUI_SettingContext());
+            ViewRoot.instance.Header();
+            Frames(3);
+            Tap(Row(Find(SceneBuilder.RecentList, "Content"), gone));
+            Frames(6);
+            GameObject message = Find(SceneBuilder.MessageBox, "Message");
+            Assert.True(message.activeSelf);
+            Assert.Equal(MenuOptionString.m_CurrentLanguage.filePrompt, message.GetComponent<Text>().text);
+            Assert.Equal("UGUI_MainMenu", Top);
+            Frames(120);
+            Assert.False(message.activeSelf);
+        }
+    }
+}

@@ -1,0 +1,257 @@
+// Test base: each test starts from an empty engine, its own data folder and the scene built by SceneBuilder.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using VrPlayer.Example;
+using VrPlayer.Views;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace VrPlayer.Tests
+{
+    public abstract class TestScene : IDisposable
+    {
+        // The test's own persistent data folder (VRPLAYER_DATA).
+        protected readonly string DataDir;
+        private readonly List<string> m_SdcardFolders = new List<string>();
+        private readonly List<TestHttp> m_Servers = new List<TestHttp>();
+
+        // build: false lets a test prepare files or data before it calls Build() itself.
+        protected TestScene(bool build = true)
+        {
+            EngineHost.Reset();
+            ResetStatics();
+            DataDir = Path.Combine(Path.GetTempPath(), "vrplayer-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(DataDir);
+            System.Environment.SetEnvironmentVariable("VRPLAYER_DATA", DataDir);
+            if (build)
+            {
+                Build();
+            }
+        }
+
+        protected static void Build()
+        {
+            SceneBuilder.Build();
+        }
+
+        // Runs n frames of dt seconds each.
+        protected static void Frames(int n, float dt = 1f / 60f)
+        {
+            for (int i = 0; i < n; i++)
+            {
+                EngineHost.RunFrame(dt);
+            }
+        }
+
+        // Builds the scene again over the same data folder, as the next start of the program does.
+        protected static void Restart()
+        {
+            EngineHost.Reset();
+            ResetStatics();
+            SceneBuilder.Build();
+        }
+
+        // A new folder /sdcard/<name>-<id> (the device storage the code names), removed after the test.
+        protected string SdcardFolder(string name = "vrtest")
+        {
+            string dir = "/sdcard/" + name + "-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Directory.CreateDirectory(dir);
+            m_SdcardFolders.Add(dir);
+            return dir;
+        }
+
+        // A web server on 127.0.0.1 for this test; stopped after the test.
+        protected TestHttp Serve()
+        {
+            TestHttp server = new TestHttp();
+            m_Servers.Add(server);
+            return server;
+        }
+
+        public virtual void Dispose()
+        {
+            EngineHost.Reset();
+            foreach (TestHttp server in m_Servers)
+            {
+                server.Dispose();
+            }
+            foreach (string dir in m_SdcardFolders.Where(Directory.Exists))
+            {
+                Directory.Delete(dir, true);
+            }
+            try
+            {
+                Directory.Delete(DataDir, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+
+        // The program keeps singletons and registries in statics: after an engine reset, drop what points at destroyed
+        // objects (fields set to null, entries removed from lists and dictionaries, handlers removed from delegates).
+        private static void ResetStatics()
+        {
+            VrPlayer.Front.MenuOptionString.ChooseLanguage(VrPlayer.Front.LanguageType.English);    // a new process speaks English
+            BackgroundSwitch.SetBackground(SystemDefaultConfig.defaultBackground);                  // and shows the default background
+            BackgroundSwitch.SetLightSystemStatus(true);
+            const BindingFlags flags = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            foreach (Type type in typeof(ViewRoot).Assembly.GetTypes())
+            {
+                if (type.ContainsGenericParameters || (type.Namespace ?? "").StartsWith("UnityEngine"))
+                {
+                    continue;
+                }
+                foreach (FieldInfo field in type.GetFields(flags).Where(f => !f.IsLiteral))
+                {
+                    object value;
+                    try
+                    {
+                        value = field.GetValue(null);
+                    }
+                    catch (Exception)
+                    {
+                        continue;    // a static constructor that cannot run here
+                    }
+                    if (value is UnityEngine.Object unityObject && !unityObject && !field.IsInitOnly)
+                    {
+                        field.SetValue(null, null);
+                    }
+                    else if (value is IDictionary dictionary)
+                    {
+                        foreach (object key in dictionary.Keys.Cast<object>().Where(k => Dead(k) || Dead(dictionary[k])).ToList())
+                        {
+                            dictionary.Remove(key);
+                        }
+                    }
+                    else if (value is IList list && !list.IsFixedSize)
+                    {
+                        for (int i = list.Count - 1; i >= 0; i--)
+                        {
+                            if (Dead(list[i]))
+                            {
+                                list.RemoveAt(i);
+                            }
+                        }
+                    }
+                    else if (value is Delegate handlers && !field.IsInitOnly)
+                    {
+                        Delegate[] live = handlers.GetInvocationList().Where(d => !Dead(d.Target)).ToArray();
+                        field.SetValue(null, Delegate.Combine(live));
+                    }
+                }
+            }
+        }
+
+        private static bool Dead(object value)
+        {
+            return value is UnityEngine.Object unityObject && !unityObject;
+        }
+    }
+
+    // A tiny web server on 127.0.0.1: serves the given paths with the given content type and bytes (404 otherwise)
+    // and records the paths asked.
+    public sealed class TestHttp : IDisposable
+    {
+        private readonly HttpListener m_Listener = new HttpListener();
+        private readonly Dictionary<string, KeyValuePair<string, byte[]>> m_Files = new Dictionary<string, KeyValuePair<string, byte[]>>();
+        public readonly List<string> Requests = new List<string>();
+        public readonly string Root;
+
+        public TestHttp()
+        {
+            for (int attempt = 0; ; attempt++)
+            {
+                int port = new System.Random().Next(20000, 60000);
+                try
+                {
+                    m_Listener.Prefixes.Clear();
+                    m_Listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+                    m_Listener.Start();
+                    Root = "http://127.0.0.1:" + port;
+                    break;
+                }
+                catch (HttpListenerException) when (attempt < 20)
+                {
+                }
+            }
+            new Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        public TestHttp Add(string path, string contentType, byte[] body)
+        {
+            lock (m_Files)
+            {
+                m_Files[path] = new KeyValuePair<string, byte[]>(contentType, body);
+            }
+            return this;
+        }
+
+        public TestHttp Add(string path, string contentType, string body)
+        {
+            return Add(path, contentType, System.Text.Encoding.UTF8.GetBytes(body));
+        }
+
+        public string Url(string path)
+        {
+            return Root + path;
+        }
+
+        private void Serve()
+        {
+            while (m_Listener.IsListening)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = m_Listener.GetContext();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                KeyValuePair<string, byte[]> file;
+                bool found;
+                lock (m_Files)
+                {
+                    Requests.Add(context.Request.Url.AbsolutePath);
+                    found = m_Files.TryGetValue(context.Request.Url.AbsolutePath, out file);
+                }
+                try
+                {
+                    context.Response.StatusCode = found ? 200 : 404;
+                    if (found)
+                    {
+                        context.Response.ContentType = file.Key;
+                        context.Response.ContentLength64 = file.Value.Length;
+                        context.Response.OutputStream.Write(file.Value, 0, file.Value.Length);
+                    }
+                    context.Response.Close();
+                }
+                catch (Exception)
+                {
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                m_Listener.Stop();
+                m_Listener.Close();
+            }
+            catch (Exception)
+            {
+            }
+        }
+    }
+}
