@@ -29,7 +29,7 @@ namespace VrPlayer.Example
             GameObject progress = Add(left, "Progress");
             BrowserButton(progress, "Refresh");
             Add(BrowserButton(progress, "Stop"), "Loading").SetActive(false);
-            GameObject bar = Add(view, "AddressBar", ProgramType("VrPlayer.UGUI.BrowserPanelAddressInput"));
+            GameObject bar = Add(view, "AddressBar", typeof(BrowserPanelAddressInput));
             Add(BrowserButton(bar, "Address"), "Text", typeof(Text));
             BrowserButton(bar, "Enter");
             BrowserButton(bar, "Go");

@@ -2,7 +2,6 @@
 // made the tables and before any view), the browser page's download list with its clear box and tab, and the download
 // location box in the browser settings ("BrowserSetting/DownloadSetting", which BrowserSettingSwitch hides at start and
 // DownloadPathManager shows on the first click of its button).
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 using VrPlayer.Browser;
@@ -102,10 +101,9 @@ namespace VrPlayer.Example
             GameObject fieldTemplate = Add(panel, "FieldTemplate", typeof(RectTransform), typeof(Image), typeof(Button));
             fieldTemplate.SetActive(false);
             FittedText(fieldTemplate, "Text");
-            Type fieldType = ProgramType("VrPlayer.UGUI.DownloadPathField");
-            Component fieldScript = fieldTemplate.AddComponent(fieldType);
-            fieldType.GetField("arrowTemplate").SetValue(fieldScript, Add(fieldTemplate, "Arrow", typeof(Image)));
-            fieldType.GetField("controllerObject").SetValue(fieldScript, field);
+            DownloadPathField fieldScript = fieldTemplate.AddComponent<DownloadPathField>();
+            fieldScript.arrowTemplate = Add(fieldTemplate, "Arrow", typeof(Image));
+            fieldScript.controllerObject = field;
 
             GameObject scroll = Add(panel, "Scroll View", typeof(RectTransform), typeof(ScrollRect));
             GameObject grid = Add(scroll, "Content", typeof(GridLayoutGroup));
@@ -138,7 +136,7 @@ namespace VrPlayer.Example
         // A text that ContentImmediate measures (its ContentSizeFitter beside it).
         private static void FittedText(GameObject parent, string name)
         {
-            Add(parent, name, typeof(Text), typeof(ContentSizeFitter), ProgramType("VrPlayer.UGUI.ContentImmediate"));
+            Add(parent, name, typeof(Text), typeof(ContentSizeFitter), typeof(ContentImmediate));
         }
     }
 }

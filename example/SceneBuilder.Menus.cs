@@ -50,10 +50,9 @@ namespace VrPlayer.Example
             GameObject arrow = Add(crumb, "Arrow", typeof(Image));
             arrow.GetComponent<RectTransform>().sizeDelta = new Vector2(20, 40);
             arrow.SetActive(false);
-            Type opt = ProgramType("VrPlayer.UGUI.AddressFieldOpt");
-            Component field = crumb.AddComponent(opt);
-            Set(field, "arrowTemplate", arrow);
-            Set(field, "controllerObject", AddressBar);
+            AddressFieldOpt field = crumb.AddComponent<AddressFieldOpt>();
+            field.arrowTemplate = arrow;
+            field.controllerObject = AddressBar;
             AddressBar.AddComponent<AddressController>().buttonTemplate = crumb;
             content = Add(LocalPanel, "Content", typeof(LocalDisplayContent));
             Row(content, typeof(LocalItemHandler), "m_ControllerPanel", PlayerView, "m_MainMenu", menu, "addressField", AddressBar);
@@ -81,14 +80,13 @@ namespace VrPlayer.Example
             Strip(recent);
             Add(recent, "DeleteButton", typeof(Image), typeof(Button)).GetComponent<RectTransform>().sizeDelta = new Vector2(80, 60);
             recent.transform.Find("DeleteButton").gameObject.SetActive(false);
-            Component history = RecentList.AddComponent(ProgramType("VrPlayer.UGUI.HistoryItemsHandler"));
-            ContentItemHandler list = (ContentItemHandler)history;
-            list.contentObject = recentContent;
-            list.template = recent;
-            list.scrollView = RecentList;
-            Set(history, "mediaContextObj", MediaContext);
-            Set(history, "playControlPanel", PlayerView);
-            Set(history, "mainMenu", menu);
+            HistoryItemsHandler history = RecentList.AddComponent<HistoryItemsHandler>();
+            history.contentObject = recentContent;
+            history.template = recent;
+            history.scrollView = RecentList;
+            history.mediaContextObj = MediaContext;
+            history.playControlPanel = PlayerView;
+            history.mainMenu = menu;
         }
 
         static partial void BuildSettings()
@@ -108,7 +106,7 @@ namespace VrPlayer.Example
                 Label(box, "Setting" + lockBox + "Name");
                 GameObject slider = Add(box, "Lock", typeof(Image), typeof(Scrollbar));
                 slider.GetComponent<Scrollbar>().targetGraphic = Add(slider, "Handle", typeof(Image)).GetComponent<Image>();
-                slider.AddComponent(ProgramType("SliderLock"));
+                slider.AddComponent<SliderLock>();
             }
             foreach (string valueBox in new[] { "Language", "Ratio", "Background" })
             {

@@ -18,8 +18,7 @@ namespace VrPlayer.Example
         static partial void BuildPlayer()
         {
             PlayControlObject = Add(Managers, "PlayControl", typeof(PlayControl));
-            Type padType = ProgramType("VrPlayer.PlayController.PlayerPadControl");
-            padType.GetField("playPanel").SetValue(Add(Managers, "PlayerPadControl", padType).GetComponent(padType), PlayerView);
+            Add(Managers, "PlayerPadControl", typeof(PlayerPadControl)).GetComponent<PlayerPadControl>().playPanel = PlayerView;
 
             UGUI_PlayerController player = PlayerView.AddComponent<UGUI_PlayerController>();
             player.device = VRTK_DeviceFinder.Devices.MainCamera;
@@ -43,7 +42,7 @@ namespace VrPlayer.Example
 
             GameObject progress = Add(main, "Progress");
             Add(progress, "StartText", typeof(Text));
-            GameObject bar = Add(progress, "ProgressBar", typeof(Image), ProgramType("VrPlayer.UGUI.ProcessSlider"));
+            GameObject bar = Add(progress, "ProgressBar", typeof(Image), typeof(ProcessSlider));
             ((Slider)bar.GetComponent<Slider>()).targetGraphic = bar.GetComponent<Image>();
             Add(Add(bar, "Background", typeof(Image)), "Download", typeof(Image));
             Add(progress, "EndText", typeof(Text));

@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using VRTK;
 using VrPlayer.Environment;
+using VrPlayer.Front;
 using VrPlayer.Input;
 using VrPlayer.Output;
 using VrPlayer.SDK;
@@ -56,12 +57,6 @@ namespace VrPlayer.Example
                 }
             }
             return go;
-        }
-
-        // A type of the program's assembly by full name (for its internal classes).
-        public static Type ProgramType(string fullName)
-        {
-            return typeof(ViewRoot).Assembly.GetType(fullName, true);
         }
 
         static partial void BuildScreens();
@@ -139,7 +134,7 @@ namespace VrPlayer.Example
             Add(MessageBox, "Message", typeof(Text)).SetActive(false);
 
             ViewRootObject = Add(null, "ViewRoot", typeof(RectTransform), typeof(ViewRoot), typeof(InputMethodManager),
-                ProgramType("VrPlayer.Front.ItemsTitle"));
+                typeof(ItemsTitle));
             ViewRootObject.GetComponent<InputMethodManager>().enabled = false;
             MainMenuView = View("UGUI_MainMenu", typeof(UGUI_MainMenuView));
             BrowserPanelView = View("UGUI_BrowserPanel", typeof(UGUI_BrowserPanelView));

@@ -3,8 +3,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using com.alnelix.vrbrowser;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -78,12 +76,10 @@ namespace VrPlayer.Tests
         // start before its end, as with a page that takes more than a poll to load.
         private void Load(Action action)
         {
-            object gate = typeof(TestHttp).GetField("m_Files", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_Http);
-            lock (gate)
-            {
-                action();
-                Frames(10);
-            }
+            m_Http.Gate.Reset();
+            action();
+            Frames(10);
+            m_Http.Gate.Set();
             Settle();
         }
 
@@ -174,14 +170,12 @@ namespace VrPlayer.Tests
             OpenPanel();
             Transform loading = Panel.Find("Left/Progress/Stop/Loading");
 
-            object gate = typeof(TestHttp).GetField("m_Files", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_Http);
-            lock (gate)
-            {
-                Go("/a");
-                Frames(10);
-                Assert.True(loading.gameObject.activeSelf);
-                Assert.Equal("Stop", loading.parent.parent.GetChild(1).name);
-            }
+            m_Http.Gate.Reset();
+            Go("/a");
+            Frames(10);
+            Assert.True(loading.gameObject.activeSelf);
+            Assert.Equal("Stop", loading.parent.parent.GetChild(1).name);
+            m_Http.Gate.Set();
             Settle();
             Assert.Equal("Page a", Web.getTitle());
             Assert.False(loading.gameObject.activeSelf);
@@ -193,19 +187,18 @@ namespace VrPlayer.Tests
             Assert.Equal(Url("/a"), PanelAddress);
             Load(() => Tool("Left/Forward"));
             Assert.Equal(Url("/b"), PanelAddress);
-            int asked = m_Http.Requests.Count(path => path == "/b");
+            int asked = m_Http.Asked("/b");
             Load(() => Tool("Left/Progress/Refresh"));
-            Assert.Equal(asked + 1, m_Http.Requests.Count(path => path == "/b"));
+            Assert.Equal(asked + 1, m_Http.Asked("/b"));
             Load(() => Tool("Left/Home"));
             Assert.Equal(Url("/home"), PanelAddress);
 
-            lock (gate)
-            {
-                Tool("Left/Home");
-                Frames(10);
-                Tool("Left/Progress/Stop");
-                Frames(10);
-            }
+            m_Http.Gate.Reset();
+            Tool("Left/Home");
+            Frames(10);
+            Tool("Left/Progress/Stop");
+            Frames(10);
+            m_Http.Gate.Set();
             Assert.Equal((int)LoadStatus.END, Web.getLoadStatus());
             Assert.False(loading.gameObject.activeSelf);
             Assert.Equal("Refresh", loading.parent.parent.GetChild(1).name);

@@ -1,12 +1,10 @@
 // Tests of the downloads: a page that answers with a file, the download list, play while downloading, the download
-// location; files come from this file's web server, which can hold the second half of its answers.
+// location; files come from the test's web server, which can hold the second half of its answers.
 using System;
 using System.Collections;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
@@ -27,7 +25,7 @@ namespace VrPlayer.Tests
 {
     public class DownloadTests : TestScene
     {
-        private readonly FileHttp m_Http = new FileHttp();
+        private readonly TestHttp m_Http;
         private readonly string m_Root;     // the download path
         private readonly string m_Site;     // its folder for the test server's files
         private readonly byte[] m_Video = Enumerable.Range(0, 200000).Select(i => (byte)i).ToArray();
@@ -36,8 +34,7 @@ namespace VrPlayer.Tests
         // folder of this test.
         public DownloadTests() : base(false)
         {
-            ClearBlocks();
-            m_Http.Add("/home", "text/html", new byte[0]);
+            m_Http = Serve().Add("/home", "text/html", new byte[0]);
             Build();
             Frames(2);
             Restart();
@@ -46,21 +43,6 @@ namespace VrPlayer.Tests
             m_Root = SdcardFolder("dltest");
             m_Site = Path.Combine(m_Root, "127.0.0.1");
             EnvironmentVariable.downloadPath = m_Root;
-        }
-
-        public override void Dispose()
-        {
-            m_Http.Gate.Set();
-            m_Http.Dispose();
-            ClearBlocks();
-            base.Dispose();
-        }
-
-        // The running downloads are kept in statics of the process; a new process has none.
-        private static void ClearBlocks()
-        {
-            ((IDictionary)typeof(DownloadManager).GetField("downloadBlocks", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-            ((IList)typeof(DownloadBase).GetField("downloadBlocks", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         }
 
         // Runs frames (with real time between them for the transfers) until done holds.
@@ -336,109 +318,6 @@ namespace VrPlayer.Tests
             Frames(45, 0.05f);
             Assert.False(SceneBuilder.DownloadPath.activeSelf);
             Assert.True(SceneBuilder.Downloads.activeSelf);
-        }
-
-        // A web server on 127.0.0.1 that answers each request on its own thread; a file other than a page sends its
-        // first half, then waits for Gate before the rest.
-        private sealed class FileHttp : IDisposable
-        {
-            private readonly HttpListener m_Listener = new HttpListener();
-            private readonly ConcurrentDictionary<string, KeyValuePair<string, byte[]>> m_Files = new ConcurrentDictionary<string, KeyValuePair<string, byte[]>>();
-            private readonly ConcurrentDictionary<string, int> m_Asked = new ConcurrentDictionary<string, int>();
-            public readonly ManualResetEventSlim Gate = new ManualResetEventSlim(true);
-            public readonly string Root;
-
-            public FileHttp()
-            {
-                for (int attempt = 0; ; attempt++)
-                {
-                    int port = new System.Random().Next(20000, 60000);
-                    try
-                    {
-                        m_Listener.Prefixes.Clear();
-                        m_Listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-                        m_Listener.Start();
-                        Root = "http://127.0.0.1:" + port;
-                        break;
-                    }
-                    catch (HttpListenerException) when (attempt < 20)
-                    {
-                    }
-                }
-                new Thread(() =>
-                {
-                    while (m_Listener.IsListening)
-                    {
-                        try
-                        {
-                            HttpListenerContext context = m_Listener.GetContext();
-                            ThreadPool.QueueUserWorkItem(_ => Answer(context));
-                        }
-                        catch (Exception)
-                        {
-                            return;
-                        }
-                    }
-                }) { IsBackground = true }.Start();
-            }
-
-            public FileHttp Add(string path, string type, byte[] body)
-            {
-                m_Files[path] = new KeyValuePair<string, byte[]>(type, body);
-                return this;
-            }
-
-            public void Remove(string path)
-            {
-                m_Files.TryRemove(path, out _);
-            }
-
-            public int Asked(string path)
-            {
-                return m_Asked.TryGetValue(path, out int count) ? count : 0;
-            }
-
-            private void Answer(HttpListenerContext context)
-            {
-                string path = context.Request.Url.AbsolutePath;
-                m_Asked.AddOrUpdate(path, 1, (_, n) => n + 1);
-                try
-                {
-                    if (!m_Files.TryGetValue(path, out KeyValuePair<string, byte[]> file))
-                    {
-                        context.Response.StatusCode = 404;
-                    }
-                    else
-                    {
-                        int half = file.Value.Length / 2;
-                        context.Response.ContentType = file.Key;
-                        context.Response.ContentLength64 = file.Value.Length;
-                        context.Response.OutputStream.Write(file.Value, 0, half);
-                        context.Response.OutputStream.Flush();
-                        if (file.Key != "text/html")
-                        {
-                            Gate.Wait(30000);
-                        }
-                        context.Response.OutputStream.Write(file.Value, half, file.Value.Length - half);
-                    }
-                    context.Response.Close();
-                }
-                catch (Exception)
-                {
-                }
-            }
-
-            public void Dispose()
-            {
-                try
-                {
-                    m_Listener.Stop();
-                    m_Listener.Close();
-                }
-                catch (Exception)
-                {
-                }
-            }
         }
     }
 }

@@ -28,8 +28,6 @@ namespace VrPlayer.Tests
         // A later start (the database file exists, so the main menu is on top).
         public MenuTests() : base(false)
         {
-            typeof(VrPlayer.PlayController.Player).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            typeof(VrPlayer.PlayController.MediaInfo).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             File.WriteAllBytes(Path.Combine(DataDir, "PlayerSqlite.db"), new byte[0]);
         }
 

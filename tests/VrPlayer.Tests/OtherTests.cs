@@ -31,9 +31,6 @@ namespace VrPlayer.Tests
     {
         public OtherTests() : base(false)
         {
-            // Player and MediaInfo keep plain singletons over objects of the engine: start them anew as the program does.
-            typeof(Player).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            typeof(MediaInfo).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         [Theory]
@@ -46,56 +43,52 @@ namespace VrPlayer.Tests
             string md5 = Convert.ToHexString(MD5.HashData(package));
             string cwd = Directory.GetCurrentDirectory();
             string[] urls = { ConfigFile.serverVersionUrl, ConfigFile.serverPkgUrl, ConfigFile.serverMd5Url };
-            using (RangeServer server = new RangeServer())
+            TestHttp server = Serve().Add("/v/Version.txt", "text/plain", "2.0.1\r\n").Add("/v/AlneLixInstaller.exe", "application/octet-stream", package);
+            // md5sum style: the hash, spaces and the file name (more than the 32 characters kept).
+            server.Add("/v/MD5.txt", "text/plain", (md5Matches ? md5 : new string('0', 32)) + "  AlneLixInstaller.exe");
+            string store = Path.Combine(DataDir, "UpdaterFolder");
+            string pkg = Path.Combine(store, "AlneLixInstaller.exe");
+            try
             {
-                server.Files["/v/Version.txt"] = System.Text.Encoding.UTF8.GetBytes("2.0.1\r\n");
-                // md5sum style: the hash, spaces and the file name (more than the 32 characters kept).
-                server.Files["/v/MD5.txt"] = System.Text.Encoding.UTF8.GetBytes((md5Matches ? md5 : new string('0', 32)) + "  AlneLixInstaller.exe");
-                server.Files["/v/AlneLixInstaller.exe"] = package;
-                string store = Path.Combine(DataDir, "UpdaterFolder");
-                string pkg = Path.Combine(store, "AlneLixInstaller.exe");
-                try
+                Directory.SetCurrentDirectory(DataDir);
+                File.WriteAllText("Version.txt", localVersion);
+                Directory.CreateDirectory(store);
+                File.WriteAllBytes(pkg, package.Take(1200).ToArray());    // an earlier, broken-off download
+                ConfigFile.serverVersionUrl = server.Root + "/v/Version.txt";
+                ConfigFile.serverPkgUrl = server.Root + "/v/AlneLixInstaller.exe";
+                ConfigFile.serverMd5Url = server.Root + "/v/MD5.txt";
+                new GameObject("Updater").AddComponent<PackageDownload>();
+                if (localVersion == "2.0.1")
                 {
-                    Directory.SetCurrentDirectory(DataDir);
-                    File.WriteAllText("Version.txt", localVersion);
-                    Directory.CreateDirectory(store);
-                    File.WriteAllBytes(pkg, package.Take(1200).ToArray());    // an earlier, broken-off download
-                    ConfigFile.serverVersionUrl = server.Root + "/v/Version.txt";
-                    ConfigFile.serverPkgUrl = server.Root + "/v/AlneLixInstaller.exe";
-                    ConfigFile.serverMd5Url = server.Root + "/v/MD5.txt";
-                    new GameObject("Updater").AddComponent<PackageDownload>();
-                    if (localVersion == "2.0.1")
-                    {
-                        Assert.True(WaitFor(() => server.Saw("GET /v/Version.txt") && server.Saw("GET /v/MD5.txt")));
-                        Frames(10, 0.1f);
-                        Assert.False(server.Saw("/v/AlneLixInstaller.exe"));
-                        Assert.Equal(1200, new System.IO.FileInfo(pkg).Length);
-                        return;
-                    }
-                    Assert.True(WaitFor(() => md5Matches ? File.Exists(Path.Combine(store, "MD5.txt")) : !File.Exists(pkg)));
-                    Assert.True(server.Saw("GET /v/AlneLixInstaller.exe bytes=1200-"));
-                    Assert.Equal(md5Matches, File.Exists(pkg));
-                    Assert.Equal(md5Matches, File.Exists(Path.Combine(store, "Version.txt")));
-                    if (md5Matches)
-                    {
-                        Assert.Equal(package, File.ReadAllBytes(pkg));
-                        Assert.Equal("2.0.1", File.ReadAllText(Path.Combine(store, "Version.txt")));
-                        Assert.Equal(md5, File.ReadAllText(Path.Combine(store, "MD5.txt")));
-                    }
-                    else
-                    {
-                        Assert.False(File.Exists(Path.Combine(store, "MD5.txt")));
-                    }
-                    Assert.Equal(localVersion, File.ReadAllText("Version.txt"));
+                    Assert.True(WaitFor(() => server.Requests.Contains("GET /v/Version.txt") && server.Requests.Contains("GET /v/MD5.txt")));
+                    Frames(10, 0.1f);
+                    Assert.Equal(0, server.Asked("/v/AlneLixInstaller.exe"));
+                    Assert.Equal(1200, new System.IO.FileInfo(pkg).Length);
+                    return;
                 }
-                finally
+                Assert.True(WaitFor(() => md5Matches ? File.Exists(Path.Combine(store, "MD5.txt")) : !File.Exists(pkg)));
+                Assert.Contains("GET /v/AlneLixInstaller.exe bytes=1200-", server.Requests);
+                Assert.Equal(md5Matches, File.Exists(pkg));
+                Assert.Equal(md5Matches, File.Exists(Path.Combine(store, "Version.txt")));
+                if (md5Matches)
                 {
-                    EngineHost.Reset();
-                    Directory.SetCurrentDirectory(cwd);
-                    ConfigFile.serverVersionUrl = urls[0];
-                    ConfigFile.serverPkgUrl = urls[1];
-                    ConfigFile.serverMd5Url = urls[2];
+                    Assert.Equal(package, File.ReadAllBytes(pkg));
+                    Assert.Equal("2.0.1", File.ReadAllText(Path.Combine(store, "Version.txt")));
+                    Assert.Equal(md5, File.ReadAllText(Path.Combine(store, "MD5.txt")));
                 }
+                else
+                {
+                    Assert.False(File.Exists(Path.Combine(store, "MD5.txt")));
+                }
+                Assert.Equal(localVersion, File.ReadAllText("Version.txt"));
+            }
+            finally
+            {
+                EngineHost.Reset();
+                Directory.SetCurrentDirectory(cwd);
+                ConfigFile.serverVersionUrl = urls[0];
+                ConfigFile.serverPkgUrl = urls[1];
+                ConfigFile.serverMd5Url = urls[2];
             }
         }
 
@@ -459,78 +452,6 @@ namespace VrPlayer.Tests
         private static T Field<T>(object target, string name)
         {
             return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
-        // A web server on 127.0.0.1 that answers HEAD with the length and "Range: bytes=N-" with the rest, as the updater needs.
-        private sealed class RangeServer : IDisposable
-        {
-            private readonly HttpListener m_Listener = new HttpListener();
-            private readonly List<string> m_Requests = new List<string>();
-            public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
-            public readonly string Root;
-
-            public RangeServer()
-            {
-                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                Root = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-                m_Listener.Prefixes.Add(Root + "/");
-                m_Listener.Start();
-                new Thread(Serve) { IsBackground = true }.Start();
-            }
-
-            public bool Saw(string request)
-            {
-                lock (m_Requests)
-                {
-                    return m_Requests.Any(r => r.Contains(request));
-                }
-            }
-
-            private void Serve()
-            {
-                while (m_Listener.IsListening)
-                {
-                    try
-                    {
-                        HttpListenerContext context = m_Listener.GetContext();
-                        string path = context.Request.Url.AbsolutePath, range = context.Request.Headers["Range"];
-                        lock (m_Requests)
-                        {
-                            m_Requests.Add(context.Request.HttpMethod + " " + path + " " + range);
-                        }
-                        byte[] body;
-                        if (!Files.TryGetValue(path, out body))
-                        {
-                            context.Response.StatusCode = 404;
-                        }
-                        else
-                        {
-                            int from = range != null ? int.Parse(range.Substring(6).TrimEnd('-')) : 0;
-                            if (range != null)
-                            {
-                                context.Response.StatusCode = 206;
-                                context.Response.AddHeader("Content-Range", "bytes " + from + "-" + (body.Length - 1) + "/" + body.Length);
-                            }
-                            context.Response.ContentLength64 = body.Length - from;
-                            if (context.Request.HttpMethod != "HEAD")
-                            {
-                                context.Response.OutputStream.Write(body, from, body.Length - from);
-                            }
-                        }
-                        context.Response.Close();
-                    }
-                    catch (Exception)
-                    {
-                    }
-                }
-            }
-
-            public void Dispose()
-            {
-                m_Listener.Close();
-            }
         }
     }
 }

@@ -30,9 +30,6 @@ namespace VrPlayer.Tests
         // A later start (the database exists, so the main menu is on top) with three videos in a folder of /sdcard.
         public PlayerTests() : base(false)
         {
-            // Player and MediaInfo keep plain singletons over objects of the engine: start them anew as the program does.
-            typeof(VrPlayer.PlayController.Player).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            typeof(VrPlayer.PlayController.MediaInfo).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             File.WriteAllBytes(Path.Combine(DataDir, "PlayerSqlite.db"), new byte[0]);
             string dir = SdcardFolder("player");
             m_A = dir + "/a.mp4";
@@ -386,6 +383,31 @@ namespace VrPlayer.Tests
             Click("SecondLevel/VolumeBar/Mute");
             Assert.Equal(127 / 255f, Device.volume, 4);
             Assert.Equal(127, PlayControl.instance.GetVolume());
+        }
+
+        // The light keys switch the environment light (UGUI_Initialise's "Light"), bring the other key to the top and close
+        // an open panel; the main menu lights the room, and the player applies the user's choice again on entering.
+        [Fact]
+        public void LightOffAndOnSwitchTheEnvironmentLight()
+        {
+            Play(m_A);
+            GameObject light = SceneBuilder.Initialise.transform.Find("Light").gameObject;
+            Transform on = Find("UGUI_MainController/Light/On").transform, off = Find("UGUI_MainController/Light/Off").transform;
+            Assert.True(light.activeSelf);
+            Click("UGUI_MainController/Screen");
+
+            Click("UGUI_MainController/Light/Off");
+            Assert.False(light.activeSelf);
+            Assert.True(on.GetSiblingIndex() > off.GetSiblingIndex());
+            Assert.False(Find("SecondLevel/ScreenSelect").activeSelf);
+            ViewRoot.instance.UIResume();
+            Assert.True(light.activeSelf);
+            Play(m_A);
+            Assert.False(light.activeSelf);
+
+            Click("UGUI_MainController/Light/On");
+            Assert.True(light.activeSelf);
+            Assert.True(off.GetSiblingIndex() > on.GetSiblingIndex());
         }
 
         [Fact]

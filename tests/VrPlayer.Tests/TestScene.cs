@@ -103,6 +103,11 @@ namespace VrPlayer.Tests
             VrPlayer.Front.MenuOptionString.ChooseLanguage(VrPlayer.Front.LanguageType.English);    // a new process speaks English
             BackgroundSwitch.SetBackground(SystemDefaultConfig.defaultBackground);                  // and shows the default background
             BackgroundSwitch.SetLightSystemStatus(true);
+            // Plain singletons over objects of the engine, and the running downloads: a new process has none.
+            typeof(VrPlayer.PlayController.Player).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(VrPlayer.PlayController.MediaInfo).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            ((System.Collections.IDictionary)typeof(VrPlayer.Browser.DownloadManager).GetField("downloadBlocks", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            ((System.Collections.IList)typeof(VrPlayer.Browser.DownloadBase).GetField("downloadBlocks", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
             const BindingFlags flags = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
             foreach (Type type in typeof(ViewRoot).Assembly.GetTypes())
             {
@@ -157,13 +162,15 @@ namespace VrPlayer.Tests
         }
     }
 
-    // A tiny web server on 127.0.0.1: serves the given paths with the given content type and bytes (404 otherwise)
-    // and records the paths asked.
+    // A tiny web server on 127.0.0.1 that answers each request on its own thread: the given paths with the given content
+    // type and bytes (404 otherwise), HEAD with the length only and "Range: bytes=N-" with the rest from N (206). While a
+    // test holds Gate closed, an answer sends the first half of its body and waits for Gate to open before the rest.
     public sealed class TestHttp : IDisposable
     {
-        private readonly HttpListener m_Listener = new HttpListener();
+        private readonly HttpListener m_Listener;
         private readonly Dictionary<string, KeyValuePair<string, byte[]>> m_Files = new Dictionary<string, KeyValuePair<string, byte[]>>();
-        public readonly List<string> Requests = new List<string>();
+        private readonly List<string> m_Requests = new List<string>();
+        public readonly ManualResetEventSlim Gate = new ManualResetEventSlim(true);
         public readonly string Root;
 
         public TestHttp()
@@ -171,10 +178,10 @@ namespace VrPlayer.Tests
             for (int attempt = 0; ; attempt++)
             {
                 int port = new System.Random().Next(20000, 60000);
+                m_Listener = new HttpListener();    // a listener that failed to start is disposed
+                m_Listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
                 try
                 {
-                    m_Listener.Prefixes.Clear();
-                    m_Listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
                     m_Listener.Start();
                     Root = "http://127.0.0.1:" + port;
                     break;
@@ -183,7 +190,27 @@ namespace VrPlayer.Tests
                 {
                 }
             }
-            new Thread(Serve) { IsBackground = true }.Start();
+            new Thread(() =>
+            {
+                while (m_Listener.IsListening)
+                {
+                    try
+                    {
+                        HttpListenerContext context = m_Listener.GetContext();
+                        ThreadPool.QueueUserWorkItem(_ => Answer(context));
+                    }
+                    catch (Exception)
+                    {
+                        return;
+                    }
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        // The requests seen, each as "METHOD path" followed by its Range header if any ("GET /v/a.mp4 bytes=1200-").
+        public string[] Requests
+        {
+            get { lock (m_Files) { return m_Requests.ToArray(); } }
         }
 
         public TestHttp Add(string path, string contentType, byte[] body)
@@ -200,50 +227,69 @@ namespace VrPlayer.Tests
             return Add(path, contentType, System.Text.Encoding.UTF8.GetBytes(body));
         }
 
+        public void Remove(string path)
+        {
+            lock (m_Files)
+            {
+                m_Files.Remove(path);
+            }
+        }
+
+        // The number of requests of path, by any method.
+        public int Asked(string path)
+        {
+            return Requests.Count(r => r.Split(' ')[1] == path);
+        }
+
         public string Url(string path)
         {
             return Root + path;
         }
 
-        private void Serve()
+        private void Answer(HttpListenerContext context)
         {
-            while (m_Listener.IsListening)
+            string method = context.Request.HttpMethod, path = context.Request.Url.AbsolutePath, range = context.Request.Headers["Range"];
+            KeyValuePair<string, byte[]> file;
+            bool found;
+            lock (m_Files)
             {
-                HttpListenerContext context;
-                try
+                m_Requests.Add(method + " " + path + (range != null ? " " + range : ""));
+                found = m_Files.TryGetValue(path, out file);
+            }
+            try
+            {
+                HttpListenerResponse response = context.Response;
+                response.StatusCode = found ? 200 : 404;
+                if (found)
                 {
-                    context = m_Listener.GetContext();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-                KeyValuePair<string, byte[]> file;
-                bool found;
-                lock (m_Files)
-                {
-                    Requests.Add(context.Request.Url.AbsolutePath);
-                    found = m_Files.TryGetValue(context.Request.Url.AbsolutePath, out file);
-                }
-                try
-                {
-                    context.Response.StatusCode = found ? 200 : 404;
-                    if (found)
+                    byte[] body = file.Value;
+                    int from = range != null ? int.Parse(range.Substring("bytes=".Length).TrimEnd('-')) : 0;
+                    int half = Gate.IsSet ? body.Length : from + (body.Length - from) / 2;
+                    if (range != null)
                     {
-                        context.Response.ContentType = file.Key;
-                        context.Response.ContentLength64 = file.Value.Length;
-                        context.Response.OutputStream.Write(file.Value, 0, file.Value.Length);
+                        response.StatusCode = 206;
+                        response.AddHeader("Content-Range", "bytes " + from + "-" + (body.Length - 1) + "/" + body.Length);
                     }
-                    context.Response.Close();
+                    response.ContentType = file.Key;
+                    response.ContentLength64 = body.Length - from;
+                    if (method != "HEAD")
+                    {
+                        response.OutputStream.Write(body, from, half - from);
+                        response.OutputStream.Flush();
+                        Gate.Wait(30000);
+                        response.OutputStream.Write(body, half, body.Length - half);
+                    }
                 }
-                catch (Exception)
-                {
-                }
+                response.Close();
+            }
+            catch (Exception)
+            {
             }
         }
 
         public void Dispose()
         {
+            Gate.Set();
             try
             {
                 m_Listener.Stop();
