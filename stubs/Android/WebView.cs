@@ -179,7 +179,6 @@ namespace com.alnelix.vrbrowser
         }
 
         public void setUserAgent(int mode) { userAgent = mode; }
-        public int getUserAgent() { return userAgent; }
 
         private void Step(int delta)
         {

@@ -7,11 +7,5 @@ public class PoseTracker
     {
         public Vector3 pos;
         public Quaternion rot;
-
-        public Pose(Vector3 pos, Quaternion rot)
-        {
-            this.pos = pos;
-            this.rot = rot;
-        }
     }
 }

@@ -5,9 +5,7 @@ namespace MELLEREX5.Common
     {
         public enum VideoType
         {
-            MP4,
-            MKV,
-            AVI
+            MP4
         }
 
         /// <summary>

@@ -53,7 +53,6 @@ namespace Oculus.Platform
 
         public class PlatformInitialize
         {
-            public readonly int Result = 0;
         }
     }
 
@@ -71,11 +70,6 @@ namespace Oculus.Platform
 
         public ulong RequestID { get; private set; }
         public bool IsError { get { return m_Error != null; } }
-
-        public Models.Error GetError()
-        {
-            return m_Error;
-        }
 
         public override string ToString()
         {
@@ -156,12 +150,6 @@ namespace Oculus.Platform
         public Request(T data, Models.Error error) : base(error)
         {
             m_Data = data;
-        }
-
-        public Request<T> OnComplete(Message<T>.Callback callback)
-        {
-            m_TypedCallback = callback;
-            return this;
         }
 
         protected override void Deliver()

@@ -11,17 +11,10 @@ namespace UnityEngine.EventSystems
         protected virtual void Start() { }
         protected virtual void OnDisable() { }
         protected virtual void OnDestroy() { }
-        protected virtual void OnRectTransformDimensionsChange() { }
-        protected virtual void OnTransformParentChanged() { }
 
         public virtual bool IsActive()
         {
             return isActiveAndEnabled;
-        }
-
-        public bool IsDestroyed()
-        {
-            return this == null;
         }
     }
 
@@ -48,13 +41,6 @@ namespace UnityEngine.EventSystems
 
     public abstract class AbstractEventData
     {
-        protected bool m_Used;
-
-        public virtual bool used { get { return m_Used; } }
-
-        public virtual void Use() { m_Used = true; }
-
-        public virtual void Reset() { m_Used = false; }
     }
 
     public class BaseEventData : AbstractEventData
@@ -67,7 +53,7 @@ namespace UnityEngine.EventSystems
     /// <summary>One pointer's state as an input module fills it in.</summary>
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+        public enum InputButton { Left = 0 }
 
         private GameObject m_PointerPress;
 
@@ -79,23 +65,15 @@ namespace UnityEngine.EventSystems
             hovered = new List<GameObject>();
         }
 
-        public GameObject pointerEnter { get; set; }
         public GameObject lastPress { get; private set; }
-        public GameObject rawPointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
         public RaycastResult pointerPressRaycast { get; set; }
         public List<GameObject> hovered;
         public bool eligibleForClick { get; set; }
         public int pointerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public float clickTime { get; set; }
-        public int clickCount { get; set; }
         public Vector2 scrollDelta { get; set; }
         public bool useDragThreshold { get; set; }
-        public bool dragging { get; set; }
         public InputButton button { get; set; }
 
         /// <summary>Setting a new pressed object keeps the previous one in lastPress, as Unity does.</summary>
@@ -127,28 +105,7 @@ namespace UnityEngine.EventSystems
     /// <summary>A raycast hit of the UI or physics raycasters.</summary>
     public struct RaycastResult
     {
-        private GameObject m_GameObject;
-
-        public GameObject gameObject
-        {
-            get { return m_GameObject; }
-            set { m_GameObject = value; }
-        }
-
         public BaseRaycaster module;
-        public float distance;
-        public float index;
-        public int depth;
-        public int sortingLayer;
-        public int sortingOrder;
-        public Vector3 worldPosition;
-        public Vector3 worldNormal;
-        public Vector2 screenPosition;
-
-        public bool isValid
-        {
-            get { return module != null && gameObject != null; }
-        }
     }
 
     /// <summary>A raycaster: its camera is the one the pointer positions are measured with.</summary>
@@ -164,19 +121,6 @@ namespace UnityEngine.EventSystems
         PointerEnter = 0,
         PointerExit = 1,
         PointerDown = 2,
-        PointerUp = 3,
-        PointerClick = 4,
-        Drag = 5,
-        Drop = 6,
-        Scroll = 7,
-        UpdateSelected = 8,
-        Select = 9,
-        Deselect = 10,
-        Move = 11,
-        InitializePotentialDrag = 12,
-        BeginDrag = 13,
-        EndDrag = 14,
-        Submit = 15,
-        Cancel = 16
+        PointerUp = 3
     }
 }

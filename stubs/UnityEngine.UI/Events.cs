@@ -27,11 +27,6 @@ namespace UnityEngine.Events
             m_Calls.RemoveAll(c => c.Equals(call));
         }
 
-        public void RemoveAllListeners()
-        {
-            m_Calls.Clear();
-        }
-
         protected Delegate[] Calls()
         {
             return m_Calls.ToArray();

@@ -50,8 +50,6 @@ namespace UnityEngine.EventSystems
             (h, d) => h.OnEndDrag(ValidateEventData<PointerEventData>(d));
         public static readonly EventFunction<IDropHandler> dropHandler =
             (h, d) => h.OnDrop(ValidateEventData<PointerEventData>(d));
-        public static readonly EventFunction<IScrollHandler> scrollHandler =
-            (h, d) => h.OnScroll(ValidateEventData<PointerEventData>(d));
 
         /// <summary>The components of an active object that take events of type T: enabled behaviours and other components.</summary>
         private static List<T> GetEventList<T>(GameObject go) where T : IEventSystemHandler
@@ -97,40 +95,6 @@ namespace UnityEngine.EventSystems
                 }
             }
             return handlers.Count > 0;
-        }
-
-        /// <summary>Runs the handler on the first object from root up its parents that takes T; returns that object.</summary>
-        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
-        {
-            var handlerObject = GetEventHandler<T>(root);
-            if (handlerObject != null)
-            {
-                Execute(handlerObject, eventData, callbackFunction);
-            }
-            return handlerObject;
-        }
-
-        public static bool CanHandleEvent<T>(GameObject go) where T : IEventSystemHandler
-        {
-            return GetEventList<T>(go).Count > 0;
-        }
-
-        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
-        {
-            if (root == null)
-            {
-                return null;
-            }
-            Transform t = root.transform;
-            while (t != null)
-            {
-                if (CanHandleEvent<T>(t.gameObject))
-                {
-                    return t.gameObject;
-                }
-                t = t.parent;
-            }
-            return null;
         }
     }
 }

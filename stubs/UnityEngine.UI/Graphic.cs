@@ -11,10 +11,6 @@ namespace UnityEngine
         public Color GetColor() { return m_Color; }
 
         public void SetColor(Color color) { m_Color = color; }
-
-        public float GetAlpha() { return m_Color.a; }
-
-        public void SetAlpha(float alpha) { m_Color.a = alpha; }
     }
 
     /// <summary>Maps screen points onto a RectTransform's plane: a ray from the camera (or straight ahead without one) meets the plane.</summary>
@@ -110,7 +106,7 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum Type { Simple, Filled = 3 }
 
         [SerializeField] private Sprite m_Sprite;
         [SerializeField] private float m_FillAmount = 1f;

@@ -30,11 +30,8 @@ namespace UnityEngine.UI
         private int m_SelectPosition;
 
         public Text textComponent { get { return m_TextComponent; } set { m_TextComponent = value; UpdateLabel(); } }
-        public Graphic placeholder { get { return m_Placeholder; } set { m_Placeholder = value; UpdateLabel(); } }
         public Color selectionColor { get { return m_SelectionColor; } set { m_SelectionColor = value; } }
         public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
-        public bool isFocused { get { return m_Focused; } }
 
         public string text
         {
@@ -135,7 +132,6 @@ namespace UnityEngine.UI
         public class OptionData
         {
             public string text;
-            public Sprite image;
 
             public OptionData() { }
         }

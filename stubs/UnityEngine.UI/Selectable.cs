@@ -37,7 +37,7 @@ namespace UnityEngine.UI
     /// </summary>
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+        public enum Transition { None, ColorTint }
 
         protected enum SelectionState { Normal, Highlighted, Pressed, Disabled }
 
@@ -48,18 +48,6 @@ namespace UnityEngine.UI
 
         private bool m_PointerInside;
         private bool m_PointerDown;
-
-        public Transition transition
-        {
-            get { return m_Transition; }
-            set { m_Transition = value; OnSetProperty(); }
-        }
-
-        public ColorBlock colors
-        {
-            get { return m_Colors; }
-            set { m_Colors = value; OnSetProperty(); }
-        }
 
         public Graphic targetGraphic
         {

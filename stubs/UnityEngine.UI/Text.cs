@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 namespace UnityEngine
 {
-    public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
+    public enum FontStyle { Normal = 0 }
 
     public struct CharacterInfo
     {

@@ -55,14 +55,9 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args) { Invoke(methodName, args, false); }
         public T Call<T>(string methodName, params object[] args) { return Result<T>(Invoke(methodName, args, false)); }
-        public void CallStatic(string methodName, params object[] args) { Invoke(methodName, args, true); }
         public T CallStatic<T>(string methodName, params object[] args) { return Result<T>(Invoke(methodName, args, true)); }
         public T Get<T>(string fieldName) { return Result<T>(Member(fieldName, false, null, false)); }
-        public void Set<T>(string fieldName, T value) { Member(fieldName, false, value, true); }
         public T GetStatic<T>(string fieldName) { return Result<T>(Member(fieldName, true, null, false)); }
-        public void SetStatic<T>(string fieldName, T value) { Member(fieldName, true, value, true); }
-        public IntPtr GetRawObject() { return IntPtr.Zero; }
-        public IntPtr GetRawClass() { return IntPtr.Zero; }
         public void Dispose() { }
 
         private object Invoke(string name, object[] args, bool isStatic)
@@ -141,22 +136,5 @@ namespace UnityEngine
     public class AndroidJavaClass : AndroidJavaObject
     {
         public AndroidJavaClass(string className) : base(FindClass(className), null) { }
-    }
-
-    public class AndroidJavaProxy
-    {
-        public readonly string javaInterface;
-        public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
-
-        // Called by a stand-in to reach the C# side of the listener, by Java method name.
-        public virtual AndroidJavaObject Invoke(string methodName, object[] args)
-        {
-            args = args ?? new object[0];
-            var m = GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == args.Length);
-            if (m == null) throw new AndroidJavaException("No such proxy method: " + methodName);
-            var r = m.Invoke(this, args);
-            return r == null ? null : r as AndroidJavaObject ?? new AndroidJavaObject(r.GetType(), r);
-        }
     }
 }

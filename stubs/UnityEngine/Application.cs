@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Application, Resources, PlayerPrefs, SystemInfo, scenes and XR settings.
+// Stand-in for the Unity engine: Application, Resources, scenes and XR settings.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -7,11 +7,6 @@ using Newtonsoft.Json;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
-    public enum ThreadPriority { Low, BelowNormal, Normal, High = 4 }
-
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -36,28 +31,12 @@ namespace UnityEngine
         public static string dataPath { get { return Sub("data"); } }
         public static string streamingAssetsPath { get { return Sub("StreamingAssets"); } }
         public static string temporaryCachePath { get { return Sub("cache"); } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return true; } }
-        public static bool isFocused { get { return true; } }
-        public static string version { get; set; } = "1.0";
-        public static string productName { get; set; } = "VrPlayer";
-        public static string companyName { get; set; } = "";
-        public static string identifier { get; set; } = "com.vrplayer";
-        public static string unityVersion { get { return "2018.4.0f1"; } }
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static void Quit()
         {
             quitting?.Invoke();
             EngineHost.QuitRequested = true;
         }
-        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 
         internal static void Log(LogType type, string message, string stackTrace)
         {
@@ -82,7 +61,6 @@ namespace UnityEngine
                 return System.Text.Encoding.UTF8.GetString(m_bytes, skip, m_bytes.Length - skip);
             }
         }
-        public byte[] bytes { get { return m_bytes; } }
         public override string ToString() { return text; }
     }
 
@@ -101,7 +79,6 @@ namespace UnityEngine
         }
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type systemTypeInstance)
         {
             var file = FindFile(path);
@@ -131,99 +108,28 @@ namespace UnityEngine
             return tex;
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-        public static Object[] LoadAll(string path, Type type)
-        {
-            var dir = Path.Combine(Root, path.Replace('\\', '/').Trim('/'));
-            if (!Directory.Exists(dir)) return new Object[0];
-            var rel = path.Replace('\\', '/').Trim('/');
-            return Directory.GetFiles(dir).Where(f => !f.EndsWith(".meta")).OrderBy(f => f)
-                .Select(f => Load((rel.Length > 0 ? rel + "/" : "") + Path.GetFileNameWithoutExtension(f), type)).Where(o => o != null).ToArray();
-        }
         public static T[] FindObjectsOfTypeAll<T>() where T : Object { return Object.FindObjectsOfType<T>(true); }
-        public static Object[] FindObjectsOfTypeAll(Type type) { return Object.FindObjectsOfType(type, true); }
-        public static void UnloadAsset(Object asset) { }
-        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Finish(); return op; }
-    }
-
-    // PlayerPrefs: kept in memory and saved as JSON in persistentDataPath.
-    public static class PlayerPrefs
-    {
-        private static Dictionary<string, object> s_values;
-        private static string FilePath { get { return Path.Combine(Application.persistentDataPath, "playerprefs.json"); } }
-        private static Dictionary<string, object> Values
-        {
-            get
-            {
-                if (s_values != null) return s_values;
-                try { s_values = JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(FilePath)); }
-                catch (Exception) { }
-                return s_values ?? (s_values = new Dictionary<string, object>());
-            }
-        }
-        private static T Get<T>(string key, T def)
-        {
-            if (!Values.TryGetValue(key, out var v) || v == null) return def;
-            try { return (T)Convert.ChangeType(v, typeof(T), System.Globalization.CultureInfo.InvariantCulture); } catch (Exception) { return def; }
-        }
-        public static void SetInt(string key, int value) { Values[key] = value; }
-        public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-        public static void SetFloat(string key, float value) { Values[key] = value; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
-        public static void SetString(string key, string value) { Values[key] = value; }
-        public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); }
-        public static void DeleteAll() { Values.Clear(); }
-        public static void Save() { File.WriteAllText(FilePath, JsonConvert.SerializeObject(Values)); }
-        internal static void Reset() { s_values = null; }
-    }
-
-    public enum DeviceType { Unknown, Handheld, Console, Desktop }
-    public static class SystemInfo
-    {
-        public static string deviceUniqueIdentifier { get { return "00000000000000000000000000000000"; } }
-        public static string deviceModel { get { return "VrPlayer Host"; } }
-        public static string deviceName { get { return Environment.MachineName; } }
-        public static DeviceType deviceType { get { return DeviceType.Handheld; } }
-        public static string operatingSystem { get { return "Android OS 7.1.2 / API-25"; } }
-        public static int systemMemorySize { get { return 4096; } }
-        public static int processorCount { get { return Environment.ProcessorCount; } }
-        public static string graphicsDeviceName { get { return "Stand-in"; } }
-        public static int batteryLevel { get { return -1; } }
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool isLoaded { get { return name != null; } }
-        public bool IsValid() { return name != null; }
     }
 
     public static class SceneManager
     {
         private static Scene s_active = new Scene { name = "Main", buildIndex = 0 };
-        public static int sceneCount { get { return 1; } }
         public static Scene GetActiveScene() { return s_active; }
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { s_active = new Scene { name = sceneName }; }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) { s_active = new Scene { name = "Scene" + sceneBuildIndex, buildIndex = sceneBuildIndex }; }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
             LoadScene(sceneName, mode);
-            var op = new AsyncOperation();
-            op.Finish();
-            return op;
-        }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            LoadScene(sceneBuildIndex, mode);
             var op = new AsyncOperation();
             op.Finish();
             return op;
@@ -235,18 +141,6 @@ namespace UnityEngine.XR
 {
     public static class XRSettings
     {
-        public static bool enabled { get; set; } = true;
         public static bool showDeviceView { get; set; } = true;
-        public static float eyeTextureResolutionScale { get; set; } = 1f;
-        public static float renderViewportScale { get; set; } = 1f;
-        public static string loadedDeviceName { get { return "Oculus"; } }
-        public static bool isDeviceActive { get { return true; } }
-        public static void LoadDeviceByName(string deviceName) { }
-    }
-    public static class XRDevice
-    {
-        public static bool isPresent { get { return true; } }
-        public static string model { get { return "Oculus Go"; } }
-        public static float refreshRate { get { return 72f; } }
     }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Coroutine> m_coroutines = new List<Coroutine>();
         [NonSerialized] internal readonly List<InvokeCall> m_invokes = new List<InvokeCall>();
 
-        public bool useGUILayout { get; set; } = true;
         public static void print(object message) { Debug.Log(message); }
 
         internal void Activate()
@@ -50,16 +49,12 @@ namespace UnityEngine
             if (co != null) co.m_methodName = methodName;
             return co;
         }
-        public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in m_coroutines.Where(c => c.m_routine == routine).ToArray()) c.Stop(); }
         public void StopCoroutine(string methodName) { foreach (var c in m_coroutines.Where(c => c.m_methodName == methodName).ToArray()) c.Stop(); }
         public void StopAllCoroutines() { foreach (var c in m_coroutines.ToArray()) c.Stop(); }
 
-        public void Invoke(string methodName, float time) { m_invokes.Add(new InvokeCall(methodName, Time.time + time, -1)); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { m_invokes.Add(new InvokeCall(methodName, Time.time + time, repeatRate)); }
         public void CancelInvoke() { m_invokes.Clear(); }
         public void CancelInvoke(string methodName) { m_invokes.RemoveAll(i => i.Method == methodName); }
-        public bool IsInvoking() { return m_invokes.Count > 0; }
         public bool IsInvoking(string methodName) { return m_invokes.Any(i => i.Method == methodName); }
 
         internal void RunInvokes()
@@ -156,7 +151,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { m_seconds = seconds; }
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -165,18 +159,9 @@ namespace UnityEngine
         public bool MoveNext() { return keepWaiting; }
         public virtual void Reset() { }
     }
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private readonly float m_until;
-        public WaitForSecondsRealtime(float time) { m_until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_until; } }
-    }
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
         internal void Finish() { isDone = true; completed?.Invoke(this); }
     }

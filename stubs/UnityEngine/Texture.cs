@@ -5,12 +5,10 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, BGRA32 = 14, DXT1 = 10, DXT5 = 12, ETC_RGB4 = 34, ETC2_RGBA8 = 47 }
-    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Shadowmap = 3, RGB565 = 4, Default = 7, DefaultHDR = 9 }
-    public enum RenderTextureReadWrite { Default, Linear, sRGB }
-    public enum SpriteMeshType { FullRect, Tight }
+    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, BGRA32 = 14 }
+    public enum RenderTextureFormat { ARGB32 = 0, Default = 7 }
+    public enum RenderTextureReadWrite { Default }
+    public enum SpriteMeshType { Tight = 1 }
 
     public class UnityException : Exception { public UnityException(string message) : base(message) { } }
 
@@ -20,17 +18,13 @@ namespace UnityEngine
         private readonly IntPtr m_ptr = new IntPtr(s_nextPtr++);
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public TextureWrapMode wrapMode { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public int anisoLevel { get; set; } = 1;
-        public float mipMapBias { get; set; }
         public IntPtr GetNativeTexturePtr() { return m_ptr; }
     }
 
     public sealed class Texture2D : Texture
     {
         private Color32[] m_pixels;
-        private static Texture2D s_white, s_black;
+        private static Texture2D s_white;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height, format, mipChain, false) { }
@@ -41,9 +35,7 @@ namespace UnityEngine
         }
 
         public TextureFormat format { get; private set; }
-        public int mipmapCount { get { return 1; } }
         public static Texture2D whiteTexture { get { return s_white ?? (s_white = Filled(new Color32(255, 255, 255, 255))); } }
-        public static Texture2D blackTexture { get { return s_black ?? (s_black = Filled(new Color32(0, 0, 0, 255))); } }
         private static Texture2D Filled(Color32 c)
         {
             var t = new Texture2D(4, 4);
@@ -58,36 +50,9 @@ namespace UnityEngine
             m_pixels = new Color32[Math.Max(0, width * height)];
             return true;
         }
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { this.format = format; return Resize(width, height); }
         public void Apply() { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
-        public void Compress(bool highQuality) { }
 
-        private int Index(int x, int y)
-        {
-            x = Mathf.Clamp(x, 0, width - 1);
-            y = Mathf.Clamp(y, 0, height - 1);
-            return y * width + x;
-        }
-        public Color GetPixel(int x, int y) { return m_pixels[Index(x, y)]; }
-        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) m_pixels[y * width + x] = c; }
-        public Color GetPixelBilinear(float u, float v) { return GetPixel((int)(u * width), (int)(v * height)); }
-        public Color32[] GetPixels32() { return (Color32[])m_pixels.Clone(); }
-        public Color32[] GetPixels32(int miplevel) { return GetPixels32(); }
-        public Color[] GetPixels() { return Array.ConvertAll(m_pixels, p => (Color)p); }
-        public Color[] GetPixels(int x, int y, int w, int h)
-        {
-            var r = new Color[w * h];
-            for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) r[j * w + i] = GetPixel(x + i, y + j);
-            return r;
-        }
         public void SetPixels32(Color32[] colors) { Array.Copy(colors, m_pixels, Math.Min(colors.Length, m_pixels.Length)); }
-        public void SetPixels32(Color32[] colors, int miplevel) { SetPixels32(colors); }
-        public void SetPixels(Color[] colors) { SetPixels32(Array.ConvertAll(colors, c => (Color32)c)); }
-        public void SetPixels(int x, int y, int w, int h, Color[] colors)
-        {
-            for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) SetPixel(x + i, y + j, colors[j * w + i]);
-        }
 
         private int BytesPerPixel { get { return format == TextureFormat.RGB24 ? 3 : format == TextureFormat.Alpha8 ? 1 : format == TextureFormat.RGB565 || format == TextureFormat.ARGB4444 ? 2 : 4; } }
 
@@ -107,23 +72,6 @@ namespace UnityEngine
                     default: m_pixels[i] = bpp == 4 ? new Color32(data[o], data[o + 1], data[o + 2], data[o + 3]) : new Color32(0, 0, 0, 255); break;
                 }
             }
-        }
-        public void LoadRawTextureData(IntPtr data, int size)
-        {
-            var bytes = new byte[size];
-            System.Runtime.InteropServices.Marshal.Copy(data, bytes, 0, size);
-            LoadRawTextureData(bytes);
-        }
-        public byte[] GetRawTextureData()
-        {
-            var data = new byte[m_pixels.Length * 4];
-            for (int i = 0; i < m_pixels.Length; i++)
-            {
-                var p = m_pixels[i];
-                if (format == TextureFormat.ARGB32) { data[i * 4] = p.a; data[i * 4 + 1] = p.r; data[i * 4 + 2] = p.g; data[i * 4 + 3] = p.b; }
-                else { data[i * 4] = p.r; data[i * 4 + 1] = p.g; data[i * 4 + 2] = p.b; data[i * 4 + 3] = p.a; }
-            }
-            return data;
         }
 
         public byte[] EncodeToPNG() { return Png.Encode(width, height, m_pixels); }
@@ -284,24 +232,17 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default, RenderTextureReadWrite.Default) { }
-        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth, format, RenderTextureReadWrite.Default) { }
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format, RenderTextureReadWrite readWrite)
         {
             this.width = width; this.height = height; this.depth = depth; this.format = format;
         }
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
-        public int antiAliasing { get; set; } = 1;
-        public static RenderTexture active { get; set; }
         public bool Create() { return true; }
-        public void Release() { }
-        public bool IsCreated() { return true; }
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default, RenderTextureReadWrite readWrite = RenderTextureReadWrite.Default)
         {
             return new RenderTexture(width, height, depthBuffer, format, readWrite);
         }
-        public static void ReleaseTemporary(RenderTexture temp) { }
     }
 
     public sealed class Sprite : Object
@@ -309,11 +250,9 @@ namespace UnityEngine
         private Sprite() { }
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect { get { return rect; } }
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; }
         public Vector4 border { get; private set; }
-        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width, rect.height) / pixelsPerUnit); } }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude = 0, SpriteMeshType meshType = SpriteMeshType.Tight, Vector4 border = default)

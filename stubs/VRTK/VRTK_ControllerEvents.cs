@@ -5,7 +5,6 @@ namespace VRTK
 
     public struct ControllerInteractionEventArgs
     {
-        public VRTK_ControllerReference controllerReference;
         public float buttonPressure;
         public Vector2 touchpadAxis;
         public float touchpadAngle;
@@ -34,7 +33,6 @@ namespace VRTK
         }
 
         public bool triggerPressed;
-        public bool triggerClicked;
         public bool gripPressed;
         public bool touchpadTouched;
         public bool touchpadPressed;
@@ -64,21 +62,12 @@ namespace VRTK
 
         public virtual void OnTriggerPressed(ControllerInteractionEventArgs e) { triggerPressed = true; Raise(TriggerPressed, e); }
         public virtual void OnTriggerReleased(ControllerInteractionEventArgs e) { triggerPressed = false; Raise(TriggerReleased, e); }
-        public virtual void OnTriggerClicked(ControllerInteractionEventArgs e) { triggerClicked = true; Raise(TriggerClicked, e); }
-        public virtual void OnTriggerUnclicked(ControllerInteractionEventArgs e) { triggerClicked = false; Raise(TriggerUnclicked, e); }
-        public virtual void OnGripPressed(ControllerInteractionEventArgs e) { gripPressed = true; Raise(GripPressed, e); }
-        public virtual void OnGripReleased(ControllerInteractionEventArgs e) { gripPressed = false; Raise(GripReleased, e); }
         public virtual void OnTouchpadTouchStart(ControllerInteractionEventArgs e) { touchpadTouched = true; m_TouchpadAxis = e.touchpadAxis; Raise(TouchpadTouchStart, e); }
         public virtual void OnTouchpadTouchEnd(ControllerInteractionEventArgs e) { touchpadTouched = false; m_TouchpadAxis = Vector2.zero; Raise(TouchpadTouchEnd, e); }
         public virtual void OnTouchpadPressed(ControllerInteractionEventArgs e) { touchpadPressed = true; m_TouchpadAxis = e.touchpadAxis; Raise(TouchpadPressed, e); }
         public virtual void OnTouchpadReleased(ControllerInteractionEventArgs e) { touchpadPressed = false; Raise(TouchpadReleased, e); }
-        public virtual void OnTouchpadAxisChanged(ControllerInteractionEventArgs e) { m_TouchpadAxis = e.touchpadAxis; Raise(TouchpadAxisChanged, e); }
-        public virtual void OnButtonOnePressed(ControllerInteractionEventArgs e) { buttonOnePressed = true; Raise(ButtonOnePressed, e); }
-        public virtual void OnButtonOneReleased(ControllerInteractionEventArgs e) { buttonOnePressed = false; Raise(ButtonOneReleased, e); }
         public virtual void OnButtonTwoPressed(ControllerInteractionEventArgs e) { buttonTwoPressed = true; Raise(ButtonTwoPressed, e); }
         public virtual void OnButtonTwoReleased(ControllerInteractionEventArgs e) { buttonTwoPressed = false; Raise(ButtonTwoReleased, e); }
-        public virtual void OnStartMenuPressed(ControllerInteractionEventArgs e) { startMenuPressed = true; Raise(StartMenuPressed, e); }
-        public virtual void OnStartMenuReleased(ControllerInteractionEventArgs e) { startMenuPressed = false; Raise(StartMenuReleased, e); }
 
         private void Raise(ControllerInteractionEventHandler handler, ControllerInteractionEventArgs e)
         {
@@ -88,32 +77,9 @@ namespace VRTK
             }
         }
 
-        /// <summary>
-        /// Event arguments for this controller as it stands: its reference, the touchpad axis and
-        /// angle, and full pressure.
-        /// </summary>
-        public virtual ControllerInteractionEventArgs SetControllerEvent()
-        {
-            ControllerInteractionEventArgs e = new ControllerInteractionEventArgs();
-            e.controllerReference = VRTK_ControllerReference.GetControllerReference(gameObject);
-            e.buttonPressure = 1f;
-            e.touchpadAxis = m_TouchpadAxis;
-            e.touchpadAngle = GetTouchpadAxisAngle();
-            return e;
-        }
-
         public virtual Vector2 GetTouchpadAxis()
         {
             return m_TouchpadAxis;
-        }
-
-        /// <summary>
-        /// Clockwise degrees from the top of the touchpad: up 0, right 90, down 180, left 270.
-        /// </summary>
-        public virtual float GetTouchpadAxisAngle()
-        {
-            float angle = 90f - Mathf.Atan2(m_TouchpadAxis.y, m_TouchpadAxis.x) * Mathf.Rad2Deg;
-            return angle < 0f ? angle + 360f : angle;
         }
 
         public virtual void SubscribeToButtonAliasEvent(ButtonAlias givenButton, bool startEvent, ControllerInteractionEventHandler callbackMethod)

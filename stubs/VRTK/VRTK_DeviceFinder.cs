@@ -39,11 +39,7 @@ namespace VRTK
         public enum ButtonPressTypes
         {
             Press,
-            PressDown,
-            PressUp,
-            Touch,
-            TouchDown,
-            TouchUp
+            Touch = 3
         }
     }
 
@@ -114,13 +110,6 @@ namespace VRTK
             return index < s_Names.Length ? Find(s_Names[index]) : null;
         }
 
-        public static SDK_BaseController.ControllerHand GetControllerHand(GameObject controller)
-        {
-            uint index = GetControllerIndex(controller);
-            return index == 1 ? SDK_BaseController.ControllerHand.Left
-                : index == 2 ? SDK_BaseController.ControllerHand.Right : SDK_BaseController.ControllerHand.None;
-        }
-
         private static GameObject Find(string name)
         {
             VRTK_SDKManager manager = VRTK_SDKManager.instance;
@@ -161,9 +150,6 @@ namespace VRTK
             this.index = index;
             scriptAlias = device;
         }
-
-        public GameObject actual { get { return scriptAlias; } }
-        public SDK_BaseController.ControllerHand hand { get { return VRTK_DeviceFinder.GetControllerHand(scriptAlias); } }
 
         public static VRTK_ControllerReference GetControllerReference(uint controllerIndex)
         {

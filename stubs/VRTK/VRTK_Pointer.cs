@@ -6,7 +6,6 @@ namespace VRTK
 
     public struct DestinationMarkerEventArgs
     {
-        public float distance;
         public Transform target;
         public RaycastHit raycastHit;
         public Vector3 destinationPosition;
@@ -20,12 +19,10 @@ namespace VRTK
         public event DestinationMarkerEventHandler DestinationMarkerEnter;
         public event DestinationMarkerEventHandler DestinationMarkerExit;
         public event DestinationMarkerEventHandler DestinationMarkerHover;
-        public event DestinationMarkerEventHandler DestinationMarkerSet;
 
         public virtual void OnDestinationMarkerEnter(DestinationMarkerEventArgs e) { if (DestinationMarkerEnter != null) DestinationMarkerEnter(this, e); }
         public virtual void OnDestinationMarkerExit(DestinationMarkerEventArgs e) { if (DestinationMarkerExit != null) DestinationMarkerExit(this, e); }
         public virtual void OnDestinationMarkerHover(DestinationMarkerEventArgs e) { if (DestinationMarkerHover != null) DestinationMarkerHover(this, e); }
-        public virtual void OnDestinationMarkerSet(DestinationMarkerEventArgs e) { if (DestinationMarkerSet != null) DestinationMarkerSet(this, e); }
     }
 
     /// <summary>
@@ -128,7 +125,6 @@ namespace VRTK
         public VRTK_ControllerReference controllerReference;
         public bool isActive;
         public GameObject currentTarget;
-        public GameObject previousTarget;
     }
 
     public delegate void UIPointerEventHandler(object sender, UIPointerEventArgs e);
@@ -141,8 +137,7 @@ namespace VRTK
         public enum ActivationMethods
         {
             HoldButton,
-            ToggleButton,
-            AlwaysOn
+            AlwaysOn = 2
         }
 
         public ActivationMethods activationMode = ActivationMethods.HoldButton;
@@ -150,27 +145,11 @@ namespace VRTK
         public GameObject hoveringElement;
 
         public event UIPointerEventHandler UIPointerElementEnter;
-        public event UIPointerEventHandler UIPointerElementExit;
-        public event UIPointerEventHandler UIPointerElementClick;
 
         public virtual void OnUIPointerElementEnter(UIPointerEventArgs e)
         {
             hoveringElement = e.currentTarget;
             if (UIPointerElementEnter != null) UIPointerElementEnter(this, e);
-        }
-
-        public virtual void OnUIPointerElementExit(UIPointerEventArgs e)
-        {
-            if (hoveringElement == e.previousTarget || hoveringElement == e.currentTarget)
-            {
-                hoveringElement = null;
-            }
-            if (UIPointerElementExit != null) UIPointerElementExit(this, e);
-        }
-
-        public virtual void OnUIPointerElementClick(UIPointerEventArgs e)
-        {
-            if (UIPointerElementClick != null) UIPointerElementClick(this, e);
         }
     }
 
@@ -183,7 +162,6 @@ namespace VRTK
         private GameObject m_GrabbingObject;
 
         public virtual void Grabbed(GameObject currentGrabbingObject) { m_GrabbingObject = currentGrabbingObject; }
-        public virtual void Ungrabbed(GameObject previousGrabbingObject) { m_GrabbingObject = null; }
 
         public virtual bool IsGrabbed(GameObject grabbedBy = null)
         {

@@ -26,42 +26,15 @@ namespace Valve.VR
 
     public struct IntersectionMaskCircle_t { public float m_flCenterX, m_flCenterY, m_flRadius; }
 
-    public enum EVROverlayIntersectionMaskPrimitiveType
-    {
-        OverlayIntersectionPrimitiveType_Rectangle,
-        OverlayIntersectionPrimitiveType_Circle
-    }
+    public enum EVROverlayIntersectionMaskPrimitiveType { }
 
-    public enum ETrackingUniverseOrigin
-    {
-        TrackingUniverseSeated,
-        TrackingUniverseStanding,
-        TrackingUniverseRawAndUncalibrated
-    }
+    public enum ETrackingUniverseOrigin { }
 
-    public enum ETrackingResult
-    {
-        Uninitialized = 1,
-        Calibrating_InProgress = 100,
-        Calibrating_OutOfRange = 101,
-        Running_OK = 200,
-        Running_OutOfRange = 201
-    }
+    public enum ETrackingResult { }
 
-    public enum ETrackedDeviceProperty
-    {
-        Prop_Invalid = 0,
-        Prop_TrackingSystemName_String = 1000,
-        Prop_ModelNumber_String = 1001,
-        Prop_SerialNumber_String = 1002,
-        Prop_ManufacturerName_String = 1005
-    }
+    public enum ETrackedDeviceProperty { }
 
-    public enum EDualAnalogWhich
-    {
-        k_EDualAnalog_Left,
-        k_EDualAnalog_Right
-    }
+    public enum EDualAnalogWhich { }
 
     /// <summary>
     /// The payload union of VREvent_t: every payload starts at offset 0.
