@@ -96,38 +96,15 @@ namespace VrPlayer.Tests
             Frames(2);
         }
 
-        private static void Event<T>(Transform target, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
-        {
-            ExecuteEvents.Execute(target.gameObject, new PointerEventData(EventSystem.current), handler);
-        }
-
-        private static void Click(Transform target)
-        {
-            Event(target, ExecuteEvents.pointerClickHandler);
-        }
-
         private static void Tool(string path)
         {
-            Click(Panel.Find(path));
-        }
-
-        // A tap on a list row: press and release at once.
-        private static void Tap(Transform row)
-        {
-            Event(row.Find("Background"), ExecuteEvents.pointerDownHandler);
-            Event(row.Find("Background"), ExecuteEvents.dropHandler);
-        }
-
-        private static Transform[] Rows(GameObject list)
-        {
-            Transform content = list.transform.Find("Content");
-            return content.Cast<Transform>().Where(row => row.name != "Template" && row.gameObject.activeSelf).ToArray();
+            Click(Panel.Find(path).gameObject);
         }
 
         private static void Tab(GameObject tab)
         {
-            Event(tab.transform, ExecuteEvents.pointerDownHandler);
-            Event(tab.transform, ExecuteEvents.pointerUpHandler);
+            Send(tab, ExecuteEvents.pointerDownHandler);
+            Send(tab, ExecuteEvents.pointerUpHandler);
             Frames(2);
         }
 
@@ -139,8 +116,8 @@ namespace VrPlayer.Tests
             {
                 Tab(SceneBuilder.InternetTab);
             }
-            Event(SceneBuilder.BrowserPage.transform.Find(button), ExecuteEvents.pointerUpHandler);
-            Click(SceneBuilder.BrowserPage.transform.Find(button));
+            Send(SceneBuilder.BrowserPage.transform.Find(button).gameObject, ExecuteEvents.pointerUpHandler);
+            Click(SceneBuilder.BrowserPage.transform.Find(button).gameObject);
             Frames(2);
         }
 
@@ -264,7 +241,7 @@ namespace VrPlayer.Tests
             Transform[] rows = Rows(SceneBuilder.Histories);
             Assert.Equal(records.Select(r => r.Id.ToString()), rows.Select(r => r.name));
             Assert.Equal("Page b", rows[0].GetComponentInChildren<Text>(true).text);
-            Tap(rows[1]);
+            Tap(rows[1].Find("Background").gameObject);
             Settle();
             Assert.Equal(Url("/a"), Web.getUrl());
             Assert.Equal(Url("/a"), PanelAddress);
@@ -299,17 +276,17 @@ namespace VrPlayer.Tests
             Menu("BrowsingHistoryButton");
 
             Transform row = Rows(SceneBuilder.Histories)[0];
-            Event(row.Find("Background"), ExecuteEvents.pointerEnterHandler);
+            Send(row.Find("Background").gameObject, ExecuteEvents.pointerEnterHandler);
             Frames(10);
             Assert.True(row.Find("Delete").gameObject.activeSelf);
-            Event(row.Find("Delete"), ExecuteEvents.pointerUpHandler);
+            Send(row.Find("Delete").gameObject, ExecuteEvents.pointerUpHandler);
             Frames(1);
             Assert.Single(Rows(SceneBuilder.Histories));
             Assert.Equal(new[] { Url("/a") }, Db.BrowseHistory_GetAllRecords().Select(r => r.Address));
             Assert.False(File.Exists(Image("thumbnail", "histories", records[0].ThumbnailPath)));
 
             Menu("ClearBrowsingHistoryButton");
-            Event(SceneBuilder.HistoriesDrop.transform.Find("Definite"), ExecuteEvents.pointerUpHandler);
+            Send(SceneBuilder.HistoriesDrop.transform.Find("Definite").gameObject, ExecuteEvents.pointerUpHandler);
             Frames(1);
             Assert.Empty(Db.BrowseHistory_GetAllRecords());
             Assert.Empty(Rows(SceneBuilder.Histories));
@@ -346,19 +323,19 @@ namespace VrPlayer.Tests
             Assert.Equal(new[] { Url("/home"), Url("/b"), Url("/a") }, rows.Select(r => r.name));
             Assert.Equal(new[] { SystemDefaultConfig.homePageHeadline, "Page b", "Page a" }, rows.Select(r => r.GetComponentInChildren<Text>(true).text));
 
-            Tap(rows[2]);
+            Tap(rows[2].Find("Background").gameObject);
             Settle();
             Assert.Equal(Url("/a"), Web.getUrl());
             Assert.Equal("Delete", favourite.GetChild(1).name);
 
             Menu("FavoriteButton");
             rows = Rows(SceneBuilder.Bookmarks);
-            Event(rows[0].Find("Background"), ExecuteEvents.pointerEnterHandler);
+            Send(rows[0].Find("Background").gameObject, ExecuteEvents.pointerEnterHandler);
             Frames(10);
             Assert.False(rows[0].Find("Delete").gameObject.activeSelf);
-            Event(rows[1].Find("Background"), ExecuteEvents.pointerEnterHandler);
+            Send(rows[1].Find("Background").gameObject, ExecuteEvents.pointerEnterHandler);
             Frames(10);
-            Event(rows[1].Find("Delete"), ExecuteEvents.pointerUpHandler);
+            Send(rows[1].Find("Delete").gameObject, ExecuteEvents.pointerUpHandler);
             Frames(1);
             Assert.Equal(new[] { Url("/home"), Url("/a") }, Rows(SceneBuilder.Bookmarks).Select(r => r.name));
             Assert.Equal(new[] { Url("/a") }, Db.Bookmark_GetAllRecords().Select(r => r.Address));
@@ -370,22 +347,22 @@ namespace VrPlayer.Tests
             Start();
             Tab(SceneBuilder.InternetTab);
             Transform input = SceneBuilder.BrowserPage.transform.Find("BrowserAddressInput");
-            Click(input.Find("Address"));
+            Click(input.Find("Address").gameObject);
             Assert.True(SceneBuilder.WorldKeyboard.activeSelf);
             Load(() => { Type(Url("/a")); KeyboardGo(); });
             Assert.Equal(Url("/a"), Web.getUrl());
             Assert.Equal("UGUI_BrowserPanel", ViewRoot.GetCurrentUiName());
             Assert.False(SceneBuilder.WorldKeyboard.activeSelf);
 
-            Click(Panel.Find("AddressBar/Address"));
+            Tool("AddressBar/Address");
             Type(Url("/b"));
             Assert.Equal(Url("/b"), PanelAddress);
             Assert.Equal(Url("/a"), Web.getUrl());
-            Load(() => Click(Panel.Find("AddressBar/Enter")));
+            Load(() => Tool("AddressBar/Enter"));
             Assert.Equal(Url("/b"), Web.getUrl());
             Assert.False(SceneBuilder.WorldKeyboard.activeSelf);
 
-            Click(Panel.Find("AddressBar/Address"));
+            Tool("AddressBar/Address");
             Load(() => { Type(Url("/c")); KeyboardGo(); });
             Assert.Equal(Url("/c"), Web.getUrl());
         }
@@ -419,7 +396,7 @@ namespace VrPlayer.Tests
             GameObject agents = SceneBuilder.UserAgents;
             Menu("UserAgentButton");
             Assert.True(agents.activeSelf);
-            Event(agents.transform.Find(button), ExecuteEvents.pointerUpHandler);
+            Send(agents.transform.Find(button).gameObject, ExecuteEvents.pointerUpHandler);
             Assert.Equal((int)mode, Web.userAgent);
             Assert.Equal((int)mode, Db.UserSetting_GetFirstRecord().UserAgent);
             Assert.False(agents.activeSelf);

@@ -1,11 +1,9 @@
 // Tests of the downloads: a page that answers with a file, the download list, play while downloading, the download
 // location; files come from the test's web server, which can hold the second half of its answers.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -63,7 +61,7 @@ namespace VrPlayer.Tests
             Frames(2);
             Transform panel = SceneBuilder.BrowserPanelView.transform;
             panel.Find("AddressBar/Address").GetComponentInChildren<Text>(true).text = m_Http.Root + path;
-            Send(panel.Find("AddressBar/Go"), ExecuteEvents.pointerClickHandler);
+            Click(panel.Find("AddressBar/Go").gameObject);
         }
 
         // Opens the page of path (which answers with a file) and waits for its download record.
@@ -79,27 +77,9 @@ namespace VrPlayer.Tests
             return Db.BrowseDownload_GetRecordByPath(store);
         }
 
-        private static void Send<T>(Transform target, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
-        {
-            ExecuteEvents.Execute(target.gameObject, new PointerEventData(EventSystem.current), handler);
-        }
-
-        // A tap on a list row (press and release at once).
-        private static void Tap(Transform row)
-        {
-            Send(row, ExecuteEvents.pointerDownHandler);
-            Send(row, ExecuteEvents.dropHandler);
-            Frames(2);
-        }
-
-        private static Transform[] Rows()
-        {
-            return SceneBuilder.Downloads.transform.Find("Content").Cast<Transform>().Where(r => r.name != "Template" && r.gameObject.activeSelf).ToArray();
-        }
-
         private static Transform Row(string name)
         {
-            return Rows().Single(r => r.name == name);
+            return Rows(SceneBuilder.Downloads).Single(r => r.name == name);
         }
 
         // A child by its name (the rows are named by full paths, which Transform.Find would read as a path).
@@ -113,8 +93,8 @@ namespace VrPlayer.Tests
         {
             ViewRoot.instance.OnClickUi(new UGUI_MainMenuContext());
             Frames(2);
-            Send(SceneBuilder.InternetTab.transform, ExecuteEvents.pointerUpHandler);
-            Send(SceneBuilder.DownloadsTab.transform, ExecuteEvents.pointerUpHandler);
+            Send(SceneBuilder.InternetTab, ExecuteEvents.pointerUpHandler);
+            Send(SceneBuilder.DownloadsTab, ExecuteEvents.pointerUpHandler);
             Frames(2);
         }
 
@@ -122,8 +102,9 @@ namespace VrPlayer.Tests
         private void ShowSite()
         {
             ShowList();
-            Assert.Equal(new[] { m_Site }, Rows().Select(r => r.name));
-            Tap(Row(m_Site).Find("Background"));
+            Assert.Equal(new[] { m_Site }, Rows(SceneBuilder.Downloads).Select(r => r.name));
+            Tap(Row(m_Site).Find("Background").gameObject);
+            Frames(2);
         }
 
         private static Image Fill(Transform row)
@@ -171,11 +152,11 @@ namespace VrPlayer.Tests
             ShowSite();
             Transform row = Row(store);
             Assert.Equal(1f, Fill(row).fillAmount);
-            Send(row.Find("Background"), ExecuteEvents.pointerEnterHandler);
+            Send(row.Find("Background").gameObject, ExecuteEvents.pointerEnterHandler);
             Frames(3, 0.05f);
             Assert.True(row.Find("Restart").gameObject.activeSelf);
             m_Http.Add("/v/gone.mp4", "video/mp4", m_Video);
-            Send(row.Find("Restart"), ExecuteEvents.pointerUpHandler);
+            Send(row.Find("Restart").gameObject, ExecuteEvents.pointerUpHandler);
             Assert.False(Record(store).Invalid);
             Until(() => Record(store).Percent >= 1);
             Assert.Equal(m_Video, File.ReadAllBytes(store));
@@ -208,31 +189,33 @@ namespace VrPlayer.Tests
             Assert.DoesNotContain(b, EnvironmentVariable.allVideos);
 
             ShowSite();
-            Assert.Equal(new[] { b, a }, Rows().Select(r => r.name));
-            Assert.Equal(new[] { "b.bin", "a.mp4" }, Rows().Select(r => r.Find("Background/Headline").GetComponent<Text>().text));
-            Tap(Row(b).Find("Background"));
+            Assert.Equal(new[] { b, a }, Rows(SceneBuilder.Downloads).Select(r => r.name));
+            Assert.Equal(new[] { "b.bin", "a.mp4" }, Rows(SceneBuilder.Downloads).Select(r => r.Find("Background/Headline").GetComponent<Text>().text));
+            Tap(Row(b).Find("Background").gameObject);
+            Frames(2);
             Assert.NotEqual("UGUI_PlayerController", ViewRoot.GetCurrentUiName());
-            Tap(Row(a).Find("Background"));
+            Tap(Row(a).Find("Background").gameObject);
+            Frames(2);
             Assert.Equal("UGUI_PlayerController", ViewRoot.GetCurrentUiName());
             Assert.Equal(a, Player.GetPlayerController().mSourceName);
             Assert.False(SceneBuilder.BrowserControlObject.GetComponent<BrowserControl>().browserController.activeSelf);
 
             ShowList();    // back in the list, in the folder left
-            Assert.Equal(new[] { b, a }, Rows().Select(r => r.name));
+            Assert.Equal(new[] { b, a }, Rows(SceneBuilder.Downloads).Select(r => r.name));
 
-            Send(Row(a).Find("Background"), ExecuteEvents.pointerEnterHandler);
+            Send(Row(a).Find("Background").gameObject, ExecuteEvents.pointerEnterHandler);
             Frames(3, 0.05f);
-            Send(Row(a).Find("Delete"), ExecuteEvents.pointerUpHandler);
+            Send(Row(a).Find("Delete").gameObject, ExecuteEvents.pointerUpHandler);
             Frames(1);
             Assert.Null(Record(a));
-            Assert.Equal(new[] { b }, Rows().Select(r => r.name));
+            Assert.Equal(new[] { b }, Rows(SceneBuilder.Downloads).Select(r => r.name));
             Assert.True(File.Exists(a));
 
             SceneBuilder.DownloadsDrop.SetActive(true);
-            Send(SceneBuilder.DownloadsDrop.transform.Find("Definite"), ExecuteEvents.pointerUpHandler);
+            Send(SceneBuilder.DownloadsDrop.transform.Find("Definite").gameObject, ExecuteEvents.pointerUpHandler);
             Frames(1);
             Assert.Empty(Db.BrowseDownload_GetAllRecordsDescByTime());
-            Assert.Empty(Rows());
+            Assert.Empty(Rows(SceneBuilder.Downloads));
             Assert.False(SceneBuilder.DownloadsDrop.activeSelf);
         }
 
@@ -250,7 +233,7 @@ namespace VrPlayer.Tests
             view.SetPlayContext(new PlayContext(store, new List<ProgramInfo> { new ProgramInfo { path = store, complete = false } }));
             ViewRoot.instance.OnClickUi(new UGUI_PlayerControllerContext());
             Frames(2);
-            Send(SceneBuilder.PlayerView.transform.Find("UGUI_MainController/PlayPause"), ExecuteEvents.pointerClickHandler);
+            Click(SceneBuilder.PlayerView.transform.Find("UGUI_MainController/PlayPause").gameObject);
             Frames(10, 0.05f);
             Assert.Equal(PlayerControllerStatus.STARTED, PlayControl.instance.GetCurrentStatus());
             Assert.Equal(store, Player.GetPlayerController().mSourceName);
@@ -274,7 +257,7 @@ namespace VrPlayer.Tests
             {
                 Directory.CreateDirectory(Path.Combine(dir, sub));
             }
-            Transform button = SceneBuilder.DownloadPathButton.transform;
+            GameObject button = SceneBuilder.DownloadPathButton;
             Text label = button.GetComponentInChildren<Text>(true);
             Transform grid = SceneBuilder.DownloadPath.transform.Find("Scroll View/Content");
             Func<string[]> folders = () => grid.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name).ToArray();
@@ -290,11 +273,11 @@ namespace VrPlayer.Tests
             Assert.Equal("/sdcard", controller.addressString);
             Assert.Contains(dir, folders());
 
-            Tap(Child(grid, dir));
-            Frames(3);
+            Tap(Child(grid, dir).gameObject);
+            Frames(5);
             Assert.Equal(new[] { dir + "/a", dir + "/b" }, folders());
-            Tap(Child(grid, dir + "/a"));
-            Frames(3);
+            Tap(Child(grid, dir + "/a").gameObject);
+            Frames(5);
             Assert.Equal(dir + "/a", controller.addressString);
             Assert.Equal(new[] { dir + "/a/inner" }, folders());
             Assert.Equal("MMDownload", SceneBuilder.DownloadPath.transform.Find("MMDownload").GetComponentInChildren<Text>().text);
@@ -302,12 +285,12 @@ namespace VrPlayer.Tests
             // The breadcrumb: File / sdcard / <dir> / a; a click on <dir> goes back to it.
             Transform crumb = field.Find("File/sdcard/" + Path.GetFileName(dir));
             Assert.NotNull(crumb.Find("a"));
-            Send(crumb, ExecuteEvents.pointerClickHandler);
+            Click(crumb.gameObject);
             Frames(3);
             Assert.Equal(dir + "/", controller.addressString);
             Assert.Equal(new[] { dir + "/a", dir + "/b" }, folders());
-            Tap(Child(grid, dir + "/b"));
-            Frames(3);
+            Tap(Child(grid, dir + "/b").gameObject);
+            Frames(5);
 
             Send(button, ExecuteEvents.pointerUpHandler);
             string chosen = dir + "/b/MMDownload";

@@ -1,7 +1,6 @@
 // Tests of the input: the world keyboard, the nine-key keyboard with word prediction on a controller, the suggestion
 // row, the controllers' events and pointers, the click sound and the haptic pulses.
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -24,7 +23,7 @@ namespace VrPlayer.Tests
         // A later start (the database exists): the main menu is on top and the input method manager is on.
         public InputTests() : base(false)
         {
-            File.WriteAllBytes(Path.Combine(DataDir, "PlayerSqlite.db"), new byte[0]);
+            LaterStart();
             Build();
             Frames(10);
         }
@@ -38,11 +37,6 @@ namespace VrPlayer.Tests
             Frames(2);
         }
 
-        private static void Pointer<T>(Transform target, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
-        {
-            ExecuteEvents.Execute(target.gameObject, new PointerEventData(EventSystem.current), handler);
-        }
-
         private static Transform WorldKey(string name)
         {
             return SceneBuilder.WorldKeyboard.transform.Find("Keys/" + name);
@@ -52,7 +46,7 @@ namespace VrPlayer.Tests
         {
             foreach (string name in names)
             {
-                Pointer(WorldKey(name), ExecuteEvents.pointerClickHandler);
+                Click(WorldKey(name).gameObject);
             }
         }
 
@@ -112,9 +106,9 @@ namespace VrPlayer.Tests
             Assert.Equal("Lower", WorldKey("Caps").GetChild(WorldKey("Caps").childCount - 1).name);
 
             // Backspace deletes at once, then once every third tick (0.1 s) while held.
-            Pointer(WorldKey("Backspace"), ExecuteEvents.pointerDownHandler);
+            Send(WorldKey("Backspace").gameObject, ExecuteEvents.pointerDownHandler);
             Frames(7, 0.1f);
-            Pointer(WorldKey("Backspace"), ExecuteEvents.pointerUpHandler);
+            Send(WorldKey("Backspace").gameObject, ExecuteEvents.pointerUpHandler);
             Frames(5, 0.1f);
             Assert.Equal("abhiW+_o1 .", WorldText);
             Keys("Go");
@@ -123,9 +117,9 @@ namespace VrPlayer.Tests
             Assert.Equal("|11", m_Typed[m_Typed.Count - 1]);
             // On an empty field backspace goes to the page's edit field.
             int deleted = com.alnelix.vrbrowser.WebView.Last.deletedCount;
-            Pointer(WorldKey("Backspace"), ExecuteEvents.pointerDownHandler);
+            Send(WorldKey("Backspace").gameObject, ExecuteEvents.pointerDownHandler);
             Frames(1, 0.1f);
-            Pointer(WorldKey("Backspace"), ExecuteEvents.pointerUpHandler);
+            Send(WorldKey("Backspace").gameObject, ExecuteEvents.pointerUpHandler);
             Assert.Equal(deleted + 1, com.alnelix.vrbrowser.WebView.Last.deletedCount);
         }
 
@@ -218,7 +212,7 @@ namespace VrPlayer.Tests
             Keys("G", "O", "O", "D", "Space", "M", "O", "R");
             SceneBuilder.Suggestions.GetComponent<NGramGenerator>().PredictNextWords("good");
             Assert.Equal("morning,night,luck", Labels(SceneBuilder.Suggestions));
-            Pointer(SceneBuilder.Suggestions.transform.Find("Word0"), ExecuteEvents.pointerClickHandler);
+            Click(SceneBuilder.Suggestions.transform.Find("Word0").gameObject);
             Assert.Equal("good morning ", WorldText);
             Assert.Equal("good morning |8", m_Typed[m_Typed.Count - 1]);
             Assert.Equal("the,of,and", Labels(SceneBuilder.Suggestions));

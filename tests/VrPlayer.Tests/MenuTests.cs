@@ -3,7 +3,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using com.alnelix.mediaplayeradapter;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -28,7 +27,7 @@ namespace VrPlayer.Tests
         // A later start (the database file exists, so the main menu is on top).
         public MenuTests() : base(false)
         {
-            File.WriteAllBytes(Path.Combine(DataDir, "PlayerSqlite.db"), new byte[0]);
+            LaterStart();
         }
 
         private static string Top
@@ -54,16 +53,21 @@ namespace VrPlayer.Tests
             Frames(10);
         }
 
-        private static void Send<T>(GameObject target, ExecuteEvents.EventFunction<T> function) where T : IEventSystemHandler
+        // The pointer events here name their target as the pressed object (the settings lists read it); a tap, an up
+        // and a click run two frames after theirs.
+        private static PointerEventData Pressed(GameObject target)
         {
-            ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current) { pointerPress = target }, function);
+            return new PointerEventData(EventSystem.current) { pointerPress = target };
         }
 
-        // A tap on a list row: a press, then the drop on the same spot.
+        private static void Send<T>(GameObject target, ExecuteEvents.EventFunction<T> function) where T : IEventSystemHandler
+        {
+            TestScene.Send(target, function, Pressed(target));
+        }
+
         private static void Tap(GameObject row)
         {
-            Send(row, ExecuteEvents.pointerDownHandler);
-            Send(row, ExecuteEvents.dropHandler);
+            Tap(row, Pressed(row));
             Frames(2);
         }
 
@@ -75,7 +79,7 @@ namespace VrPlayer.Tests
 
         private static void Click(GameObject button)
         {
-            Send(button, ExecuteEvents.pointerClickHandler);
+            Click(button, Pressed(button));
             Frames(2);
         }
 
@@ -89,16 +93,10 @@ namespace VrPlayer.Tests
             return root.transform.Find(path).GetComponent<Text>().text;
         }
 
-        // The shown rows of a list, by name (a file path for the file lists).
-        private static List<GameObject> Rows(GameObject content)
+        // A shown row of a list by its name (a file path for the file lists).
+        private static GameObject Row(GameObject list, string name)
         {
-            return Enumerable.Range(0, content.transform.childCount).Select(i => content.transform.GetChild(i).gameObject)
-                .Where(row => row.activeSelf && row.name != "Template").ToList();
-        }
-
-        private static GameObject Row(GameObject content, string name)
-        {
-            return Rows(content).Single(row => row.name == name);
+            return Rows(list).Single(row => row.name == name).gameObject;
         }
 
         private static List<string> Playlist
@@ -112,11 +110,6 @@ namespace VrPlayer.Tests
             Frames(1);
             EngineHost.SetKey(KeyCode.Escape, false);
             Frames(30);
-        }
-
-        private static GameObject VideoContent
-        {
-            get { return Find(SceneBuilder.VideoPanel, "Content"); }
         }
 
         private static UserSettingRecord User
@@ -186,7 +179,7 @@ namespace VrPlayer.Tests
             string a = Videos("a.mp4") + "/a.mp4";
             Start();
             Assert.True(PointerController.IsActivation());
-            Tap(Row(VideoContent, a));
+            Tap(Row(SceneBuilder.VideoPanel, a));
             Frames(10);
             VRTK_ControllerEvents right = SceneBuilder.RightController.GetComponent<VRTK_ControllerEvents>();
             right.OnTriggerPressed(new ControllerInteractionEventArgs());
@@ -219,7 +212,7 @@ namespace VrPlayer.Tests
             string a = dir + "/a.mp4", b = dir + "/b.mkv";
             Start();
             Frames(60);
-            List<string> rows = Rows(VideoContent).Select(row => row.name).ToList();
+            List<string> rows = Rows(SceneBuilder.VideoPanel).Select(row => row.name).ToList();
             Assert.Equal(EnvironmentVariable.allVideos, rows);
             Assert.Contains(a, rows);
             Assert.Contains(b, rows);
@@ -227,17 +220,17 @@ namespace VrPlayer.Tests
             LocalVideoRecord record = Db.LocalVideo_GetRecordByFileName(a);
             Assert.Equal(64, record.FileSize);
             Assert.True(ThumbnailHelper.instance.ExistThumbnailLocal(a));
-            Assert.NotNull(Find(Row(VideoContent, a), "Image").GetComponent<Image>().sprite.texture);
-            Assert.Equal("a.mp4", Text(Row(VideoContent, a), "Strip/Text"));
+            Assert.NotNull(Find(Row(SceneBuilder.VideoPanel, a), "Image").GetComponent<Image>().sprite.texture);
+            Assert.Equal("a.mp4", Text(Row(SceneBuilder.VideoPanel, a), "Strip/Text"));
 
             // The next start reads the thumbnail from the cache instead of making it again.
             Restart();
             Frames(60);
             Assert.Equal(record.ThumbName, Db.LocalVideo_GetRecordByFileName(a).ThumbName);
             Assert.Single(Db.LocalVideo_GetAllRecords().Where(r => r.FileName == a));
-            Assert.NotNull(Find(Row(VideoContent, a), "Image").GetComponent<Image>().sprite);
+            Assert.NotNull(Find(Row(SceneBuilder.VideoPanel, a), "Image").GetComponent<Image>().sprite);
 
-            GameObject row = Row(VideoContent, b);
+            GameObject row = Row(SceneBuilder.VideoPanel, b);
             Send(row, ExecuteEvents.pointerEnterHandler);
             Frames(10);
             Assert.Equal(b, Text(SceneBuilder.VideoPanel, "Address/Text"));
@@ -259,23 +252,23 @@ namespace VrPlayer.Tests
             string folder = Path.GetFileName(dir);
             Start();
             Up(SceneBuilder.LocalTab);
-            GameObject content = Find(SceneBuilder.LocalPanel, "Content");
-            Assert.Contains(dir, Rows(content).Select(row => row.name));
+            GameObject list = SceneBuilder.LocalPanel;
+            Assert.Contains(dir, Rows(list).Select(row => row.name));
             Assert.Equal(new[] { "File", "sdcard" }, Crumbs());
 
-            Tap(Row(content, dir));
-            Assert.Equal(new[] { dir + "/a.mp4", dir + "/b.mp4", dir + "/sub" }, Rows(content).Select(row => row.name));
+            Tap(Row(list, dir));
+            Assert.Equal(new[] { dir + "/a.mp4", dir + "/b.mp4", dir + "/sub" }, Rows(list).Select(row => row.name));
             Assert.Equal(new[] { "File", "sdcard", folder }, Crumbs());
             Assert.Equal(dir, EnvironmentVariable.defaultPath);
-            Assert.Equal("b.mp4", Text(Row(content, dir + "/b.mp4"), "Strip/Text"));
+            Assert.Equal("b.mp4", Text(Row(list, dir + "/b.mp4"), "Strip/Text"));
 
             // The "sdcard" crumb goes back to /sdcard.
             Click(CrumbObjects()[1]);
             Assert.Equal(new[] { "File", "sdcard" }, Crumbs());
-            Assert.Contains(dir, Rows(content).Select(row => row.name));
+            Assert.Contains(dir, Rows(list).Select(row => row.name));
 
-            Tap(Row(content, dir));
-            Tap(Row(content, dir + "/b.mp4"));
+            Tap(Row(list, dir));
+            Tap(Row(list, dir + "/b.mp4"));
             Frames(5);
             Assert.Equal("UGUI_PlayerController", Top);
             Assert.Equal(dir + "/b.mp4", NativePlayer.Last.path);
@@ -305,12 +298,12 @@ namespace VrPlayer.Tests
             ViewRoot.instance.OnClickUi(new UGUI_SettingContext());
             ViewRoot.instance.Header();
             Frames(3);
-            GameObject content = Find(SceneBuilder.RecentList, "Content");
-            Assert.Equal(new[] { b, a }, Rows(content).Select(row => row.name));
-            Assert.Equal("b.mp4", Text(Row(content, b), "Strip/Text"));
+            GameObject list = SceneBuilder.RecentList;
+            Assert.Equal(new[] { b, a }, Rows(list).Select(row => row.name));
+            Assert.Equal("b.mp4", Text(Row(list, b), "Strip/Text"));
 
             // Hover: the delete key shows; the media info comes.
-            GameObject row = Row(content, a);
+            GameObject row = Row(list, a);
             Send(row, ExecuteEvents.pointerEnterHandler);
             Frames(10);
             Assert.True(Find(row, "DeleteButton").activeSelf);
@@ -321,10 +314,10 @@ namespace VrPlayer.Tests
 
             Send(row, ExecuteEvents.pointerEnterHandler);
             Click(Find(row, "DeleteButton"));
-            Assert.Equal(new[] { b }, Rows(content).Select(r => r.name));
+            Assert.Equal(new[] { b }, Rows(list).Select(r => r.name));
             Assert.Null(Db.PlayHistory_GetRecordByName(a));
 
-            Tap(Row(content, b));
+            Tap(Row(list, b));
             Frames(5);
             Assert.Equal("UGUI_PlayerController", Top);
             Assert.Equal(b, NativePlayer.Last.path);
@@ -335,7 +328,7 @@ namespace VrPlayer.Tests
         // Plays the file from the video list in side-by-side 3D, then opens the settings over the player.
         private static void PlayThenSettings(string file)
         {
-            Tap(Row(VideoContent, file));
+            Tap(Row(SceneBuilder.VideoPanel, file));
             Frames(10);
             Click(Find(SceneBuilder.PlayerView, "UGUI_MainController/Video3DMode"));
             Click(Find(SceneBuilder.PlayerView, "SecondLevel/3DSelect/LeftRight"));
@@ -400,11 +393,11 @@ namespace VrPlayer.Tests
             Click(Find(SceneBuilder.MainMenuView, "Setting"));
             Up(Find(SceneBuilder.SettingView, "LanguageBox/Value"));
             Assert.True(SceneBuilder.LanguageBox.activeSelf);
-            GameObject content = Find(SceneBuilder.LanguageBox, "Content");
-            Assert.Equal(MenuOptionString.mappingTable.Keys, Rows(content).Select(row => row.name));
-            Assert.Equal("Deutsch", Text(Row(content, "German"), "Text"));
+            GameObject list = SceneBuilder.LanguageBox;
+            Assert.Equal(MenuOptionString.mappingTable.Keys, Rows(list).Select(row => row.name));
+            Assert.Equal("Deutsch", Text(Row(list, "German"), "Text"));
 
-            Tap(Row(content, "German"));
+            Tap(Row(list, "German"));
             Assert.False(SceneBuilder.LanguageBox.activeSelf);
             Assert.Equal(LanguageType.German, MenuOptionString.GetCurrentLangType());
             Assert.Equal((int)LanguageType.German, User.Language);
@@ -437,9 +430,9 @@ namespace VrPlayer.Tests
             Assert.Equal(2.21f, Mathf.Abs(MainScreen.localScale.x / MainScreen.localScale.y), 3);
 
             Up(Find(SceneBuilder.SettingView, "BackgroundBox/Value"));
-            GameObject content = Find(SceneBuilder.BackgroundBox, "Content");
-            Assert.Equal(SystemDefaultConfig.backgroundsName, Rows(content).Select(row => row.name));
-            Tap(Row(content, "Garden"));
+            GameObject list = SceneBuilder.BackgroundBox;
+            Assert.Equal(SystemDefaultConfig.backgroundsName, Rows(list).Select(row => row.name));
+            Tap(Row(list, "Garden"));
             Assert.False(SceneBuilder.BackgroundBox.activeSelf);
             Assert.Equal("Garden", BackgroundSwitch.curBackground);
             Assert.True(Find(SceneBuilder.Initialise, "Garden").activeSelf);
@@ -483,7 +476,7 @@ namespace VrPlayer.Tests
             ViewRoot.instance.OnClickUi(new UGUI_SettingContext());
             ViewRoot.instance.Header();
             Frames(3);
-            Tap(Row(Find(SceneBuilder.RecentList, "Content"), gone));
+            Tap(Row(SceneBuilder.RecentList, gone));
             Frames(6);
             GameObject message = Find(SceneBuilder.MessageBox, "Message");
             Assert.True(message.activeSelf);

@@ -30,7 +30,7 @@ namespace VrPlayer.Tests
         // A later start (the database exists, so the main menu is on top) with three videos in a folder of /sdcard.
         public PlayerTests() : base(false)
         {
-            File.WriteAllBytes(Path.Combine(DataDir, "PlayerSqlite.db"), new byte[0]);
+            LaterStart();
             string dir = SdcardFolder("player");
             m_A = dir + "/a.mp4";
             m_B = dir + "/b.mp4";
@@ -72,27 +72,15 @@ namespace VrPlayer.Tests
             return SceneBuilder.PlayerView.transform.Find(path).gameObject;
         }
 
-        private static PointerEventData Pointer()
-        {
-            return new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
-        }
-
-        private static void Send<T>(GameObject target, ExecuteEvents.EventFunction<T> function) where T : IEventSystemHandler
-        {
-            ExecuteEvents.Execute(target, Pointer(), function);
-        }
-
         private static void Click(string path)
         {
-            Send(Find(path), ExecuteEvents.pointerClickHandler);
+            Click(Find(path));
         }
 
-        // A row of a More panel list: a press, then the drop on the same row.
+        // A tap on a row of a More panel list.
         private static void Pick(string list, string row)
         {
-            GameObject item = SceneBuilder.MoreSelect.transform.Find(list + "/Content/" + row).gameObject;
-            Send(item, ExecuteEvents.pointerDownHandler);
-            Send(item, ExecuteEvents.dropHandler);
+            Tap(SceneBuilder.MoreSelect.transform.Find(list + "/Content/" + row).gameObject);
         }
 
         private static string Text(string path)

@@ -1,7 +1,6 @@
 // Tests of the screens: drag, push and pull, zoom, 3D grab, reset, the saved layout, followers, the cinema and the
 // screen-drag view.
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -23,7 +22,7 @@ namespace VrPlayer.Tests
         // A later start (the database exists: the main menu is on top) with the flat screen shown.
         public ScreenTests() : base(false)
         {
-            File.WriteAllBytes(Path.Combine(DataDir, "PlayerSqlite.db"), new byte[0]);
+            LaterStart();
             DragController.useOperate = DragController.pointerEnter = false;
             Build();
             Frames(10);
@@ -61,13 +60,13 @@ namespace VrPlayer.Tests
         {
             GameObject handle = Part(controller, path).gameObject;
             PointerEventData data = Pointer(points[0].x, points[0].y);
-            ExecuteEvents.Execute(handle, data, ExecuteEvents.beginDragHandler);
+            Send(handle, ExecuteEvents.beginDragHandler, data);
             foreach (Vector2 point in points)
             {
                 data.position = point;
-                ExecuteEvents.Execute(handle, data, ExecuteEvents.dragHandler);
+                Send(handle, ExecuteEvents.dragHandler, data);
             }
-            ExecuteEvents.Execute(handle, data, ExecuteEvents.endDragHandler);
+            Send(handle, ExecuteEvents.endDragHandler, data);
             Frames(7);    // the message box shows its text on its 0.1 s beat
         }
 
@@ -110,10 +109,10 @@ namespace VrPlayer.Tests
             foreach (float reach in new[] { 0.5f, -1.8f })    // 5 units per unit of reach: away to 12.5, then nearer than 4
             {
                 PointerEventData data = Pointer(0, 0);
-                ExecuteEvents.Execute(handle, data, ExecuteEvents.beginDragHandler);
+                Send(handle, ExecuteEvents.beginDragHandler, data);
                 hand.position += hand.forward * reach;
-                ExecuteEvents.Execute(handle, data, ExecuteEvents.dragHandler);
-                ExecuteEvents.Execute(handle, data, ExecuteEvents.endDragHandler);
+                Send(handle, ExecuteEvents.dragHandler, data);
+                Send(handle, ExecuteEvents.endDragHandler, data);
                 hand.position = Vector3.zero;
                 Frames(7);
                 Near(new Vector3(0, 0, 12.5f), screen.position);
@@ -158,10 +157,10 @@ namespace VrPlayer.Tests
             PointerEventData data = Pointer(0, 0);
             data.pointerPressRaycast = new RaycastResult { module = pointer.AddComponent<CameraRaycaster>() };
             GameObject browser = Part(SceneBuilder.BrowserScreen).gameObject;
-            ExecuteEvents.Execute(browser, data, ExecuteEvents.beginDragHandler);
+            Send(browser, ExecuteEvents.beginDragHandler, data);
             pointer.transform.rotation = Quaternion.Euler(0, 20, 0);
-            ExecuteEvents.Execute(browser, data, ExecuteEvents.dragHandler);
-            ExecuteEvents.Execute(browser, data, ExecuteEvents.endDragHandler);
+            Send(browser, ExecuteEvents.dragHandler, data);
+            Send(browser, ExecuteEvents.endDragHandler, data);
             float sin = Mathf.Sin(20 * Mathf.Deg2Rad), cos = Mathf.Cos(20 * Mathf.Deg2Rad);
             Near(new Vector3(8 * sin, 0, 8 * cos), browser.transform.position);
             Near(new Vector3(10 * sin, 0, 10 * cos), SceneBuilder.PanelScreen.transform.position);
@@ -169,10 +168,10 @@ namespace VrPlayer.Tests
             Assert.Equal(SceneBuilder.Environment.transform, SceneBuilder.PanelScreen.transform.parent);
             Near(browser.transform.position, Part(SceneBuilder.BrowserScreen, "Reference").position);
 
-            ExecuteEvents.Execute(browser, data, ExecuteEvents.beginDragHandler);
+            Send(browser, ExecuteEvents.beginDragHandler, data);
             pointer.transform.position = new Vector3(0, 0, -5);
-            ExecuteEvents.Execute(browser, data, ExecuteEvents.dragHandler);
-            ExecuteEvents.Execute(browser, data, ExecuteEvents.endDragHandler);
+            Send(browser, ExecuteEvents.dragHandler, data);
+            Send(browser, ExecuteEvents.endDragHandler, data);
             Frames(7);
             Near(new Vector3(8 * sin, 0, 8 * cos), browser.transform.position);
             Assert.Equal(MenuOptionString.m_CurrentLanguage.borderPrompt, Message);
@@ -201,9 +200,9 @@ namespace VrPlayer.Tests
             Assert.Equal(720f, screen.localScale.x, 2);
             foreach (string answer in new[] { "Negative", "Definite" })
             {
-                ExecuteEvents.Execute(Part(SceneBuilder.PanelScreen, "Reset").gameObject, Pointer(0, 0), ExecuteEvents.pointerDownHandler);
+                Send(Part(SceneBuilder.PanelScreen, "Reset").gameObject, ExecuteEvents.pointerDownHandler, Pointer(0, 0));
                 Assert.True(SceneBuilder.ResetConfirmationBox.activeInHierarchy);
-                ExecuteEvents.Execute(SceneBuilder.ResetConfirmationBox.transform.Find(answer).gameObject, Pointer(0, 0), ExecuteEvents.pointerUpHandler);
+                Send(SceneBuilder.ResetConfirmationBox.transform.Find(answer).gameObject, ExecuteEvents.pointerUpHandler, Pointer(0, 0));
                 Frames(1);
                 Assert.False(SceneBuilder.ResetConfirmationBox.activeSelf);
             }
@@ -249,7 +248,7 @@ namespace VrPlayer.Tests
 
             GameObject move = Part(SceneBuilder.PanelScreen, "Move").gameObject;
             Transform screen = Part(SceneBuilder.PanelScreen);
-            ExecuteEvents.Execute(move, Pointer(3, 4), ExecuteEvents.beginDragHandler);
+            Send(move, ExecuteEvents.beginDragHandler, Pointer(3, 4));
             Assert.Equal(move.transform, screen.parent);
             ViewRoot.instance.UIResume();
             Frames(10);
@@ -299,13 +298,13 @@ namespace VrPlayer.Tests
             OpenDragView();
             GameObject move = Part(SceneBuilder.PanelScreen, "Move").gameObject;
             PointerEventData data = Pointer(0, 2.6f);
-            ExecuteEvents.Execute(move, data, ExecuteEvents.beginDragHandler);
+            Send(move, ExecuteEvents.beginDragHandler, data);
             Frames(70, 0.1f);
-            ExecuteEvents.Execute(move, data, ExecuteEvents.endDragHandler);
-            ExecuteEvents.Execute(Part(SceneBuilder.PanelScreen, "Reset").gameObject, data, ExecuteEvents.pointerDownHandler);
+            Send(move, ExecuteEvents.endDragHandler, data);
+            Send(Part(SceneBuilder.PanelScreen, "Reset").gameObject, ExecuteEvents.pointerDownHandler, data);
             Frames(70, 0.1f);
             Assert.True(SceneBuilder.ScreenDragView.activeSelf);
-            ExecuteEvents.Execute(SceneBuilder.ResetConfirmationBox.transform.Find("Negative").gameObject, data, ExecuteEvents.pointerUpHandler);
+            Send(SceneBuilder.ResetConfirmationBox.transform.Find("Negative").gameObject, ExecuteEvents.pointerUpHandler, data);
             Frames(2, 0.1f);
             Assert.False(SceneBuilder.ScreenDragView.activeSelf);
             Assert.False(move.activeSelf);

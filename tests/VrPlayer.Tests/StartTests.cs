@@ -4,7 +4,6 @@ using System.Linq;
 using MoleMole;
 using SQLite;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using VRTK;
 using VrPlayer.Browser;
@@ -25,11 +24,6 @@ namespace VrPlayer.Tests
     {
         public StartTests() : base(false)
         {
-        }
-
-        private static void Click(GameObject target)
-        {
-            ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
         }
 
         private static string LanguageLabel()
@@ -112,9 +106,7 @@ namespace VrPlayer.Tests
             Frames(10);
             string englishLabel = LanguageLabel();
             GameObject german = SceneBuilder.LanguageSetting.GetComponent<UGUI_FactorySetting>().items.First(i => i.name == "German");
-            PointerEventData press = new PointerEventData(EventSystem.current);
-            ExecuteEvents.Execute(german, press, ExecuteEvents.pointerDownHandler);
-            ExecuteEvents.Execute(german, press, ExecuteEvents.dropHandler);
+            Tap(german);
             Click(SceneBuilder.LanguageSetting.transform.Find("Background/GoToNext").gameObject);
             Frames(5);
 
@@ -138,9 +130,7 @@ namespace VrPlayer.Tests
             SceneBuilder.DownloadSetting.SetActive(true);
             Frames(2);
             GameObject row = SceneBuilder.DownloadSetting.transform.Find("Scroll View/Content").Cast<Transform>().First(t => t.name == dir).gameObject;
-            PointerEventData tap = new PointerEventData(EventSystem.current);
-            ExecuteEvents.Execute(row, tap, ExecuteEvents.pointerDownHandler);
-            ExecuteEvents.Execute(row, tap, ExecuteEvents.dropHandler);
+            Tap(row);
             Frames(3);
             Assert.Equal(dir, SceneBuilder.DownloadSetting.GetComponentInChildren<DownloadPathController>().addressString);
             Click(SceneBuilder.DownloadSetting.transform.Find("Background/GoToNext").gameObject);

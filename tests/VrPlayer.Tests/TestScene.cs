@@ -8,6 +8,7 @@ using System.Net;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using VrPlayer.Example;
 using VrPlayer.Views;
 using Xunit;
@@ -49,6 +50,36 @@ namespace VrPlayer.Tests
             {
                 EngineHost.RunFrame(dt);
             }
+        }
+
+        // A later start: the database file exists, so the start skips the first-run setup (build: false, then Build()).
+        protected void LaterStart()
+        {
+            File.WriteAllBytes(Path.Combine(DataDir, "PlayerSqlite.db"), new byte[0]);
+        }
+
+        // A pointer event on target, with a new PointerEventData unless data is given.
+        protected static void Send<T>(GameObject target, ExecuteEvents.EventFunction<T> handler, PointerEventData data = null) where T : IEventSystemHandler
+        {
+            ExecuteEvents.Execute(target, data ?? new PointerEventData(EventSystem.current), handler);
+        }
+
+        protected static void Click(GameObject target, PointerEventData data = null)
+        {
+            Send(target, ExecuteEvents.pointerClickHandler, data);
+        }
+
+        // A tap on a list row: a press, then the drop on the same spot.
+        protected static void Tap(GameObject row, PointerEventData data = null)
+        {
+            Send(row, ExecuteEvents.pointerDownHandler, data);
+            Send(row, ExecuteEvents.dropHandler, data);
+        }
+
+        // The shown rows of a list: the active children of its "Content" but the "Template".
+        protected static Transform[] Rows(GameObject list)
+        {
+            return list.transform.Find("Content").Cast<Transform>().Where(row => row.name != "Template" && row.gameObject.activeSelf).ToArray();
         }
 
         // Builds the scene again over the same data folder, as the next start of the program does.
