@@ -68,6 +68,8 @@ namespace VrPlayer.Example
             CinemaScreen.AddComponent<CinemaDirection>();
 
             ScreenFollowerObject = Add(Environment, "ScreenFollower", typeof(ScreenFollower));
+            // The views keep their place to it, so the menus stay where they stood to the shown screen.
+            ViewRootObject.AddComponent<Follower>().leaderObject = ScreenFollowerObject;
 
             // The screen-drag view: shows the handles while it is on top, with the reset confirmation under it.
             ScreenDragView.AddComponent<ScreenControllers>().screenControllers = Environment;

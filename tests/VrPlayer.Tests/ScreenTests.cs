@@ -237,7 +237,8 @@ namespace VrPlayer.Tests
         }
 
         // The follower stands where the environment's origin stands to the shown screen's Reference (before the cinema's
-        // Reference: 13.5 units towards the seats); a handle switched off while it drags hands the screen back.
+        // Reference: 13.5 units towards the seats) and the views follow it; a handle switched off while it drags hands
+        // the screen back.
         [Fact]
         public void FollowerFollowsShownScreenAndErrorHandlerReturnsCarriedScreen()
         {
@@ -245,6 +246,7 @@ namespace VrPlayer.Tests
             Drag(SceneBuilder.PanelScreen, "Move", new Vector2(0, 2.6f), new Vector2(3, 4));
             Frames(1);
             Near(new Vector3(3, 1.4f, 0), SceneBuilder.ScreenFollowerObject.transform.position);
+            Near(new Vector3(3, 1.4f, 0), SceneBuilder.ViewRootObject.transform.position);    // the views follow it
 
             GameObject move = Part(SceneBuilder.PanelScreen, "Move").gameObject;
             Transform screen = Part(SceneBuilder.PanelScreen);
@@ -255,9 +257,12 @@ namespace VrPlayer.Tests
             Assert.False(move.activeSelf);
             Assert.Equal(SceneBuilder.PanelScreen.transform, screen.parent);
 
+            SceneBuilder.Headset.transform.rotation = Quaternion.Euler(0, 90, 0);    // the cinema turns to the viewer
             PlayControl.instance.SetScreenMode(ScreenMode.CINEMA);
             Frames(1);
-            Near(new Vector3(0, 0, 2.5f), SceneBuilder.ScreenFollowerObject.transform.position);
+            Near(new Vector3(2.5f, 0, 0), SceneBuilder.ScreenFollowerObject.transform.position);
+            Near(new Vector3(2.5f, 0, 0), SceneBuilder.ViewRootObject.transform.position);
+            Assert.Equal(90f, SceneBuilder.ViewRootObject.transform.eulerAngles.y, 2);
         }
 
         // The cinema turns to where the viewer looks when shown; with the drag view up, a hovered seat lights and a click
