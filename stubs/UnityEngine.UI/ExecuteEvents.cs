@@ -61,12 +61,7 @@ namespace UnityEngine.EventSystems
             }
             foreach (var component in go.GetComponents<Component>())
             {
-                if (!(component is T))
-                {
-                    continue;
-                }
-                var behaviour = component as Behaviour;
-                if (behaviour == null || behaviour.isActiveAndEnabled)
+                if (component is T && component.IsEnabled)
                 {
                     results.Add((T)(object)component);
                 }

@@ -69,11 +69,7 @@ namespace UnityEngine.UI
         public virtual Color color
         {
             get { return m_Color; }
-            set
-            {
-                m_Color = value;
-                SetVerticesDirty();
-            }
+            set { m_Color = value; }
         }
 
         public RectTransform rectTransform
@@ -85,10 +81,6 @@ namespace UnityEngine.UI
         {
             get { return GetComponent<CanvasRenderer>(); }
         }
-
-        public virtual void SetAllDirty() { }
-
-        public virtual void SetVerticesDirty() { }
 
         /// <summary>Sets the renderer tint at once (no tween).</summary>
         public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
@@ -116,11 +108,7 @@ namespace UnityEngine.UI
         public Sprite sprite
         {
             get { return m_Sprite; }
-            set
-            {
-                m_Sprite = value;
-                SetAllDirty();
-            }
+            set { m_Sprite = value; }
         }
 
         /// <summary>Clamped to 0..1.</summary>

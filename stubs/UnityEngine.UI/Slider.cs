@@ -183,11 +183,11 @@ namespace UnityEngine.UI
             set { Set(value); }
         }
 
-        protected virtual void Set(float input, bool sendCallback = true)
+        protected virtual void Set(float input)
         {
             float old = m_Value;
             m_Value = Mathf.Clamp01(input);
-            if (old != m_Value && sendCallback)
+            if (old != m_Value)
             {
                 m_OnValueChanged.Invoke(m_Value);
             }

@@ -73,15 +73,7 @@ namespace UnityEngine.UI
         public virtual string text
         {
             get { return m_Text; }
-            set
-            {
-                string v = value ?? string.Empty;
-                if (m_Text != v)
-                {
-                    m_Text = v;
-                    SetVerticesDirty();
-                }
-            }
+            set { m_Text = value ?? string.Empty; }
         }
 
         public Font font

@@ -56,8 +56,8 @@ namespace UnityEngine
         public void Call(string methodName, params object[] args) { Invoke(methodName, args, false); }
         public T Call<T>(string methodName, params object[] args) { return Result<T>(Invoke(methodName, args, false)); }
         public T CallStatic<T>(string methodName, params object[] args) { return Result<T>(Invoke(methodName, args, true)); }
-        public T Get<T>(string fieldName) { return Result<T>(Member(fieldName, false, null, false)); }
-        public T GetStatic<T>(string fieldName) { return Result<T>(Member(fieldName, true, null, false)); }
+        public T Get<T>(string fieldName) { return Result<T>(Member(fieldName, false)); }
+        public T GetStatic<T>(string fieldName) { return Result<T>(Member(fieldName, true)); }
         public void Dispose() { }
 
         private object Invoke(string name, object[] args, bool isStatic)
@@ -68,18 +68,14 @@ namespace UnityEngine
             return Run(() => method.Invoke(isStatic ? null : Target, Convert(method, args)));
         }
 
-        private object Member(string name, bool isStatic, object value, bool set)
+        private object Member(string name, bool isStatic)
         {
             var flags = BindingFlags.Public | (isStatic ? BindingFlags.Static : BindingFlags.Instance);
             object target = isStatic ? null : Target;
             var field = m_type.GetField(name, flags);
             var prop = field == null ? m_type.GetProperty(name, flags) : null;
             if (field == null && prop == null) throw new AndroidJavaException("java.lang.NoSuchFieldError: no field with name='" + name + "' in class " + m_type.Name);
-            var type = field != null ? field.FieldType : prop.PropertyType;
-            if (!set) return field != null ? field.GetValue(target) : prop.GetValue(target);
-            value = Arg(value, type);
-            if (field != null) field.SetValue(target, value); else prop.SetValue(target, value);
-            return null;
+            return field != null ? field.GetValue(target) : prop.GetValue(target);
         }
 
         private static object Run(Func<object> f)

@@ -12,8 +12,6 @@ namespace UnityEngine
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
         public static event LogCallback logMessageReceived;
-        public static event LogCallback logMessageReceivedThreaded;
-        public static event Action quitting;
 
         private static string DataRoot
         {
@@ -34,16 +32,13 @@ namespace UnityEngine
 
         public static void Quit()
         {
-            quitting?.Invoke();
             EngineHost.QuitRequested = true;
         }
 
         internal static void Log(LogType type, string message, string stackTrace)
         {
-            string prefix = type == LogType.Log ? "[Log] " : type == LogType.Warning ? "[Warning] " : type == LogType.Error ? "[Error] " : type == LogType.Assert ? "[Assert] " : "[Exception] ";
-            Console.WriteLine(prefix + message);
+            Console.WriteLine("[" + type + "] " + message);
             logMessageReceived?.Invoke(message, stackTrace, type);
-            logMessageReceivedThreaded?.Invoke(message, stackTrace, type);
         }
     }
 
@@ -88,9 +83,7 @@ namespace UnityEngine
             if (systemTypeInstance == typeof(Sprite))
             {
                 var tex = Image(file, name);
-                var s = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
-                s.name = name;
-                return s;
+                return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
             }
             if (systemTypeInstance == typeof(AudioClip)) return AudioClip.Create(name, 44100, 1, 44100, false);
             if (file == null) return null;
@@ -101,9 +94,9 @@ namespace UnityEngine
 
         private static Texture2D Image(string file, string name)
         {
-            var tex = new Texture2D(4, 4);
-            if (file == null || !tex.LoadImage(File.ReadAllBytes(file)))
-                tex.SetPixels32(Enumerable.Repeat(new Color32(255, 255, 255, 255), 16).ToArray());
+            // White 4x4 unless the file is an image (a failed LoadImage leaves the texture as it was).
+            var tex = Texture2D.Filled(new Color32(255, 255, 255, 255));
+            if (file != null) tex.LoadImage(File.ReadAllBytes(file));
             tex.name = name;
             return tex;
         }
@@ -119,20 +112,17 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
     }
 
     public static class SceneManager
     {
-        private static Scene s_active = new Scene { name = "Main", buildIndex = 0 };
+        private static Scene s_active = new Scene { name = "Main" };
         public static Scene GetActiveScene() { return s_active; }
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { s_active = new Scene { name = sceneName }; }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
             LoadScene(sceneName, mode);
-            var op = new AsyncOperation();
-            op.Finish();
-            return op;
+            return new AsyncOperation { isDone = true };
         }
     }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> Objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
-        private static readonly List<KeyValuePair<float, Action>> s_delayed = new List<KeyValuePair<float, Action>>();
         private static readonly Dictionary<(Type, string), MethodInfo> s_methods = new Dictionary<(Type, string), MethodInfo>();
         private static float s_fixedTime;
 
@@ -34,8 +33,7 @@ namespace UnityEngine
             }
             foreach (var mb in Live()) if (mb.m_started) Call(mb, "Update");
             foreach (var mb in Behaviours.ToArray()) if (!mb.m_destroyed && mb.m_invokes.Count > 0) mb.RunInvokes();
-            foreach (var d in s_delayed.Where(d => d.Key <= Time.time).ToArray()) { s_delayed.Remove(d); d.Value(); }
-            foreach (var co in Coroutines.ToArray()) if (!co.Done && !co.WaitsForEndOfFrame && co.Ready) co.Step();
+            foreach (var co in Coroutines.ToArray()) if (!co.Done && co.Ready) co.Step();
             foreach (var mb in Live()) if (mb.m_started) Call(mb, "LateUpdate");
             InGui = true;
             foreach (var mb in Live()) Call(mb, "OnGUI");
@@ -52,7 +50,6 @@ namespace UnityEngine
             Objects.Clear();
             Behaviours.Clear();
             Coroutines.Clear();
-            s_delayed.Clear();
             s_fixedTime = 0;
             QuitRequested = false;
             PressedGuiButton = null;
@@ -82,7 +79,7 @@ namespace UnityEngine
             return true;
         }
 
-        internal static object Invoke(MonoBehaviour target, string methodName, object arg, bool throwMissing)
+        internal static object Invoke(MonoBehaviour target, string methodName, object arg)
         {
             var m = Find(target.GetType(), methodName);
             if (m == null) return null;
@@ -115,28 +112,22 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
 
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt;
-            unscaledTime += dt;
             realtimeSinceStartup += dt;
-            deltaTime = dt * timeScale;
+            deltaTime = dt;
             time += deltaTime;
         }
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0;
+            time = deltaTime = realtimeSinceStartup = 0;
             frameCount = 0;
-            timeScale = 1f;
             fixedDeltaTime = 0.02f;
         }
     }

@@ -38,12 +38,11 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             if (value == m_activeSelf || m_destroyed) return;
-            bool parentActive = transform.parent == null || transform.parent.gameObject.activeInHierarchy;
+            bool was = activeInHierarchy;
             m_activeSelf = value;
-            if (parentActive) ActivationChanged(value, true);
+            ActivateTree(was);
         }
 
-        internal void ActivateTree() { if (activeInHierarchy) ActivationChanged(true, true); }
         internal void ActivateTree(bool wasActive) { bool now = activeInHierarchy; if (now != wasActive) ActivationChanged(now, true); }
 
         private void ActivationChanged(bool active, bool root)
@@ -197,6 +196,8 @@ namespace UnityEngine
         public Transform transform { get { return m_gameObject?.transform; } }
         public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
         public override string name { get { return m_gameObject != null ? m_gameObject.name : base.name; } set { if (m_gameObject != null) m_gameObject.name = value; } }
+        // Behaviours count when enabled; other components can't be disabled.
+        internal bool IsEnabled { get { return !(this is Behaviour b) || b.enabled; } }
 
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }

@@ -35,7 +35,7 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; internal set; }
         public static int touchCount { get { return 0; } }
         public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
-        public static void ResetInputAxes() { s_held.Clear(); EndFrame(); }
+        public static void ResetInputAxes() { Reset(); }
     }
 
     // OnGUI controls: Button answers true once for the label the host pressed with EngineHost.PressGuiButton.

@@ -43,7 +43,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
         public Coroutine StartCoroutine(string methodName, object value)
         {
-            var routine = EngineHost.Invoke(this, methodName, value, true) as IEnumerator;
+            var routine = EngineHost.Invoke(this, methodName, value) as IEnumerator;
             if (routine == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
             var co = StartCoroutine(routine);
             if (co != null) co.m_methodName = methodName;
@@ -80,7 +80,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour m_owner;
-        internal readonly IEnumerator m_routine;
         internal string m_methodName;
         private readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         private object m_wait;
@@ -91,7 +90,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_owner = owner;
-            m_routine = routine;
             m_stack.Push(routine);
             EngineHost.Coroutines.Add(this);
         }
@@ -162,7 +160,5 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public event Action<AsyncOperation> completed;
-        internal void Finish() { isDone = true; completed?.Invoke(this); }
     }
 }

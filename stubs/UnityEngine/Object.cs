@@ -54,7 +54,7 @@ namespace UnityEngine
                 if (!active && !includeInactive) continue;
                 if (type.IsInstanceOfType(go)) list.Add(go);
                 foreach (var c in go.Components)
-                    if (type.IsInstanceOfType(c) && (includeInactive || !(c is Behaviour b) || b.enabled)) list.Add(c);
+                    if (type.IsInstanceOfType(c) && (includeInactive || c.IsEnabled)) list.Add(c);
             }
             return list.ToArray();
         }
@@ -84,20 +84,19 @@ namespace UnityEngine
             var root = srcGo.CloneTree(map);
             root.name = srcGo.name + "(Clone)";
             foreach (var pair in map.ToList())
-                if (pair.Key is Component src && !(src is Transform)) CopyFields(src, pair.Value, map, typeof(Object));
-            root.transform.CopyPose(srcGo.transform);
+                if (pair.Key is Component src && !(src is Transform)) CopyFields(src, pair.Value, map);
             if (parent != null) root.transform.SetParent(parent, worldPositionStays);
             place?.Invoke(root.transform);
-            root.ActivateTree();
+            root.ActivateTree(false);
             return (Object)map[original];
         }
 
         // Copies the fields of a cloned component as Unity's serializer would: Unity objects inside the cloned
         // tree are remapped, lists, arrays and [Serializable] classes are copied; delegates, [NonSerialized] fields
         // and types Unity does not serialize (dictionaries, plain classes) keep the new instance's value.
-        internal static void CopyFields(object src, object dst, Dictionary<object, object> map, Type stop)
+        internal static void CopyFields(object src, object dst, Dictionary<object, object> map)
         {
-            for (var t = src.GetType(); t != null && t != stop && t != typeof(object); t = t.BaseType)
+            for (var t = src.GetType(); t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (!f.IsDefined(typeof(NonSerializedAttribute), false) && TryCopy(f.GetValue(src), map, out var v))
                         f.SetValue(dst, v);
@@ -139,7 +138,7 @@ namespace UnityEngine
             if (type.IsValueType)
             {
                 copy = RuntimeHelpers.GetUninitializedObject(type);
-                CopyFields(v, copy, map, typeof(ValueType));
+                CopyFields(v, copy, map);
                 return true;
             }
             copy = CopyObject(v, map);
@@ -152,7 +151,7 @@ namespace UnityEngine
             object copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
                 ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
             map[v] = copy;
-            CopyFields(v, copy, map, typeof(Object));
+            CopyFields(v, copy, map);
             return copy;
         }
     }

@@ -103,8 +103,6 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 p) { return new Ray(transform.position, transform.forward); }
     }
 
-    public enum LightType { Point = 2 }
-
     public static class GL
     {
         public static void IssuePluginEvent(IntPtr callback, int eventID) { }

@@ -5,7 +5,7 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, BGRA32 = 14 }
+    public enum TextureFormat { RGBA32 = 4, ARGB32 = 5 }
     public enum RenderTextureFormat { ARGB32 = 0, Default = 7 }
     public enum RenderTextureReadWrite { Default }
     public enum SpriteMeshType { Tight = 1 }
@@ -36,7 +36,7 @@ namespace UnityEngine
 
         public TextureFormat format { get; private set; }
         public static Texture2D whiteTexture { get { return s_white ?? (s_white = Filled(new Color32(255, 255, 255, 255))); } }
-        private static Texture2D Filled(Color32 c)
+        internal static Texture2D Filled(Color32 c)
         {
             var t = new Texture2D(4, 4);
             for (int i = 0; i < 16; i++) t.m_pixels[i] = c;
@@ -54,23 +54,16 @@ namespace UnityEngine
 
         public void SetPixels32(Color32[] colors) { Array.Copy(colors, m_pixels, Math.Min(colors.Length, m_pixels.Length)); }
 
-        private int BytesPerPixel { get { return format == TextureFormat.RGB24 ? 3 : format == TextureFormat.Alpha8 ? 1 : format == TextureFormat.RGB565 || format == TextureFormat.ARGB4444 ? 2 : 4; } }
-
-        // Raw data starts with the bottom row, as in Unity.
+        // Raw data (4 bytes a pixel in both formats) starts with the bottom row, as in Unity.
         public void LoadRawTextureData(byte[] data)
         {
-            int bpp = BytesPerPixel, n = m_pixels.Length;
-            if (data == null || data.Length < n * bpp) throw new UnityException("LoadRawTextureData: not enough data provided (will result in overread).");
-            for (int i = 0, o = 0; i < n; i++, o += bpp)
+            int n = m_pixels.Length;
+            if (data == null || data.Length < n * 4) throw new UnityException("LoadRawTextureData: not enough data provided (will result in overread).");
+            for (int i = 0, o = 0; i < n; i++, o += 4)
             {
-                switch (format)
-                {
-                    case TextureFormat.ARGB32: m_pixels[i] = new Color32(data[o + 1], data[o + 2], data[o + 3], data[o]); break;
-                    case TextureFormat.BGRA32: m_pixels[i] = new Color32(data[o + 2], data[o + 1], data[o], data[o + 3]); break;
-                    case TextureFormat.RGB24: m_pixels[i] = new Color32(data[o], data[o + 1], data[o + 2], 255); break;
-                    case TextureFormat.Alpha8: m_pixels[i] = new Color32(255, 255, 255, data[o]); break;
-                    default: m_pixels[i] = bpp == 4 ? new Color32(data[o], data[o + 1], data[o + 2], data[o + 3]) : new Color32(0, 0, 0, 255); break;
-                }
+                m_pixels[i] = format == TextureFormat.ARGB32
+                    ? new Color32(data[o + 1], data[o + 2], data[o + 3], data[o])
+                    : new Color32(data[o], data[o + 1], data[o + 2], data[o + 3]);
             }
         }
 
@@ -81,7 +74,8 @@ namespace UnityEngine
             int w, h;
             var px = Png.Decode(data, out w, out h);
             if (px == null) return false;
-            Resize(w, h);
+            base.width = w;
+            base.height = h;
             m_pixels = px;
             return true;
         }

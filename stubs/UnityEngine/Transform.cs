@@ -52,7 +52,7 @@ namespace UnityEngine
                 var ps = parent != null ? parent.lossyScale : Vector3.one;
                 m_localScale = new Vector3(D(scale.x, ps.x), D(scale.y, ps.y), D(scale.z, ps.z));
             }
-            if (gameObject.activeInHierarchy != wasActive) gameObject.ActivateTree(wasActive);
+            gameObject.ActivateTree(wasActive);
         }
         private static float D(float a, float b) { return b == 0f ? a : a / b; }
 
@@ -200,11 +200,9 @@ namespace UnityEngine
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
             int i = (int)axis;
-            var anchored = anchoredPosition;
             var sd = m_sizeDelta;
             sd[i] = size - ParentRect.size[i] * (m_anchorMax[i] - m_anchorMin[i]);
             m_sizeDelta = sd;
-            anchoredPosition = anchored;
         }
         public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
         {

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: WWW (real HTTP GET/POST and file:// reads, in the background).
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -26,7 +25,6 @@ namespace UnityEngine
         public override bool keepWaiting { get { return !m_done; } }
         public string error { get { return m_done ? m_error : null; } }
         public byte[] bytes { get { return m_done ? m_bytes : new byte[0]; } }
-        public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
         public void LoadImageIntoTexture(Texture2D tex)
         {
             if (!m_done || !tex.LoadImage(m_bytes)) Debug.LogError("WWW: the data is not an image: " + url);
@@ -40,7 +38,6 @@ namespace UnityEngine
                 if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
                 {
                     var response = postData == null ? await s_client.GetAsync(url) : await s_client.PostAsync(url, new ByteArrayContent(postData));
-                    foreach (var h in response.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
                     m_bytes = await response.Content.ReadAsByteArrayAsync();
                     if (!response.IsSuccessStatusCode) m_error = (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
