@@ -50,7 +50,7 @@ namespace com.alnelix.mediaplayeradapter
                 options.AttributesToSkip = FileAttributes.Hidden | FileAttributes.System | FileAttributes.ReparsePoint;
                 foreach (string file in Directory.EnumerateFiles(root, "*", options))
                 {
-                    if (Array.IndexOf(SystemDefaultConfig.videoFilter, Path.GetExtension(file).ToLowerInvariant()) >= 0)
+                    if (VrPlayer.Library.Library.IsVideoFile(file))
                     {
                         files.Add(file);
                     }

@@ -9,8 +9,8 @@ namespace com.alnelix.mediaplayeradapter
     /// A player without a decoder: it keeps the path and the state. It is ready once the file
     /// exists; from then on, while playing, the position advances with the engine's simulated
     /// Time from the start position, and at the duration the state becomes ENDED. Width, height,
-    /// duration and track counts are plain values, settable through the Default* statics before
-    /// the player is made or on the instance. What the program asked is kept in public fields.
+    /// duration and track counts are plain values (the Default* constants), settable on the
+    /// instance. What the program asked is kept in public fields.
     /// </summary>
     [JavaClass("com.alnelix.mediaplayeradapter.NativePlayer")]
     public class NativePlayer
@@ -20,11 +20,11 @@ namespace com.alnelix.mediaplayeradapter
         public const int STATE_READY = 3;
         public const int STATE_ENDED = 4;
 
-        public static int DefaultDuration = 120000;
-        public static int DefaultWidth = 1920;
-        public static int DefaultHeight = 1080;
-        public static int DefaultAudioTracks = 1;
-        public static int DefaultSubtitleTracks = 0;
+        public const int DefaultDuration = 120000;
+        public const int DefaultWidth = 1920;
+        public const int DefaultHeight = 1080;
+        public const int DefaultAudioTracks = 1;
+        public const int DefaultSubtitleTracks = 0;
 
         /// <summary>The last player made.</summary>
         public static NativePlayer Last;
@@ -36,33 +36,25 @@ namespace com.alnelix.mediaplayeradapter
         public int subtitleTracks = DefaultSubtitleTracks;
 
         // What the program asked.
-        public readonly object activity;
         public string path;
         public int startPosition;
         public bool playing;
-        public int screenWidth;
-        public int screenHeight;
         public int lastSeek = -1;
         public int audioTrack = -1;
         public int subtitleTrack = -1;
-        public long subtitleTexture;
         public float volume = 1f;
 
         private int m_State = STATE_IDLE;
-        private bool m_Ready;
         private int m_BasePosition;
         private float m_Anchor;
 
         public NativePlayer(object activity)
         {
-            this.activity = activity;
             Last = this;
         }
 
         public void SetScreen(int width, int height)
         {
-            screenWidth = width;
-            screenHeight = height;
         }
 
         public void PlayVideo(string path, int seek)
@@ -70,16 +62,13 @@ namespace com.alnelix.mediaplayeradapter
             this.path = path;
             startPosition = seek;
             m_BasePosition = Mathf.Clamp(seek, 0, duration);
-            m_Anchor = Time.time;
             playing = true;
-            m_Ready = false;
             m_State = STATE_BUFFERING;
             Advance();
         }
 
         public void StopVideo()
         {
-            m_Ready = false;
             playing = false;
             m_BasePosition = 0;
             m_State = STATE_IDLE;
@@ -129,13 +118,12 @@ namespace com.alnelix.mediaplayeradapter
 
         public void SetSubtitleTexture(long texture)
         {
-            subtitleTexture = texture;
         }
 
         public int GetReady()
         {
             Advance();
-            return m_Ready ? 1 : 0;
+            return Ready ? 1 : 0;
         }
 
         public int GetStatus()
@@ -156,7 +144,13 @@ namespace com.alnelix.mediaplayeradapter
 
         public NativeMediaInfo getMediaInfo()
         {
-            return m_Ready ? new NativeMediaInfo(audioTracks, subtitleTracks) : null;
+            return Ready ? new NativeMediaInfo(audioTracks, subtitleTracks) : null;
+        }
+
+        // Ready once the file was found, until the video is stopped or another one is played.
+        private bool Ready
+        {
+            get { return m_State == STATE_READY || m_State == STATE_ENDED; }
         }
 
         private int Position()
@@ -170,9 +164,8 @@ namespace com.alnelix.mediaplayeradapter
 
         private void Advance()
         {
-            if (!m_Ready && m_State == STATE_BUFFERING && path != null && File.Exists(path))
+            if (m_State == STATE_BUFFERING && path != null && File.Exists(path))
             {
-                m_Ready = true;
                 m_State = STATE_READY;
                 m_Anchor = Time.time;
             }

@@ -6,7 +6,6 @@ namespace com.alnelix.vrbrowser
     using System.IO;
     using System.Net;
     using System.Net.Http;
-    using System.Text;
     using System.Text.RegularExpressions;
     using System.Threading;
     using System.Threading.Tasks;
@@ -40,12 +39,10 @@ namespace com.alnelix.vrbrowser
 
         public static WebView Last;
 
-        public readonly object activity;
         public readonly int width;
         public readonly int height;
         public int userAgent;
         public bool opened;
-        public bool paused;
         /// <summary>What isOnEditor answers (an edit field has the focus); set by tests.</summary>
         public bool onEditor;
         /// <summary>The last page load, for tests that wait on it.</summary>
@@ -53,11 +50,8 @@ namespace com.alnelix.vrbrowser
 
         // Input as received.
         public readonly List<int[]> touches = new List<int[]>();
-        public readonly StringBuilder typedText = new StringBuilder();
         public readonly List<int> keys = new List<int>();
         public int deletedCount;
-        public int scrollX;
-        public int scrollY;
 
         private readonly object m_Lock = new object();
         private readonly List<string> m_History = new List<string>();
@@ -74,7 +68,6 @@ namespace com.alnelix.vrbrowser
 
         public WebView(object activity, int width, int height, int mode)
         {
-            this.activity = activity;
             this.width = width;
             this.height = height;
             userAgent = mode;
@@ -83,8 +76,8 @@ namespace com.alnelix.vrbrowser
 
         public void open() { opened = true; }
         public void close() { stopLoad(); opened = false; }
-        public void pause() { paused = true; }
-        public void resume() { paused = false; }
+        public void pause() { }
+        public void resume() { }
 
         public void loadUrl(string url)
         {
@@ -123,8 +116,6 @@ namespace com.alnelix.vrbrowser
 
         public void scroll(int x, int y)
         {
-            scrollX += x;
-            scrollY += y;
         }
 
         public int getLoadStatus() { lock (m_Lock) { return m_Status; } }
@@ -139,7 +130,6 @@ namespace com.alnelix.vrbrowser
 
         public void inputText(string text)
         {
-            typedText.Append(text);
             m_EditText += text;
         }
 

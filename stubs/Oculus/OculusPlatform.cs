@@ -6,18 +6,15 @@ namespace Oculus.Platform
 
     public static class Core
     {
-        private static bool s_Initialized;
-
         public static void Initialize(string appId = null)
         {
-            s_Initialized = true;
             CallbackRunner.Ensure();
         }
 
-        public static Request<Models.PlatformInitialize> AsyncInitialize(string appId = null)
+        public static Request AsyncInitialize(string appId = null)
         {
             Initialize(appId);
-            return new Request<Models.PlatformInitialize>(new Models.PlatformInitialize(), null);
+            return new Request(null);
         }
     }
 
@@ -31,7 +28,7 @@ namespace Oculus.Platform
         /// </summary>
         public static Request IsUserEntitledToApplication()
         {
-            return new Request(new Models.Error(6, 403, NotEntitledText));
+            return new Request(new Models.Error(NotEntitledText));
         }
     }
 
@@ -39,20 +36,12 @@ namespace Oculus.Platform
     {
         public class Error
         {
-            public readonly int Code;
-            public readonly int HttpCode;
             public readonly string Message;
 
-            public Error(int code, int httpCode, string message)
+            public Error(string message)
             {
-                Code = code;
-                HttpCode = httpCode;
                 Message = message;
             }
-        }
-
-        public class PlatformInitialize
-        {
         }
     }
 
@@ -77,18 +66,6 @@ namespace Oculus.Platform
         }
     }
 
-    public class Message<T> : Message
-    {
-        public new delegate void Callback(Message<T> message);
-
-        public Message(ulong requestID, T data, Models.Error error) : base(requestID, error)
-        {
-            Data = data;
-        }
-
-        public T Data { get; private set; }
-    }
-
     /// <summary>
     /// A pending answer. Request.RunCallbacks (called every frame by the hidden
     /// "Oculus.Platform.CallbackRunner" object that Core.Initialize makes) delivers the answers of
@@ -99,7 +76,7 @@ namespace Oculus.Platform
         private static readonly List<Request> s_Pending = new List<Request>();
         private static ulong s_NextId = 1;
 
-        protected readonly Models.Error m_Error;
+        private readonly Models.Error m_Error;
         private Message.Callback m_Callback;
 
         public Request(Models.Error error)
@@ -118,7 +95,7 @@ namespace Oculus.Platform
             return this;
         }
 
-        protected virtual void Deliver()
+        private void Deliver()
         {
             if (m_Callback != null)
             {
@@ -139,25 +116,6 @@ namespace Oculus.Platform
         internal static void DropPending()
         {
             s_Pending.Clear();
-        }
-    }
-
-    public class Request<T> : Request
-    {
-        private readonly T m_Data;
-        private Message<T>.Callback m_TypedCallback;
-
-        public Request(T data, Models.Error error) : base(error)
-        {
-            m_Data = data;
-        }
-
-        protected override void Deliver()
-        {
-            if (m_TypedCallback != null)
-            {
-                m_TypedCallback(new Message<T>(RequestID, m_Data, m_Error));
-            }
         }
     }
 

@@ -23,42 +23,27 @@ namespace VRTK
         {
             Undefined,
             TriggerPress,
-            TriggerClick,
-            GripPress,
             TouchpadTouch,
             TouchpadPress,
-            ButtonOnePress,
-            ButtonTwoPress,
-            StartMenuPress
+            ButtonTwoPress
         }
 
         public bool triggerPressed;
-        public bool gripPressed;
         public bool touchpadTouched;
         public bool touchpadPressed;
-        public bool buttonOnePressed;
         public bool buttonTwoPressed;
-        public bool startMenuPressed;
 
         private Vector2 m_TouchpadAxis = Vector2.zero;
 
         public event ControllerInteractionEventHandler TriggerPressed;
         public event ControllerInteractionEventHandler TriggerReleased;
-        public event ControllerInteractionEventHandler TriggerClicked;
-        public event ControllerInteractionEventHandler TriggerUnclicked;
-        public event ControllerInteractionEventHandler GripPressed;
-        public event ControllerInteractionEventHandler GripReleased;
         public event ControllerInteractionEventHandler TouchpadTouchStart;
         public event ControllerInteractionEventHandler TouchpadTouchEnd;
         public event ControllerInteractionEventHandler TouchpadPressed;
         public event ControllerInteractionEventHandler TouchpadReleased;
         public event ControllerInteractionEventHandler TouchpadAxisChanged;
-        public event ControllerInteractionEventHandler ButtonOnePressed;
-        public event ControllerInteractionEventHandler ButtonOneReleased;
         public event ControllerInteractionEventHandler ButtonTwoPressed;
         public event ControllerInteractionEventHandler ButtonTwoReleased;
-        public event ControllerInteractionEventHandler StartMenuPressed;
-        public event ControllerInteractionEventHandler StartMenuReleased;
 
         public virtual void OnTriggerPressed(ControllerInteractionEventArgs e) { triggerPressed = true; Raise(TriggerPressed, e); }
         public virtual void OnTriggerReleased(ControllerInteractionEventArgs e) { triggerPressed = false; Raise(TriggerReleased, e); }
@@ -97,37 +82,29 @@ namespace VRTK
             switch (givenButton)
             {
                 case ButtonAlias.TriggerPress:
-                    if (startEvent) { if (subscribe) TriggerPressed += callbackMethod; else TriggerPressed -= callbackMethod; }
-                    else { if (subscribe) TriggerReleased += callbackMethod; else TriggerReleased -= callbackMethod; }
-                    break;
-                case ButtonAlias.TriggerClick:
-                    if (startEvent) { if (subscribe) TriggerClicked += callbackMethod; else TriggerClicked -= callbackMethod; }
-                    else { if (subscribe) TriggerUnclicked += callbackMethod; else TriggerUnclicked -= callbackMethod; }
-                    break;
-                case ButtonAlias.GripPress:
-                    if (startEvent) { if (subscribe) GripPressed += callbackMethod; else GripPressed -= callbackMethod; }
-                    else { if (subscribe) GripReleased += callbackMethod; else GripReleased -= callbackMethod; }
+                    Subscription(ref startEvent ? ref TriggerPressed : ref TriggerReleased, subscribe, callbackMethod);
                     break;
                 case ButtonAlias.TouchpadTouch:
-                    if (startEvent) { if (subscribe) TouchpadTouchStart += callbackMethod; else TouchpadTouchStart -= callbackMethod; }
-                    else { if (subscribe) TouchpadTouchEnd += callbackMethod; else TouchpadTouchEnd -= callbackMethod; }
+                    Subscription(ref startEvent ? ref TouchpadTouchStart : ref TouchpadTouchEnd, subscribe, callbackMethod);
                     break;
                 case ButtonAlias.TouchpadPress:
-                    if (startEvent) { if (subscribe) TouchpadPressed += callbackMethod; else TouchpadPressed -= callbackMethod; }
-                    else { if (subscribe) TouchpadReleased += callbackMethod; else TouchpadReleased -= callbackMethod; }
-                    break;
-                case ButtonAlias.ButtonOnePress:
-                    if (startEvent) { if (subscribe) ButtonOnePressed += callbackMethod; else ButtonOnePressed -= callbackMethod; }
-                    else { if (subscribe) ButtonOneReleased += callbackMethod; else ButtonOneReleased -= callbackMethod; }
+                    Subscription(ref startEvent ? ref TouchpadPressed : ref TouchpadReleased, subscribe, callbackMethod);
                     break;
                 case ButtonAlias.ButtonTwoPress:
-                    if (startEvent) { if (subscribe) ButtonTwoPressed += callbackMethod; else ButtonTwoPressed -= callbackMethod; }
-                    else { if (subscribe) ButtonTwoReleased += callbackMethod; else ButtonTwoReleased -= callbackMethod; }
+                    Subscription(ref startEvent ? ref ButtonTwoPressed : ref ButtonTwoReleased, subscribe, callbackMethod);
                     break;
-                case ButtonAlias.StartMenuPress:
-                    if (startEvent) { if (subscribe) StartMenuPressed += callbackMethod; else StartMenuPressed -= callbackMethod; }
-                    else { if (subscribe) StartMenuReleased += callbackMethod; else StartMenuReleased -= callbackMethod; }
-                    break;
+            }
+        }
+
+        private static void Subscription(ref ControllerInteractionEventHandler handler, bool subscribe, ControllerInteractionEventHandler callbackMethod)
+        {
+            if (subscribe)
+            {
+                handler += callbackMethod;
+            }
+            else
+            {
+                handler -= callbackMethod;
             }
         }
     }

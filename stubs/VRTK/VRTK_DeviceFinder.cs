@@ -192,7 +192,6 @@ namespace VRTK
     public static class VRTK_ControllerHaptics
     {
         public static VRTK_ControllerReference lastReference;
-        public static float lastStrength;
         public static int pulseCount;
 
         public static void TriggerHapticPulse(VRTK_ControllerReference controllerReference, float strength)
@@ -200,7 +199,6 @@ namespace VRTK
             if (VRTK_ControllerReference.IsValid(controllerReference))
             {
                 lastReference = controllerReference;
-                lastStrength = Mathf.Clamp01(strength);
                 pulseCount++;
             }
         }
@@ -229,10 +227,7 @@ namespace VRTK
             {
                 case SDK_BaseController.ButtonTypes.Trigger: return (press || touch) && events.triggerPressed;
                 case SDK_BaseController.ButtonTypes.Touchpad: return press ? events.touchpadPressed : touch && events.touchpadTouched;
-                case SDK_BaseController.ButtonTypes.Grip: return press && events.gripPressed;
-                case SDK_BaseController.ButtonTypes.ButtonOne: return press && events.buttonOnePressed;
                 case SDK_BaseController.ButtonTypes.ButtonTwo: return press && events.buttonTwoPressed;
-                case SDK_BaseController.ButtonTypes.StartMenu: return press && events.startMenuPressed;
                 default: return false;
             }
         }

@@ -7,7 +7,6 @@ namespace VRTK
     public struct DestinationMarkerEventArgs
     {
         public Transform target;
-        public RaycastHit raycastHit;
         public Vector3 destinationPosition;
         public VRTK_ControllerReference controllerReference;
     }
@@ -27,8 +26,7 @@ namespace VRTK
 
     /// <summary>
     /// While enabled, the selection button of the controller's VRTK_ControllerEvents on the same
-    /// object raises SelectionButtonPressed/Released with this pointer as sender, as VRTK does. The
-    /// hit of an entered or hovered marker becomes the renderer's destination hit until the exit.
+    /// object raises SelectionButtonPressed/Released with this pointer as sender, as VRTK does.
     /// </summary>
     public class VRTK_Pointer : VRTK_DestinationMarker
     {
@@ -43,10 +41,6 @@ namespace VRTK
 
         public virtual void OnSelectionButtonPressed(ControllerInteractionEventArgs e) { if (SelectionButtonPressed != null) SelectionButtonPressed(this, e); }
         public virtual void OnSelectionButtonReleased(ControllerInteractionEventArgs e) { if (SelectionButtonReleased != null) SelectionButtonReleased(this, e); }
-
-        public override void OnDestinationMarkerEnter(DestinationMarkerEventArgs e) { SetHit(e.raycastHit); base.OnDestinationMarkerEnter(e); }
-        public override void OnDestinationMarkerHover(DestinationMarkerEventArgs e) { SetHit(e.raycastHit); base.OnDestinationMarkerHover(e); }
-        public override void OnDestinationMarkerExit(DestinationMarkerEventArgs e) { SetHit(default(RaycastHit)); base.OnDestinationMarkerExit(e); }
 
         protected virtual void OnEnable()
         {
@@ -74,28 +68,16 @@ namespace VRTK
 
         private void DoSelectionButtonPressed(object sender, ControllerInteractionEventArgs e) { OnSelectionButtonPressed(e); }
         private void DoSelectionButtonReleased(object sender, ControllerInteractionEventArgs e) { OnSelectionButtonReleased(e); }
-
-        private void SetHit(RaycastHit hit)
-        {
-            if (pointerRenderer == null)
-            {
-                pointerRenderer = GetComponent<VRTK_StraightPointerRenderer>();
-            }
-            if (pointerRenderer != null)
-            {
-                pointerRenderer.destinationHit = hit;
-            }
-        }
     }
 
     public class VRTK_StraightPointerRenderer : MonoBehaviour
     {
-        internal RaycastHit destinationHit;
         private GameObject[] m_PointerObjects;
 
+        /// <summary>No ray is cast, so nothing is ever hit.</summary>
         public virtual RaycastHit GetDestinationHit()
         {
-            return destinationHit;
+            return default(RaycastHit);
         }
 
         /// <summary>

@@ -21,17 +21,11 @@ namespace VRTK
     {
         public struct LoadedSetupChangeEventArgs
         {
-            public readonly VRTK_SDKSetup previousSetup;
             public readonly VRTK_SDKSetup currentSetup;
-            public readonly string errorMessage;
-            public readonly Exception errorException;
 
-            public LoadedSetupChangeEventArgs(VRTK_SDKSetup previousSetup, VRTK_SDKSetup currentSetup, string errorMessage, Exception errorException)
+            public LoadedSetupChangeEventArgs(VRTK_SDKSetup currentSetup)
             {
-                this.previousSetup = previousSetup;
                 this.currentSetup = currentSetup;
-                this.errorMessage = errorMessage;
-                this.errorException = errorException;
             }
         }
 
@@ -76,10 +70,9 @@ namespace VRTK
                 VRTK_SDKSetup setup = sdkSetups[i];
                 if (setup != null && (tryToReinitialize || setup != loadedSetup))
                 {
-                    VRTK_SDKSetup previous = loadedSetup;
                     loadedSetup = setup;
                     setup.gameObject.SetActive(true);
-                    OnLoadedSetupChanged(new LoadedSetupChangeEventArgs(previous, setup, null, null));
+                    OnLoadedSetupChanged(new LoadedSetupChangeEventArgs(setup));
                     return;
                 }
             }
