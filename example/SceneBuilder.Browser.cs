@@ -60,9 +60,9 @@ namespace VrPlayer.Example
             Histories.SetActive(false);
             HistoriesDrop = Add(BrowserPage, "BrowseHistoriesDrop");
             HistoriesDrop.SetActive(false);
-            Add(HistoriesDrop, "MainBrowseHistoryConfirmationName", typeof(Text)).tag = "ItemsTitle";
-            Add(Add(HistoriesDrop, "Definite", typeof(TextColoredButton)), "MainBrowseHistoryConfirmationDefiniteName", typeof(Text)).tag = "ItemsTitle";
-            Add(Add(HistoriesDrop, "Negative", typeof(TextColoredButton)), "MainBrowseHistoryConfirmationNegativeName", typeof(Text)).tag = "ItemsTitle";
+            Label(HistoriesDrop, "MainBrowseHistoryConfirmationName");
+            Label(Add(HistoriesDrop, "Definite", typeof(TextColoredButton)), "MainBrowseHistoryConfirmationDefiniteName");
+            Label(Add(HistoriesDrop, "Negative", typeof(TextColoredButton)), "MainBrowseHistoryConfirmationNegativeName");
             HistoriesDrop.AddComponent<BrowseHistoriesDrop>().browseManager = Histories.GetComponent<BrowseHistoryManager>();
             UserAgents = Add(BrowserPage, "UserAgent");
             UserAgents.SetActive(false);
@@ -85,16 +85,17 @@ namespace VrPlayer.Example
             settings.AddComponent<BrowserSettingSwitch>();
         }
 
+        // Also gives the download manager (Downloads part) the browser panel it listens to.
         static partial void LinkBrowser()
         {
-            GameObject screen = Environment.transform.Find("BrowserScreenController").gameObject;
-            Transform main = screen.transform.Find("MainScreen");
+            Transform main = BrowserScreen.transform.Find("MainScreen");
             BrowserPanel browser = main.gameObject.AddComponent<BrowserPanel>();    // the pointer's target: the screen surface
+            DownloadManagerObject.GetComponent<DownloadManager>().browser = browser;
             UGUI_BrowserPanel panel = BrowserPanelView.GetComponent<UGUI_BrowserPanel>();
             browser.controllerPanel = panel;
-            panel.browserScreen = screen;
+            panel.browserScreen = BrowserScreen;
             BrowserControl control = BrowserControlObject.GetComponent<BrowserControl>();
-            control.browserController = screen;
+            control.browserController = BrowserScreen;
             control.addressField = BrowserPage.transform.Find("BrowserAddressInput/Address").GetComponentInChildren<Text>(true);
 
             BrowserPage.transform.SetParent(InternetPanel.transform, false);    // the main menu's Internet tab (Menus part)
@@ -103,7 +104,7 @@ namespace VrPlayer.Example
         private static GameObject BrowserTab(string name, string label, GameObject list)
         {
             GameObject go = Add(BrowserPage, name, typeof(BrowserMutexButton));
-            Add(go, label, typeof(Text)).tag = "ItemsTitle";
+            Label(go, label);
             BrowserMutexButton tab = go.GetComponent<BrowserMutexButton>();
             tab.onSelect.AddListener(() => list.SetActive(true));
             tab.onUnselect.AddListener(() => list.SetActive(false));
@@ -112,7 +113,7 @@ namespace VrPlayer.Example
 
         private static Button BrowserLabel(GameObject button, string label)
         {
-            Add(button, label, typeof(Text)).tag = "ItemsTitle";
+            Label(button, label);
             return button.GetComponent<Button>();
         }
 
@@ -145,8 +146,7 @@ namespace VrPlayer.Example
             item.delete = delete;
             item.m_FileImage = thumbnail.GetComponent<Image>();
             item.m_FileIcon = icon.GetComponent<Image>();
-            TDelete del = delete.AddComponent<TDelete>();
-            typeof(TDelete).GetField("background").SetValue(del, background.GetComponent<Image>());
+            Set(delete.AddComponent<TDelete>(), "background", background.GetComponent<Image>());
             list.AddComponent(manager);
             return list;
         }

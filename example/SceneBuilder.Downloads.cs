@@ -22,31 +22,15 @@ namespace VrPlayer.Example
             DownloadManagerObject = Add(ViewRootObject, "DownloadManager", typeof(DownloadManager));
             DownloadManagerObject.transform.SetSiblingIndex(0);
 
-            // The list: rows of site folders and files (name, file image, progress icon, address strip; delete and
-            // restart keys beside it, shown on hover).
-            Downloads = Add(BrowserPage, "Downloads");
+            // The list: rows of site folders and files, a browser list's row (name, file image, progress icon, address
+            // strip, delete key) with the player view and, last, a restart key, shown on hover with the delete key.
+            Downloads = BrowserList<BrowseDownloadDisplayContent, BrowseDownloadItemHandler, BrowseDownloadDelete>("Downloads", typeof(BrowseDownloadManager));
             Downloads.SetActive(false);
-            GameObject content = Add(Downloads, "Content", typeof(BrowseDownloadDisplayContent));
-            GameObject row = Add(content, "Template");
-            row.SetActive(false);
-            GameObject background = Add(row, "Background", typeof(Image), typeof(Button));
-            background.GetComponent<RectTransform>().sizeDelta = new Vector2(400, 60);   // a press is a tap within its height
-            Add(background, "Headline", typeof(Text));
-            GameObject address = Add(background, "Address");
-            Add(address, "Text", typeof(Text));
-            address.AddComponent<TextRolling>().enabled = false;
-            BrowseDownloadItemHandler item = background.AddComponent<BrowseDownloadItemHandler>();
-            item.addressDisplay = address;
-            item.m_FileImage = Add(background, "Thumbnail", typeof(Image)).GetComponent<Image>();
-            item.m_FileIcon = Add(background, "Icon", typeof(Image)).GetComponent<Image>();
+            BrowseDownloadItemHandler item = Downloads.GetComponentInChildren<BrowseDownloadItemHandler>(true);
             item.m_ControllerPanel = PlayerView;
-            item.delete = Add(row, "Delete", typeof(Image), typeof(BrowseDownloadDelete));
-            item.restart = Add(row, "Restart", typeof(Image), typeof(BrowseDownloadRestart));
-            item.delete.GetComponent<BrowseDownloadDelete>().background = background.GetComponent<Image>();
-            item.restart.GetComponent<BrowseDownloadRestart>().background = background.GetComponent<Image>();
-            item.delete.SetActive(false);
+            item.restart = Add(item.transform.parent.gameObject, "Restart", typeof(Image), typeof(BrowseDownloadRestart));
+            item.restart.GetComponent<BrowseDownloadRestart>().background = item.GetComponent<Image>();
             item.restart.SetActive(false);
-            Downloads.AddComponent<BrowseDownloadManager>();
 
             DownloadsDrop = Add(BrowserPage, "BrowseDownloadsDrop");
             DownloadsDrop.SetActive(false);
@@ -54,41 +38,24 @@ namespace VrPlayer.Example
             Add(Add(DownloadsDrop, "Negative", typeof(TextColoredButton)), "Text", typeof(Text));
             DownloadsDrop.AddComponent<BrowseDownloadsDrop>().downloadManager = Downloads.GetComponent<BrowseDownloadManager>();
 
-            // The page's tabs for the list and the location: a mutex button shows its panel while selected.
-            DownloadsTab = DownloadsButton("DownloadContentButton", "MainDownloadContentName", Downloads);
-            Transform setting = BrowserPage.transform.Find("BrowserSetting/DownloadSetting");
-            DownloadPath = setting != null ? setting.gameObject : Add(Add(BrowserPage, "BrowserSetting"), "DownloadSetting");
+            // The page's tabs for the list and the location (mutex buttons): the list's shows it while selected; the
+            // location's only hides it when unselected (DownloadPathManager shows it).
+            DownloadsTab = BrowserTab("DownloadContentButton", "MainDownloadContentName", Downloads);
+            DownloadPath = BrowserPage.transform.Find("BrowserSetting/DownloadSetting").gameObject;
             DownloadPath.SetActive(false);
-            DownloadPathButton = DownloadsButton("DownloadSettingButton", "MainDownloadSettingsName", DownloadPath);
+            DownloadPathButton = Add(BrowserPage, "DownloadSettingButton", typeof(BrowserMutexButton));
+            Label(DownloadPathButton, "MainDownloadSettingsName");
+            DownloadPathButton.GetComponent<BrowserMutexButton>().onUnselect.AddListener(() => DownloadPath.SetActive(false));
             BuildDownloadPath(DownloadPath);
-        }
-
-        // The download manager listens to the browser panel, which the Browser part adds in its late step.
-        static partial void LinkDownloads()
-        {
-            DownloadManagerObject.GetComponent<DownloadManager>().browser =
-                Environment.GetComponentInChildren<BrowserPanel>(true);
-        }
-
-        private static GameObject DownloadsButton(string name, string label, GameObject panel)
-        {
-            GameObject go = Add(BrowserPage, name, typeof(BrowserMutexButton));
-            Add(go, label, typeof(Text)).tag = "ItemsTitle";
-            BrowserMutexButton button = go.GetComponent<BrowserMutexButton>();
-            if (panel != DownloadPath)
-            {
-                button.onSelect.AddListener(() => panel.SetActive(true));
-            }
-            button.onUnselect.AddListener(() => panel.SetActive(false));
-            return go;
         }
 
         // The browser's location setting: the box, and DownloadPathManager on the button's first and second click.
         private static void BuildDownloadPath(GameObject panel)
         {
             BuildDownloadPathBox(panel);
-            panel.AddComponent<DownloadPathManager>().pathSetContext = DownloadPathButton.GetComponentInChildren<Text>(true);
-            DownloadPathButton.GetComponent<BrowserMutexButton>().onClick.AddListener(panel.GetComponent<DownloadPathManager>().OnClick);
+            DownloadPathManager manager = panel.AddComponent<DownloadPathManager>();
+            manager.pathSetContext = DownloadPathButton.GetComponentInChildren<Text>(true);
+            DownloadPathButton.GetComponent<BrowserMutexButton>().onClick.AddListener(manager.OnClick);
         }
 
         // The location box under panel (DownloadItemsDisplay on it): the breadcrumb (DownloadPathController with its field
@@ -100,7 +67,7 @@ namespace VrPlayer.Example
             field.GetComponent<RectTransform>().sizeDelta = new Vector2(600, 40);
             GameObject fieldTemplate = Add(panel, "FieldTemplate", typeof(RectTransform), typeof(Image), typeof(Button));
             fieldTemplate.SetActive(false);
-            FittedText(fieldTemplate, "Text");
+            TextFit(fieldTemplate, "Text");
             DownloadPathField fieldScript = fieldTemplate.AddComponent<DownloadPathField>();
             fieldScript.arrowTemplate = Add(fieldTemplate, "Arrow", typeof(Image));
             fieldScript.controllerObject = field;
@@ -114,7 +81,7 @@ namespace VrPlayer.Example
             GameObject itemTemplate = Add(scroll, "Template", typeof(Image), typeof(Button));
             itemTemplate.SetActive(false);
             itemTemplate.GetComponent<RectTransform>().sizeDelta = new Vector2(150, 60);
-            FittedText(Add(itemTemplate, "Strip", typeof(TextRolling)), "Text");
+            TextFit(Add(itemTemplate, "Strip", typeof(TextRolling)), "Text");
             itemTemplate.AddComponent<DownloadItemHandler>().addressField = field;
             DownloadPathSettingContent contents = grid.AddComponent<DownloadPathSettingContent>();
             contents.contentObject = grid;
@@ -123,7 +90,7 @@ namespace VrPlayer.Example
 
             GameObject marker = Add(panel, "Selectable", typeof(Image), typeof(Button));
             Add(marker, "Image", typeof(Image));
-            FittedText(Add(marker, "Strip", typeof(TextRolling)), "Text");
+            TextFit(Add(marker, "Strip", typeof(TextRolling)), "Text");
             DownloadSelectableItemHandler markerScript = marker.AddComponent<DownloadSelectableItemHandler>();
 
             DownloadPathController controller = field.AddComponent<DownloadPathController>();
@@ -131,12 +98,6 @@ namespace VrPlayer.Example
             controller.buttonTemplate = fieldTemplate;
             markerScript.pathController = controller;
             panel.AddComponent<DownloadItemsDisplay>();
-        }
-
-        // A text that ContentImmediate measures (its ContentSizeFitter beside it).
-        private static void FittedText(GameObject parent, string name)
-        {
-            Add(parent, name, typeof(Text), typeof(ContentSizeFitter), typeof(ContentImmediate));
         }
     }
 }

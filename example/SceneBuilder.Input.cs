@@ -16,7 +16,8 @@ namespace VrPlayer.Example
 {
     public static partial class SceneBuilder
     {
-        public static GameObject LeftKeyboard, RightKeyboard;  // "ControllerMenu/Keyboard" under each controller (nine keys)
+        public static GameObject LeftKeyboard;                 // "ControllerMenu/Keyboard" under the left controller (nine keys;
+                                                               // the right controller has its own)
         public static GameObject Suggestions;                  // the world keyboard's suggestion row (AutocompleteWordPicker)
 
         static partial void BuildInput()
@@ -26,7 +27,7 @@ namespace VrPlayer.Example
             Pointer(LeftController, VRTK_ControllerEvents.ButtonAlias.TriggerPress);
             Pointer(RightController, VRTK_ControllerEvents.ButtonAlias.TriggerPress);
             LeftKeyboard = HandKeyboard(LeftController);
-            RightKeyboard = HandKeyboard(RightController);
+            HandKeyboard(RightController);
             BuildWorldKeyboard();
         }
 

@@ -78,8 +78,9 @@ namespace VrPlayer.Example
             recent.SetActive(false);
             recent.GetComponent<RectTransform>().sizeDelta = new Vector2(550, 60);
             Strip(recent);
-            Add(recent, "DeleteButton", typeof(Image), typeof(Button)).GetComponent<RectTransform>().sizeDelta = new Vector2(80, 60);
-            recent.transform.Find("DeleteButton").gameObject.SetActive(false);
+            GameObject delete = Add(recent, "DeleteButton", typeof(Image), typeof(Button));
+            delete.GetComponent<RectTransform>().sizeDelta = new Vector2(80, 60);
+            delete.SetActive(false);
             HistoryItemsHandler history = RecentList.AddComponent<HistoryItemsHandler>();
             history.contentObject = recentContent;
             history.template = recent;
@@ -138,12 +139,6 @@ namespace VrPlayer.Example
             Add(Add(ConfirmationView, "Definite", typeof(TextColoredButton)), "Text", typeof(Text));
             Add(Add(ConfirmationView, "Negative", typeof(TextColoredButton)), "Text", typeof(Text));
             ConfirmationView.AddComponent<UGUI_Confirmation>();
-        }
-
-        // The first-run download folder panel holds the location box of the browser's download settings (Downloads part).
-        static partial void BuildFactoryDownloadPath(GameObject panel)
-        {
-            BuildDownloadPathBox(panel);
         }
 
         private static GameObject Label(GameObject parent, string name)

@@ -99,12 +99,11 @@ namespace VrPlayer.Example
         static partial void LinkPlayer()
         {
             PlayControl control = PlayControlObject.GetComponent<PlayControl>();
-            Transform screens = Environment.transform;
-            control.plane = screens.Find("PanelScreenController").gameObject;
-            control.cylinder = screens.Find("CurveScreenController").gameObject;
-            control.sphere180 = screens.Find("HemisphereScreenController").gameObject;
-            control.sphere360 = screens.Find("SphereScreenController").gameObject;
-            control.cinema = screens.Find("CinemaScreenController").gameObject;
+            control.plane = PanelScreen;
+            control.cylinder = CurveScreen;
+            control.sphere180 = HemisphereScreen;
+            control.sphere360 = SphereScreen;
+            control.cinema = CinemaScreen;
         }
 
         private static GameObject PlayerButton(GameObject parent, string name)
@@ -138,7 +137,7 @@ namespace VrPlayer.Example
             items.scrollView = list;
             items.contentObject = content;
             items.template = template;
-            handler.GetField("moreSetting").SetValue(items, parent);
+            Set(items, "moreSetting", parent);
             list.SetActive(false);
             return list;
         }

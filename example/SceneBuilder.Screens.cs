@@ -5,7 +5,6 @@
 // A screen's forward points at the viewer (the drag code measures the head's side of a screen along it).
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 using VrPlayer.Drag;
 using VrPlayer.UGUI;
 
@@ -41,11 +40,12 @@ namespace VrPlayer.Example
             browser.AddComponent<BrowserScreenVertexs>();
             Drag3DObject grab = browser.AddComponent<Drag3DObject>();
             grab.enabled = false;
-            SetPrivate(grab, "referTransform", BrowserScreen.transform.Find("Reference"));
+            Set(grab, "referTransform", BrowserScreen.transform.Find("Reference"));
 
             // The cinema: its screen faces the seats, the Reference lies at the cinema's origin; two seats by the viewer.
-            CinemaScreen.transform.Find("MainScreen").localRotation = facing;
-            CinemaScreen.transform.Find("MainScreen").localPosition = new Vector3(0, 2, 0);
+            Transform cinema = CinemaScreen.transform.Find("MainScreen");
+            cinema.localRotation = facing;
+            cinema.localPosition = new Vector3(0, 2, 0);
             for (int i = 1; i <= 2; i++)
             {
                 GameObject chair = Add(CinemaScreen, "chair_" + i, typeof(MeshRenderer), typeof(MeshCollider));
@@ -75,10 +75,10 @@ namespace VrPlayer.Example
             ScreenDragView.AddComponent<ScreenControllers>().screenControllers = Environment;
             ResetConfirmationBox = Add(ScreenDragView, "ResetConfirmationBox", typeof(RectTransform));
             ResetConfirmationBox.SetActive(false);
-            Add(ResetConfirmationBox, "ScreenDragResetConfirmationName", typeof(Text)).tag = "ItemsTitle";
+            Label(ResetConfirmationBox, "ScreenDragResetConfirmationName");
             foreach (string[] button in new[] { new[] { "Definite", "ScreenDragDefiniteYesName" }, new[] { "Negative", "ScreenDragNegativeNoName" } })
             {
-                Add(Add(ResetConfirmationBox, button[0], typeof(TextColoredButton)), button[1], typeof(Text)).tag = "ItemsTitle";
+                Label(Add(ResetConfirmationBox, button[0], typeof(TextColoredButton)), button[1]);
             }
             ResetConfirmationBox.AddComponent<ScreenResetConfirmBox>();
         }
@@ -131,12 +131,6 @@ namespace VrPlayer.Example
             DragController drag = (DragController)handle.AddComponent(type);
             drag.screenObject = main;
             drag.screenMode = mode;
-        }
-
-        private static void SetPrivate(object target, string name, object value)
-        {
-            target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .SetValue(target, value);
         }
     }
 }

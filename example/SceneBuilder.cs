@@ -26,14 +26,13 @@ namespace VrPlayer.Example
         public static GameObject ViewRootObject;      // "ViewRoot": ViewRoot, InputMethodManager (off until the start enables it),
                                                       // ItemsTitle; the canvas that UGUI_Initialise shows (uiCanvas)
         // Views under ViewRootObject, named as MoleMole's UIType names them (inactive until their context is pushed).
-        public static GameObject MainMenuView, BrowserPanelView, ScreenDragView, PlayerView, SettingView, ConfirmationView,
-            FactorySettingView;
+        public static GameObject MainMenuView, BrowserPanelView, ScreenDragView, PlayerView, SettingView, ConfirmationView;
         public static GameObject WorldKeyboard;       // "WorldKeyboard" under ViewRootObject (InputMethodManager finds it): Input part
         public static GameObject LanguageSetting;     // first-run language panel (UGUI_FactorySetting), under ViewRootObject
         public static GameObject DownloadSetting;     // first-run download folder panel (FactoryDownloadPathSetting); the
-                                                      // DownloadPathController under it is built by the Settings part
+                                                      // location box under it is the Downloads part's (BuildDownloadPathBox)
         public static GameObject Initialise;          // "UGUI_Initialise", the last child of Managers: its Awake is the start
-        public static GameObject SdkManager, SoundEffects, MessageBox, EnvironmentVariableObject, EnvironmentRuntimeObject;
+        public static GameObject SdkManager, MessageBox, EnvironmentRuntimeObject;
 
         // A new child named name under parent (a new inactive root when parent is null); a RectTransform when the parent
         // has one or when listed; components added in order (Awake runs only if the parent is already active).
@@ -66,18 +65,10 @@ namespace VrPlayer.Example
         static partial void BuildMenus();
         static partial void BuildSettings();
         static partial void BuildInput();
-        static partial void BuildOther();
-        // Settings part: the DownloadPathController box (as in its download settings) under the first-run panel.
-        static partial void BuildFactoryDownloadPath(GameObject panel);
         // Late steps: every object exists, nothing is active yet; set the fields that point into other areas.
-        static partial void LinkScreens();
         static partial void LinkPlayer();
         static partial void LinkBrowser();
-        static partial void LinkDownloads();
-        static partial void LinkMenus();
-        static partial void LinkSettings();
         static partial void LinkInput();
-        static partial void LinkOther();
 
         // Builds every object the scene holds, without the entitlement check, then activates the roots as the scene loads.
         public static void Build()
@@ -89,18 +80,12 @@ namespace VrPlayer.Example
             BuildDownloads();
             BuildMenus();
             BuildSettings();
-            BuildFactoryDownloadPath(DownloadSetting);
+            BuildDownloadPathBox(DownloadSetting);    // the first-run panel holds the browser settings' location box
             BuildInput();
-            BuildOther();
             BuildStart();
-            LinkScreens();
             LinkPlayer();
             LinkBrowser();
-            LinkDownloads();
-            LinkMenus();
-            LinkSettings();
             LinkInput();
-            LinkOther();
             LinkStart();
             // The rig and the screens first (VRTK_SDKManager.instance, the screens' references), then the managers,
             // whose last child UGUI_Initialise shows the canvas (ViewRoot and the views wake then).
@@ -127,9 +112,9 @@ namespace VrPlayer.Example
             Environment = Add(null, "Environment");
 
             Managers = Add(null, "Managers");
-            EnvironmentVariableObject = Add(Managers, "EnvironmentVariable", typeof(EnvironmentVariable));
+            Add(Managers, "EnvironmentVariable", typeof(EnvironmentVariable));
             SdkManager = Add(Managers, "SDK_Manager", typeof(SDK_Manager));
-            SoundEffects = Add(Managers, "SoundEffectManager", typeof(AudioSource), typeof(SoundEffectManager));
+            Add(Managers, "SoundEffectManager", typeof(AudioSource), typeof(SoundEffectManager));
             MessageBox = Add(Managers, "MessageBoxHelper", typeof(RectTransform), typeof(MessageBoxHelper));
             Add(MessageBox, "Message", typeof(Text)).SetActive(false);
 
@@ -142,7 +127,7 @@ namespace VrPlayer.Example
             PlayerView = View("UGUI_PlayerController", typeof(UGUI_PlayerControllerView));
             SettingView = View("UGUI_Setting", typeof(UGUI_SettingView));
             ConfirmationView = View("UGUI_Confirmation", typeof(UGUI_ConfirmationView));
-            FactorySettingView = View("UGUI_FactorySetting", typeof(UGUI_FactorySettingView));
+            View("UGUI_FactorySetting", typeof(UGUI_FactorySettingView));
             WorldKeyboard = Add(ViewRootObject, "WorldKeyboard");
             WorldKeyboard.SetActive(false);
             BuildFactoryPanels();
@@ -176,14 +161,8 @@ namespace VrPlayer.Example
         // The first-run panels: language list and download folder, each with "Background/GoToNext".
         private static void BuildFactoryPanels()
         {
-            // Both are pointer canvases: ViewRoot shows the pointer while one is up.
-            LanguageSetting = Add(ViewRootObject, "LanguageSetting");
-            LanguageSetting.SetActive(false);
-            LanguageSetting.AddComponent<VRTK_UICanvas>();
-            GameObject background = Add(LanguageSetting, "Background");
-            Add(background, "FactoryLanguageName", typeof(Text)).tag = "ItemsTitle";
-            GameObject next = Add(background, "GoToNext", typeof(Button));
-            Add(next, "FactoryNextName", typeof(Text)).tag = "ItemsTitle";
+            LanguageSetting = FactoryPanel("LanguageSetting", "FactoryLanguageName");
+            GameObject background = LanguageSetting.transform.Find("Background").gameObject;
             GameObject scroll = Add(background, "Scroll View", typeof(ScrollRect));
             GameObject content = Add(scroll, "Content", typeof(VerticalLayoutGroup));
             GameObject template = Add(scroll, "Template");
@@ -196,14 +175,21 @@ namespace VrPlayer.Example
             languages.contentObject = content;
             languages.template = template;
 
-            DownloadSetting = Add(ViewRootObject, "DownloadSetting");
-            DownloadSetting.SetActive(false);
-            DownloadSetting.AddComponent<VRTK_UICanvas>();
-            background = Add(DownloadSetting, "Background");
-            Add(background, "FactoryDownloadName", typeof(Text)).tag = "ItemsTitle";
-            next = Add(background, "GoToNext", typeof(Button));
-            Add(next, "FactoryNextName", typeof(Text)).tag = "ItemsTitle";
+            DownloadSetting = FactoryPanel("DownloadSetting", "FactoryDownloadName");
             languages.downloadSetting = DownloadSetting;
+        }
+
+        // A first-run panel (inactive) with its label and "GoToNext" under "Background"; a pointer canvas: ViewRoot shows
+        // the pointer while one is up.
+        private static GameObject FactoryPanel(string name, string label)
+        {
+            GameObject panel = Add(ViewRootObject, name);
+            panel.SetActive(false);
+            panel.AddComponent<VRTK_UICanvas>();
+            GameObject background = Add(panel, "Background");
+            Label(background, label);
+            Label(Add(background, "GoToNext", typeof(Button)), "FactoryNextName");
+            return panel;
         }
 
         // Added after the area parts so that it is the last manager to wake.
@@ -222,13 +208,12 @@ namespace VrPlayer.Example
         private static void LinkStart()
         {
             EnvironmentRuntime runtime = EnvironmentRuntimeObject.AddComponent<EnvironmentRuntime>();
-            Transform screens = Environment.transform;
-            runtime.panel = screens.Find("PanelScreenController");
-            runtime.curve = screens.Find("CurveScreenController");
-            runtime.sphere = screens.Find("SphereScreenController");
-            runtime.hemisphere = screens.Find("HemisphereScreenController");
-            runtime.browser = screens.Find("BrowserScreenController");
-            runtime.cinema = screens.Find("CinemaScreenController");
+            runtime.panel = PanelScreen.transform;
+            runtime.curve = CurveScreen.transform;
+            runtime.sphere = SphereScreen.transform;
+            runtime.hemisphere = HemisphereScreen.transform;
+            runtime.browser = BrowserScreen.transform;
+            runtime.cinema = CinemaScreen.transform;
             DownloadSetting.AddComponent<FactoryDownloadPathSetting>();
             SdkManager.GetComponent<SDK_Manager>().prefab = Rig;
             UGUI_Initialise start = Initialise.AddComponent<UGUI_Initialise>();
