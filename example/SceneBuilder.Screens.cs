@@ -99,7 +99,7 @@ namespace VrPlayer.Example
             return controller;
         }
 
-        private static GameObject ScreenSurface(GameObject parent, string name)
+        public static GameObject ScreenSurface(GameObject parent, string name)
         {
             GameObject go = Add(parent, name, typeof(MeshRenderer));
             go.GetComponent<Renderer>().sharedMaterials = new[] { new Material(Shader.Find("Video")), new Material(Shader.Find("Subtitle")) };

@@ -10,7 +10,6 @@ using UnityEngine.UI;
 using VRTK;
 using VrPlayer.Browser;
 using VrPlayer.DatabaseHelper;
-using VrPlayer.Environment;
 using VrPlayer.Example;
 using VrPlayer.Front;
 using VrPlayer.UGUI;
@@ -57,11 +56,9 @@ namespace VrPlayer.Tests
             {
                 m_Http.Add("/" + page, "text/html", "<html><head><title>Page " + page + "</title></head><body></body></html>");
             }
+            LaterStart();
             Build();
-            Frames(2);
-            Restart();
-            EnvironmentVariable.homePageAddress = Url("/home");
-            Frames(20);
+            HomePage(Url("/home"));
             Settle();
         }
 
@@ -81,19 +78,6 @@ namespace VrPlayer.Tests
             Frames(10);
             m_Http.Gate.Set();
             Settle();
-        }
-
-        // Types the address into the panel's address field and presses Go.
-        private void Go(string path)
-        {
-            Panel.Find("AddressBar/Address").GetComponentInChildren<Text>(true).text = Url(path);
-            Tool("AddressBar/Go");
-        }
-
-        private static void OpenPanel()
-        {
-            ViewRoot.instance.OnClickUi(new UGUI_BrowserPanelContext());
-            Frames(2);
         }
 
         private static void Tool(string path)
@@ -148,7 +132,7 @@ namespace VrPlayer.Tests
             Transform loading = Panel.Find("Left/Progress/Stop/Loading");
 
             m_Http.Gate.Reset();
-            Go("/a");
+            Go(Url("/a"));
             Frames(10);
             Assert.True(loading.gameObject.activeSelf);
             Assert.Equal("Stop", loading.parent.parent.GetChild(1).name);
@@ -158,7 +142,7 @@ namespace VrPlayer.Tests
             Assert.False(loading.gameObject.activeSelf);
             Assert.Equal("Refresh", loading.parent.parent.GetChild(1).name);
 
-            Load(() => Go("/b"));
+            Load(() => Go(Url("/b")));
             Load(() => Tool("Left/Back"));
             Assert.Equal(Url("/a"), Web.getUrl());
             Assert.Equal(Url("/a"), PanelAddress);
@@ -228,9 +212,9 @@ namespace VrPlayer.Tests
         {
             Start();
             OpenPanel();
-            Load(() => Go("/a"));
-            Load(() => Go("/b"));
-            Load(() => Go("/b"));
+            Load(() => Go(Url("/a")));
+            Load(() => Go(Url("/b")));
+            Load(() => Go(Url("/b")));
 
             var records = Db.BrowseHistory_GetAllRecordsDescByTime();
             Assert.Equal(new[] { Url("/b"), Url("/a") }, records.Select(r => r.Address));
@@ -257,7 +241,7 @@ namespace VrPlayer.Tests
                 Db.BrowseHistory_InsertRecord(new BrowseHistoryRecord { Address = "http://old/" + i, DateAndTime = "2000" + i.ToString("D3"), ThumbnailPath = i + ".png" });
             }
             File.WriteAllBytes(Image("thumbnail", "histories", "0.png"), new byte[1]);
-            Load(() => Go("/a"));
+            Load(() => Go(Url("/a")));
 
             Assert.Equal(100, Db.BrowseHistory_GetRecordSize());
             Assert.DoesNotContain(Db.BrowseHistory_GetAllRecords(), r => r.Address == "http://old/0");
@@ -270,8 +254,8 @@ namespace VrPlayer.Tests
         {
             Start();
             OpenPanel();
-            Load(() => Go("/a"));
-            Load(() => Go("/b"));
+            Load(() => Go(Url("/a")));
+            Load(() => Go(Url("/b")));
             var records = Db.BrowseHistory_GetAllRecordsDescByTime();
             Menu("BrowsingHistoryButton");
 
@@ -303,7 +287,7 @@ namespace VrPlayer.Tests
             Tool("Favourite/Add");
             Assert.Empty(Db.Bookmark_GetAllRecords());
 
-            Load(() => Go("/a"));
+            Load(() => Go(Url("/a")));
             Tool("Favourite/Add");
             BookmarkRecord a = Db.Bookmark_GetRecordByAddress(Url("/a"));
             Assert.Equal("Page a", a.Headline);
@@ -315,7 +299,7 @@ namespace VrPlayer.Tests
             Assert.Equal("Add", favourite.GetChild(1).name);
 
             Tool("Favourite/Add");
-            Load(() => Go("/b"));
+            Load(() => Go(Url("/b")));
             Assert.Equal("Add", favourite.GetChild(1).name);
             Tool("Favourite/Add");
             Menu("FavoriteButton");
@@ -402,8 +386,7 @@ namespace VrPlayer.Tests
             Assert.False(agents.activeSelf);
 
             Restart();
-            EnvironmentVariable.homePageAddress = Url("/home");
-            Frames(20);
+            HomePage(Url("/home"));
             Settle();
             Assert.Equal((int)mode, Web.userAgent);
         }

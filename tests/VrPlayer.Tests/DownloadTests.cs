@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -28,46 +27,24 @@ namespace VrPlayer.Tests
         private readonly string m_Site;     // its folder for the test server's files
         private readonly byte[] m_Video = Enumerable.Range(0, 200000).Select(i => (byte)i).ToArray();
 
-        // The next start of the program (the tables exist: the main menu and the browser open), downloading into a
+        // The next start of the program (the database exists: the main menu and the browser open), downloading into a
         // folder of this test.
         public DownloadTests() : base(false)
         {
             m_Http = Serve().Add("/home", "text/html", new byte[0]);
+            LaterStart();
             Build();
-            Frames(2);
-            Restart();
-            EnvironmentVariable.homePageAddress = m_Http.Root + "/home";
-            Frames(20);
+            HomePage(m_Http.Url("/home"));
             m_Root = SdcardFolder("dltest");
             m_Site = Path.Combine(m_Root, "127.0.0.1");
             EnvironmentVariable.downloadPath = m_Root;
         }
 
-        // Runs frames (with real time between them for the transfers) until done holds.
-        private static void Until(Func<bool> done, int frames = 600)
-        {
-            for (int i = 0; i < frames && !done(); i++)
-            {
-                Frames(1, 0.05f);
-                Thread.Sleep(2);
-            }
-            Assert.True(done());
-        }
-
-        // Types the address into the browser panel and presses Go.
-        private void Go(string path)
-        {
-            ViewRoot.instance.OnClickUi(new UGUI_BrowserPanelContext());
-            Frames(2);
-            Transform panel = SceneBuilder.BrowserPanelView.transform;
-            panel.Find("AddressBar/Address").GetComponentInChildren<Text>(true).text = m_Http.Root + path;
-            Click(panel.Find("AddressBar/Go").gameObject);
-        }
-
-        // Opens the page of path (which answers with a file) and waits for its download record.
+        // Opens the page of path (which answers with a file) in the browser panel and waits for its download record.
         private BrowseDownloadRecord Download(string path, string store)
         {
-            Go(path);
+            OpenPanel();
+            Go(m_Http.Url(path));
             Until(() => Db.BrowseDownload_GetRecordByPath(store) != null);
             return Db.BrowseDownload_GetRecordByPath(store);
         }
@@ -75,17 +52,6 @@ namespace VrPlayer.Tests
         private static BrowseDownloadRecord Record(string store)
         {
             return Db.BrowseDownload_GetRecordByPath(store);
-        }
-
-        private static Transform Row(string name)
-        {
-            return Rows(SceneBuilder.Downloads).Single(r => r.name == name);
-        }
-
-        // A child by its name (the rows are named by full paths, which Transform.Find would read as a path).
-        private static Transform Child(Transform parent, string name)
-        {
-            return parent.Cast<Transform>().Single(t => t.name == name);
         }
 
         // The main menu, its Internet tab, then the page's downloads tab.
@@ -103,7 +69,7 @@ namespace VrPlayer.Tests
         {
             ShowList();
             Assert.Equal(new[] { m_Site }, Rows(SceneBuilder.Downloads).Select(r => r.name));
-            Tap(Row(m_Site).Find("Background").gameObject);
+            Tap(Row(SceneBuilder.Downloads, m_Site).transform.Find("Background").gameObject);
             Frames(2);
         }
 
@@ -120,7 +86,7 @@ namespace VrPlayer.Tests
             m_Http.Gate.Reset();
             Assert.Equal(0f, Download("/v/clip.mp4", first).Percent);
             ShowSite();
-            Transform row = Row(first);
+            Transform row = Row(SceneBuilder.Downloads, first).transform;
             Until(() => Fill(row).fillAmount == 0.5f);
 
             m_Http.Gate.Set();
@@ -150,7 +116,7 @@ namespace VrPlayer.Tests
             Assert.Equal(0f, Record(store).Percent);
 
             ShowSite();
-            Transform row = Row(store);
+            Transform row = Row(SceneBuilder.Downloads, store).transform;
             Assert.Equal(1f, Fill(row).fillAmount);
             Send(row.Find("Background").gameObject, ExecuteEvents.pointerEnterHandler);
             Frames(3, 0.05f);
@@ -191,10 +157,10 @@ namespace VrPlayer.Tests
             ShowSite();
             Assert.Equal(new[] { b, a }, Rows(SceneBuilder.Downloads).Select(r => r.name));
             Assert.Equal(new[] { "b.bin", "a.mp4" }, Rows(SceneBuilder.Downloads).Select(r => r.Find("Background/Headline").GetComponent<Text>().text));
-            Tap(Row(b).Find("Background").gameObject);
+            Tap(Row(SceneBuilder.Downloads, b).transform.Find("Background").gameObject);
             Frames(2);
             Assert.NotEqual("UGUI_PlayerController", ViewRoot.GetCurrentUiName());
-            Tap(Row(a).Find("Background").gameObject);
+            Tap(Row(SceneBuilder.Downloads, a).transform.Find("Background").gameObject);
             Frames(2);
             Assert.Equal("UGUI_PlayerController", ViewRoot.GetCurrentUiName());
             Assert.Equal(a, Player.GetPlayerController().mSourceName);
@@ -203,9 +169,9 @@ namespace VrPlayer.Tests
             ShowList();    // back in the list, in the folder left
             Assert.Equal(new[] { b, a }, Rows(SceneBuilder.Downloads).Select(r => r.name));
 
-            Send(Row(a).Find("Background").gameObject, ExecuteEvents.pointerEnterHandler);
+            Send(Row(SceneBuilder.Downloads, a).transform.Find("Background").gameObject, ExecuteEvents.pointerEnterHandler);
             Frames(3, 0.05f);
-            Send(Row(a).Find("Delete").gameObject, ExecuteEvents.pointerUpHandler);
+            Send(Row(SceneBuilder.Downloads, a).transform.Find("Delete").gameObject, ExecuteEvents.pointerUpHandler);
             Frames(1);
             Assert.Null(Record(a));
             Assert.Equal(new[] { b }, Rows(SceneBuilder.Downloads).Select(r => r.name));
@@ -259,8 +225,8 @@ namespace VrPlayer.Tests
             }
             GameObject button = SceneBuilder.DownloadPathButton;
             Text label = button.GetComponentInChildren<Text>(true);
-            Transform grid = SceneBuilder.DownloadPath.transform.Find("Scroll View/Content");
-            Func<string[]> folders = () => grid.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name).ToArray();
+            GameObject grid = SceneBuilder.DownloadPath.transform.Find("Scroll View").gameObject;
+            Func<string[]> folders = () => Rows(grid).Select(t => t.name).ToArray();
             Transform field = SceneBuilder.DownloadPath.transform.Find("AddressField");
             DownloadPathController controller = field.GetComponent<DownloadPathController>();
 
@@ -273,10 +239,10 @@ namespace VrPlayer.Tests
             Assert.Equal("/sdcard", controller.addressString);
             Assert.Contains(dir, folders());
 
-            Tap(Child(grid, dir).gameObject);
+            Tap(Row(grid, dir));
             Frames(5);
             Assert.Equal(new[] { dir + "/a", dir + "/b" }, folders());
-            Tap(Child(grid, dir + "/a").gameObject);
+            Tap(Row(grid, dir + "/a"));
             Frames(5);
             Assert.Equal(dir + "/a", controller.addressString);
             Assert.Equal(new[] { dir + "/a/inner" }, folders());
@@ -289,7 +255,7 @@ namespace VrPlayer.Tests
             Frames(3);
             Assert.Equal(dir + "/", controller.addressString);
             Assert.Equal(new[] { dir + "/a", dir + "/b" }, folders());
-            Tap(Child(grid, dir + "/b").gameObject);
+            Tap(Row(grid, dir + "/b"));
             Frames(5);
 
             Send(button, ExecuteEvents.pointerUpHandler);

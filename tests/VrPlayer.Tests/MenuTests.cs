@@ -35,18 +35,6 @@ namespace VrPlayer.Tests
             get { return ViewRoot.GetCurrentUiName(); }
         }
 
-        // Video files (64 bytes each) in a new folder under /sdcard.
-        private string Videos(params string[] names)
-        {
-            string dir = SdcardFolder("menus");
-            foreach (string name in names)
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(dir + "/" + name));
-                File.WriteAllBytes(dir + "/" + name, new byte[64]);
-            }
-            return dir;
-        }
-
         private static void Start()
         {
             Build();
@@ -91,12 +79,6 @@ namespace VrPlayer.Tests
         private static string Text(GameObject root, string path)
         {
             return root.transform.Find(path).GetComponent<Text>().text;
-        }
-
-        // A shown row of a list by its name (a file path for the file lists).
-        private static GameObject Row(GameObject list, string name)
-        {
-            return Rows(list).Single(row => row.name == name).gameObject;
         }
 
         private static List<string> Playlist
@@ -219,7 +201,9 @@ namespace VrPlayer.Tests
             Assert.DoesNotContain(dir + "/notes.txt", rows);
             LocalVideoRecord record = Db.LocalVideo_GetRecordByFileName(a);
             Assert.Equal(64, record.FileSize);
+            Assert.False(string.IsNullOrEmpty(record.ThumbName));
             Assert.True(ThumbnailHelper.instance.ExistThumbnailLocal(a));
+            Assert.Equal(15000, NativeMetadataRetriever.Last.thumbnailPosition);
             Assert.NotNull(Find(Row(SceneBuilder.VideoPanel, a), "Image").GetComponent<Image>().sprite.texture);
             Assert.Equal("a.mp4", Text(Row(SceneBuilder.VideoPanel, a), "Strip/Text"));
 
@@ -236,6 +220,8 @@ namespace VrPlayer.Tests
             Assert.Equal(b, Text(SceneBuilder.VideoPanel, "Address/Text"));
             Assert.Equal("b.mkv", Text(SceneBuilder.MediaContext, "MainInfoProgName/Value"));
             Assert.Equal("1920X1080", Text(SceneBuilder.MediaContext, "MainInfoResolutionName/Value"));
+            Assert.Equal(string.Format("{0:N}", 30f), Text(SceneBuilder.MediaContext, "MainInfoFrameRateName/Value"));
+            Assert.Null(NativeMetadataRetriever.Last.loadedPath);     // the info is unloaded once shown
             Send(row, ExecuteEvents.pointerExitHandler);
 
             Tap(row);
@@ -286,6 +272,14 @@ namespace VrPlayer.Tests
             return CrumbObjects().Select(crumb => crumb.name).ToList();
         }
 
+        // To the settings and back to the main menu: the recent list, shown again, reads the play history anew.
+        private static void ShowRecent()
+        {
+            ViewRoot.instance.OnClickUi(new UGUI_SettingContext());
+            ViewRoot.instance.Header();
+            Frames(3);
+        }
+
         [Fact]
         public void RecentListsNewestFirstHoverInfoDeleteAndTapPlays()
         {
@@ -295,9 +289,7 @@ namespace VrPlayer.Tests
             History(a, "2020-01-01 10:00:00");
             History(b, "2020-01-02 10:00:00");
             History(c, "2020-01-03 10:00:00", 1);
-            ViewRoot.instance.OnClickUi(new UGUI_SettingContext());
-            ViewRoot.instance.Header();
-            Frames(3);
+            ShowRecent();
             GameObject list = SceneBuilder.RecentList;
             Assert.Equal(new[] { b, a }, Rows(list).Select(row => row.name));
             Assert.Equal("b.mp4", Text(Row(list, b), "Strip/Text"));
@@ -473,17 +465,14 @@ namespace VrPlayer.Tests
             string gone = Videos() + "/gone.mp4";
             Start();
             History(gone, "2020-01-01 10:00:00");
-            ViewRoot.instance.OnClickUi(new UGUI_SettingContext());
-            ViewRoot.instance.Header();
-            Frames(3);
+            ShowRecent();
             Tap(Row(SceneBuilder.RecentList, gone));
             Frames(6);
-            GameObject message = Find(SceneBuilder.MessageBox, "Message");
-            Assert.True(message.activeSelf);
-            Assert.Equal(MenuOptionString.m_CurrentLanguage.filePrompt, message.GetComponent<Text>().text);
+            Assert.True(Message.gameObject.activeSelf);
+            Assert.Equal(MenuOptionString.m_CurrentLanguage.filePrompt, Message.text);
             Assert.Equal("UGUI_MainMenu", Top);
             Frames(120);
-            Assert.False(message.activeSelf);
+            Assert.False(Message.gameObject.activeSelf);
         }
     }
 }

@@ -1,4 +1,5 @@
 // Other area: the updater, the JSON wrapper and the developer scripts, each on its own objects (their own test scenes).
+// The waits on their threads run frames of 0.1 s, 10 ms of real time apart, at most 1000 of them (about 10 s).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -8,7 +9,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Security.Cryptography;
-using System.Threading;
 using com.alnelix.mediaplayeradapter;
 using com.alnelix.vrbrowser;
 using Newtonsoft.Json.Linq;
@@ -60,13 +60,13 @@ namespace VrPlayer.Tests
                 new GameObject("Updater").AddComponent<PackageDownload>();
                 if (localVersion == "2.0.1")
                 {
-                    Assert.True(WaitFor(() => server.Requests.Contains("GET /v/Version.txt") && server.Requests.Contains("GET /v/MD5.txt")));
+                    Until(() => server.Requests.Contains("GET /v/Version.txt") && server.Requests.Contains("GET /v/MD5.txt"), 1000, 0.1f, 10);
                     Frames(10, 0.1f);
                     Assert.Equal(0, server.Asked("/v/AlneLixInstaller.exe"));
                     Assert.Equal(1200, new System.IO.FileInfo(pkg).Length);
                     return;
                 }
-                Assert.True(WaitFor(() => md5Matches ? File.Exists(Path.Combine(store, "MD5.txt")) : !File.Exists(pkg)));
+                Until(() => md5Matches ? File.Exists(Path.Combine(store, "MD5.txt")) : !File.Exists(pkg), 1000, 0.1f, 10);
                 Assert.Contains("GET /v/AlneLixInstaller.exe bytes=1200-", server.Requests);
                 Assert.Equal(md5Matches, File.Exists(pkg));
                 Assert.Equal(md5Matches, File.Exists(Path.Combine(store, "Version.txt")));
@@ -130,15 +130,13 @@ namespace VrPlayer.Tests
         [Fact]
         public void PlayerTestButtonsDriveThePlayerAndTheThumbnailer()
         {
-            string dir = SdcardFolder();
+            string dir = Videos("first.mp4", "second.mp4");
             string first = Path.Combine(dir, "first.mp4"), second = Path.Combine(dir, "second.mp4");
-            File.WriteAllBytes(first, new byte[64]);
-            File.WriteAllBytes(second, new byte[64]);
             GameObject root = SceneBuilder.Add(null, "PlayerTest");
-            GameObject plane = Surface(root, "Plane"), sphere = Surface(root, "Sphere");
-            Surface(plane, "ExtScreen").SetActive(false);
-            Surface(sphere, "ExtScreen").SetActive(false);
-            GameObject thumb = Surface(root, "Thumbnail");
+            GameObject plane = SceneBuilder.ScreenSurface(root, "Plane"), sphere = SceneBuilder.ScreenSurface(root, "Sphere");
+            SceneBuilder.ScreenSurface(plane, "ExtScreen").SetActive(false);
+            SceneBuilder.ScreenSurface(sphere, "ExtScreen").SetActive(false);
+            GameObject thumb = SceneBuilder.ScreenSurface(root, "Thumbnail");
             PlayerTest test = root.AddComponent<PlayerTest>();
             test.FileName = first;
             test.FileName1 = second;
@@ -214,7 +212,7 @@ namespace VrPlayer.Tests
         [Fact]
         public void CameraRenderTestRendersIntoItsTargetAndRestoresTheCamera()
         {
-            GameObject target = Surface(SceneBuilder.Add(null, "Target"), "Quad");
+            GameObject target = SceneBuilder.ScreenSurface(SceneBuilder.Add(null, "Target"), "Quad");
             GameObject go = SceneBuilder.Add(null, "Camera", typeof(Camera));
             Camera camera = go.GetComponent<Camera>();
             camera.rect = new Rect(0.5f, 0f, 0.5f, 1f);
@@ -236,7 +234,7 @@ namespace VrPlayer.Tests
             Directory.CreateDirectory(cef);
             File.WriteAllText(worker, "#!/bin/sh\nprintf '%s\\n' \"$@\" > \"$(dirname \"$0\")/args.txt\"\n");
             File.SetUnixFileMode(worker, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
-            GameObject screen = Surface(SceneBuilder.Add(null, "Browser"), "Screen");
+            GameObject screen = SceneBuilder.ScreenSurface(SceneBuilder.Add(null, "Browser"), "Screen");
             BrowserTest browser = screen.AddComponent<BrowserTest>();
             browser.url = "http://127.0.0.1:9/page.html";
             GameObject controller = SceneBuilder.Add(null, "Controller", typeof(VRTK_ControllerEvents), typeof(Browser_key_test));
@@ -244,7 +242,7 @@ namespace VrPlayer.Tests
             screen.transform.parent.gameObject.SetActive(true);
             controller.SetActive(true);
             Frames(2);
-            Assert.True(WaitFor(() => File.Exists(Path.Combine(cef, "args.txt"))));
+            Until(() => File.Exists(Path.Combine(cef, "args.txt")), 1000, 0.1f, 10);
             string path = Application.streamingAssetsPath + "/external/cef/";
             string[] args = File.ReadAllLines(Path.Combine(cef, "args.txt"));
             Assert.Contains("--locales-dir-path=" + path + "locales/", args);
@@ -273,8 +271,8 @@ namespace VrPlayer.Tests
             TestHttp http = Serve().Add("/a.html", "text/html", "<title>Page A</title>").Add("/clip.mp4", "video/mp4", clip);
             GameObject go = SceneBuilder.Add(null, "AndroidBrowserTest");
             AndroidBrowserTest test = go.AddComponent<AndroidBrowserTest>();
-            test.mPlane = Surface(go, "Plane");
-            test.targetIcon = Surface(go, "Icon");
+            test.mPlane = SceneBuilder.ScreenSurface(go, "Plane");
+            test.targetIcon = SceneBuilder.ScreenSurface(go, "Icon");
             test.mUrl = http.Url("/a.html");
             go.SetActive(true);
             try
@@ -284,7 +282,8 @@ namespace VrPlayer.Tests
                 Press("Open");
                 Press("Load");
                 WebView view = WebView.Last;
-                Assert.True(view.opened && WaitFor(() => view.loading.IsCompleted));
+                Assert.True(view.opened);
+                Until(() => view.loading.IsCompleted, 1000, 0.1f, 10);
                 Assert.Equal("Page A", view.getTitle());
                 Press("set text");
                 Press("set text");
@@ -292,11 +291,11 @@ namespace VrPlayer.Tests
                 Assert.Equal("abcab", view.getEditText());
                 test.mUrl = http.Url("/clip.mp4");
                 Press("Load");
-                Assert.True(WaitFor(() => view.loading.IsCompleted));
+                Until(() => view.loading.IsCompleted, 1000, 0.1f, 10);
                 Frames(20);    // downloads are polled every 20 frames
                 Downloader download = Downloader.Last;
                 Assert.Equal((http.Url("/clip.mp4"), Path.Combine(storage, "Movies", "clip.mp4")), (download.url, download.path));
-                Assert.True(WaitFor(() => download.task.IsCompleted));
+                Until(() => download.task.IsCompleted, 1000, 0.1f, 10);
                 Assert.Equal(clip, File.ReadAllBytes(download.path));
                 Assert.Equal("Page A", view.getTitle());    // the page stays
             }
@@ -316,7 +315,7 @@ namespace VrPlayer.Tests
             {
                 client.Connect(IPAddress.Loopback, 8888);
                 client.GetStream().Write(BitConverter.GetBytes(900).Concat(BitConverter.GetBytes(-450)).ToArray(), 0, 8);
-                Assert.True(WaitFor(() => Mathf.Abs(eye.transform.eulerAngles.y - 90f) < 0.01f));
+                Until(() => Mathf.Abs(eye.transform.eulerAngles.y - 90f) < 0.01f, 1000, 0.1f, 10);
             }
             Assert.Equal(315f, eye.transform.eulerAngles.x, 2);
             Object.Destroy(eye);
@@ -427,26 +426,6 @@ namespace VrPlayer.Tests
         {
             EngineHost.PressGuiButton(label);
             Frames(1);
-        }
-
-        // A screen surface: a renderer with the video and subtitle materials.
-        private static GameObject Surface(GameObject parent, string name)
-        {
-            GameObject go = SceneBuilder.Add(parent, name, typeof(MeshRenderer));
-            go.GetComponent<Renderer>().sharedMaterials = new[] { new Material(Shader.Find("Video")), new Material(Shader.Find("Subtitle")) };
-            return go;
-        }
-
-        // Runs frames of 0.1 s with real time between them until done (threads are at work), at most 10 s.
-        private static bool WaitFor(Func<bool> done)
-        {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (!done() && watch.ElapsedMilliseconds < 10000)
-            {
-                Frames(1, 0.1f);
-                Thread.Sleep(10);
-            }
-            return done();
         }
 
         private static T Field<T>(object target, string name)

@@ -1,8 +1,6 @@
 // Tests of the player: play from a list, the buttons and the end of a file, progress and seek, screen shape and 3D mode,
-// volume, the More panel, light and media info, leaving and resuming, thumbnails and media info for the lists, headset mount.
-using System.IO;
+// volume, the More panel, light, leaving and resuming, headset mount.
 using System.Linq;
-using System.Reflection;
 using com.alnelix.mediaplayeradapter;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -31,14 +29,10 @@ namespace VrPlayer.Tests
         public PlayerTests() : base(false)
         {
             LaterStart();
-            string dir = SdcardFolder("player");
+            string dir = Videos("a.mp4", "b.mp4", "c.mp4");
             m_A = dir + "/a.mp4";
             m_B = dir + "/b.mp4";
             m_C = dir + "/c.mp4";
-            foreach (string file in new[] { m_A, m_B, m_C })
-            {
-                File.WriteAllBytes(file, new byte[64]);
-            }
             Build();
             Frames(10);
         }
@@ -77,9 +71,11 @@ namespace VrPlayer.Tests
             Click(Find(path));
         }
 
-        // A tap on a row of a More panel list.
-        private static void Pick(string list, string row)
+        // A press on a tab of the More panel, then a tap on a row of the list it shows.
+        private static void Pick(string tab, string list, string row)
         {
+            Send(SceneBuilder.MoreSelect.transform.Find(tab).gameObject, ExecuteEvents.pointerUpHandler);
+            Frames(2);
             Tap(SceneBuilder.MoreSelect.transform.Find(list + "/Content/" + row).gameObject);
         }
 
@@ -407,28 +403,20 @@ namespace VrPlayer.Tests
             Click("UGUI_MainController/More");
             Frames(10);
 
-            Send(SceneBuilder.MoreSelect.transform.Find("Tracks").gameObject, ExecuteEvents.pointerUpHandler);
-            Frames(2);
-            Pick("TracksList", "und0");
+            Pick("Tracks", "TracksList", "und0");
             Assert.Equal(1, Device.audioTrack);
             Assert.Equal(1, Row(m_A).TrackIndex);
 
-            Send(SceneBuilder.MoreSelect.transform.Find("Subts").gameObject, ExecuteEvents.pointerUpHandler);
-            Frames(2);
-            Pick("SubtsList", "und");
+            Pick("Subts", "SubtsList", "und");
             Assert.Equal(0, Device.subtitleTrack);
             Assert.Equal(0, Row(m_A).SubtIndex);
 
-            Send(SceneBuilder.MoreSelect.transform.Find("SubtsCodec").gameObject, ExecuteEvents.pointerUpHandler);
-            Frames(2);
-            string code = SceneBuilder.MoreSelect.transform.Find("SubtsCodecList/Content").GetChild(1).name;
-            Pick("SubtsCodecList", code);
+            string code = SimpleJsonWrapper.GetCodecType(MenuOptionString.GetCurrentLangType())[1];    // the list's second row
+            Pick("SubtsCodec", "SubtsCodecList", code);
             Assert.Equal(code, PlayControl.instance.GetCodePage());
             Assert.Equal(code, Row(m_A).SubtCode);
 
-            Send(SceneBuilder.MoreSelect.transform.Find("Loop").gameObject, ExecuteEvents.pointerUpHandler);
-            Frames(2);
-            Pick("LoopsList", MenuOptionString.m_CurrentLanguage.single);
+            Pick("Loop", "LoopsList", MenuOptionString.m_CurrentLanguage.single);
             Assert.Equal(PlayController_Loop.Single, PlayControl.instance.GetLoopMode());
 
             // Leaving keeps what was picked in the history row.
@@ -451,32 +439,6 @@ namespace VrPlayer.Tests
             Assert.Equal("UGUI_MainMenu", ViewRoot.GetCurrentUiName());
             Play(m_A);
             Assert.Equal(3000, Device.startPosition);
-        }
-
-        // The all-videos list asks PlayControl for a thumbnail of each file (kept in the local cache) and, on hover, for
-        // the media info that the info panel shows.
-        [Fact]
-        public void ListThumbnailsAndHoverMediaInfo()
-        {
-            Frames(120);
-            foreach (string file in new[] { m_A, m_B, m_C })
-            {
-                LocalVideoRecord record = Db.LocalVideo_GetRecordByFileName(file);
-                Assert.NotNull(record);
-                Assert.False(string.IsNullOrEmpty(record.ThumbName));
-                Assert.True(VrPlayer.Library.ThumbnailHelper.instance.ExistThumbnailLocal(file));
-            }
-            Assert.Equal(15000, NativeMetadataRetriever.Last.thumbnailPosition);
-
-            VideoItemHandler item = SceneBuilder.VideoPanel.GetComponentsInChildren<VideoItemHandler>()
-                .First(h => (string)typeof(VideoItemHandler).GetField("fileName", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(h) == m_A);
-            Send(item.gameObject, ExecuteEvents.pointerEnterHandler);
-            Frames(10);
-            Transform info = SceneBuilder.MediaContext.transform;
-            Assert.Equal("a.mp4", info.Find("MainInfoProgName").GetChild(0).GetComponent<Text>().text);
-            Assert.Equal("1920X1080", info.Find("MainInfoResolutionName").GetChild(0).GetComponent<Text>().text);
-            Assert.Equal(string.Format("{0:N}", 30f), info.Find("MainInfoFrameRateName").GetChild(0).GetComponent<Text>().text);
-            Assert.Null(NativeMetadataRetriever.Last.loadedPath);     // the info is unloaded once shown
         }
 
         [Fact]

@@ -3,7 +3,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using VRTK;
 using VrPlayer.Browser;
 using VrPlayer.DatabaseHelper;
@@ -70,11 +69,6 @@ namespace VrPlayer.Tests
             Frames(7);    // the message box shows its text on its 0.1 s beat
         }
 
-        private static string Message
-        {
-            get { return SceneBuilder.MessageBox.transform.Find("Message").GetComponent<Text>().text; }
-        }
-
         private static void Near(Vector3 expected, Vector3 actual)
         {
             Assert.True(Vector3.Distance(expected, actual) < 1e-3f, "expected " + expected + " got " + actual);
@@ -95,7 +89,7 @@ namespace VrPlayer.Tests
 
             Drag(SceneBuilder.PanelScreen, "Move", new Vector2(30, 4));
             Near(new Vector3(3, 1.4f, 10), screen.position);
-            Assert.Equal(MenuOptionString.m_CurrentLanguage.borderPrompt, Message);
+            Assert.Equal(MenuOptionString.m_CurrentLanguage.borderPrompt, Message.text);
         }
 
         [Fact]
@@ -118,7 +112,7 @@ namespace VrPlayer.Tests
                 Near(new Vector3(0, 0, 12.5f), screen.position);
                 Near(new Vector3(0, -2.6f, 12.5f), handle.transform.position);
             }
-            Assert.Equal(MenuOptionString.m_CurrentLanguage.borderPrompt, Message);
+            Assert.Equal(MenuOptionString.m_CurrentLanguage.borderPrompt, Message.text);
         }
 
         // A zoom handle drawn out to 1.5 times the half width scales the screen and carries the handles; too far only
@@ -139,11 +133,11 @@ namespace VrPlayer.Tests
             Drag(controller, "Zoom", new Vector2(start.x, start.y), new Vector2(-1.5f * halfWidth, start.y));
             Near(new Vector3(1.5f * sx, 1.5f * sy, name.StartsWith("Panel") ? sz : 1.5f * sz), screen.localScale);
             Near(center + (start - center) * 1.5f, zoom.position);
-            Assert.Equal(string.Empty, Message);
+            Assert.Equal(string.Empty, Message.text);
 
             Drag(controller, "Zoom", new Vector2(-1.5f * halfWidth, start.y), new Vector2(-3f * halfWidth, start.y));
             Assert.Equal(1.5f * sx, screen.localScale.x, 3);
-            Assert.Equal(MenuOptionString.m_CurrentLanguage.borderPrompt, Message);
+            Assert.Equal(MenuOptionString.m_CurrentLanguage.borderPrompt, Message.text);
         }
 
         // The browser screen grabbed by a pointer turns with it about the pointer and carries the other screens, which
@@ -174,7 +168,7 @@ namespace VrPlayer.Tests
             Send(browser, ExecuteEvents.endDragHandler, data);
             Frames(7);
             Near(new Vector3(8 * sin, 0, 8 * cos), browser.transform.position);
-            Assert.Equal(MenuOptionString.m_CurrentLanguage.borderPrompt, Message);
+            Assert.Equal(MenuOptionString.m_CurrentLanguage.borderPrompt, Message.text);
         }
 
         private class CameraRaycaster : BaseRaycaster

@@ -129,8 +129,7 @@ namespace VrPlayer.Tests
             Frames(10);
             SceneBuilder.DownloadSetting.SetActive(true);
             Frames(2);
-            GameObject row = SceneBuilder.DownloadSetting.transform.Find("Scroll View/Content").Cast<Transform>().First(t => t.name == dir).gameObject;
-            Tap(row);
+            Tap(Row(SceneBuilder.DownloadSetting.transform.Find("Scroll View").gameObject, dir));
             Frames(3);
             Assert.Equal(dir, SceneBuilder.DownloadSetting.GetComponentInChildren<DownloadPathController>().addressString);
             Click(SceneBuilder.DownloadSetting.transform.Find("Background/GoToNext").gameObject);
@@ -156,9 +155,8 @@ namespace VrPlayer.Tests
             Click(SceneBuilder.DownloadSetting.transform.Find("Background/GoToNext").gameObject);
             Frames(5, 0.05f);
 
-            Text message = SceneBuilder.MessageBox.GetComponentInChildren<Text>(true);
-            Assert.Equal(MenuOptionString.m_CurrentLanguage.downloadPrompt, message.text);
-            Assert.True(message.gameObject.activeSelf);
+            Assert.Equal(MenuOptionString.m_CurrentLanguage.downloadPrompt, Message.text);
+            Assert.True(Message.gameObject.activeSelf);
             Assert.True(string.IsNullOrEmpty(Db.UserSetting_GetFirstRecord().DownloadPath));
             Assert.True(SceneBuilder.DownloadSetting.activeSelf);
             Assert.Equal(string.Empty, ViewRoot.GetCurrentUiName());

@@ -9,6 +9,8 @@ using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using VrPlayer.Environment;
 using VrPlayer.Example;
 using VrPlayer.Views;
 using Xunit;
@@ -82,6 +84,53 @@ namespace VrPlayer.Tests
             return list.transform.Find("Content").Cast<Transform>().Where(row => row.name != "Template" && row.gameObject.activeSelf).ToArray();
         }
 
+        // A shown row of a list by its name (a file path for the file lists, which Transform.Find would read as a path).
+        protected static GameObject Row(GameObject list, string name)
+        {
+            return Rows(list).Single(row => row.name == name).gameObject;
+        }
+
+        // Runs frames of dt seconds, with sleep ms of real time after each for the threads at work, until done holds or
+        // the frames have run out; then asserts done.
+        protected static void Until(Func<bool> done, int frames = 600, float dt = 0.05f, int sleep = 2)
+        {
+            for (int i = 0; i < frames && !done(); i++)
+            {
+                Frames(1, dt);
+                Thread.Sleep(sleep);
+            }
+            Assert.True(done());
+        }
+
+        // The text of the message box (its toasts and prompts).
+        protected static Text Message
+        {
+            get { return SceneBuilder.MessageBox.transform.Find("Message").GetComponent<Text>(); }
+        }
+
+        // The browser's home page, set after a build (EnvironmentVariable.Awake resets it), and the frames in which the
+        // start opens it.
+        protected static void HomePage(string address)
+        {
+            EnvironmentVariable.homePageAddress = address;
+            Frames(20);
+        }
+
+        // The browser panel on top.
+        protected static void OpenPanel()
+        {
+            ViewRoot.instance.OnClickUi(new UGUI_BrowserPanelContext());
+            Frames(2);
+        }
+
+        // Types the address into the browser panel's address field and presses Go.
+        protected static void Go(string address)
+        {
+            Transform panel = SceneBuilder.BrowserPanelView.transform;
+            panel.Find("AddressBar/Address").GetComponentInChildren<Text>(true).text = address;
+            Click(panel.Find("AddressBar/Go").gameObject);
+        }
+
         // Builds the scene again over the same data folder, as the next start of the program does.
         protected static void Restart()
         {
@@ -96,6 +145,18 @@ namespace VrPlayer.Tests
             string dir = "/sdcard/" + name + "-" + Guid.NewGuid().ToString("N").Substring(0, 8);
             Directory.CreateDirectory(dir);
             m_SdcardFolders.Add(dir);
+            return dir;
+        }
+
+        // Video files (64 bytes each) in a new folder under /sdcard; returns the folder.
+        protected string Videos(params string[] names)
+        {
+            string dir = SdcardFolder("videos");
+            foreach (string name in names)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(dir + "/" + name));
+                File.WriteAllBytes(dir + "/" + name, new byte[64]);
+            }
             return dir;
         }
 
