@@ -474,5 +474,27 @@ namespace VrPlayer.Tests
             Frames(120);
             Assert.False(Message.gameObject.activeSelf);
         }
+
+        [Fact]
+        public void LocalFoldersRootCrumbThenTapOpensFolderUnderStorage()
+        {
+            string dir = Videos("a.mp4", "sub/c.mp4");
+            string folder = Path.GetFileName(dir);
+            Start();
+            Up(SceneBuilder.LocalTab);
+            GameObject list = SceneBuilder.LocalPanel;
+            Click(CrumbObjects()[0]);
+            Assert.Equal(new[] { "File" }, Crumbs());
+
+            Tap(Row(list, dir));
+            Tap(Row(list, dir + "/sub"));
+            Assert.Equal(new[] { dir + "/sub/c.mp4" }, Rows(list).Select(row => row.name));
+            Assert.Equal(new[] { "File", "sdcard", folder, "sub" }, Crumbs());
+
+            // The folder's crumb goes back to it.
+            Click(CrumbObjects()[2]);
+            Assert.Equal(new[] { dir + "/a.mp4", dir + "/sub" }, Rows(list).Select(row => row.name));
+            Assert.Equal(dir, EnvironmentVariable.defaultPath);
+        }
     }
 }

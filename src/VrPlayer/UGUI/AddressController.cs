@@ -228,6 +228,12 @@ namespace VrPlayer.UGUI
         public virtual void LocalDisplayOptCb(string name)
         {
 
+            if (string.IsNullOrEmpty(addressString))
+            {
+                // After the root crumb the list holds the storage's folders (AddressChangedNotify): open them under it, with its crumbs
+                addressString = SystemDefaultConfig.AndroidRootPath;
+                AddButtons(addressString.Split(new char[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar }));
+            }
             string path = (!string.IsNullOrEmpty(addressString) && !addressString.EndsWith(Path.DirectorySeparatorChar.ToString())) ? (addressString + Path.DirectorySeparatorChar.ToString()): addressString;
             path += name;
             if (Library.Library.IsDirectory(path))
