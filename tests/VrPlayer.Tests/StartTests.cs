@@ -240,5 +240,29 @@ namespace VrPlayer.Tests
             Assert.Equal(12, EnvironmentRuntime.instance.GetScreenPosParamsFromString().Length);
             Assert.Equal(6, EnvironmentRuntime.instance.GetScreenSizeParamsFromString().Length);
         }
+
+        [Fact]
+        public void DownloadFolderSetupRootCrumbThenTapOpensFolderUnderStorage()
+        {
+            string dir = SdcardFolder();
+            Directory.CreateDirectory(dir + "/inner");
+            Build();
+            Frames(10);
+            SceneBuilder.DownloadSetting.SetActive(true);
+            Frames(2);
+            Transform field = SceneBuilder.DownloadSetting.transform.Find("AddressField");
+            GameObject grid = SceneBuilder.DownloadSetting.transform.Find("Scroll View").gameObject;
+            Click(field.Find("File").gameObject);
+            Frames(3);
+
+            Tap(Row(grid, dir));
+            Frames(3);
+            Tap(Row(grid, dir + "/inner"));
+            Frames(3);
+            Assert.NotNull(field.Find("File/sdcard/" + Path.GetFileName(dir) + "/inner"));
+            Click(SceneBuilder.DownloadSetting.transform.Find("Background/GoToNext").gameObject);
+            Frames(150, 0.02f);
+            Assert.Equal(dir + "/inner/MMDownload", Db.UserSetting_GetFirstRecord().DownloadPath);
+        }
     }
 }

@@ -302,6 +302,12 @@ namespace VrPlayer.UGUI
         /// <param name="name"></param>
         public virtual void LocalDisplayOptCb(string name)
         {
+            if (string.IsNullOrEmpty(addressString))
+            {
+                // After the root crumb the grid holds the folders of /sdcard (AddressChangedNotify): open them under it, with its crumbs
+                addressString = "/sdcard";
+                AddButtons(addressString.Split(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar));
+            }
             string newAddr = this.addressString;
 
             if (!string.IsNullOrEmpty(newAddr))
