@@ -47,7 +47,7 @@ namespace UnityEngine
 
         private void ActivationChanged(bool active, bool root)
         {
-            if ((!root && !m_activeSelf) || m_destroyed) return;
+            if ((active && !root && !m_activeSelf) || m_destroyed) return;
             foreach (var c in m_components.ToArray())
                 if (c is MonoBehaviour mb && !mb.m_destroyed)
                 {

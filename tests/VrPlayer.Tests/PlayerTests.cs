@@ -453,5 +453,29 @@ namespace VrPlayer.Tests
             Assert.True(Device.playing);
             Assert.Equal(PlayerControllerStatus.STARTED, Status);
         }
+
+        [Fact]
+        public void MorePanelLeftOpenListsTheNextFilesTracks()
+        {
+            Device.audioTracks = 2;
+            Device.subtitleTracks = 1;
+            Play(m_A);
+            Click("UGUI_MainController/More");
+            Frames(10);
+            ViewRoot.instance.UIResume();       // leaves with the More panel open
+
+            Device.audioTracks = 3;
+            Device.subtitleTracks = 2;
+            Play(m_B);
+            Click("UGUI_MainController/More");
+            Frames(10);
+
+            Send(SceneBuilder.MoreSelect.transform.Find("Tracks").gameObject, ExecuteEvents.pointerUpHandler);
+            Frames(2);
+            Assert.Equal(new[] { "und", "und0", "und1" }, Rows(SceneBuilder.MoreSelect.transform.Find("TracksList").gameObject).Select(r => r.name));
+            Send(SceneBuilder.MoreSelect.transform.Find("Subts").gameObject, ExecuteEvents.pointerUpHandler);
+            Frames(2);
+            Assert.Equal(new[] { "Turn off", "und", "und0" }, Rows(SceneBuilder.MoreSelect.transform.Find("SubtsList").gameObject).Select(r => r.name));
+        }
     }
 }
