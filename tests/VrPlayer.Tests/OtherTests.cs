@@ -419,6 +419,7 @@ namespace VrPlayer.Tests
             Assert.True(nocked.nocked);
             Assert.Equal("ArrowNotch", nocked.arrowHolder.name);
             Assert.Null(nocked.arrowHolder.transform.Find("Arrow"));
+            Assert.False(nocked.arrowHolder.activeSelf);      // hidden, so its Start never looks for the arrow it lacks
             Assert.True(!notch);
         }
 

@@ -30,6 +30,7 @@ namespace VRTK.Examples.Archery
         public void SetArrowHolder(GameObject holder)
         {
             arrowHolder = holder;
+            arrowHolder.SetActive(false);
         }
 
         public void OnNock()
