@@ -83,8 +83,9 @@ namespace VrPlayer.Example
             shown[index] = now;
         }
 
-        // The pointer's press, release and click on the shown object of that name (a drop ends a press on a list item).
-        private static void Click(string name)
+        // The pointer's press, release and click on the shown object of that name (a drop ends a press on a list item); after
+        // the press the event names the object as the pressed one, as Unity's input module does (the settings' lists read it).
+        public static void Click(string name)
         {
             GameObject target = GameObject.Find(name);
             System.Console.WriteLine("[Host] click " + name + (target == null ? ": not shown" : ""));
@@ -92,6 +93,7 @@ namespace VrPlayer.Example
             {
                 PointerEventData pointer = new PointerEventData(EventSystem.current);
                 ExecuteEvents.Execute(target, pointer, ExecuteEvents.pointerDownHandler);
+                pointer.pointerPress = target;
                 ExecuteEvents.Execute(target, pointer, ExecuteEvents.pointerUpHandler);
                 ExecuteEvents.Execute(target, pointer, ExecuteEvents.pointerClickHandler);
                 ExecuteEvents.Execute(target, pointer, ExecuteEvents.dropHandler);

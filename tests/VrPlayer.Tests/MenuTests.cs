@@ -474,5 +474,20 @@ namespace VrPlayer.Tests
             Frames(120);
             Assert.False(Message.gameObject.activeSelf);
         }
+
+        // The start's own pointer (Program's clicks by name) picks a language from the settings' list.
+        [Fact]
+        public void StartsPointerPicksALanguageFromTheSettingsList()
+        {
+            Start();
+            foreach (string name in new[] { "Setting", "LanguageBox/Value", "German" })
+            {
+                Program.Click(name);
+                Frames(2);
+            }
+            Assert.False(SceneBuilder.LanguageBox.activeSelf);
+            Assert.Equal(LanguageType.German, MenuOptionString.GetCurrentLangType());
+            Assert.Equal((int)LanguageType.German, User.Language);
+        }
     }
 }
