@@ -489,5 +489,27 @@ namespace VrPlayer.Tests
             Assert.Equal(LanguageType.German, MenuOptionString.GetCurrentLangType());
             Assert.Equal((int)LanguageType.German, User.Language);
         }
+
+        // The controller's menu button: a short press goes back one view, a press held past 2 s goes to the header.
+        [Fact]
+        public void ControllerMenuButtonGoesBackOrToTheHeader()
+        {
+            Start();
+            VRTK_ControllerEvents right = SceneBuilder.RightController.GetComponent<VRTK_ControllerEvents>();
+            Click(Find(SceneBuilder.MainMenuView, "Setting"));
+            Up(Find(SceneBuilder.SettingView, "System"));
+            Assert.Equal("UGUI_Confirmation", Top);
+            right.OnButtonTwoPressed(new ControllerInteractionEventArgs());
+            right.OnButtonTwoReleased(new ControllerInteractionEventArgs());
+            Frames(3, 0.1f);
+            Assert.Equal("UGUI_Setting", Top);
+
+            right.OnButtonTwoPressed(new ControllerInteractionEventArgs());
+            Frames(25, 0.1f);
+            right.OnButtonTwoReleased(new ControllerInteractionEventArgs());
+            Frames(3, 0.1f);
+            Assert.Equal("UGUI_MainMenu", Top);
+            Assert.True(SceneBuilder.MainMenuView.activeSelf);
+        }
     }
 }

@@ -147,6 +147,8 @@ namespace VrPlayer.Views
             InputCommon.RegisterTouchPressedEvent(OnTouchpadPressed);
             InputCommon.RegisterTouchReleasedEvent(OnTouchpadReleased);
             InputCommon.RegisterClickEvent(OnClickOutOfUIHandler);
+            InputCommon.RegisterMenuEvent(OnMenuShortPressed, false);
+            InputCommon.RegisterMenuEvent(OnMenuLongPressed, true);
             // Both lists include inactive children but are collected only once here, so views or
             // canvases added under this object later are not seen by UiDisplayed or
             // AutoHideHeadPointer.
@@ -157,11 +159,13 @@ namespace VrPlayer.Views
 
         void OnDestroy()
         {
-            // Removes the same three handlers that Awake registered, so the input layer stops
+            // Removes the same five handlers that Awake registered, so the input layer stops
             // calling into this component.
             InputCommon.UnRegisterTouchPressedEvent(OnTouchpadPressed);
             InputCommon.UnRegisterTouchReleasedEvent(OnTouchpadReleased);
             InputCommon.UnRegisterClickEvent(OnClickOutOfUIHandler);
+            InputCommon.UnRegisterMenuEvent(OnMenuShortPressed, false);
+            InputCommon.UnRegisterMenuEvent(OnMenuLongPressed, true);
             viewUis.Clear();
             UiCanvases.Clear();
         }
