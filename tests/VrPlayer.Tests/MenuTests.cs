@@ -496,5 +496,42 @@ namespace VrPlayer.Tests
             Assert.Equal(new[] { dir + "/a.mp4", dir + "/sub" }, Rows(list).Select(row => row.name));
             Assert.Equal(dir, EnvironmentVariable.defaultPath);
         }
+
+        // The start's own pointer (Program's clicks by name) picks a language from the settings' list.
+        [Fact]
+        public void StartsPointerPicksALanguageFromTheSettingsList()
+        {
+            Start();
+            foreach (string name in new[] { "Setting", "LanguageBox/Value", "German" })
+            {
+                Program.Click(name);
+                Frames(2);
+            }
+            Assert.False(SceneBuilder.LanguageBox.activeSelf);
+            Assert.Equal(LanguageType.German, MenuOptionString.GetCurrentLangType());
+            Assert.Equal((int)LanguageType.German, User.Language);
+        }
+
+        // The controller's menu button: a short press goes back one view, a press held past 2 s goes to the header.
+        [Fact]
+        public void ControllerMenuButtonGoesBackOrToTheHeader()
+        {
+            Start();
+            VRTK_ControllerEvents right = SceneBuilder.RightController.GetComponent<VRTK_ControllerEvents>();
+            Click(Find(SceneBuilder.MainMenuView, "Setting"));
+            Up(Find(SceneBuilder.SettingView, "System"));
+            Assert.Equal("UGUI_Confirmation", Top);
+            right.OnButtonTwoPressed(new ControllerInteractionEventArgs());
+            right.OnButtonTwoReleased(new ControllerInteractionEventArgs());
+            Frames(3, 0.1f);
+            Assert.Equal("UGUI_Setting", Top);
+
+            right.OnButtonTwoPressed(new ControllerInteractionEventArgs());
+            Frames(25, 0.1f);
+            right.OnButtonTwoReleased(new ControllerInteractionEventArgs());
+            Frames(3, 0.1f);
+            Assert.Equal("UGUI_MainMenu", Top);
+            Assert.True(SceneBuilder.MainMenuView.activeSelf);
+        }
     }
 }
