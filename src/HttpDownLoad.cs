@@ -166,18 +166,26 @@ public class HttpDownLoad
     {
         new Thread(() =>
         { 
-            long length = GetLength(url);
-            HttpWebRequest request = WebRequest.Create(url) as HttpWebRequest;
-            Stream stream = request.GetResponse().GetResponseStream();
-            //创建数据缓冲区
-            byte[] buffer = new byte[50];
-            int mlength = buffer.Length > length ? (int)length : buffer.Length;
-            int count = stream.Read(buffer, 0, mlength);
-            stream.Close();
-            stream.Dispose();
-            //使用委托将读取到的文本返回  
-            if (action != null)
-                action(Encoding.Default.GetString(buffer, 0, count));
+            try
+            {
+                long length = GetLength(url);
+                HttpWebRequest request = WebRequest.Create(url) as HttpWebRequest;
+                Stream stream = request.GetResponse().GetResponseStream();
+                //创建数据缓冲区
+                byte[] buffer = new byte[50];
+                int mlength = buffer.Length > length ? (int)length : buffer.Length;
+                int count = stream.Read(buffer, 0, mlength);
+                stream.Close();
+                stream.Dispose();
+                //使用委托将读取到的文本返回  
+                if (action != null)
+                    action(Encoding.Default.GetString(buffer, 0, count));
+            }
+            catch (Exception ex)
+            {
+                // In Unity an exception on this thread is only logged; under .NET it would end the process.
+                VrPlayer.Library.LogManager.Error("GetContext() fail, url = " + url + " error:" + ex.Message);
+            }
         }).Start();
     }
 
