@@ -12,6 +12,7 @@ using VrPlayer.Input;
 using VrPlayer.Output;
 using VrPlayer.SDK;
 using VrPlayer.UGUI;
+using VrPlayer.Updater;
 using VrPlayer.Views;
 
 namespace VrPlayer.Example
@@ -117,6 +118,13 @@ namespace VrPlayer.Example
             Add(Managers, "SoundEffectManager", typeof(AudioSource), typeof(SoundEffectManager));
             MessageBox = Add(Managers, "MessageBoxHelper", typeof(RectTransform), typeof(MessageBoxHelper));
             Add(MessageBox, "Message", typeof(Text)).SetActive(false);
+            // The updater checks the update server when it wakes: VRPLAYER_UPDATE_SERVER, else the code's own. ConfigFile
+            // computes its three addresses once from serverBaseUrl, so the start sets the three that the code reads.
+            string server = System.Environment.GetEnvironmentVariable("VRPLAYER_UPDATE_SERVER") ?? ConfigFile.serverBaseUrl;
+            ConfigFile.serverVersionUrl = server + ConfigFile.versionName;
+            ConfigFile.serverPkgUrl = server + ConfigFile.alneLixUpdater;
+            ConfigFile.serverMd5Url = server + ConfigFile.md5FileName;
+            Add(Managers, "PackageDownload", typeof(PackageDownload));
 
             ViewRootObject = Add(null, "ViewRoot", typeof(RectTransform), typeof(ViewRoot), typeof(InputMethodManager),
                 typeof(ItemsTitle));

@@ -1,6 +1,8 @@
-// Other area: the updater, the JSON wrapper and the developer scripts, each on its own objects (their own test scenes).
+// Other area: the updater on the start's objects; the JSON wrapper and the developer scripts, each on its own objects
+// (their own test scenes).
 // The waits on their threads run frames of 0.1 s, 10 ms of real time apart, at most 1000 of them (about 10 s).
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -21,7 +23,6 @@ using VrPlayer.DatabaseHelper;
 using VrPlayer.Example;
 using VrPlayer.Front;
 using VrPlayer.PlayController;
-using VrPlayer.Updater;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -42,7 +43,6 @@ namespace VrPlayer.Tests
             byte[] package = Enumerable.Range(0, 5000).Select(i => (byte)(i * 7)).ToArray();
             string md5 = Convert.ToHexString(MD5.HashData(package));
             string cwd = Directory.GetCurrentDirectory();
-            string[] urls = { ConfigFile.serverVersionUrl, ConfigFile.serverPkgUrl, ConfigFile.serverMd5Url };
             TestHttp server = Serve().Add("/v/Version.txt", "text/plain", "2.0.1\r\n").Add("/v/AlneLixInstaller.exe", "application/octet-stream", package);
             // md5sum style: the hash, spaces and the file name (more than the 32 characters kept).
             server.Add("/v/MD5.txt", "text/plain", (md5Matches ? md5 : new string('0', 32)) + "  AlneLixInstaller.exe");
@@ -54,10 +54,8 @@ namespace VrPlayer.Tests
                 File.WriteAllText("Version.txt", localVersion);
                 Directory.CreateDirectory(store);
                 File.WriteAllBytes(pkg, package.Take(1200).ToArray());    // an earlier, broken-off download
-                ConfigFile.serverVersionUrl = server.Root + "/v/Version.txt";
-                ConfigFile.serverPkgUrl = server.Root + "/v/AlneLixInstaller.exe";
-                ConfigFile.serverMd5Url = server.Root + "/v/MD5.txt";
-                new GameObject("Updater").AddComponent<PackageDownload>();
+                System.Environment.SetEnvironmentVariable("VRPLAYER_UPDATE_SERVER", server.Root + "/v/");
+                Build();    // the start's updater checks the server as it wakes
                 if (localVersion == "2.0.1")
                 {
                     Until(() => server.Requests.Contains("GET /v/Version.txt") && server.Requests.Contains("GET /v/MD5.txt"), 1000, 0.1f, 10);
@@ -86,9 +84,6 @@ namespace VrPlayer.Tests
             {
                 EngineHost.Reset();
                 Directory.SetCurrentDirectory(cwd);
-                ConfigFile.serverVersionUrl = urls[0];
-                ConfigFile.serverPkgUrl = urls[1];
-                ConfigFile.serverMd5Url = urls[2];
             }
         }
 
@@ -420,6 +415,43 @@ namespace VrPlayer.Tests
             Assert.Equal("ArrowNotch", nocked.arrowHolder.name);
             Assert.Null(nocked.arrowHolder.transform.Find("Arrow"));
             Assert.True(!notch);
+        }
+
+        [Fact]
+        public void UpdaterOfTheStartLeavesTheProgramRunningWhenTheServerIsUnreachableOrAnswers404()
+        {
+            ConcurrentQueue<string> errors = new ConcurrentQueue<string>();
+            Application.LogCallback log = (message, stack, type) =>
+            {
+                if (type == LogType.Error)
+                {
+                    errors.Enqueue(message);
+                }
+            };
+            TcpListener closed = new TcpListener(IPAddress.Loopback, 0);    // a free port, closed again
+            closed.Start();
+            string unreachable = "http://127.0.0.1:" + ((IPEndPoint)closed.LocalEndpoint).Port + "/";
+            closed.Stop();
+            TestHttp server = Serve().Add("/v/Version.txt", "text/plain", "2.0.1");    // MD5.txt answers 404
+            Application.logMessageReceived += log;
+            try
+            {
+                System.Environment.SetEnvironmentVariable("VRPLAYER_UPDATE_SERVER", unreachable);
+                Build();
+                // Both requests fail on the updater's threads: under .NET an exception there would end the test process.
+                Until(() => errors.Count(e => e.Contains(unreachable)) == 2, 1000, 0.1f, 10);
+                System.Environment.SetEnvironmentVariable("VRPLAYER_UPDATE_SERVER", server.Root + "/v/");
+                Restart();
+                Until(() => errors.Any(e => e.Contains(server.Url("/v/MD5.txt"))), 1000, 0.1f, 10);
+                Frames(10, 0.1f);
+                Assert.True(SceneBuilder.MainMenuView.activeInHierarchy);    // the next start went on to the main menu
+                Assert.Contains("GET /v/Version.txt", server.Requests);
+                Assert.Equal(0, server.Asked("/v/AlneLixInstaller.exe"));
+            }
+            finally
+            {
+                Application.logMessageReceived -= log;
+            }
         }
 
         private static void Press(string label)

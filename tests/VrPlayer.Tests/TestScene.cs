@@ -34,6 +34,8 @@ namespace VrPlayer.Tests
             DataDir = Path.Combine(Path.GetTempPath(), "vrplayer-test-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(DataDir);
             System.Environment.SetEnvironmentVariable("VRPLAYER_DATA", DataDir);
+            // No update server for the start's updater: a closed port on this machine, never the code's own address.
+            System.Environment.SetEnvironmentVariable("VRPLAYER_UPDATE_SERVER", "http://127.0.0.1:9/");
             if (build)
             {
                 Build();
