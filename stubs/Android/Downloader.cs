@@ -11,8 +11,10 @@ namespace com.alnelix.vrbrowser
     /// <summary>
     /// Fetches the URL into the file on a background task and reports, as Android's
     /// DownloadManager does, bytes done, total bytes (-1 while unknown) and the status. A relative
-    /// file name lands under the device storage. StopDownload halts it and keeps the partial file
-    /// (PAUSED); CancelDownload removes the download and its file, after which no status exists.
+    /// file name lands under the device storage. While it runs the bytes go to "<file>.tmp", renamed
+    /// to the file once done.
+    /// StopDownload halts it and keeps the partial file (PAUSED); CancelDownload removes the
+    /// download and its file, after which no status exists.
     /// </summary>
     [JavaClass("com.alnelix.vrbrowser.Downloader")]
     public class Downloader
@@ -102,7 +104,7 @@ namespace com.alnelix.vrbrowser
                     }
                     SetStatus(STATUS_RUNNING);
                     using (Stream source = await response.Content.ReadAsStreamAsync(token))
-                    using (FileStream target = new FileStream(path, FileMode.Create, FileAccess.Write))
+                    using (FileStream target = new FileStream(path + ".tmp", FileMode.Create, FileAccess.Write))
                     {
                         byte[] buffer = new byte[81920];
                         int read;
@@ -112,6 +114,7 @@ namespace com.alnelix.vrbrowser
                             Interlocked.Add(ref m_Done, read);
                         }
                     }
+                    File.Move(path + ".tmp", path, true);
                     if (Interlocked.Read(ref m_Total) < 0)
                     {
                         Interlocked.Exchange(ref m_Total, Interlocked.Read(ref m_Done));
@@ -149,6 +152,7 @@ namespace com.alnelix.vrbrowser
             try
             {
                 File.Delete(path);
+                File.Delete(path + ".tmp");
             }
             catch (IOException)
             {

@@ -268,5 +268,34 @@ namespace VrPlayer.Tests
             Assert.False(SceneBuilder.DownloadPath.activeSelf);
             Assert.True(SceneBuilder.Downloads.activeSelf);
         }
+
+        // A finished download and a running one, held at half, in the site's folder; the list's row of the finished one
+        // plays it, then the player's Next goes on to the running one. Returns the running one's file.
+        private string PlayThenNextToRunning()
+        {
+            m_Http.Add("/v/done.mp4", "video/mp4", m_Video).Add("/v/live.mp4", "video/mp4", m_Video);
+            string done = Path.Combine(m_Site, "done.mp4"), live = Path.Combine(m_Site, "live.mp4");
+            Download("/v/done.mp4", done);
+            Until(() => Record(done).Percent >= 1);
+            m_Http.Gate.Reset();
+            Download("/v/live.mp4", live);
+            Until(() => DownloadManager.instance.GetScheduleForPlaying(live) == 0.5f);
+            ShowSite();
+            Tap(Row(SceneBuilder.Downloads, done).transform.Find("Background").gameObject);
+            Frames(2);
+            Click(SceneBuilder.PlayerView.transform.Find("UGUI_MainController/Next").gameObject);
+            Frames(2);
+            return live;
+        }
+
+        [Fact]
+        public void NextFromDownloadListReachesRunningDownloadAndPlaysItWhileDownloading()
+        {
+            string live = PlayThenNextToRunning();
+            Assert.Equal(live, com.alnelix.mediaplayeradapter.NativePlayer.Last.path);
+            Assert.Equal(PlayerControllerStatus.STARTED, PlayControl.instance.GetCurrentStatus());
+            Assert.Equal(1u, Db.PlayHistory_GetRecordByName(live).Downloading);
+            Assert.True(Record(live).Percent < 1);
+        }
     }
 }
