@@ -12,7 +12,7 @@ namespace com.alnelix.vrbrowser
     /// Fetches the URL into the file on a background task and reports, as Android's
     /// DownloadManager does, bytes done, total bytes (-1 while unknown) and the status. A relative
     /// file name lands under the device storage. While it runs the bytes go to "<file>.tmp", renamed
-    /// to the file once done.
+    /// to the file once done. DownloadFile starts it, and starts it anew after a failure.
     /// StopDownload halts it and keeps the partial file (PAUSED); CancelDownload removes the
     /// download and its file, after which no status exists.
     /// </summary>
@@ -49,9 +49,12 @@ namespace com.alnelix.vrbrowser
 
         public long DownloadFile()
         {
-            if (id < 0)
+            if (id < 0 || Interlocked.Read(ref m_Status) == STATUS_FAILED)
             {
                 id = Interlocked.Increment(ref s_NextId);
+                Interlocked.Exchange(ref m_Done, 0);
+                Interlocked.Exchange(ref m_Total, -1);
+                Interlocked.Exchange(ref m_Status, STATUS_PENDING);
                 task = Task.Run(() => Run(m_Cancel.Token));
             }
             return id;

@@ -297,5 +297,18 @@ namespace VrPlayer.Tests
             Assert.Equal(1u, Db.PlayHistory_GetRecordByName(live).Downloading);
             Assert.True(Record(live).Percent < 1);
         }
+
+        [Fact]
+        public void PlayedDownloadThatBreaksOffIsRestartedAndCompletes()
+        {
+            string live = PlayThenNextToRunning();
+            m_Http.Remove("/v/live.mp4");    // the server breaks off the held answer
+            m_Http.Gate.Set();
+            com.alnelix.vrbrowser.Downloader.Last.task.Wait();
+            m_Http.Add("/v/live.mp4", "video/mp4", m_Video);
+            Until(() => File.Exists(live));
+            Assert.Equal(m_Video, File.ReadAllBytes(live));
+            Assert.Equal(1 + 2, m_Http.Asked("/v/live.mp4"));
+        }
     }
 }

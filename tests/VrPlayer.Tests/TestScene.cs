@@ -256,7 +256,8 @@ namespace VrPlayer.Tests
 
     // A tiny web server on 127.0.0.1 that answers each request on its own thread: the given paths with the given content
     // type and bytes (404 otherwise), HEAD with the length only and "Range: bytes=N-" with the rest from N (206). While a
-    // test holds Gate closed, an answer sends the first half of its body and waits for Gate to open before the rest.
+    // test holds Gate closed, an answer sends the first half of its body and waits for Gate to open before the rest, or
+    // breaks off if its path was removed meanwhile.
     public sealed class TestHttp : IDisposable
     {
         private readonly HttpListener m_Listener;
@@ -369,6 +370,15 @@ namespace VrPlayer.Tests
                         response.OutputStream.Write(body, from, half - from);
                         response.OutputStream.Flush();
                         Gate.Wait(30000);
+                        lock (m_Files)
+                        {
+                            found = m_Files.ContainsKey(path);
+                        }
+                        if (!found)
+                        {
+                            response.Abort();
+                            return;
+                        }
                         response.OutputStream.Write(body, half, body.Length - half);
                     }
                 }

@@ -58,6 +58,7 @@ namespace VrPlayer.Browser
 
         public override void Download_Restart()
         {
+            m_TaskId = (int)mNativeDownload.Call<long>("DownloadFile");
         }
 
         public override void Download_Stop()
