@@ -1,6 +1,7 @@
 // The browser's part of the scene: BrowserControl under Managers, the BrowserPanel on the browser screen, the
 // UGUI_BrowserPanel view with its toolbar, the toasts, and the main menu's browser page (typed address, bookmark and
-// history lists, clear-history box, user agent, browser settings).
+// history lists, clear-history box, user agent, browser settings with the clear-history and clear-downloads
+// buttons).
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -73,15 +74,14 @@ namespace VrPlayer.Example
             UserAgents.AddComponent<UserAgentManager>();
 
             // The page's tabs: a mutex button shows its list while selected (the bookmarks first); plain buttons open the
-            // user agent choice and the clear-history box.
+            // user agent choice and, as the browser settings' entries, the clear-history and clear-downloads boxes.
             BrowserTab("FavoriteButton", "MainFavoriteName", Bookmarks).GetComponent<BrowserMutexButton>().currentHasSelected = true;
             BrowserTab("BrowsingHistoryButton", "MainBrowsingHistoryName", Histories);
             BrowserLabel(BrowserButton(BrowserPage, "UserAgentButton"), "MainUserAgentName").onClick.AddListener(UserAgents.GetComponent<UserAgentManager>().SetGameActive);
-            BrowserLabel(BrowserButton(BrowserPage, "ClearBrowsingHistoryButton"), "MainClearBrowsingHistoryName").onClick.AddListener(() => HistoriesDrop.SetActive(true));
             GameObject settings = Add(BrowserPage, "BrowserSetting");
             Add(settings, "DownloadSetting");
-            Add(settings, "DeleteBrowseContent");
-            Add(settings, "DeleteDownloadContent");
+            BrowserLabel(BrowserButton(settings, "DeleteBrowseContent"), "MainClearBrowsingHistoryName").onClick.AddListener(() => HistoriesDrop.SetActive(true));
+            BrowserLabel(BrowserButton(settings, "DeleteDownloadContent"), "MainClearDownloadsName").onClick.AddListener(() => DownloadsDrop.SetActive(true));    // Downloads part
             settings.AddComponent<BrowserSettingSwitch>();
         }
 

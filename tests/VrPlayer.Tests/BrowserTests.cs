@@ -269,7 +269,7 @@ namespace VrPlayer.Tests
             Assert.Equal(new[] { Url("/a") }, Db.BrowseHistory_GetAllRecords().Select(r => r.Address));
             Assert.False(File.Exists(Image("thumbnail", "histories", records[0].ThumbnailPath)));
 
-            Menu("ClearBrowsingHistoryButton");
+            Menu("BrowserSetting/DeleteBrowseContent");
             Send(SceneBuilder.HistoriesDrop.transform.Find("Definite").gameObject, ExecuteEvents.pointerUpHandler);
             Frames(1);
             Assert.Empty(Db.BrowseHistory_GetAllRecords());

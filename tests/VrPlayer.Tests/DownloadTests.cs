@@ -177,7 +177,7 @@ namespace VrPlayer.Tests
             Assert.Equal(new[] { b }, Rows(SceneBuilder.Downloads).Select(r => r.name));
             Assert.True(File.Exists(a));
 
-            SceneBuilder.DownloadsDrop.SetActive(true);
+            Click(SceneBuilder.BrowserPage.transform.Find("BrowserSetting/DeleteDownloadContent").gameObject);
             Send(SceneBuilder.DownloadsDrop.transform.Find("Definite").gameObject, ExecuteEvents.pointerUpHandler);
             Frames(1);
             Assert.Empty(Db.BrowseDownload_GetAllRecordsDescByTime());
