@@ -1,7 +1,7 @@
 // The downloads' part of the scene: DownloadManager (first child of the canvas, so that it wakes after the start has
-// made the tables and before any view), the browser page's download list with its clear box and tab, and the download
-// location box in the browser settings ("BrowserSetting/DownloadSetting", which BrowserSettingSwitch hides at start and
-// DownloadPathManager shows on the first click of its button).
+// made the tables and before any view), the browser page's download list with its root key, clear box and tab, and the
+// download location box in the browser settings ("BrowserSetting/DownloadSetting", which BrowserSettingSwitch hides at
+// start and DownloadPathManager shows on the first click of its button).
 using UnityEngine;
 using UnityEngine.UI;
 using VrPlayer.Browser;
@@ -31,6 +31,8 @@ namespace VrPlayer.Example
             item.restart = Add(item.transform.parent.gameObject, "Restart", typeof(Image), typeof(BrowseDownloadRestart));
             item.restart.GetComponent<BrowseDownloadRestart>().background = item.GetComponent<Image>();
             item.restart.SetActive(false);
+            // The list's key back to its root, the site folders.
+            BrowserButton(Downloads, "Root").GetComponent<Button>().onClick.AddListener(Downloads.GetComponent<BrowseDownloadManager>().GoRootPath);
 
             DownloadsDrop = Add(BrowserPage, "BrowseDownloadsDrop");
             DownloadsDrop.SetActive(false);

@@ -310,5 +310,23 @@ namespace VrPlayer.Tests
             Assert.Equal(m_Video, File.ReadAllBytes(live));
             Assert.Equal(1 + 2, m_Http.Asked("/v/live.mp4"));
         }
+
+        [Fact]
+        public void RootKeyTakesDownloadListFromOneSiteFolderToAnother()
+        {
+            m_Http.Add("/v/a.mp4", "video/mp4", m_Video);
+            Download("/v/a.mp4", Path.Combine(m_Site, "a.mp4"));
+            string other = Path.Combine(m_Root, "example.org"), b = Path.Combine(other, "b.mp4");
+            Directory.CreateDirectory(other);
+            Db.BrowseDownload_InsertRecord(new BrowseDownloadRecord { Address = "http://example.org/b.mp4", StorePath = b, DateAndTime = "1", Invalid = true });
+            ShowList();
+            Tap(Row(SceneBuilder.Downloads, m_Site).transform.Find("Background").gameObject);
+            Frames(2);
+            Click(SceneBuilder.Downloads.transform.Find("Root").gameObject);
+            Frames(2);
+            Tap(Row(SceneBuilder.Downloads, other).transform.Find("Background").gameObject);
+            Frames(2);
+            Assert.Equal(new[] { b }, Rows(SceneBuilder.Downloads).Select(r => r.name));
+        }
     }
 }
