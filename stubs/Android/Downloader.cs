@@ -11,8 +11,10 @@ namespace com.alnelix.vrbrowser
     /// <summary>
     /// Fetches the URL into the file on a background task and reports, as Android's
     /// DownloadManager does, bytes done, total bytes (-1 while unknown) and the status. A relative
-    /// file name lands under the device storage. StopDownload halts it and keeps the partial file
-    /// (PAUSED); CancelDownload removes the download and its file, after which no status exists.
+    /// file name lands under the device storage. While it runs the bytes go to "<file>.tmp", renamed
+    /// to the file once done. DownloadFile starts it, and starts it anew after a failure.
+    /// StopDownload halts it and keeps the partial file (PAUSED); CancelDownload removes the
+    /// download and its file, after which no status exists.
     /// </summary>
     [JavaClass("com.alnelix.vrbrowser.Downloader")]
     public class Downloader
@@ -47,9 +49,12 @@ namespace com.alnelix.vrbrowser
 
         public long DownloadFile()
         {
-            if (id < 0)
+            if (id < 0 || Interlocked.Read(ref m_Status) == STATUS_FAILED)
             {
                 id = Interlocked.Increment(ref s_NextId);
+                Interlocked.Exchange(ref m_Done, 0);
+                Interlocked.Exchange(ref m_Total, -1);
+                Interlocked.Exchange(ref m_Status, STATUS_PENDING);
                 task = Task.Run(() => Run(m_Cancel.Token));
             }
             return id;
@@ -102,7 +107,7 @@ namespace com.alnelix.vrbrowser
                     }
                     SetStatus(STATUS_RUNNING);
                     using (Stream source = await response.Content.ReadAsStreamAsync(token))
-                    using (FileStream target = new FileStream(path, FileMode.Create, FileAccess.Write))
+                    using (FileStream target = new FileStream(path + ".tmp", FileMode.Create, FileAccess.Write))
                     {
                         byte[] buffer = new byte[81920];
                         int read;
@@ -112,6 +117,7 @@ namespace com.alnelix.vrbrowser
                             Interlocked.Add(ref m_Done, read);
                         }
                     }
+                    File.Move(path + ".tmp", path, true);
                     if (Interlocked.Read(ref m_Total) < 0)
                     {
                         Interlocked.Exchange(ref m_Total, Interlocked.Read(ref m_Done));
@@ -149,6 +155,7 @@ namespace com.alnelix.vrbrowser
             try
             {
                 File.Delete(path);
+                File.Delete(path + ".tmp");
             }
             catch (IOException)
             {

@@ -177,7 +177,7 @@ namespace VrPlayer.Tests
             Assert.Equal(new[] { b }, Rows(SceneBuilder.Downloads).Select(r => r.name));
             Assert.True(File.Exists(a));
 
-            SceneBuilder.DownloadsDrop.SetActive(true);
+            Click(SceneBuilder.BrowserPage.transform.Find("BrowserSetting/DeleteDownloadContent").gameObject);
             Send(SceneBuilder.DownloadsDrop.transform.Find("Definite").gameObject, ExecuteEvents.pointerUpHandler);
             Frames(1);
             Assert.Empty(Db.BrowseDownload_GetAllRecordsDescByTime());
@@ -267,6 +267,66 @@ namespace VrPlayer.Tests
             Frames(45, 0.05f);
             Assert.False(SceneBuilder.DownloadPath.activeSelf);
             Assert.True(SceneBuilder.Downloads.activeSelf);
+        }
+
+        // A finished download and a running one, held at half, in the site's folder; the list's row of the finished one
+        // plays it, then the player's Next goes on to the running one. Returns the running one's file.
+        private string PlayThenNextToRunning()
+        {
+            m_Http.Add("/v/done.mp4", "video/mp4", m_Video).Add("/v/live.mp4", "video/mp4", m_Video);
+            string done = Path.Combine(m_Site, "done.mp4"), live = Path.Combine(m_Site, "live.mp4");
+            Download("/v/done.mp4", done);
+            Until(() => Record(done).Percent >= 1);
+            m_Http.Gate.Reset();
+            Download("/v/live.mp4", live);
+            Until(() => DownloadManager.instance.GetScheduleForPlaying(live) == 0.5f);
+            ShowSite();
+            Tap(Row(SceneBuilder.Downloads, done).transform.Find("Background").gameObject);
+            Frames(2);
+            Click(SceneBuilder.PlayerView.transform.Find("UGUI_MainController/Next").gameObject);
+            Frames(2);
+            return live;
+        }
+
+        [Fact]
+        public void NextFromDownloadListReachesRunningDownloadAndPlaysItWhileDownloading()
+        {
+            string live = PlayThenNextToRunning();
+            Assert.Equal(live, com.alnelix.mediaplayeradapter.NativePlayer.Last.path);
+            Assert.Equal(PlayerControllerStatus.STARTED, PlayControl.instance.GetCurrentStatus());
+            Assert.Equal(1u, Db.PlayHistory_GetRecordByName(live).Downloading);
+            Assert.True(Record(live).Percent < 1);
+        }
+
+        [Fact]
+        public void PlayedDownloadThatBreaksOffIsRestartedAndCompletes()
+        {
+            string live = PlayThenNextToRunning();
+            m_Http.Remove("/v/live.mp4");    // the server breaks off the held answer
+            m_Http.Gate.Set();
+            com.alnelix.vrbrowser.Downloader.Last.task.Wait();
+            m_Http.Add("/v/live.mp4", "video/mp4", m_Video);
+            Until(() => File.Exists(live));
+            Assert.Equal(m_Video, File.ReadAllBytes(live));
+            Assert.Equal(1 + 2, m_Http.Asked("/v/live.mp4"));
+        }
+
+        [Fact]
+        public void RootKeyTakesDownloadListFromOneSiteFolderToAnother()
+        {
+            m_Http.Add("/v/a.mp4", "video/mp4", m_Video);
+            Download("/v/a.mp4", Path.Combine(m_Site, "a.mp4"));
+            string other = Path.Combine(m_Root, "example.org"), b = Path.Combine(other, "b.mp4");
+            Directory.CreateDirectory(other);
+            Db.BrowseDownload_InsertRecord(new BrowseDownloadRecord { Address = "http://example.org/b.mp4", StorePath = b, DateAndTime = "1", Invalid = true });
+            ShowList();
+            Tap(Row(SceneBuilder.Downloads, m_Site).transform.Find("Background").gameObject);
+            Frames(2);
+            Click(SceneBuilder.Downloads.transform.Find("Root").gameObject);
+            Frames(2);
+            Tap(Row(SceneBuilder.Downloads, other).transform.Find("Background").gameObject);
+            Frames(2);
+            Assert.Equal(new[] { b }, Rows(SceneBuilder.Downloads).Select(r => r.name));
         }
     }
 }
