@@ -101,9 +101,9 @@ namespace VrPlayer.Example
             Headset = Add(Rig, "Headset", typeof(Camera));
             LeftController = Controller("LeftController", ControllerTransformAdjust.TouchHand.LEFT);
             RightController = Controller("RightController", ControllerTransformAdjust.TouchHand.RIGHT);
-            // The SDK setups, tried in order on the first frame (the Android headset's first); SDK_Manager reads the name.
+            // The SDK setups; the first frame loads the one of the run's headset (VRPLAYER_HEADSET); SDK_Manager reads the name.
             VRTK_SDKManager sdk = Rig.GetComponent<VRTK_SDKManager>();
-            sdk.setups = new[] { "GearVR", "OculusVR" }.Select(name => Add(Rig, name, typeof(VRTK_SDKSetup))).Select(setup =>
+            sdk.setups = new[] { "GearVR", "OculusVR", "SteamVR" }.Select(name => Add(Rig, name, typeof(VRTK_SDKSetup))).Select(setup =>
             {
                 setup.SetActive(false);
                 return setup.GetComponent<VRTK_SDKSetup>();

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Application, Resources, scenes and XR settings.
+// Stand-in for the Unity engine: Application, Resources, scenes, XR settings and the XR device.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -132,5 +132,18 @@ namespace UnityEngine.XR
     public static class XRSettings
     {
         public static bool showDeviceView { get; set; } = true;
+    }
+
+    public static class XRDevice
+    {
+        // The model the headset reports: what follows the SDK setup's name in VRPLAYER_HEADSET ("SteamVR HTC Vive").
+        public static string model
+        {
+            get
+            {
+                string headset = Environment.GetEnvironmentVariable("VRPLAYER_HEADSET") ?? "";
+                return headset.Substring(headset.IndexOf(' ') + 1);
+            }
+        }
     }
 }

@@ -5,7 +5,7 @@ namespace VRTK
     using UnityEngine;
 
     /// <summary>
-    /// One SDK setup; SDK_Manager reads its object name ("OculusVR...", "GearVR...").
+    /// One SDK setup; SDK_Manager reads its object name ("OculusVR...", "GearVR...", "SteamVR...").
     /// </summary>
     public class VRTK_SDKSetup : MonoBehaviour
     {
@@ -13,7 +13,7 @@ namespace VRTK
 
     /// <summary>
     /// The root of the VR rig: VRTK_DeviceFinder looks the devices up by name below it. With
-    /// autoLoadSetup on, the first frame's Start loads the first setup of setups (real VRTK loads
+    /// autoLoadSetup on, the first frame's Start loads the setup of the run's headset (real VRTK loads
     /// it once the VR device is up, after the scene's OnEnable calls); TryLoadSDKSetup loads one at
     /// any time. Either raises LoadedSetupChanged.
     /// </summary>
@@ -90,7 +90,9 @@ namespace VRTK
         {
             if (autoLoadSetup && loadedSetup == null && setups != null)
             {
-                TryLoadSDKSetup(0, false, setups);
+                // The headset of the run: VRPLAYER_HEADSET begins with the name of the setup it uses (GearVR if not given).
+                string headset = (Environment.GetEnvironmentVariable("VRPLAYER_HEADSET") ?? "GearVR").Split(' ')[0];
+                TryLoadSDKSetup(0, false, Array.FindAll(setups, setup => setup.name == headset));
             }
         }
 

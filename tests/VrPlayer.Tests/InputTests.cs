@@ -28,11 +28,14 @@ namespace VrPlayer.Tests
             Frames(10);
         }
 
-        // Opens the keyboard as the address fields do (the nine keys: the mode the settings' keyboard choice sets on a
-        // Vive); the callbacks record what they get.
-        private void Open(string text, InputMethodMode mode = InputMethodMode.WorldKeyboard)
+        // Opens the keyboard as the address fields do (nineKeys: on a Vive whose user picked them in the settings); the
+        // callbacks record what they get.
+        private void Open(string text, bool nineKeys = false)
         {
-            InputMethodManager.m_Instance.methodManager = mode;
+            if (nineKeys)
+            {
+                ViveNineKeys();
+            }
             InputMethodManager.m_Instance.RegisterInputCb((context, old) => m_Typed.Add(context + "|" + old), context => m_Ended = context, text);
             Frames(2);
         }
@@ -126,7 +129,7 @@ namespace VrPlayer.Tests
         [Fact]
         public void NineKeysPredictWordsScrollAndConfirmIntoTheHandsField()
         {
-            Open("", InputMethodMode.HandleKeyboard);
+            Open("", true);
             Assert.True(SceneBuilder.LeftKeyboard.activeInHierarchy);
             Assert.False(SceneBuilder.LeftController.transform.Find("ControllerTooltips").gameObject.activeSelf);
             GameObject predict = SceneBuilder.LeftKeyboard.transform.Find("Predict").gameObject;
@@ -156,7 +159,7 @@ namespace VrPlayer.Tests
         [Fact]
         public void NineKeyBackspaceRestoresThePreviousWordsAndSymbolsArePicked()
         {
-            Open("", InputMethodMode.HandleKeyboard);
+            Open("", true);
             GameObject predict = SceneBuilder.LeftKeyboard.transform.Find("Predict").gameObject;
             Pad(KeyboardCode.KEY_4);
             string first = Labels(predict);
@@ -183,7 +186,7 @@ namespace VrPlayer.Tests
         [Fact]
         public void WordWithoutPredictionsIsCorrectedLetterByLetter()
         {
-            Open("", InputMethodMode.HandleKeyboard);
+            Open("", true);
             GameObject predict = SceneBuilder.LeftKeyboard.transform.Find("Predict").gameObject;
             VRTK_ControllerEvents pad = Events(SceneBuilder.LeftController);
             // "you" leads for the first key; no word fits two keys of wxyz, so the key's first letter is typed.

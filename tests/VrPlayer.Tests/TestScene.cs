@@ -34,6 +34,7 @@ namespace VrPlayer.Tests
             DataDir = Path.Combine(Path.GetTempPath(), "vrplayer-test-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(DataDir);
             System.Environment.SetEnvironmentVariable("VRPLAYER_DATA", DataDir);
+            System.Environment.SetEnvironmentVariable("VRPLAYER_HEADSET", null);    // a Gear VR unless the test names another
             if (build)
             {
                 Build();
@@ -137,6 +138,17 @@ namespace VrPlayer.Tests
             EngineHost.Reset();
             ResetStatics();
             SceneBuilder.Build();
+        }
+
+        // A start as on a Vive (VRPLAYER_HEADSET), where the user switches the settings' keyboard type to the nine keys.
+        protected static void ViveNineKeys()
+        {
+            System.Environment.SetEnvironmentVariable("VRPLAYER_HEADSET", "SteamVR HTC Vive");
+            Restart();
+            Frames(10);
+            Click(SceneBuilder.MainMenuView.transform.Find("Setting").gameObject);
+            Frames(2);
+            Click(SceneBuilder.SettingView.transform.Find("KeyboardBox/Lock").gameObject);
         }
 
         // A new folder /sdcard/<name>-<id> (the device storage the code names), removed after the test.

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using VrPlayer.Library;
 using VRTK;
+using UnityEngine.XR;
 
 
 namespace VrPlayer.SDK
@@ -107,6 +108,10 @@ namespace VrPlayer.SDK
                     else if (_tempStr.StartsWith("GearVR"))
                     {
                         platformDevice = PlatformDeviceType.OCULUS_GEAR;
+                    }
+                    else if (_tempStr.StartsWith("SteamVR") && XRDevice.model.ToLower().Contains(htcManufacturer))
+                    {
+                        platformDevice = PlatformDeviceType.STEAM_VIVE;
                     }
                 }
 
