@@ -474,5 +474,18 @@ namespace VrPlayer.Tests
             Frames(120);
             Assert.False(Message.gameObject.activeSelf);
         }
+
+        [Fact]
+        public void ViveStartOffersNineKeysAndKeepsThemAtTheNextStart()
+        {
+            ViveNineKeys();
+            Assert.Equal(1, User.KeyboardType);
+
+            Restart();
+            Frames(10);
+            Assert.Equal(InputMethodMode.HandleKeyboard, InputMethodManager.m_Instance.methodManager);
+            Click(Find(SceneBuilder.MainMenuView, "Setting"));
+            Assert.True(Find(SceneBuilder.SettingView, "KeyboardBox/Lock").GetComponent<SliderLock>().GetSliderStatus());
+        }
     }
 }

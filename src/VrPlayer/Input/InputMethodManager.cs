@@ -123,7 +123,7 @@ namespace VrPlayer.Input
 			{
 				methodManager = InputMethodMode.WorldKeyboard;
 			}
-			else if (m_Device == default(PlatformDeviceType))
+			else
 			{
 				VrPlayer.DatabaseHelper.UserSettingRecord m_Record = VrPlayer.DatabaseHelper.DatabaseHelper.UserSetting_GetFirstRecord();
 				methodManager = (InputMethodMode)m_Record.KeyboardType;
