@@ -36,6 +36,7 @@ namespace VrPlayer.Tests
             System.Environment.SetEnvironmentVariable("VRPLAYER_DATA", DataDir);
             // No update server for the start's updater: a closed port on this machine, never the code's own address.
             System.Environment.SetEnvironmentVariable("VRPLAYER_UPDATE_SERVER", "http://127.0.0.1:9/");
+            System.Environment.SetEnvironmentVariable("VRPLAYER_HEADSET", null);    // a Gear VR unless the test names another
             if (build)
             {
                 Build();
@@ -139,6 +140,17 @@ namespace VrPlayer.Tests
             EngineHost.Reset();
             ResetStatics();
             SceneBuilder.Build();
+        }
+
+        // A start as on a Vive (VRPLAYER_HEADSET), where the user switches the settings' keyboard type to the nine keys.
+        protected static void ViveNineKeys()
+        {
+            System.Environment.SetEnvironmentVariable("VRPLAYER_HEADSET", "SteamVR HTC Vive");
+            Restart();
+            Frames(10);
+            Click(SceneBuilder.MainMenuView.transform.Find("Setting").gameObject);
+            Frames(2);
+            Click(SceneBuilder.SettingView.transform.Find("KeyboardBox/Lock").gameObject);
         }
 
         // A new folder /sdcard/<name>-<id> (the device storage the code names), removed after the test.
