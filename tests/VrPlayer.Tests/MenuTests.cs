@@ -542,7 +542,10 @@ namespace VrPlayer.Tests
 
             Restart();
             Frames(10);
-            Assert.Equal(InputMethodMode.HandleKeyboard, InputMethodManager.m_Instance.methodManager);
+            Up(SceneBuilder.InternetTab);
+            Click(Find(SceneBuilder.BrowserPage, "BrowserAddressInput/Address"));
+            Assert.True(SceneBuilder.LeftKeyboard.activeInHierarchy);    // the address field shows the keys on the hand
+            Assert.False(SceneBuilder.WorldKeyboard.activeSelf);
             Click(Find(SceneBuilder.MainMenuView, "Setting"));
             Assert.True(Find(SceneBuilder.SettingView, "KeyboardBox/Lock").GetComponent<SliderLock>().GetSliderStatus());
         }
