@@ -81,7 +81,7 @@ namespace VrPlayer.Example
             GameObject settings = Add(BrowserPage, "BrowserSetting");
             Add(settings, "DownloadSetting");
             BrowserLabel(BrowserButton(settings, "DeleteBrowseContent"), "MainClearBrowsingHistoryName").onClick.AddListener(() => HistoriesDrop.SetActive(true));
-            BrowserLabel(BrowserButton(settings, "DeleteDownloadContent"), "MainClearDownloadsName").onClick.AddListener(() => DownloadsDrop.SetActive(true));    // Downloads part
+            BrowserLabel(BrowserButton(settings, "DeleteDownloadContent"), "MainClearDownloadsName").onClick.AddListener(() => DownloadsDrop.SetActive(true));
             settings.AddComponent<BrowserSettingSwitch>();
         }
 
