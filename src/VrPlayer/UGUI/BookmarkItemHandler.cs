@@ -38,7 +38,7 @@ namespace VrPlayer.UGUI
                 www.LoadImageIntoTexture(tex);
             }
 
-            m_FileImage.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, -tex.height), new Vector2(0.5f, 0.5f));
+            m_FileImage.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
         }
 
         IEnumerator LoadIcon(string path)
@@ -62,7 +62,7 @@ namespace VrPlayer.UGUI
                 www.LoadImageIntoTexture(tex);
             }
 
-            m_FileIcon.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, -tex.height), new Vector2(0.5f, 0.5f));
+            m_FileIcon.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
         }
 
         protected override void Awake()

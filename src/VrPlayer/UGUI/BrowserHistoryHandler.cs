@@ -46,7 +46,7 @@ namespace VrPlayer.UGUI
 
             }
 
-            m_FileImage.sprite = Sprite.Create(tex, new Rect(0f, 0f, tex.width, -tex.height), new Vector2(0.5f, 0.5f));
+            m_FileImage.sprite = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), new Vector2(0.5f, 0.5f));
 
         }
 
@@ -75,7 +75,7 @@ namespace VrPlayer.UGUI
                 
             }
 
-            m_FileIcon.sprite = Sprite.Create(tex, new Rect(0f, 0f, tex.width, -tex.height), new Vector2(0.5f, 0.5f));
+            m_FileIcon.sprite = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), new Vector2(0.5f, 0.5f));
           
         }
 
