@@ -130,14 +130,18 @@ namespace VrPlayer.Tests
             Assert.True(BrowserControl.instance.running);
             OpenPanel();
             Transform loading = Panel.Find("Left/Progress/Stop/Loading");
+            string thumbOf = null;
+            BrowserPanel.instance.thumbDataEvent.AddListener((address, png) => thumbOf = address);
 
             m_Http.Gate.Reset();
             Go(Url("/a"));
             Frames(10);
             Assert.True(loading.gameObject.activeSelf);
             Assert.Equal("Stop", loading.parent.parent.GetChild(1).name);
+            Assert.Null(thumbOf);
             m_Http.Gate.Set();
             Settle();
+            Assert.Equal(Url("/a"), thumbOf);
             Assert.Equal("Page a", Web.getTitle());
             Assert.False(loading.gameObject.activeSelf);
             Assert.Equal("Refresh", loading.parent.parent.GetChild(1).name);

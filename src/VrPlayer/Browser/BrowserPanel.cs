@@ -461,6 +461,7 @@ namespace VrPlayer.Browser
                     LogManager.Info("Address has been changed new = " + newAddress + " old = " + prevAddress);
                     if (addressHasChanged != null) addressHasChanged.Invoke(newAddress, GetBrowseHeadline());
                     thumbEventHasNotify = false;
+                    loadEndHasNotify = false;
                     iconEventHasNotify = false;
                     iconEventTimes = 0;
                     m_IconPngData = null;
