@@ -434,7 +434,9 @@ namespace VrPlayer.Browser
             texture.LoadRawTextureData(rawData);
             texture.Apply();
 
-            return texture.EncodeToPNG(); ;
+            byte[] png = texture.EncodeToPNG();
+            Destroy(texture);
+            return png;
         }
 
         private LoadStatus prevLoadStatus = LoadStatus.END;
