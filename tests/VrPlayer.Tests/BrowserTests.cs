@@ -310,9 +310,13 @@ namespace VrPlayer.Tests
             Transform[] rows = Rows(SceneBuilder.Bookmarks);
             Assert.Equal(new[] { Url("/home"), Url("/b"), Url("/a") }, rows.Select(r => r.name));
             Assert.Equal(new[] { SystemDefaultConfig.homePageHeadline, "Page b", "Page a" }, rows.Select(r => r.GetComponentInChildren<Text>(true).text));
+            Image thumbnail = rows[2].GetComponentInChildren<BookmarkItemHandler>(true).m_FileImage;
+            Until(() => thumbnail.sprite != null);
+            Texture2D shown = thumbnail.sprite.texture;
 
             Tap(rows[2].Find("Background").gameObject);
             Settle();
+            Assert.False(shown);
             Assert.Equal(Url("/a"), Web.getUrl());
             Assert.Equal("Delete", favourite.GetChild(1).name);
 

@@ -16,6 +16,8 @@ namespace VrPlayer.UGUI
 
         BookmarkManager m_BookManager;
         Text headlineText;
+        Sprite m_ThumbSprite;
+        Sprite m_IconSprite;
       
         IEnumerator LoadThumbnail(string path)
         {
@@ -38,7 +40,10 @@ namespace VrPlayer.UGUI
                 www.LoadImageIntoTexture(tex);
             }
 
+            www.Dispose();
+            ReleaseSprite(m_ThumbSprite);
             m_FileImage.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
+            m_ThumbSprite = m_FileImage.sprite;
         }
 
         IEnumerator LoadIcon(string path)
@@ -62,7 +67,23 @@ namespace VrPlayer.UGUI
                 www.LoadImageIntoTexture(tex);
             }
 
+            www.Dispose();
+            ReleaseSprite(m_IconSprite);
             m_FileIcon.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
+            m_IconSprite = m_FileIcon.sprite;
+        }
+
+        // A sprite made by a load, with its texture unless that is the shared white one.
+        void ReleaseSprite(Sprite sprite)
+        {
+            if (sprite != null)
+            {
+                if (sprite.texture != Texture2D.whiteTexture)
+                {
+                    Destroy(sprite.texture);
+                }
+                Destroy(sprite);
+            }
         }
 
         protected override void Awake()
@@ -78,6 +99,12 @@ namespace VrPlayer.UGUI
             base.OnDisable();
             StopCoroutine("LoadThumbnail");
             StopCoroutine("LoadIcon");
+        }
+
+        void OnDestroy()
+        {
+            ReleaseSprite(m_ThumbSprite);
+            ReleaseSprite(m_IconSprite);
         }
 
         protected override void UpdateAddressContext()
