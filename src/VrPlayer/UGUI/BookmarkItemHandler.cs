@@ -123,6 +123,7 @@ namespace VrPlayer.UGUI
             if(currentMark != null)
             {
                 currentAddress = currentMark.Address;
+                disableDel = false;
                 StartCoroutine(LoadThumbnail(currentMark.ThumbnailPath));
                 StartCoroutine(LoadIcon(currentMark.ThumbnailPath));
                 headlineText.text = currentMark.Headline;
