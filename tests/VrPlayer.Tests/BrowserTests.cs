@@ -229,8 +229,12 @@ namespace VrPlayer.Tests
             Transform[] rows = Rows(SceneBuilder.Histories);
             Assert.Equal(records.Select(r => r.Id.ToString()), rows.Select(r => r.name));
             Assert.Equal("Page b", rows[0].GetComponentInChildren<Text>(true).text);
+            Image thumbnail = rows[1].GetComponentInChildren<BrowserHistoryHandler>(true).m_FileImage;
+            Until(() => thumbnail.sprite != null);
+            Texture2D shown = thumbnail.sprite.texture;
             Tap(rows[1].Find("Background").gameObject);
             Settle();
+            Assert.False(shown);
             Assert.Equal(Url("/a"), Web.getUrl());
             Assert.Equal(Url("/a"), PanelAddress);
         }

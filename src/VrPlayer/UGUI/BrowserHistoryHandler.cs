@@ -21,6 +21,8 @@ namespace VrPlayer.UGUI
         public BrowseHistoryRecord currentRecord;//当前记录的
         private BrowseHistoryManager m_BrowseHistoryManager;
         private Text headlineText;//记录上的文字描述
+        private Sprite m_ThumbSprite;
+        private Sprite m_IconSprite;
         /// <summary>
         /// 加载缩略图
         /// </summary>
@@ -46,7 +48,10 @@ namespace VrPlayer.UGUI
 
             }
 
+            www.Dispose();
+            ReleaseSprite(m_ThumbSprite);
             m_FileImage.sprite = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), new Vector2(0.5f, 0.5f));
+            m_ThumbSprite = m_FileImage.sprite;
 
         }
 
@@ -75,8 +80,26 @@ namespace VrPlayer.UGUI
                 
             }
 
+            www.Dispose();
+            ReleaseSprite(m_IconSprite);
             m_FileIcon.sprite = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), new Vector2(0.5f, 0.5f));
+            m_IconSprite = m_FileIcon.sprite;
           
+        }
+
+        /// <summary>
+        /// 释放加载生成的图片及其纹理（共享的白色纹理除外）
+        /// </summary>
+        private void ReleaseSprite(Sprite sprite)
+        {
+            if (sprite != null)
+            {
+                if (sprite.texture != Texture2D.whiteTexture)
+                {
+                    Destroy(sprite.texture);
+                }
+                Destroy(sprite);
+            }
         }
 
 
@@ -101,6 +124,12 @@ namespace VrPlayer.UGUI
             base.OnDisable();
             StopCoroutine("LoadThumbnail");
             StopCoroutine("LoadIcon");
+        }
+
+        private void OnDestroy()
+        {
+            ReleaseSprite(m_ThumbSprite);
+            ReleaseSprite(m_IconSprite);
         }
 
         public override void OnScrollButtonClick()
