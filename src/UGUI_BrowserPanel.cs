@@ -224,7 +224,7 @@ public class UGUI_BrowserPanel : MonoBehaviour {
 
     private void BookmarkAddressChangeDataHandler(string address, string headline)
     {
-        if (string.IsNullOrEmpty(m_FavBookmark.Address) && m_FavBookmark.Address
+        if (string.IsNullOrEmpty(m_FavBookmark.Address) || !m_FavBookmark.Address
             .Equals(address)) {
             browser.iconDataEvent.RemoveListener(BookmarkIconDataHandler);
             browser.thumbDataEvent.RemoveListener(BookmarkThumbDataHandler);
