@@ -130,14 +130,18 @@ namespace VrPlayer.Tests
             Assert.True(BrowserControl.instance.running);
             OpenPanel();
             Transform loading = Panel.Find("Left/Progress/Stop/Loading");
+            string thumbOf = null;
+            BrowserPanel.instance.thumbDataEvent.AddListener((address, png) => thumbOf = address);
 
             m_Http.Gate.Reset();
             Go(Url("/a"));
             Frames(10);
             Assert.True(loading.gameObject.activeSelf);
             Assert.Equal("Stop", loading.parent.parent.GetChild(1).name);
+            Assert.Null(thumbOf);
             m_Http.Gate.Set();
             Settle();
+            Assert.Equal(Url("/a"), thumbOf);
             Assert.Equal("Page a", Web.getTitle());
             Assert.False(loading.gameObject.activeSelf);
             Assert.Equal("Refresh", loading.parent.parent.GetChild(1).name);
@@ -225,8 +229,12 @@ namespace VrPlayer.Tests
             Transform[] rows = Rows(SceneBuilder.Histories);
             Assert.Equal(records.Select(r => r.Id.ToString()), rows.Select(r => r.name));
             Assert.Equal("Page b", rows[0].GetComponentInChildren<Text>(true).text);
+            Image thumbnail = rows[1].GetComponentInChildren<BrowserHistoryHandler>(true).m_FileImage;
+            Until(() => thumbnail.sprite != null);
+            Texture2D shown = thumbnail.sprite.texture;
             Tap(rows[1].Find("Background").gameObject);
             Settle();
+            Assert.False(shown);
             Assert.Equal(Url("/a"), Web.getUrl());
             Assert.Equal(Url("/a"), PanelAddress);
         }
@@ -306,9 +314,13 @@ namespace VrPlayer.Tests
             Transform[] rows = Rows(SceneBuilder.Bookmarks);
             Assert.Equal(new[] { Url("/home"), Url("/b"), Url("/a") }, rows.Select(r => r.name));
             Assert.Equal(new[] { SystemDefaultConfig.homePageHeadline, "Page b", "Page a" }, rows.Select(r => r.GetComponentInChildren<Text>(true).text));
+            Image thumbnail = rows[2].GetComponentInChildren<BookmarkItemHandler>(true).m_FileImage;
+            Until(() => thumbnail.sprite != null);
+            Texture2D shown = thumbnail.sprite.texture;
 
             Tap(rows[2].Find("Background").gameObject);
             Settle();
+            Assert.False(shown);
             Assert.Equal(Url("/a"), Web.getUrl());
             Assert.Equal("Delete", favourite.GetChild(1).name);
 

@@ -434,7 +434,9 @@ namespace VrPlayer.Browser
             texture.LoadRawTextureData(rawData);
             texture.Apply();
 
-            return texture.EncodeToPNG(); ;
+            byte[] png = texture.EncodeToPNG();
+            Destroy(texture);
+            return png;
         }
 
         private LoadStatus prevLoadStatus = LoadStatus.END;
@@ -461,6 +463,7 @@ namespace VrPlayer.Browser
                     LogManager.Info("Address has been changed new = " + newAddress + " old = " + prevAddress);
                     if (addressHasChanged != null) addressHasChanged.Invoke(newAddress, GetBrowseHeadline());
                     thumbEventHasNotify = false;
+                    loadEndHasNotify = false;
                     iconEventHasNotify = false;
                     iconEventTimes = 0;
                     m_IconPngData = null;
