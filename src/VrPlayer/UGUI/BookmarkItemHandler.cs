@@ -16,8 +16,6 @@ namespace VrPlayer.UGUI
 
         BookmarkManager m_BookManager;
         Text headlineText;
-        Sprite m_ThumbSprite;
-        Sprite m_IconSprite;
       
         IEnumerator LoadThumbnail(string path)
         {
@@ -73,19 +71,6 @@ namespace VrPlayer.UGUI
             m_IconSprite = m_FileIcon.sprite;
         }
 
-        // A sprite made by a load, with its texture unless that is the shared white one.
-        void ReleaseSprite(Sprite sprite)
-        {
-            if (sprite != null)
-            {
-                if (sprite.texture != Texture2D.whiteTexture)
-                {
-                    Destroy(sprite.texture);
-                }
-                Destroy(sprite);
-            }
-        }
-
         protected override void Awake()
         {
             base.Awake();
@@ -99,12 +84,6 @@ namespace VrPlayer.UGUI
             base.OnDisable();
             StopCoroutine("LoadThumbnail");
             StopCoroutine("LoadIcon");
-        }
-
-        void OnDestroy()
-        {
-            ReleaseSprite(m_ThumbSprite);
-            ReleaseSprite(m_IconSprite);
         }
 
         protected override void UpdateAddressContext()

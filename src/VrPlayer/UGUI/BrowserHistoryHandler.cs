@@ -21,8 +21,6 @@ namespace VrPlayer.UGUI
         public BrowseHistoryRecord currentRecord;//当前记录的
         private BrowseHistoryManager m_BrowseHistoryManager;
         private Text headlineText;//记录上的文字描述
-        private Sprite m_ThumbSprite;
-        private Sprite m_IconSprite;
         /// <summary>
         /// 加载缩略图
         /// </summary>
@@ -87,21 +85,6 @@ namespace VrPlayer.UGUI
           
         }
 
-        /// <summary>
-        /// 释放加载生成的图片及其纹理（共享的白色纹理除外）
-        /// </summary>
-        private void ReleaseSprite(Sprite sprite)
-        {
-            if (sprite != null)
-            {
-                if (sprite.texture != Texture2D.whiteTexture)
-                {
-                    Destroy(sprite.texture);
-                }
-                Destroy(sprite);
-            }
-        }
-
 
         protected override void Awake()
         {
@@ -124,12 +107,6 @@ namespace VrPlayer.UGUI
             base.OnDisable();
             StopCoroutine("LoadThumbnail");
             StopCoroutine("LoadIcon");
-        }
-
-        private void OnDestroy()
-        {
-            ReleaseSprite(m_ThumbSprite);
-            ReleaseSprite(m_IconSprite);
         }
 
         public override void OnScrollButtonClick()

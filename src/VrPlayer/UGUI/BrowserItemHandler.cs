@@ -34,6 +34,10 @@ namespace VrPlayer.UGUI
         // 15 * 32 character display w * h
         public int lengthSize = 480;
 
+        // The sprites that a row's thumbnail and icon loads made
+        protected Sprite m_ThumbSprite;
+        protected Sprite m_IconSprite;
+
         //---------------------------------------------------------Variables-----------------------------------
 
         //---------------------------------------------------------Logic---------------------------------------
@@ -73,6 +77,25 @@ namespace VrPlayer.UGUI
         protected virtual void OnDisable()
         {
             CancelInvoke("Process");
+        }
+
+        private void OnDestroy()
+        {
+            ReleaseSprite(m_ThumbSprite);
+            ReleaseSprite(m_IconSprite);
+        }
+
+        // A sprite made by a load, with its texture unless that is the shared white one.
+        protected void ReleaseSprite(Sprite sprite)
+        {
+            if (sprite != null)
+            {
+                if (sprite.texture != Texture2D.whiteTexture)
+                {
+                    Destroy(sprite.texture);
+                }
+                Destroy(sprite);
+            }
         }
 
         /// <summary>
