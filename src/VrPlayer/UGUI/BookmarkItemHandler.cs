@@ -103,8 +103,8 @@ namespace VrPlayer.UGUI
             {
                 currentAddress = currentMark.Address;
                 disableDel = false;
-                StartCoroutine(LoadThumbnail(currentMark.ThumbnailPath));
-                StartCoroutine(LoadIcon(currentMark.ThumbnailPath));
+                StartCoroutine("LoadThumbnail", currentMark.ThumbnailPath);
+                StartCoroutine("LoadIcon", currentMark.ThumbnailPath);
                 headlineText.text = currentMark.Headline;
             }
             else if(newName.Equals(EnvironmentVariable.homePageAddress))

@@ -131,9 +131,9 @@ namespace VrPlayer.UGUI
 
                 //处理缩略图icon
                 
-                StartCoroutine(LoadThumbnail(currentRecord.ThumbnailPath));
+                StartCoroutine("LoadThumbnail", currentRecord.ThumbnailPath);
 
-                StartCoroutine(LoadIcon(currentRecord.ThumbnailPath));
+                StartCoroutine("LoadIcon", currentRecord.ThumbnailPath);
                 headlineText.text = currentRecord.Headline;
             }
             
