@@ -180,6 +180,23 @@ namespace VrPlayer.Tests
             Assert.Equal("00:00:00", Row(m_A).StopPostion);
         }
 
+        // Every file of the list removed while one plays: Next and Prev go round the list once and stay on it.
+        [Fact]
+        public void NextAndPrevWithEveryFileGoneStayOnTheCurrentOne()
+        {
+            Play(m_A);
+            foreach (string file in new[] { m_A, m_B, m_C })
+            {
+                System.IO.File.Delete(file);
+            }
+
+            Click("UGUI_MainController/Next");
+            Assert.Equal(m_A, UGUI_PlayerController.playContext.current);
+            Click("UGUI_MainController/Prev");
+            Assert.Equal(m_A, UGUI_PlayerController.playContext.current);
+            Assert.Equal(PlayerName, ViewRoot.GetCurrentUiName());
+        }
+
         [Theory]
         [InlineData(PlayController_Loop.Order)]
         [InlineData(PlayController_Loop.Single)]

@@ -20,7 +20,7 @@ namespace VrPlayer.UGUI
             this.playList = new List<ProgramInfo>( playList );
         }
 
-        public void Next( out string path, out bool complete ) {
+        public void Next( out string path, out bool complete, int tried = 0 ) {
             int currIdx = playList.FindIndex( elem => elem.path.Equals( current ) );
 
             if ( (currIdx + 1) < playList.Count) {
@@ -35,12 +35,12 @@ namespace VrPlayer.UGUI
             if (!complete) {
                 complete = !DownloadManager.instance.IsDownloadingQueue(current);
             }
-            if (complete && !Library.Library.IsFile(current)) {
-                Next(out path, out complete);
+            if (complete && !Library.Library.IsFile(current) && tried + 1 < playList.Count) {
+                Next(out path, out complete, tried + 1);
             }
         }
 
-        public void Prev(out string path, out bool complete) {
+        public void Prev(out string path, out bool complete, int tried = 0) {
             int currIdx = playList.FindIndex( elem => elem.path.Equals( current ) );
 
             if (currIdx > 0) {
@@ -55,8 +55,8 @@ namespace VrPlayer.UGUI
             if (!complete) {
                 complete = !DownloadManager.instance.IsDownloadingQueue(current);
             }
-            if (complete && !Library.Library.IsFile(current)) {
-                Prev(out path, out complete);
+            if (complete && !Library.Library.IsFile(current) && tried + 1 < playList.Count) {
+                Prev(out path, out complete, tried + 1);
             }
         }
 
