@@ -254,6 +254,13 @@ namespace VrPlayer.Tests
             Send(bar, ExecuteEvents.endDragHandler);
             Frames(10);
             Assert.Equal(30000, Device.lastSeek);
+
+            slider.value = 0.75f;       // a tap that does not move: Unity's press also offers the slider a drag
+            Send(bar, ExecuteEvents.pointerDownHandler);
+            Send(bar, ExecuteEvents.initializePotentialDrag);
+            Send(bar, ExecuteEvents.pointerUpHandler);
+            Frames(10);
+            Assert.Equal(90000, Device.lastSeek);
         }
 
         // The right controller's touchpad, as VRTK raises it.

@@ -42,12 +42,13 @@ namespace VrPlayer.UGUI
 
             startDragTime = Library.Library.GetTimeInMs();
             dragBegin = false;
-            dragging = true;
+            dragging = false;
         }
 
         public override void OnDrag(PointerEventData eventData)
         {
             base.OnDrag(eventData);
+            dragging = true;
 
             //+CASE #216867
             if (!dragBegin && (Mathf.Abs(Library.Library.GetTimeInMs() - startDragTime) > delta))
