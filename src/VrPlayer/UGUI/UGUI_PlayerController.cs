@@ -517,9 +517,12 @@ namespace VrPlayer.UGUI
 
                 PlayControl.instance.SetScreenMode(currentScreenType);
                 PlayControl.instance.Set3DMode(currentVideotype);
-                PlayControl.instance.SetBrightness(setting.Brightness);
-                PlayControl.instance.SetSaturation(setting.Tinge);
-                PlayControl.instance.SetContrast(setting.Contrast);
+                if (setting != null)
+                {
+                    PlayControl.instance.SetBrightness(setting.Brightness);
+                    PlayControl.instance.SetSaturation(setting.Tinge);
+                    PlayControl.instance.SetContrast(setting.Contrast);
+                }
                 logger.Debug(" Video3DMode = " + currentVideotype + " ScreenMode = " + currentScreenType);
 
                 m_FileTimeInMs = 0;
