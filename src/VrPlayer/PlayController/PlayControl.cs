@@ -839,6 +839,12 @@ namespace VrPlayer.PlayController
             }
         }
 
+        void OnDestroy()
+        {
+            OVRManager.HMDMounted -= HMDMounted;
+            OVRManager.HMDUnmounted -= HMDUnmounted;
+        }
+
         void HMDMounted()
         {
             instance.Resume();

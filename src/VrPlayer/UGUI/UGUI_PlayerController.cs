@@ -762,6 +762,12 @@ namespace VrPlayer.UGUI
 
         }
 
+        private void OnDestroy()
+        {
+            OVRManager.HMDMounted -= VrFocusAcquired;
+            OVRManager.HMDUnmounted -= VrFocusLost;
+        }
+
         UGUI_PlayerControllerView controllerView;
 
         public void Start()
