@@ -328,6 +328,16 @@ namespace VrPlayer.Tests
             Assert.False(volume.sliderTarget.activeSelf);
             Assert.Equal(released, PlayControl.instance.GetVolume());
             Assert.Equal(released / 255f, Device.volume, 4);
+
+            // Held again while the menu key leaves the player: the release still ends the steps.
+            Touchpad(true, 0f, new Vector2(0f, 1f));
+            Frames(10);
+            ViewRoot.instance.UIResume();
+            Touchpad(false, 0f, new Vector2(0f, 1f));
+            released = PlayControl.instance.GetVolume();
+            Frames(30);
+            Assert.False(volume.sliderTarget.activeSelf);
+            Assert.Equal(released, PlayControl.instance.GetVolume());
         }
 
         [Theory]

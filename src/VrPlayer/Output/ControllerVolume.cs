@@ -86,7 +86,7 @@ namespace VrPlayer.Output
         protected override void TouchpadReleased()
         {
             string currentUi = ViewRoot.GetCurrentUiName();
-            if (currentUi != null && !currentUi.Equals("UGUI_PlayerController"))
+            if (currentUi != null && !currentUi.Equals("UGUI_PlayerController") && !pressUp && !pressDown)
             {//非播放界面音量条显示
                 return;
             }
