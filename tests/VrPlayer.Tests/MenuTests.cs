@@ -378,6 +378,24 @@ namespace VrPlayer.Tests
             Assert.Equal("UGUI_Confirmation", Top);
         }
 
+        // Opening the settings over a video with its own aspect and eye swap leaves them to it.
+        [Fact]
+        public void SettingsOverAVideoKeepItsOwnAspectAndEyeSwap()
+        {
+            string a = Videos("a.mp4") + "/a.mp4";
+            Start();
+            ProgramSettingRecord own = Db.ProgSetting_GetOrCreatRecordByFileName(a);
+            own.Brightness = 80;
+            own.Ratio = (int)AspectMode.ASPECE_4_3;
+            own.Exchange = true;
+            Db.ProgSetting_UpdateRecord(own);
+
+            PlayThenSettings(a);
+            ProgramSettingRecord program = Db.ProgSetting_GetRecordByFileName(a);
+            Assert.Equal((80, (int)AspectMode.ASPECE_4_3, true), ((int)program.Brightness, program.Ratio, program.Exchange));
+            Assert.Equal("4:3", Text(SceneBuilder.SettingView, "RatioBox/Value/Text"));
+        }
+
         [Fact]
         public void LanguagePickRelabelsAndIsStored()
         {

@@ -512,7 +512,7 @@ namespace VrPlayer.UGUI
         void OnEnable()
         {
             m_CurrentRecord = DatabaseHelper.DatabaseHelper.UserSetting_GetFirstRecord();
-            UserSettingRecord record = DatabaseHelper.DatabaseHelper.UserSetting_GetFirstRecord();
+            UserSettingRecord record = m_CurrentRecord;
 
             if (record == null)
                 return;
