@@ -370,9 +370,11 @@ namespace VrPlayer.Tests
 
             Bar("Brightness").value = 0.2f;
             Assert.Equal(20, Db.ProgSetting_GetRecordByFileName(a).Brightness);
+            Click(Find(SceneBuilder.SettingView, "ExchangeBox/Lock"));
             Up(Find(SceneBuilder.SettingView, "User"));
             Assert.Equal(0.8f, Bar("Brightness").value, 3);
             Assert.Equal(1.9f, video.GetFloat("_Brightness"), 3);
+            Assert.True(Db.ProgSetting_GetRecordByFileName(a).Exchange);    // the user's values, not the ones left before, reach the video's
 
             Up(Find(SceneBuilder.SettingView, "System"));
             Assert.Equal("UGUI_Confirmation", Top);

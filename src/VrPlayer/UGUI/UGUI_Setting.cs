@@ -489,12 +489,12 @@ namespace VrPlayer.UGUI
         {
             LogManager.Debug(" OnUserChanged  ");
             UserSettingRecord record = DatabaseHelper.DatabaseHelper.UserSetting_GetFirstRecord();
+            m_CurrentRecord = record;
             DisplayUserRecord(record);
 
             UpdateItemTitle((VrPlayer.Front.LanguageType)record.Language );
 
             PlayControl.instance.SetPlayerByUserSet(record);
-            m_CurrentRecord = record;
         }
 
         void Awake()
