@@ -19,7 +19,7 @@ public class AudioTest : MonoBehaviour
  
 
  [DllImport("videocodec")]
- private static extern int native_getAudioData(float[] buffer, int sampleLength, int channels, ref int diff);
+ private static extern int native_getAudioData(float[] buffer, int sampleLength, int channels, ref double diff);
  [DllImport("videocodec")]
  private static extern int native_getChannelData(float[] buffer, int sampleLength, int channel);
 
@@ -50,7 +50,7 @@ public class AudioTest : MonoBehaviour
   totalLen += data.Length;
   int ms = DateTime.Now.Millisecond;
   int sec = DateTime.Now.Second;
-  int diff = 0;
+  double diff = 0;
   
   int ret = native_getAudioData(data, data.Length, 6, ref diff);
   

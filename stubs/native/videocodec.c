@@ -8,7 +8,7 @@ static int no_samples(float *buffer, int sample_length)
     return 0;
 }
 
-/* The callers pass the diff by reference as double or int; it is left untouched. */
+/* The callers pass the diff by reference as a double; it is left untouched. */
 int native_getAudioData(float *buffer, int sample_length, int channels, void *diff)
 {
     (void)channels; (void)diff;
