@@ -96,6 +96,7 @@ public class AudioPlayer: MonoBehaviour
     public void PlayAudio(int samplerate,int channelNum)
     {
         m_ChannelNum = channelNum;
+        m_samplerate = samplerate;
         skipSamples = (int)(samplerate * 1.2) * channelNum;
         totalLen = 0;
         syncTotalLen = (int)(samplerate * 0.4) * channelNum;

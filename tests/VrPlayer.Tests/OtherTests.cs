@@ -194,6 +194,7 @@ namespace VrPlayer.Tests
             Assert.Equal(0, Field<int>(player, "syncSample"));    // the first 1.2 s are silence, not asked from the decoder
             player.PlayAudio(1000, 2);
             Assert.Equal(4096 * 2, Field<int>(player, "syncSample"));    // past the lead-in: read from videocodec
+            Assert.Equal(1000, Field<int>(player, "m_samplerate"));    // the rate the sync diff for videocodec is reckoned with
             AudioClip clip = source.clip;
             player.Stop();
             Frames(1);
