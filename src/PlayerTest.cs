@@ -244,7 +244,11 @@ public class PlayerTest : MonoBehaviour
 
         if (GUI.Button(new Rect(50, 400, 100, 80), "set volume"))
         {
-            player.SetVolume(int.Parse(mVolume));
+            int volume;
+            if (int.TryParse(mVolume, out volume))
+            {
+                player.SetVolume(volume);
+            }
         }
 
         if (GUI.Button (new Rect (50, 480, 100, 80), "set display")) 
@@ -287,9 +291,9 @@ public class PlayerTest : MonoBehaviour
         mVolume = GUI.TextField(new Rect(600, 0, 30, 20), mVolume, 20);
         // The picture values round-trip through strings on every GUI call and reach the player
         // only when set display is pressed.
-        brightness = int.Parse(GUI.TextField(new Rect(640, 0, 30, 20), brightness.ToString(), 20));
-        saturation = int.Parse(GUI.TextField(new Rect(680, 0, 30, 20), saturation.ToString(), 20));
-        contrast = int.Parse(GUI.TextField(new Rect(720, 0, 30, 20), contrast.ToString(), 20));
+        int.TryParse(GUI.TextField(new Rect(640, 0, 30, 20), brightness.ToString(), 20), out brightness);
+        int.TryParse(GUI.TextField(new Rect(680, 0, 30, 20), saturation.ToString(), 20), out saturation);
+        int.TryParse(GUI.TextField(new Rect(720, 0, 30, 20), contrast.ToString(), 20), out contrast);
 
         GUI.Box(new Rect(850,  0, 50, 30), playTime);
         displayStreamInfo();
