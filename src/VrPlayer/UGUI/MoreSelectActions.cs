@@ -169,6 +169,7 @@ namespace VrPlayer.UGUI
 
         private void ChangeProgramHandler()
         {
+            this.StopAllCoroutines();
             this.subtsIndex.Clear();
             this.tracksIndex.Clear();
             StartCoroutine(WaitForPlayerStart());
