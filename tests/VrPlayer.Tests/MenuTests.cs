@@ -370,12 +370,32 @@ namespace VrPlayer.Tests
 
             Bar("Brightness").value = 0.2f;
             Assert.Equal(20, Db.ProgSetting_GetRecordByFileName(a).Brightness);
+            Click(Find(SceneBuilder.SettingView, "ExchangeBox/Lock"));
             Up(Find(SceneBuilder.SettingView, "User"));
             Assert.Equal(0.8f, Bar("Brightness").value, 3);
             Assert.Equal(1.9f, video.GetFloat("_Brightness"), 3);
+            Assert.True(Db.ProgSetting_GetRecordByFileName(a).Exchange);    // the user's values, not the ones left before, reach the video's
 
             Up(Find(SceneBuilder.SettingView, "System"));
             Assert.Equal("UGUI_Confirmation", Top);
+        }
+
+        // Opening the settings over a video with its own aspect and eye swap leaves them to it.
+        [Fact]
+        public void SettingsOverAVideoKeepItsOwnAspectAndEyeSwap()
+        {
+            string a = Videos("a.mp4") + "/a.mp4";
+            Start();
+            ProgramSettingRecord own = Db.ProgSetting_GetOrCreatRecordByFileName(a);
+            own.Brightness = 80;
+            own.Ratio = (int)AspectMode.ASPECE_4_3;
+            own.Exchange = true;
+            Db.ProgSetting_UpdateRecord(own);
+
+            PlayThenSettings(a);
+            ProgramSettingRecord program = Db.ProgSetting_GetRecordByFileName(a);
+            Assert.Equal((80, (int)AspectMode.ASPECE_4_3, true), ((int)program.Brightness, program.Ratio, program.Exchange));
+            Assert.Equal("4:3", Text(SceneBuilder.SettingView, "RatioBox/Value/Text"));
         }
 
         [Fact]

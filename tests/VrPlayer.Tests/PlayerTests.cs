@@ -180,6 +180,23 @@ namespace VrPlayer.Tests
             Assert.Equal("00:00:00", Row(m_A).StopPostion);
         }
 
+        // Every file of the list removed while one plays: Next and Prev go round the list once and stay on it.
+        [Fact]
+        public void NextAndPrevWithEveryFileGoneStayOnTheCurrentOne()
+        {
+            Play(m_A);
+            foreach (string file in new[] { m_A, m_B, m_C })
+            {
+                System.IO.File.Delete(file);
+            }
+
+            Click("UGUI_MainController/Next");
+            Assert.Equal(m_A, UGUI_PlayerController.playContext.current);
+            Click("UGUI_MainController/Prev");
+            Assert.Equal(m_A, UGUI_PlayerController.playContext.current);
+            Assert.Equal(PlayerName, ViewRoot.GetCurrentUiName());
+        }
+
         [Theory]
         [InlineData(PlayController_Loop.Order)]
         [InlineData(PlayController_Loop.Single)]
@@ -237,6 +254,13 @@ namespace VrPlayer.Tests
             Send(bar, ExecuteEvents.endDragHandler);
             Frames(10);
             Assert.Equal(30000, Device.lastSeek);
+
+            slider.value = 0.75f;       // a tap that does not move: Unity's press also offers the slider a drag
+            Send(bar, ExecuteEvents.pointerDownHandler);
+            Send(bar, ExecuteEvents.initializePotentialDrag);
+            Send(bar, ExecuteEvents.pointerUpHandler);
+            Frames(10);
+            Assert.Equal(90000, Device.lastSeek);
         }
 
         // The right controller's touchpad, as VRTK raises it.
@@ -304,6 +328,16 @@ namespace VrPlayer.Tests
             Assert.False(volume.sliderTarget.activeSelf);
             Assert.Equal(released, PlayControl.instance.GetVolume());
             Assert.Equal(released / 255f, Device.volume, 4);
+
+            // Held again while the menu key leaves the player: the release still ends the steps.
+            Touchpad(true, 0f, new Vector2(0f, 1f));
+            Frames(10);
+            ViewRoot.instance.UIResume();
+            Touchpad(false, 0f, new Vector2(0f, 1f));
+            released = PlayControl.instance.GetVolume();
+            Frames(30);
+            Assert.False(volume.sliderTarget.activeSelf);
+            Assert.Equal(released, PlayControl.instance.GetVolume());
         }
 
         [Theory]
