@@ -22,7 +22,7 @@ public class SimpleJsonWrapper
     const string STEAM_VR_SUPER_SAMPLING = "renderTargetMultiplier";
     const string steamVrStr = "steamvr";
     const string codeclocalization = "Codec/CodecType";
-    const string languagelocalization = @"Localization\Language";
+    const string languagelocalization = "Localization/Language";
 
     public static string ConvertJsonString(string str)
     {

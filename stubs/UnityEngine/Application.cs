@@ -60,13 +60,15 @@ namespace UnityEngine
     }
 
     // Resources are the files under <assembly dir>/Resources; textures, sprites and sounds are blank placeholders.
+    // As in Unity, a path with backslashes finds no file.
     public static class Resources
     {
         private static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
         private static string FindFile(string path)
         {
-            var rel = path.Replace('\\', '/').Trim('/');
+            if (path.IndexOf('\\') >= 0) return null;
+            var rel = path.Trim('/');
             var dir = Path.GetDirectoryName(Path.Combine(Root, rel));
             if (!Directory.Exists(dir)) return null;
             var stem = Path.GetFileName(rel);

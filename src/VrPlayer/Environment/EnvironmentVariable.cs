@@ -20,7 +20,7 @@ namespace VrPlayer.Environment
 
         void Awake()
         {
-            TextAsset textAsset=Resources.Load<TextAsset>("Sha1\\Commit");        
+            TextAsset textAsset=Resources.Load<TextAsset>("Sha1/Commit");        
             Library.LogManager.Info("VrPlayer Sha1 = " + textAsset.text);
 
             persistentDataPath = Application.persistentDataPath;
