@@ -70,10 +70,9 @@ namespace VrPlayer.Drag
         {
             get
             {
-                // Measures from modelCenter as stored to the world position of local (x/2, 0, 0).
-                // For an unscaled object at the world origin with a center of zero and a width of
-                // 4, this is 2.
-                return Vector3.Distance(modelCenter, transform.TransformPoint(new Vector3(modelSize.x, 0, 0) * 0.5f));
+                // Measures in world space from the box center to the middle of its +x side. For an
+                // unscaled object with a width of 4, this is 2 wherever the object stands.
+                return Vector3.Distance(transform.TransformPoint(modelCenter), transform.TransformPoint(modelCenter + new Vector3(modelSize.x, 0, 0) * 0.5f));
             }
         }
 
