@@ -18,7 +18,7 @@ namespace VrPlayer.Drag
             // Get our local transform to leader transform
             deltaPos = leader.InverseTransformPoint(this.transform.position);
             // Get the relative direction from the world direction to the leader direction
-            deltaDirection = leader.rotation * transform.rotation;
+            deltaDirection = Quaternion.Inverse(transform.rotation) * leader.rotation;
 
             LogManager.Debug("leader pos = " + leader.position + " active = " + leader.gameObject.activeInHierarchy + " deltaPos = " + deltaPos + " deltaDirection = " + deltaDirection + " current = " + this.transform.position);
         }

@@ -37,7 +37,7 @@ namespace VrPlayer.Drag
                         Transform screenTemp = child.Find(mainScreenReferenceName);
                         if (screenTemp != null) {
                             deltaTransform.deltaPosition = screenTemp.InverseTransformPoint(transform.position);
-                            deltaTransform.deltaQuater = screenTemp.rotation * transform.rotation;
+                            deltaTransform.deltaQuater = Quaternion.Inverse(transform.rotation) * screenTemp.rotation;
                             deltaTransform.target = screenTemp.gameObject;
                             if (!screenReferInfos.ContainsKey(child.name))
                                 screenReferInfos.Add(child.name, deltaTransform);
