@@ -41,7 +41,7 @@ namespace VrPlayer.Views
         /// What action to take if a single short press happens and nothing else is queued up.
         /// </summary>
         [Tooltip("What is the action to do if a single short press happens and nothing else queued up.")]
-        private eHandler shortPressHandler;
+        [SerializeField] private eHandler shortPressHandler;
         /// If an OnShortPress callback is registered, it will have priority over all other settings.
         public System.Func<bool> OnShortPress;
 
@@ -308,10 +308,11 @@ namespace VrPlayer.Views
         /// </returns>
         private static bool RetreatOneLevel()
         {
-            // Keeps the last entry so the stack never empties. Returning true with one or zero
-            // entries lets Update show the quit prompt.
+            // Pops the current scene and loads the one under it, whose ViewRoot pushes it again in
+            // Awake. Returning true with one or zero entries lets Update show the quit prompt.
             if (sceneStack.Count > 1)
             {
+                sceneStack.Pop();
                 string whereToGo = sceneStack.Pop();
                 SceneManager.LoadSceneAsync(whereToGo);
                 return false;
