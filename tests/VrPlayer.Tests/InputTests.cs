@@ -337,6 +337,15 @@ namespace VrPlayer.Tests
             Assert.Equal(2u, VRTK_ControllerHaptics.lastReference.index);
             right.GetComponent<VRTK_Pointer>().OnDestinationMarkerEnter(new DestinationMarkerEventArgs { controllerReference = reference, target = SceneBuilder.Environment.transform });
             Assert.Equal(pulses + 4, VRTK_ControllerHaptics.pulseCount);
+
+            // The controller that holds the beam, switched off and on again (as when it loses and finds tracking), pulses once.
+            right.OnTouchpadPressed(Axis(0, 0));
+            right.OnTouchpadReleased(Axis(0, 0));
+            SceneBuilder.RightController.SetActive(false);
+            SceneBuilder.RightController.SetActive(true);
+            pulses = VRTK_ControllerHaptics.pulseCount;
+            right.GetComponent<VRTK_Pointer>().OnDestinationMarkerEnter(new DestinationMarkerEventArgs { controllerReference = reference, target = SceneBuilder.Environment.transform });
+            Assert.Equal(pulses + 1, VRTK_ControllerHaptics.pulseCount);
         }
     }
 }

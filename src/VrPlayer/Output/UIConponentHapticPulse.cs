@@ -17,11 +17,11 @@ namespace VrPlayer.Output
 
         private void OnEnable()
         {
-            if (m_UIPointer && m_UIPointer.isActiveAndEnabled)
+            if (m_UIPointer)
             {
                 m_UIPointer.UIPointerElementEnter += OnUIPointerElementEnter;
             }
-            if (m_Pointer && m_Pointer.isActiveAndEnabled)
+            if (m_Pointer)
             {
                 m_Pointer.DestinationMarkerEnter += OnDestinationMarkerEnter;
             }
@@ -29,11 +29,11 @@ namespace VrPlayer.Output
 
         private void OnDisable()
         {
-            if (m_UIPointer && m_UIPointer.isActiveAndEnabled)
+            if (m_UIPointer)
             {
                 m_UIPointer.UIPointerElementEnter -= OnUIPointerElementEnter;
             }
-            if (m_Pointer && m_Pointer.isActiveAndEnabled)
+            if (m_Pointer)
             {
                 m_Pointer.DestinationMarkerEnter -= OnDestinationMarkerEnter;
             }
