@@ -99,9 +99,8 @@ class SliderLock : MonoBehaviour, IPointerClickHandler
 
     private void SetEnable(bool run)
     {
-        if (run)
-            goUp = true;
-        else
+        goUp = true;
+        if (!run)
             slider.value = 1;
 
         selected = true;
@@ -111,9 +110,8 @@ class SliderLock : MonoBehaviour, IPointerClickHandler
 
     private void SetDisable(bool run)
     {
-        if (run)
-            goUp = false;
-        else
+        goUp = false;
+        if (!run)
             slider.value = 0;
 
         selected = false;
@@ -166,6 +164,7 @@ class SliderLock : MonoBehaviour, IPointerClickHandler
             selected = true;
             backgroud.color = selectedColor;
         }
+        goUp = selected;
 
         InvokeRepeating("SliderRoutine", 0, 0.025f);
     }

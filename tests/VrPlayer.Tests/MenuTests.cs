@@ -370,7 +370,13 @@ namespace VrPlayer.Tests
 
             Bar("Brightness").value = 0.2f;
             Assert.Equal(20, Db.ProgSetting_GetRecordByFileName(a).Brightness);
+            Scrollbar exchange = Find(SceneBuilder.SettingView, "ExchangeBox/Lock").GetComponent<Scrollbar>();
+            Click(exchange.gameObject);
+            Frames(20);
+            Assert.Equal(0f, exchange.value);
             Up(Find(SceneBuilder.SettingView, "User"));
+            Frames(20);
+            Assert.Equal(1f, exchange.value);    // the user's eye swap shows on and stays on
             Assert.Equal(0.8f, Bar("Brightness").value, 3);
             Assert.Equal(1.9f, video.GetFloat("_Brightness"), 3);
 
