@@ -288,6 +288,15 @@ namespace VrPlayer.Tests
             Vector3 placed = SceneBuilder.CinemaScreen.transform.position;
             events.OnTriggerPressed(new ControllerInteractionEventArgs());
             Near(placed, SceneBuilder.CinemaScreen.transform.position);
+
+            // Nor after the drag view closes while the other seat is hovered.
+            pointer.OnDestinationMarkerEnter(new DestinationMarkerEventArgs { target = Part(SceneBuilder.CinemaScreen, "chair_1/seat") });
+            ViewRoot.instance.UIResume();
+            Frames(2);
+            Assert.False(seats.enabled);
+            events.OnTriggerPressed(new ControllerInteractionEventArgs());
+            events.OnTriggerReleased(new ControllerInteractionEventArgs());
+            Near(placed, SceneBuilder.CinemaScreen.transform.position);
         }
 
         // The drag view closes itself after 5 s without use; a drag in progress or the open reset box keeps it.

@@ -4,7 +4,7 @@
  * events swap the hovered chair's renderers between the selected and normal materials and record
  * the hovered chair. A click registered through InputCommon then shifts this object by the offset
  * between headset and chair plus a fixed drop. Disabling unhooks the pointers, turns the chair
- * colliders off and restores any highlighted renderers.
+ * colliders off, restores any highlighted renderers and forgets the hovered chair.
  */
 using System;
 using System.Collections.Generic;
@@ -123,6 +123,7 @@ namespace VrPlayer.Drag
 
                 m_HoverRenderers.Clear();
             }
+            m_HoverChairTransform = null;
         }
 
         /// <summary>
