@@ -1,6 +1,7 @@
 // Tests of the screens: drag, push and pull, zoom, 3D grab, reset, the saved layout, followers, the cinema and the
 // screen-drag view.
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using VRTK;
@@ -206,27 +207,36 @@ namespace VrPlayer.Tests
             Near(new Vector3(0, 0, 10), Part(SceneBuilder.PanelScreen, "Reference").position);
         }
 
-        // The layout (each Reference's pose, each MainScreen's scale) is saved when the program resumes and put back at
+        // The layout (each Reference's pose, each MainScreen's scale) is saved when the program pauses and put back at
         // the next start; a saved pose nearer than 4 units to the head is not.
         [Fact]
         public void LayoutIsSavedAndRestoredAtNextStart()
         {
             OpenDragView();
-            Drag(SceneBuilder.PanelScreen, "Move", new Vector2(0, 2.6f), new Vector2(3, 4));
-            Drag(SceneBuilder.PanelScreen, "Zoom", new Vector2(-1.2f, -1), new Vector2(-2.76f, -1));
-            EngineHost.SendApplicationPause(false);
+            Drag(SceneBuilder.PanelScreen, "Move", new Vector2(0, 2.6f), new Vector2(3.25f, 4));
+            Drag(SceneBuilder.PanelScreen, "Zoom", new Vector2(-0.95f, -1), new Vector2(-2.51f, -1));
+            EngineHost.SendApplicationPause(true);
             UserSettingRecord record = Db.UserSetting_GetFirstRecord();
-            const string saved = "(3.0, 1.4, 10.0),(0.0, 180.0, 0.0),(0.0, 0.0, 10.0),";
+            const string saved = "(3.250, 1.400, 10.000),(0.000, 180.000, 0.000),(0.000, 0.000, 10.000),";
             Assert.StartsWith(saved, record.ScreenPosInfo);
-            Assert.StartsWith("(720.0, 405.0, 1.0),(1.0, 1.0, 1.0),", record.ScreenSizeInfo);
-            record.ScreenPosInfo = record.ScreenPosInfo.Replace(saved, "(3.0, 1.4, 10.0),(0.0, 180.0, 0.0),(0.0, 0.0, 2.0),");
+            Assert.StartsWith("(720.000, 405.000, 1.000),(1.000, 1.000, 1.000),", record.ScreenSizeInfo);
+            record.ScreenPosInfo = record.ScreenPosInfo.Replace(saved, "(3.250, 1.400, 10.000),(0.000, 180.000, 0.000),(0.000, 0.000, 2.000),");
             Db.UserSetting_UpdateRecord(record);    // the curve's pose made too near
 
-            Restart();
-            Frames(3);
-            Near(new Vector3(3, 1.4f, 10), SceneBuilder.PanelScreen.transform.position);
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");    // the next start on a device set to German
+            try
+            {
+                Restart();
+                Frames(3);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+            Near(new Vector3(3.25f, 1.4f, 10), SceneBuilder.PanelScreen.transform.position);
             Near(new Vector3(720, 405, 1), Part(SceneBuilder.PanelScreen).localScale);
-            Near(new Vector3(-3.3f, -2.2f, 10), Part(SceneBuilder.PanelScreen, "Zoom").position);
+            Near(new Vector3(-3.05f, -2.2f, 10), Part(SceneBuilder.PanelScreen, "Zoom").position);
             Near(new Vector3(0, 0, 10), SceneBuilder.CurveScreen.transform.position);
         }
 

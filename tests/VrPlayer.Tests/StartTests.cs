@@ -220,7 +220,7 @@ namespace VrPlayer.Tests
         }
 
         [Fact]
-        public void RuntimeFollowsTheShownScreenAndSavesTheLayoutOnResume()
+        public void RuntimeFollowsTheShownScreenAndSavesTheLayoutOnPause()
         {
             Build();
             Frames(5);
@@ -232,8 +232,6 @@ namespace VrPlayer.Tests
             Assert.Equal("CURVE", EnvironmentVariable.screenType);
 
             EngineHost.SendApplicationPause(true);
-            Assert.True(string.IsNullOrEmpty(Db.UserSetting_GetFirstRecord().ScreenType));
-            EngineHost.SendApplicationPause(false);
             UserSettingRecord setting = Db.UserSetting_GetFirstRecord();
             Assert.Equal("CURVE", setting.ScreenType);
             Assert.Equal(EnvironmentVariable.screenPosInfo, setting.ScreenPosInfo);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using VrPlayer.DatabaseHelper;
 using VrPlayer.PlayController;
@@ -36,6 +37,7 @@ namespace VrPlayer.Environment
         Transform cinemaScreen = null;
         const int sizeInfoLength = 6;
         const int posInfoLength = 12;
+        const string vectorFormat = "F3";
         void Awake()
         {
             if (instance == null)
@@ -99,12 +101,12 @@ namespace VrPlayer.Environment
         {
             string screenPos = string.Empty;
 
-            screenPos = string.Format("{0},{1},",panelReferance.position.ToString(),panelReferance.eulerAngles.ToString());
-            screenPos += string.Format("{0},{1},",curveReferance.position.ToString(), curveReferance.eulerAngles.ToString());
-            screenPos += string.Format("{0},{1},", hemisphereReferance.position.ToString(), hemisphereReferance.eulerAngles.ToString());
-            screenPos += string.Format("{0},{1},", sphereReferance.position.ToString(), sphereReferance.eulerAngles.ToString());
-            screenPos += string.Format("{0},{1},",browserReferance.position.ToString(), browserReferance.eulerAngles.ToString());
-            screenPos += string.Format("{0},{1}", cinemaReferance.position.ToString(), cinemaReferance.eulerAngles.ToString());
+            screenPos = string.Format("{0},{1},",panelReferance.position.ToString(vectorFormat),panelReferance.eulerAngles.ToString(vectorFormat));
+            screenPos += string.Format("{0},{1},",curveReferance.position.ToString(vectorFormat), curveReferance.eulerAngles.ToString(vectorFormat));
+            screenPos += string.Format("{0},{1},", hemisphereReferance.position.ToString(vectorFormat), hemisphereReferance.eulerAngles.ToString(vectorFormat));
+            screenPos += string.Format("{0},{1},", sphereReferance.position.ToString(vectorFormat), sphereReferance.eulerAngles.ToString(vectorFormat));
+            screenPos += string.Format("{0},{1},",browserReferance.position.ToString(vectorFormat), browserReferance.eulerAngles.ToString(vectorFormat));
+            screenPos += string.Format("{0},{1}", cinemaReferance.position.ToString(vectorFormat), cinemaReferance.eulerAngles.ToString(vectorFormat));
 
             return screenPos;
         }
@@ -113,12 +115,12 @@ namespace VrPlayer.Environment
         {
             string defaultSize = string.Empty;
 
-            defaultSize = string.Format("{0},", panelScreen.localScale.ToString());
-            defaultSize += string.Format("{0},", curveScreen.localScale.ToString());
-            defaultSize += string.Format("{0},", hemisphereScreen.localScale.ToString());
-            defaultSize += string.Format("{0},", sphereScreen.localScale.ToString());
-            defaultSize += string.Format("{0},",browserScreen.localScale.ToString());
-            defaultSize += string.Format("{0}", cinemaScreen.localScale.ToString());
+            defaultSize = string.Format("{0},", panelScreen.localScale.ToString(vectorFormat));
+            defaultSize += string.Format("{0},", curveScreen.localScale.ToString(vectorFormat));
+            defaultSize += string.Format("{0},", hemisphereScreen.localScale.ToString(vectorFormat));
+            defaultSize += string.Format("{0},", sphereScreen.localScale.ToString(vectorFormat));
+            defaultSize += string.Format("{0},",browserScreen.localScale.ToString(vectorFormat));
+            defaultSize += string.Format("{0}", cinemaScreen.localScale.ToString(vectorFormat));
 
             return defaultSize;
         }
@@ -141,7 +143,7 @@ namespace VrPlayer.Environment
 
         void OnApplicationPause(bool pause)
         {
-            if (pause) return;
+            if (!pause) return;
 
             SaveEnvironment();
         }
@@ -167,7 +169,7 @@ namespace VrPlayer.Environment
                     param[i] = param[i].Replace('(', ' ');
                     param[i] = param[i].Replace(')', ' ');
                     coord= param[i].Split(new char[] { ',' });
-                    pos[i] = new Vector3(float.Parse(coord[0]), float.Parse(coord[1]),float.Parse(coord[2]));                 
+                    pos[i] = new Vector3(float.Parse(coord[0], CultureInfo.InvariantCulture), float.Parse(coord[1], CultureInfo.InvariantCulture),float.Parse(coord[2], CultureInfo.InvariantCulture));                 
                 }
             }
             else
