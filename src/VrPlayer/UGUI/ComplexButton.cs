@@ -1,6 +1,6 @@
 /*
  * Selectable that swaps the target Image between sprites on hover, exit, press and release and
- * tints it while pressed, raising OnButtonClicked on each release.
+ * tints it while pressed, raising OnButtonClicked on each release over the interactable button.
  */
 using System;
 using UnityEngine;
@@ -27,16 +27,20 @@ namespace VrPlayer.UGUI{
 
         public ComplexButton.ButtonClickedEvent OnButtonClicked = new ComplexButton.ButtonClickedEvent();
 
+        private bool m_PointerInside;
+
         public override void OnPointerEnter (PointerEventData eventData)
         {
             base.OnPointerEnter (eventData);
             target.sprite = highlighted;
+            m_PointerInside = true;
         }
 
         public override void OnPointerExit (PointerEventData eventData)
         {
             base.OnPointerExit (eventData);
             target.sprite = normal;
+            m_PointerInside = false;
         }
 
         public override void OnPointerDown (PointerEventData eventData)
@@ -51,12 +55,13 @@ namespace VrPlayer.UGUI{
         {
             base.OnPointerUp (eventData);
             // Release returns to the normal sprite and plain white, not to the highlighted sprite,
-            // even while the pointer is still over the button; OnButtonClicked fires on every
-            // release the button receives, with no interactable check here.
+            // even while the pointer is still over the button; OnButtonClicked fires only when the
+            // button is interactable and the pointer is still over it.
             target.sprite = normal;
             target.color = Color.white;
 
-            OnButtonClicked.Invoke ();
+            if (IsInteractable() && m_PointerInside)
+                OnButtonClicked.Invoke ();
         }
     }
 }
