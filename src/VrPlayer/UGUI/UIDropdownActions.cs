@@ -53,7 +53,8 @@ namespace VrPlayer.UGUI
                 item.text = showNames[i];
                 dropdownItem.options.Add(item);
             }
-            if (dropdownItem.captionText != null)
+            dropdownItem.value = 0;
+            if (dropdownItem.captionText != null && showNames.Count > 0)
             {
                 dropdownItem.captionText.text = showNames[0];
             }
