@@ -146,7 +146,7 @@ namespace VrPlayer.Drag
                     resultPos = prevPosition + curDir * curForwardDis;
                 }
                 
-                if ( this.IsInRange(resultPos, headTransform.position, selfTransform.forward, MIN_DISTANCE) == true && efficientOperation(resultPos) )
+                if ( this.IsInRange(resultPos, headTransform.position, isInFront ? curDir : curDir * -1.0f, MIN_DISTANCE) == true && efficientOperation(resultPos) )
                 {
                     base.transform.position = resultPos;
                     MessageBoxHelper.instance.DisplayMessage(string.Empty);

@@ -182,6 +182,7 @@ namespace VrPlayer.Drag
 
         public override void Awake()
         {
+            base.Awake();
             m_ScreenVertexs = GetComponent<BrowserScreenVertexs>();
         }
 

@@ -75,6 +75,7 @@ namespace VrPlayer.Front
             if (instance == null)
             {
                 titles = transform.GetComponentsInChildren<Text>(true);
+                itemsTitle.Clear();
 
                 foreach (Text title in titles)
                 {

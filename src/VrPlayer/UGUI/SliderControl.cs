@@ -121,9 +121,9 @@ namespace VrPlayer.UGUI
         {
             float newValue = this.progress.value;
             newValue -= this.adjustDelta;
-            // Only results above zero are kept, so from 0.005 the step is ignored; assigning value
-            // also raises the slider's onValueChanged.
-            if (newValue > 0.0f)
+            // Only results at or above zero are kept, so from 0.005 the step is ignored; assigning
+            // value also raises the slider's onValueChanged.
+            if (newValue >= 0.0f)
                 this.progress.value = newValue;
         }
     }

@@ -34,7 +34,7 @@ namespace VrPlayer.UGUI
             int iNum = 0;
             for (int i = 0 ; i < characters.Length; ++i)
             {
-                font.GetCharacterInfo(characters[i], out characterInfo, baseFont.fontSize);
+                font.GetCharacterInfo(characters[i], out characterInfo, baseFont.fontSize, baseFont.fontStyle);
                 int calculateValue = iW + characterInfo.advance;
                 if (calculateValue > maxWidth)
                 {
@@ -74,7 +74,7 @@ namespace VrPlayer.UGUI
 
             foreach (char c in characters)
             {
-                font.GetCharacterInfo(c, out characterInfo, baseFont.fontSize);
+                font.GetCharacterInfo(c, out characterInfo, baseFont.fontSize, baseFont.fontStyle);
                 totalLength += characterInfo.advance;
             }
             return totalLength;
