@@ -157,6 +157,32 @@ namespace VrPlayer.Tests
         }
 
         [Fact]
+        public void FewPredictionsScrollToTheirFirstAndLastWords()
+        {
+            Open("", true);
+            GameObject predict = SceneBuilder.LeftKeyboard.transform.Find("Predict").gameObject;
+            SceneBuilder.LeftController.transform.position = new Vector3(-0.3f, 1f, 0.4f);
+            // Three words in five places: right brings the last one to the middle; the underline stays on the text's line.
+            Pad(KeyboardCode.KEY_6);
+            Pad(KeyboardCode.KEY_9);
+            Assert.Equal(",own,my,myself,", Labels(predict));
+            Pad(KeyboardCode.KEY_RIGHT);
+            Assert.Equal(",my,myself,,", Labels(predict));
+            Assert.Equal(0f, HandField.transform.Find("Text/Underline").localPosition.y);
+            Events(SceneBuilder.LeftController).OnTriggerPressed(Axis(0, 0));
+            Pad(KeyboardCode.KEY_DOWN);
+            // Four words: left twice brings the first one to the middle.
+            Pad(KeyboardCode.KEY_8);
+            Pad(KeyboardCode.KEY_4);
+            Pad(KeyboardCode.KEY_2);
+            Pad(KeyboardCode.KEY_LEFT);
+            Pad(KeyboardCode.KEY_LEFT);
+            Assert.Equal(",,thanks,than,that", Labels(predict));
+            Events(SceneBuilder.LeftController).OnTriggerPressed(Axis(0, 0));
+            Assert.Equal("myself thanks", HandField.text);
+        }
+
+        [Fact]
         public void NineKeyBackspaceRestoresThePreviousWordsAndSymbolsArePicked()
         {
             Open("", true);

@@ -76,7 +76,7 @@ namespace VrPlayer.Input
                 underlineRt.anchorMax = Vector2.one;
                 underlineRt.anchorMin = Vector2.zero;
 
-                underlineRt.localPosition = new Vector3(startX, underlineRt.position.x, underlineRt.position.z);
+                underlineRt.localPosition = new Vector3(startX, underlineRt.localPosition.y, underlineRt.localPosition.z);
 
                 underlineWidth = GetCharacterWidth(highlight);
                 scale = (int)Mathf.Round(underlineWidth / characterWidth);

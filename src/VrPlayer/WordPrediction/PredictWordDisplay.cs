@@ -94,8 +94,8 @@ namespace VrPlayer.WordPrediction
   /// Builds the row for m_WordPos &gt;= 0 and returns null otherwise. It takes up to textLength
   /// words from m_WordPos, then pads blanks right and left so the selected word lands in the
   /// centre. With 5 slots and 3 words (leftOffset -1), position 0 takes words 0..2, and addAmt is 2
-  /// - (2 - 1 + 0) = 1 blank on the right, with one more inserted on the left, giving blank, 0, 1,
-  /// 2, blank.
+  /// - (2 - 1) = 1 blank on the right, with one more inserted on the left, giving blank, 0, 1,
+  /// 2, blank; position 1 gives blank, 1, 2, blank, blank.
   /// </summary>
   List<string> Append()
   {
@@ -111,7 +111,7 @@ namespace VrPlayer.WordPrediction
     // blanks then go right and the loop below fills the rest on the left.
     if (Mathf.Abs(leftOffset) < selectedPos)
     {
-     addAmt -= (selectedPos - Mathf.Abs(leftOffset) + m_WordPos);
+     addAmt -= (selectedPos - Mathf.Abs(leftOffset));
     }
     for (int i = 0; i < addAmt; i++)
      contexts.Add(string.Empty);
@@ -140,9 +140,9 @@ namespace VrPlayer.WordPrediction
     dispJump = Mathf.Min(textLength + m_WordPos, contextLength);
     contexts = m_ContextList.GetRange(0, dispJump);
     int addAmt = dispJump < textLength ? textLength - dispJump : 0;
-    // Holds when the list ends before the centre, as with 3 words in 5 slots where rightOffset is
-    // 1; at position -1, addAmt stays 2 - (2 - 1 - 1) = 2.
-    if (rightOffset < selectedPos)
+    // Holds when the whole list is taken, as with 3 words in 5 slots where rightOffset is 1; at
+    // position -1, addAmt stays 2 - (2 - 1 - 1) = 2.
+    if (dispJump == contextLength)
     {
      addAmt -= (selectedPos - rightOffset + m_WordPos);
     }
