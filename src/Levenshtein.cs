@@ -86,8 +86,9 @@ public class Levenshtein : MonoBehaviour
                     {
                         // With no candidates, the first letter of the newest group is typed
                         // directly and added to the underlined run; for example, the group "abc"
-                        // appends "a".
+                        // appends "a". The display of earlier candidates is dropped with them.
                         this.ClearPredictField();
+                        this.m_PredictDisplay = null;
                         if (inputCollection.Count > 0)
                         {
                             string curAlphaChars = inputCollection[inputCollection.Count - 1][0].ToString();
@@ -117,9 +118,9 @@ public class Levenshtein : MonoBehaviour
                         this.NGramHandler.SetPredictionList(tempPredictionList);
                         this.tempPredictionList = this.NGramHandler.WritePredictionList(this.inputCollection);
 
-                        this.m_PredictDisplay = new PredictWordDisplay(this.tempPredictionList, buttonLabels, inputText);
+                        this.m_PredictDisplay = this.tempPredictionList.Count > 0 ? new PredictWordDisplay(this.tempPredictionList, buttonLabels, inputText) : null;
                         inputText.Backspace(1);
-                        this.m_CacheAlphaChars = this.m_PredictDisplay.UpdateInputText(type, inputCollection.Count);
+                        this.m_CacheAlphaChars = this.m_PredictDisplay != null ? this.m_PredictDisplay.UpdateInputText(type, inputCollection.Count) : this.m_CacheAlphaChars.Substring(0, inputCollection.Count);
                         // Erasing the last group ends the word and clears the labels and the
                         // underline.
                         if (inputCollection.Count == 0)
@@ -136,7 +137,7 @@ public class Levenshtein : MonoBehaviour
                     // buttons.
                     if (tempPredictionList == null || tempPredictionList.Count == 0)
                     {
-                        this.m_WordCorrect = true;
+                        this.m_WordCorrect = inputCollection != null && inputCollection.Count > 0;
 
                         this.m_PredictionCollections.Clear();
                         if (inputCollection != null && inputCollection.Count > 0)

@@ -220,6 +220,11 @@ namespace VrPlayer.Tests
             Pad(KeyboardCode.KEY_9);
             Assert.Equal("yw", HandField.text);
             Assert.Equal("__", Underline);
+            // Without words right leaves the letters, and so does a third key taken back.
+            Pad(KeyboardCode.KEY_RIGHT);
+            Pad(KeyboardCode.KEY_9);
+            Pad(KeyboardCode.KEY_UP);
+            Assert.Equal("yw", HandField.text);
             // The trigger offers each typed key's letters in turn, small and capital.
             pad.OnTriggerPressed(Axis(0, 0));
             Assert.Equal("X,W,w,x,y", Labels(predict));
