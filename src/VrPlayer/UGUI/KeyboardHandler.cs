@@ -79,7 +79,7 @@ using System.Collections.Generic;
                     nameStr = parentTrans.name;
                     if (!string.IsNullOrEmpty(nameStr) && nameStr.Length == 1 && char.IsLetter(nameStr[0]))
                     {
-                        if (!map.ContainsKey(nameStr[0]))
+                        if (!map.ContainsKey(char.ToUpper(nameStr[0])))
                         {
                             map.Add(char.ToUpper(nameStr[0]), item);
                         }
@@ -155,7 +155,7 @@ using System.Collections.Generic;
                 {
                     if (isSymbol)
                     {
-                        input.text += letterSymMap[tmpC];
+                        input.text += letterSymMap[char.ToUpper(tmpC)];
                     }
                     else
                     {
