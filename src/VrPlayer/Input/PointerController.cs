@@ -88,10 +88,9 @@ namespace VrPlayer.Input {
         }
         //-------------------------------------------------------------------------------------------------------------
         private void OnDestroy() {
-            // Empties the shared lists as a whole, so every controller's entries are dropped, not
-            // just this one's.
-            m_Pointers.Clear();
-            m_UIPointers.Clear();
+            // Drops only this controller's entries; the others stay in the shared lists.
+            m_Pointers.Remove(pointer);
+            m_UIPointers.Remove(uipointer);
         }
         //-------------------------------------------------------------------------------------------------------------        
         private void OnEnable() {
