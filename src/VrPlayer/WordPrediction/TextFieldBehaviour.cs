@@ -21,11 +21,13 @@ namespace VrPlayer.WordPrediction
 
 
   private InputFieldUnderline underline;
+  private float m_SelectionAlpha;
 
   protected override void Awake()
   {
    base.Awake();
    underline = GetComponent<InputFieldUnderline>();
+   m_SelectionAlpha = selectionColor.a;
   }
 
   protected override void OnEnable()
@@ -85,6 +87,8 @@ namespace VrPlayer.WordPrediction
     resultText = resultText.Remove(removeAt, replaceLen);
     resultText += newText;
     this.text = resultText;
+
+    MoveCaretToEnd();
    }
   }
 
@@ -113,7 +117,7 @@ namespace VrPlayer.WordPrediction
 
   /// <summary>
   /// Hides the selection colour for one frame while the caret moves to the end, then sets its alpha
-  /// back to 1 and refocuses the field.
+  /// back to the field's own and refocuses the field.
   /// </summary>
   IEnumerator DisableHighlight()
   {
@@ -127,7 +131,7 @@ namespace VrPlayer.WordPrediction
    caretPosition = text.Length;
    selectionFocusPosition = caretPosition;
 
-   originalTextColor.a = 1f;
+   originalTextColor.a = m_SelectionAlpha;
    this.selectionColor = originalTextColor;
    ActivateInputField();
   }
