@@ -212,6 +212,7 @@ namespace VrPlayer.Browser
                 m_DownloadQueue.Add(item);
 
                 LeaveFromDownload(item.path);
+                downloadBlocks.Remove(item.path);
             }
         }
 
@@ -256,6 +257,8 @@ namespace VrPlayer.Browser
                 else if (item.playing == true)
                 {
                     current.Download_Restart();
+                    m_DownloadingQueue.Insert(index, item);
+                    return;
                 }
                 else if(percent > 0)
                 {
