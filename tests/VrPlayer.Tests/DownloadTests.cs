@@ -145,6 +145,31 @@ namespace VrPlayer.Tests
         }
 
         [Fact]
+        public void RestartFromListBeyondFiveRunningRequeuesOneAndAllComplete()
+        {
+            string[] names = { "1.mp4", "2.mp4", "3.mp4", "4.mp4", "5.mp4", "x.mp4" };
+            foreach (string name in names)
+            {
+                m_Http.Add("/v/" + name, "video/mp4", m_Video);
+                Db.BrowseDownload_InsertRecord(new BrowseDownloadRecord { Address = m_Http.Root + "/v/" + name, StorePath = Path.Combine(m_Site, name), DateAndTime = name, Invalid = name == "x.mp4" });
+            }
+            m_Http.Gate.Reset();
+            Restart();    // the five unfinished downloads start, held at half
+            HomePage(m_Http.Url("/home"));
+            EnvironmentVariable.downloadPath = m_Root;
+            Until(() => names.Count(name => m_Http.Asked("/v/" + name) == 1) == 5, 600, 0.05f, 20);    // the test server answers each on a thread of the pool
+
+            ShowSite();
+            Transform row = Row(SceneBuilder.Downloads, Path.Combine(m_Site, "x.mp4")).transform;
+            Send(row.Find("Background").gameObject, ExecuteEvents.pointerEnterHandler);
+            Frames(3, 0.05f);
+            Send(row.Find("Restart").gameObject, ExecuteEvents.pointerUpHandler);
+            Frames(60, 0.05f);    // a sixth running download: the manager puts one back in its queue
+            m_Http.Gate.Set();
+            Until(() => names.All(name => Record(Path.Combine(m_Site, name)).Percent >= 1));
+        }
+
+        [Fact]
         public void ListPlaysFinishedVideoDeletesOneRecordAndClearsAll()
         {
             m_Http.Add("/v/a.mp4", "video/mp4", m_Video).Add("/v/b.bin", "application/octet-stream", m_Video);
@@ -309,6 +334,7 @@ namespace VrPlayer.Tests
             Until(() => File.Exists(live));
             Assert.Equal(m_Video, File.ReadAllBytes(live));
             Assert.Equal(1 + 2, m_Http.Asked("/v/live.mp4"));
+            Until(() => Record(live).Percent >= 1);    // the restarted download is still followed to its end
         }
 
         [Fact]
