@@ -64,7 +64,10 @@ namespace VrPlayer.DatabaseHelper
         {
             PlayHistoryRecord record = PlayHistory_GetRecordByName(fileName);
             PlayHistory handler=new PlayHistory ();
-            handler.DeleteRecord<PlayHistoryRecord> (record.Id);
+            if (record != null)
+            {
+                handler.DeleteRecord<PlayHistoryRecord> (record.Id);
+            }
             handler.Close ();
         }
 
@@ -249,7 +252,10 @@ namespace VrPlayer.DatabaseHelper
         {
             ProgramSettingRecord record = ProgSetting_GetRecordByFileName(fileName);
             ProgramSetting handler = new ProgramSetting();
-            handler.DeleteRecord<ProgramSettingRecord>(record.Id);
+            if (record != null)
+            {
+                handler.DeleteRecord<ProgramSettingRecord>(record.Id);
+            }
             handler.Close();
         }
 
