@@ -164,7 +164,7 @@ namespace VrPlayer.DatabaseHelper
         {
             // The text carries only the Id and the first few settings, for logging; paths, screen
             // info, volume and the later integer options are not included.
-            return string.Format("[Person: Id={0}, language={1},  brightness={2}, constrast={3}, sample={4}, tinge={5}, contrast={6}, format={7}, ratio={8} background={9}]", Id, Language, Brightness, Contrast, Sample, Tinge, Exchange, Ratio, Background);
+            return string.Format("[Person: Id={0}, language={1},  brightness={2}, constrast={3}, sample={4}, tinge={5}, exchange={6}, ratio={7} background={8}]", Id, Language, Brightness, Contrast, Sample, Tinge, Exchange, Ratio, Background);
         }
     }
 }
