@@ -248,6 +248,12 @@ namespace VrPlayer.UGUI
             item.name = (v as string);
             fileName = (v as string);
             monitor = false;
+            isFolder = false;
+            isVideoFile = false;
+            isException = false;
+            isFinish = false;
+            current = null;
+            m_FileIcon.sprite = m_ScheduleImage;
 
             //文件可能是文件夹
             if (Directory.Exists(fileName))
