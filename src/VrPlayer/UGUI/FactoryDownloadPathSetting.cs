@@ -87,10 +87,10 @@ namespace VrPlayer.UGUI
             } while (BrowserControl.instance == null);
 
             BrowserControl.instance.Open(EnvironmentVariable.homePageAddress);
-            this.gameObject.SetActive(false);
             ViewRoot.StartMenu();
 
             GetComponentInParent<InputMethodManager>().enabled = true;
+            this.gameObject.SetActive(false);
 
         }
 
