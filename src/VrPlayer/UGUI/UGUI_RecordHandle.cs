@@ -120,6 +120,16 @@ namespace VrPlayer.UGUI
             loadSuccess = false;
         }
 
+        private void OnDisable()
+        {
+            // A row hidden while its details are read loses its coroutine: the reader it started is
+            // closed here, so the other lists can start theirs.
+            if (loadSuccess && !getInfoSuccess)
+            {
+                PlayControl.instance.MediaInfo_Stop();
+            }
+        }
+
         public override void Start()
         {
             // base.Start must run first, because it caches the RectTransform and threshold that
@@ -268,10 +278,12 @@ namespace VrPlayer.UGUI
             }
 
 
+            startLoadTime = Library.Library.GetTimeInMs();
             while (true)
 			{
-				// Without a cache, this polls once per frame. The first pass calls MediaInfo_Start
-				// and stamps the time. If that returns false, the next frame tries again.
+				// Without a cache, this polls once per frame from the time stamped above. The first
+				// pass calls MediaInfo_Start. If that returns false, the next frame tries again, until
+				// 3000 ms have passed since the stamp.
 				yield return null;
 
 				//获取信息成功则关闭流
@@ -280,12 +292,12 @@ namespace VrPlayer.UGUI
                     if (!loadSuccess)
                     {
                         loadSuccess = PlayControl.instance.MediaInfo_Start(fileName);
-                        startLoadTime = Library.Library.GetTimeInMs();
+                        getInfoSuccess = !loadSuccess && Mathf.Abs(Library.Library.GetTimeInMs() - startLoadTime) > getFileInfoMaxDuring;
                     }
                     else
                     {
                         // After a successful start, each frame asks for the data. Getting it, or
-                        // more than 3000 ms passing since the start, stops the reader and ends the
+                        // more than 3000 ms passing since the stamp, stops the reader and ends the
                         // loop.
                         if (PlayControl.instance.MediaInfo_GetData(out recordInfo))
                         {
