@@ -309,7 +309,7 @@ namespace VrPlayer.UGUI
             if (!bIsStart && !bGotInfo)
             {
                 get = PlayControl.instance.MediaInfo_Start(fileName);
-                if (!get)
+                if (get)
                 {
                     bIsStart = true;
                 }

@@ -284,7 +284,7 @@ namespace VrPlayer.UGUI
             if (!this.bIsStart && !this.bGotInfo)
             {
                 ret = PlayControl.instance.MediaInfo_Start(this.fileName);
-                if (ret == false)
+                if (ret == true)
                 {
                     this.bIsStart = true;
                 }
