@@ -317,6 +317,27 @@ namespace VrPlayer.Tests
             Assert.False(UGUI_PlayerController.playContext.playList[0].complete);
         }
 
+        [Fact]
+        public void RecentRowTappedWhileItsInfoLoadsLeavesTheInfoToTheVideoList()
+        {
+            string dir = Videos("a.mp4", "b.mp4");
+            string a = dir + "/a.mp4", b = dir + "/b.mp4";
+            Start();
+            History(a, "2020-01-01 10:00:00");
+            ShowRecent();
+            GameObject row = Row(SceneBuilder.RecentList, a);
+            Send(row, ExecuteEvents.pointerEnterHandler);
+            Frames(1);    // the row's reader has started, its info not read yet
+            Tap(row);
+            Assert.Equal("UGUI_PlayerController", Top);
+
+            ViewRoot.instance.Header();
+            Frames(3);
+            Send(Row(SceneBuilder.VideoPanel, b), ExecuteEvents.pointerEnterHandler);
+            Frames(10);
+            Assert.Equal("b.mp4", Text(SceneBuilder.MediaContext, "MainInfoProgName/Value"));
+        }
+
         // Plays the file from the video list in side-by-side 3D, then opens the settings over the player.
         private static void PlayThenSettings(string file)
         {
