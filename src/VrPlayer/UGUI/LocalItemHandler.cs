@@ -236,7 +236,7 @@ namespace VrPlayer.UGUI
                     // Draw thumbnail
                     imageTexture.LoadRawTextureData(m_ImageData);
                     imageTexture.Apply();
-                    m_FileImage.sprite = Sprite.Create(imageTexture, new Rect(0, 0, imageWidth, -imageHeight), new Vector2(0.5f, 0.5f));
+                    m_FileImage.sprite = Sprite.Create(imageTexture, new Rect(0, 0, imageWidth, imageHeight), new Vector2(0.5f, 0.5f));
                 }
             }
         }
@@ -357,8 +357,13 @@ namespace VrPlayer.UGUI
             if (Library.Library.IsDirectory(fileName))
             {
                 m_FileImage.sprite = folderIcon;
+                if (loadImage && !gotImage)
+                {
+                    PlayControl.instance.Thumbnail_Stop();
+                }
                 // setting false to hover then play context call 
                 isFile = false;
+                loadImage = false;
             }
             else if (Library.Library.IsFile(fileName))
             {

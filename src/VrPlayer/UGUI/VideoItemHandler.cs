@@ -227,7 +227,7 @@ namespace VrPlayer.UGUI
                 {
                     imageTexture.LoadRawTextureData(m_ImageData);
                     imageTexture.Apply();
-                    m_FileImage.sprite = Sprite.Create(imageTexture, new Rect(0, 0, imageWidth, -imageHeight), new Vector2(0.5f, 0.5f));
+                    m_FileImage.sprite = Sprite.Create(imageTexture, new Rect(0, 0, imageWidth, imageHeight), new Vector2(0.5f, 0.5f));
                 }
             }
         }
