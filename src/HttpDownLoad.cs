@@ -152,9 +152,10 @@ public class HttpDownLoad
 
         request.Method = "HEAD";
 
-        HttpWebResponse response = request.GetResponse() as HttpWebResponse;
-
-        return response.ContentLength;
+        using (HttpWebResponse response = request.GetResponse() as HttpWebResponse)
+        {
+            return response.ContentLength;
+        }
     }
 
     /// <summary>
