@@ -34,7 +34,7 @@ namespace VrPlayer.UGUI
                     temp.Trim().Equals(this.mediaSubtitles))
                 {
                     Text context = t.transform.GetChild(0).GetComponent<Text>();
-                    this.displays.Add(temp, context);
+                    this.displays.Add(temp.Trim(), context);
                 }
             }
         }
