@@ -537,8 +537,11 @@ namespace VrPlayer.DatabaseHelper
             if (!string.IsNullOrEmpty(storePath))
             {
                 record = DatabaseHelper.BrowseDownload_GetRecordByPath(storePath);
-                record.Invalid = invaild;
-                DatabaseHelper.BrowseDownload_UpdateRecord(record);
+                if (record != null)
+                {
+                    record.Invalid = invaild;
+                    DatabaseHelper.BrowseDownload_UpdateRecord(record);
+                }
             }
         }
 
