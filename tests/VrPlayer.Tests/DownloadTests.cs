@@ -130,6 +130,32 @@ namespace VrPlayer.Tests
         }
 
         [Fact]
+        public void FailingDownloadDeletedFromListLeavesAllFiveRunningPlaces()
+        {
+            m_Http.Add("/v/gone.mp4", "video/mp4", m_Video);
+            string store = Path.Combine(m_Site, "gone.mp4");
+            Download("/v/gone.mp4", store);
+            m_Http.Remove("/v/gone.mp4");
+            ShowSite();
+            Transform row = Row(SceneBuilder.Downloads, store).transform;
+            Send(row.Find("Background").gameObject, ExecuteEvents.pointerEnterHandler);
+            Frames(3, 0.05f);
+            Send(row.Find("Delete").gameObject, ExecuteEvents.pointerUpHandler);
+            Until(() => m_Http.Asked("/v/gone.mp4") == 1 + 6, 1200);    // its tries run out with no record left
+            Frames(40, 0.05f);
+
+            string[] names = { "1.mp4", "2.mp4", "3.mp4", "4.mp4", "5.mp4" };
+            System.Threading.ThreadPool.SetMinThreads(16, 16);    // the test server holds a thread of the pool per held answer
+            m_Http.Gate.Reset();
+            foreach (string name in names)
+            {
+                m_Http.Add("/v/" + name, "video/mp4", m_Video);
+                Download("/v/" + name, Path.Combine(m_Site, name));
+            }
+            Until(() => names.All(name => m_Http.Asked("/v/" + name) == 1 + 1));    // five run at once
+        }
+
+        [Fact]
         public void UnfinishedDownloadResumesAtNextStartButInvalidOneDoesNot()
         {
             m_Http.Add("/v/r.mp4", "video/mp4", m_Video).Add("/v/x.mp4", "video/mp4", m_Video);
