@@ -59,7 +59,8 @@ namespace VrPlayer.UGUI
             {
                 return Library.Library.GetFilterFiles(addressString).ToArray();
             }
-            return null;
+            // After the root crumb the list holds the storage's entries (AddressChangedNotify): its files are the play list
+            return Library.Library.GetFilterFiles(SystemDefaultConfig.AndroidRootPath).ToArray();
         }
 
         private void AddButtons(string[] list)
