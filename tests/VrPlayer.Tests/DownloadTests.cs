@@ -130,6 +130,32 @@ namespace VrPlayer.Tests
         }
 
         [Fact]
+        public void FailingDownloadDeletedFromListLeavesAllFiveRunningPlaces()
+        {
+            m_Http.Add("/v/gone.mp4", "video/mp4", m_Video);
+            string store = Path.Combine(m_Site, "gone.mp4");
+            Download("/v/gone.mp4", store);
+            m_Http.Remove("/v/gone.mp4");
+            ShowSite();
+            Transform row = Row(SceneBuilder.Downloads, store).transform;
+            Send(row.Find("Background").gameObject, ExecuteEvents.pointerEnterHandler);
+            Frames(3, 0.05f);
+            Send(row.Find("Delete").gameObject, ExecuteEvents.pointerUpHandler);
+            Until(() => m_Http.Asked("/v/gone.mp4") == 1 + 6, 1200);    // its tries run out with no record left
+            Frames(40, 0.05f);
+
+            string[] names = { "1.mp4", "2.mp4", "3.mp4", "4.mp4", "5.mp4" };
+            System.Threading.ThreadPool.SetMinThreads(16, 16);    // the test server holds a thread of the pool per held answer
+            m_Http.Gate.Reset();
+            foreach (string name in names)
+            {
+                m_Http.Add("/v/" + name, "video/mp4", m_Video);
+                Download("/v/" + name, Path.Combine(m_Site, name));
+            }
+            Until(() => names.All(name => m_Http.Asked("/v/" + name) == 1 + 1));    // five run at once
+        }
+
+        [Fact]
         public void UnfinishedDownloadResumesAtNextStartButInvalidOneDoesNot()
         {
             m_Http.Add("/v/r.mp4", "video/mp4", m_Video).Add("/v/x.mp4", "video/mp4", m_Video);
@@ -142,6 +168,31 @@ namespace VrPlayer.Tests
             Assert.Equal(m_Video, File.ReadAllBytes(resumed));
             Assert.Equal(0, m_Http.Asked("/v/x.mp4"));
             Assert.False(File.Exists(invalid));
+        }
+
+        [Fact]
+        public void RestartFromListBeyondFiveRunningRequeuesOneAndAllComplete()
+        {
+            string[] names = { "1.mp4", "2.mp4", "3.mp4", "4.mp4", "5.mp4", "x.mp4" };
+            foreach (string name in names)
+            {
+                m_Http.Add("/v/" + name, "video/mp4", m_Video);
+                Db.BrowseDownload_InsertRecord(new BrowseDownloadRecord { Address = m_Http.Root + "/v/" + name, StorePath = Path.Combine(m_Site, name), DateAndTime = name, Invalid = name == "x.mp4" });
+            }
+            m_Http.Gate.Reset();
+            Restart();    // the five unfinished downloads start, held at half
+            HomePage(m_Http.Url("/home"));
+            EnvironmentVariable.downloadPath = m_Root;
+            Until(() => names.Count(name => m_Http.Asked("/v/" + name) == 1) == 5, 600, 0.05f, 20);    // the test server answers each on a thread of the pool
+
+            ShowSite();
+            Transform row = Row(SceneBuilder.Downloads, Path.Combine(m_Site, "x.mp4")).transform;
+            Send(row.Find("Background").gameObject, ExecuteEvents.pointerEnterHandler);
+            Frames(3, 0.05f);
+            Send(row.Find("Restart").gameObject, ExecuteEvents.pointerUpHandler);
+            Frames(60, 0.05f);    // a sixth running download: the manager puts one back in its queue
+            m_Http.Gate.Set();
+            Until(() => names.All(name => Record(Path.Combine(m_Site, name)).Percent >= 1));
         }
 
         [Fact]
@@ -309,6 +360,7 @@ namespace VrPlayer.Tests
             Until(() => File.Exists(live));
             Assert.Equal(m_Video, File.ReadAllBytes(live));
             Assert.Equal(1 + 2, m_Http.Asked("/v/live.mp4"));
+            Until(() => Record(live).Percent >= 1);    // the restarted download is still followed to its end
         }
 
         [Fact]

@@ -227,7 +227,7 @@ namespace VrPlayer.UGUI
                 {
                     imageTexture.LoadRawTextureData(m_ImageData);
                     imageTexture.Apply();
-                    m_FileImage.sprite = Sprite.Create(imageTexture, new Rect(0, 0, imageWidth, -imageHeight), new Vector2(0.5f, 0.5f));
+                    m_FileImage.sprite = Sprite.Create(imageTexture, new Rect(0, 0, imageWidth, imageHeight), new Vector2(0.5f, 0.5f));
                 }
             }
         }
@@ -284,7 +284,7 @@ namespace VrPlayer.UGUI
             if (!this.bIsStart && !this.bGotInfo)
             {
                 ret = PlayControl.instance.MediaInfo_Start(this.fileName);
-                if (ret == false)
+                if (ret == true)
                 {
                     this.bIsStart = true;
                 }
