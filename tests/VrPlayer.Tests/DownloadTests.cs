@@ -153,6 +153,8 @@ namespace VrPlayer.Tests
                 Download("/v/" + name, Path.Combine(m_Site, name));
             }
             Until(() => names.All(name => m_Http.Asked("/v/" + name) == 1 + 1));    // five run at once
+            m_Http.Gate.Set();
+            Until(() => names.All(name => Record(Path.Combine(m_Site, name)).Percent >= 1));
         }
 
         [Fact]
@@ -183,7 +185,7 @@ namespace VrPlayer.Tests
             Restart();    // the five unfinished downloads start, held at half
             HomePage(m_Http.Url("/home"));
             EnvironmentVariable.downloadPath = m_Root;
-            Until(() => names.Count(name => m_Http.Asked("/v/" + name) == 1) == 5, 600, 0.05f, 20);    // the test server answers each on a thread of the pool
+            Until(() => names.Count(name => File.Exists(Path.Combine(m_Site, name) + ".tmp")) == 5, 600, 0.05f, 20);    // the test server answers each on a thread of the pool
 
             ShowSite();
             Transform row = Row(SceneBuilder.Downloads, Path.Combine(m_Site, "x.mp4")).transform;
