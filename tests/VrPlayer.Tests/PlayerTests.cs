@@ -71,6 +71,16 @@ namespace VrPlayer.Tests
             Click(Find(path));
         }
 
+        // Plays file on a device with the given audio and subtitle tracks, then opens the More panel.
+        private void PlayWithMore(string file, int audioTracks, int subtitleTracks)
+        {
+            Device.audioTracks = audioTracks;
+            Device.subtitleTracks = subtitleTracks;
+            Play(file);
+            Click("UGUI_MainController/More");
+            Frames(10);
+        }
+
         // A press on a tab of the More panel, then a tap on a row of the list it shows.
         private static void Pick(string tab, string list, string row)
         {
@@ -431,11 +441,7 @@ namespace VrPlayer.Tests
         [Fact]
         public void MorePanelPicksReachThePlayerAndTheHistory()
         {
-            Device.audioTracks = 2;
-            Device.subtitleTracks = 1;
-            Play(m_A);
-            Click("UGUI_MainController/More");
-            Frames(10);
+            PlayWithMore(m_A, 2, 1);
 
             Pick("Tracks", "TracksList", "und0");
             Assert.Equal(1, Device.audioTrack);
@@ -491,18 +497,10 @@ namespace VrPlayer.Tests
         [Fact]
         public void MorePanelLeftOpenListsTheNextFilesTracks()
         {
-            Device.audioTracks = 2;
-            Device.subtitleTracks = 1;
-            Play(m_A);
-            Click("UGUI_MainController/More");
-            Frames(10);
+            PlayWithMore(m_A, 2, 1);
             ViewRoot.instance.UIResume();       // leaves with the More panel open
 
-            Device.audioTracks = 3;
-            Device.subtitleTracks = 2;
-            Play(m_B);
-            Click("UGUI_MainController/More");
-            Frames(10);
+            PlayWithMore(m_B, 3, 2);
 
             Send(SceneBuilder.MoreSelect.transform.Find("Tracks").gameObject, ExecuteEvents.pointerUpHandler);
             Frames(2);
