@@ -151,7 +151,7 @@ namespace VrPlayer.UGUI
         {
             float min = 0;
             var firstOpt = buttonFields.First();
-            var x_local = m_RectInfo.InverseTransformPoint(firstOpt.posInfo.left).x;;
+            var x_local = m_RectInfo.InverseTransformPoint(firstOpt.posInfo.left).x;
           
             foreach (var opt in buttonFields)
             {
