@@ -108,7 +108,7 @@ public class HttpDownLoad
                     //计算总下载长度
                     fileLength += length;
                     //计算下载进度
-                    progress = (float)fileLength / (float)totalLength;
+                    progress = (float)fileLength / totalLength;
                     VrPlayer.Library.LogManager.Debug(" progress = " + progress);
 
                     //继续读取网络流数据

@@ -22,7 +22,7 @@ namespace VrPlayer.Browser
             {
                 downloadBlocks.Add(this);
 
-                download = AndroidDGO.AddComponent<Download>() as Download;
+                download = AndroidDGO.AddComponent<Download>();
                 download.target = this;
                 LogManager.Info("AndroidDownload download.target = " + (download.target != null).ToString());
             }
