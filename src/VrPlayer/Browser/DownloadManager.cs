@@ -27,7 +27,7 @@ namespace VrPlayer.Browser
         }
 
         const int       DownloadFailMaxTime = 5;
-        int             downloadMaxSize = 5;
+        int             downloadMaxSize = SystemDefaultConfig.HTTP_DOWNLOAD_MAX;
         public static   DownloadManager instance = null;
         List<DownloadInfo>  m_DownloadQueue = new List<DownloadInfo>();
         List<DownloadInfo>  m_DownloadingQueue = new List<DownloadInfo>();
