@@ -52,17 +52,14 @@ namespace VrPlayer.DatabaseHelper
                 LogManager.Debug("Database written");
             }
 
-            var filepath = dbPath;
-
-            m_Connection = new SQLiteConnection(filepath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create, false);
+            m_Connection = new SQLiteConnection(dbPath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create, false);
         }
 
         //获取数据库的版本
         public int GetUserVersion()
         {
             string sql = "pragma user_version";
-            int v = m_Connection.ExecuteScalar<int>(sql);
-            return v;
+            return m_Connection.ExecuteScalar<int>(sql);
         }
 
         public int SetUserVersion(int ver)
@@ -130,50 +127,34 @@ namespace VrPlayer.DatabaseHelper
         /// <returns>The all records.</returns>
         public List<T> GetAllRecords<T>() where T : new()
         {
-            List<T> list = null;
-
             TableMapping Table = m_Connection.GetMapping(typeof(T));
             string sql = string.Format("select * from \"{0}\"", Table.TableName);
 
-            list =  m_Connection.Query<T>(sql);
-
-            return list;
+            return m_Connection.Query<T>(sql);
         }
 
         public List<T> GetAllRecordsDesc<T>(string field) where T : new()
         {
-            List<T> list = null;
-
             TableMapping Table = m_Connection.GetMapping(typeof(T));
             string sql = string.Format("select * from \"{0}\" order by \"{1}\" desc", Table.TableName, (field ?? string.Empty).Replace("\"", "\"\""));
 
-            list = m_Connection.Query<T>(sql);
-
-            return list;
+            return m_Connection.Query<T>(sql);
         }
 
         public List<T> GetAllRecordsAsc<T>(string field) where T : new()
         {
-            List<T> list = null;
-
             TableMapping Table = m_Connection.GetMapping(typeof(T));
             string sql = string.Format("select * from \"{0}\" order by \"{1}\" asc", Table.TableName, (field ?? string.Empty).Replace("\"", "\"\""));
 
-            list = m_Connection.Query<T>(sql);
-
-            return list;
+            return m_Connection.Query<T>(sql);
         }
 
         public List<T> GetRecordByExpr<T>(string expr) where T : new()
         {
-            List<T> list = null;
-
             TableMapping Table = m_Connection.GetMapping(typeof(T));
             string sql = string.Format("select * from \"{0}\" {1}", Table.TableName, expr);
 
-            list = m_Connection.Query<T>(sql);
-
-            return list;
+            return m_Connection.Query<T>(sql);
         }
 
         public T GetFirstRecordById<T>() where T : new()

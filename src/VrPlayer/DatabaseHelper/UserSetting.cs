@@ -26,9 +26,7 @@ namespace VrPlayer.DatabaseHelper
         {
             // Runs a count over the table mapped from UserSettingRecord, so an empty table gives 0
             // rather than an error.
-            int count = m_Connection.Table<UserSettingRecord>().Count();
-
-            return count;
+            return m_Connection.Table<UserSettingRecord>().Count();
         }
 
         public bool Exist()
