@@ -284,7 +284,6 @@ namespace VrPlayer.UGUI
         /// <param name="child"></param>
         public void AddressFieldOptCb(GameObject child)
         {
-            string nameDummy = child.name;
             m_CurrentOpt = child.transform.parent != null ? child.transform.parent.gameObject : null;
 
             // Operation ap Gui
@@ -397,7 +396,6 @@ namespace VrPlayer.UGUI
         bool Predicate(string compare, bool equal)
         {
             bool dummy = false;
-            bool result = false;
 
             if (!string.IsNullOrEmpty(compare) && compare.Contains("MMDownload"))
             {
@@ -408,9 +406,7 @@ namespace VrPlayer.UGUI
                 dummy = false;
             }
 
-            result = (dummy == equal);
-
-            return result;
+            return dummy == equal;
         }
 
         protected void Start()

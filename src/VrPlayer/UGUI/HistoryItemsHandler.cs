@@ -96,7 +96,6 @@ namespace VrPlayer.UGUI
             UGUI_RecordHandle content;
             int length = items.Count;
             int i;
-            bool focus = false;
             Vector3[] corners = new Vector3[4];
             Vector3 targetPos = Vector3.zero;
 
@@ -107,8 +106,7 @@ namespace VrPlayer.UGUI
                     baseContentRect.GetLocalCorners(corners);
                     targetPos = baseContentRect.InverseTransformPoint(items[i].transform.position);
                     
-                    focus = PointInRectangle(targetPos, corners, 0.1f, 0.1f);
-                    if (focus)
+                    if (PointInRectangle(targetPos, corners, 0.1f, 0.1f))
                     {
                         content.enabled = true;
                     }

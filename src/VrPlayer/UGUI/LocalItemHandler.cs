@@ -176,7 +176,6 @@ namespace VrPlayer.UGUI
         /// </summary>
         private void ThumbnailProcess()
         {
-            bool isGetThumbnail = false;
             string thumbnailName = string.Empty;
             string writeTime = string.Empty;
             //只判斷滑鼠指向是否是檔案 , 是則取影像
@@ -194,8 +193,7 @@ namespace VrPlayer.UGUI
                     if (!loadImage)
                     {
                         // first time to start thumb capture
-                        isGetThumbnail = PlayControl.instance.Thumbnail_Start(fileName, imageWidth, imageHeight);
-                        if (isGetThumbnail)
+                        if (PlayControl.instance.Thumbnail_Start(fileName, imageWidth, imageHeight))
                         {
                             LogManager.Warn("[LocalItemHandler] file " + fileName + " has been loaded ");
                             loadImage = true;
@@ -212,9 +210,8 @@ namespace VrPlayer.UGUI
                     }
                     else
                     {
-                        isGetThumbnail = PlayControl.instance.Thumbnail_GetData(out m_ImageData);
                         //Getting video record process
-                        if (isGetThumbnail && m_ImageData != null)
+                        if (PlayControl.instance.Thumbnail_GetData(out m_ImageData) && m_ImageData != null)
                         {
                             gotImage = true;
                             loadImage = false;
@@ -303,13 +300,10 @@ namespace VrPlayer.UGUI
         #region MouseEvent
         private void GetMediaInfo()
         {
-            bool get = false;
-
             //先取得影像大小訊息再比較相同檔名的媒體訊息 , 有改變就更新媒體訊息
             if (!bIsStart && !bGotInfo)
             {
-                get = PlayControl.instance.MediaInfo_Start(fileName);
-                if (get)
+                if (PlayControl.instance.MediaInfo_Start(fileName))
                 {
                     bIsStart = true;
                 }

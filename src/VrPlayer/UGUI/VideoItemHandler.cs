@@ -165,7 +165,6 @@ namespace VrPlayer.UGUI
 
         private void ThumbnailProcess()
         {
-            bool ret = false;
             string filename = string.Empty;
             string lastWatiteTime = string.Empty;
 
@@ -180,8 +179,7 @@ namespace VrPlayer.UGUI
                 {
                     if (!this.loadImage)
                     {
-                        ret = PlayControl.instance.Thumbnail_Start(this.fileName, imageWidth, imageHeight);
-                        if (ret)
+                        if (PlayControl.instance.Thumbnail_Start(this.fileName, imageWidth, imageHeight))
                         {
                             LogManager.Warn("[LocalItemHandler] file " + this.fileName + " has been loaded ");
                             this.loadImage = true;
@@ -197,8 +195,7 @@ namespace VrPlayer.UGUI
                     }
                     else 
                     {
-                        ret = PlayControl.instance.Thumbnail_GetData(out m_ImageData);
-                        if (ret)
+                        if (PlayControl.instance.Thumbnail_GetData(out m_ImageData))
                         {
                             if (m_ImageData != null)
                             {  
@@ -280,11 +277,9 @@ namespace VrPlayer.UGUI
 
         private void GetMediaInfo()
         {
-            bool ret = false;
             if (!this.bIsStart && !this.bGotInfo)
             {
-                ret = PlayControl.instance.MediaInfo_Start(this.fileName);
-                if (ret == true)
+                if (PlayControl.instance.MediaInfo_Start(this.fileName))
                 {
                     this.bIsStart = true;
                 }
