@@ -65,22 +65,22 @@ namespace VrPlayer.UGUI
         {
             if (!string.IsNullOrEmpty(name))
             {
-                GameObject dummy = Instantiate(buttonTemplate, m_CurrentOpt.transform);
-                dummy.name = name;
+                GameObject buttonObject = Instantiate(buttonTemplate, m_CurrentOpt.transform);
+                buttonObject.name = name;
                 DownloadPathField newOpt;
-                newOpt = dummy.GetComponent<DownloadPathField>();
-                dummy.SetActive(true);
+                newOpt = buttonObject.GetComponent<DownloadPathField>();
+                buttonObject.SetActive(true);
 
                 if (m_CurrentOpt != gameObject)
                 {
                     DownloadPathField lastOpt;
                     lastOpt = buttonFields.Last();
-                    lastOpt.childObject = dummy;
+                    lastOpt.childObject = buttonObject;
                     lastOpt.EnableArrow(true);
                     lastOpt.EnableInteract();
                 }
 
-                m_CurrentOpt = dummy;
+                m_CurrentOpt = buttonObject;
                 newOpt.OnPosUpdated += FieldMoveLeft;
                 buttonFields.Add(newOpt);
 
@@ -120,8 +120,8 @@ namespace VrPlayer.UGUI
             // Delete current button object and its child object
             for (index = 0; index < count; ++index)
             {
-                var dummy = buttonFields.ElementAt(index).gameObject;
-                if (dummy == obj)
+                var fieldObject = buttonFields.ElementAt(index).gameObject;
+                if (fieldObject == obj)
                 {
                     buttonFields.RemoveRange(index, buttonFields.Count - index);
                     break;
@@ -208,47 +208,47 @@ namespace VrPlayer.UGUI
 
             foreach (DownloadPathField field in buttonFields)
             {
-                float dummy1 = 0;
-                float dummy2 = 0;
+                float leftEdge = 0;
+                float rightEdge = 0;
 
                 // Floating point data type has deviation with calculation
                 // Cut will cause subscript value fill up phenomeno
-                dummy1 -= deviation;
-                dummy2 += deviation;
+                leftEdge -= deviation;
+                rightEdge += deviation;
 
-                float lDummy = m_RectInfo.InverseTransformPoint(field.posInfo.left).x;
-                float rDummy = m_RectInfo.InverseTransformPoint(field.posInfo.right).x;
+                float localLeft = m_RectInfo.InverseTransformPoint(field.posInfo.left).x;
+                float localRight = m_RectInfo.InverseTransformPoint(field.posInfo.right).x;
                 // Search bubble,find solve operation current problem back to interval wcoding
                 // Current object left point x value not less than holder left point x value
                 // Next field right point x value not more than holder left point x value 
                 if (left)
                 {
-                    dummy1 += lDummy - dis;
-                    dummy2 += rDummy - dis;
+                    leftEdge += localLeft - dis;
+                    rightEdge += localRight - dis;
 
                     // Header active while make callback
-                    if (dummy1 <= holder.left.x)
+                    if (leftEdge <= holder.left.x)
                     {
-                        if (dummy2 >= holder.left.x)
+                        if (rightEdge >= holder.left.x)
                         {
-                            size = dummy2 - holder.left.x;
+                            size = rightEdge - holder.left.x;
                             break;
                         }
                     }
                 }
                 else
                 {
-                    if (Mathf.Abs(lBase - lDummy) < 0.0000001f)
+                    if (Mathf.Abs(lBase - localLeft) < 0.0000001f)
                         continue;
-                    dummy1 += lDummy + dis;
-                    dummy2 += rDummy + dis;
+                    leftEdge += localLeft + dis;
+                    rightEdge += localRight + dis;
 
                     // Header active while make callback
-                    if (dummy1 < holder.left.x)
+                    if (leftEdge < holder.left.x)
                     {
-                        if (dummy2 > holder.left.x)
+                        if (rightEdge > holder.left.x)
                         {
-                            size = dummy2 - holder.left.x;
+                            size = rightEdge - holder.left.x;
                             break;
                         }
                     }
@@ -263,13 +263,13 @@ namespace VrPlayer.UGUI
         {
             var first = buttonFields.First();
             var last = buttonFields.Last();
-            float lLocalDistance = m_RectInfo.InverseTransformPoint(last.posInfo.right).x;
+            float rLocalPos = m_RectInfo.InverseTransformPoint(last.posInfo.right).x;
 
             float offset = 0.0f;
 
-            if (lLocalDistance > holder.right.x)
+            if (rLocalPos > holder.right.x)
             {
-                offset = lLocalDistance - holder.right.x;
+                offset = rLocalPos - holder.right.x;
                 offset += GetCutSize(offset, true);
 
                 Vector3 local = m_RectInfo.InverseTransformPoint(first.posInfo.pos);
@@ -361,18 +361,18 @@ namespace VrPlayer.UGUI
 
         private void Awake()
         {
-            string pathDummy = string.Empty;
+            string downloadPath = string.Empty;
 
             selectableScript = selectable.GetComponent<DownloadSelectableItemHandler>();
             buttonFields = new List<DownloadPathField>();
 
             if (string.IsNullOrEmpty(addressString))
             {
-                pathDummy = Environment.EnvironmentVariable.downloadPath;
-                if (!string.IsNullOrEmpty(pathDummy) && pathDummy.Contains("MMDownload")
-                    && Directory.Exists(pathDummy))
+                downloadPath = Environment.EnvironmentVariable.downloadPath;
+                if (!string.IsNullOrEmpty(downloadPath) && downloadPath.Contains("MMDownload")
+                    && Directory.Exists(downloadPath))
                 {
-                    addressString = Path.GetDirectoryName(pathDummy);
+                    addressString = Path.GetDirectoryName(downloadPath);
                     contents = GetContents(addressString);
                 }
                 else
@@ -395,18 +395,18 @@ namespace VrPlayer.UGUI
 
         bool Predicate(string compare, bool equal)
         {
-            bool dummy = false;
+            bool hasDownloadBase = false;
 
             if (!string.IsNullOrEmpty(compare) && compare.Contains("MMDownload"))
             {
-                dummy = true;
+                hasDownloadBase = true;
             }
             else
             {
-                dummy = false;
+                hasDownloadBase = false;
             }
 
-            return dummy == equal;
+            return hasDownloadBase == equal;
         }
 
         protected void Start()

@@ -27,7 +27,7 @@ namespace VrPlayer.UGUI
         private DownloadPathController controller;
 
         RectTransform parentRect;
-        BoxInfo tempPos;
+        BoxInfo buttonPos;
         float arrowWidth;
         RectTransform arrowRect;
         //-------------------------------------------------Variables-----------------------------------------------------
@@ -69,24 +69,24 @@ namespace VrPlayer.UGUI
 
         string GetDisplayContext(string context)
         {
-            string temp;
+            string displayContext;
 
             if (string.IsNullOrEmpty(context))
             {
-                temp = string.Empty;
+                displayContext = string.Empty;
             }
             else if (context.Length > maxLength)
             {
                 int length = separate.Length;
-                temp = context.Substring(0, maxLength - length);
-                temp += separate;
+                displayContext = context.Substring(0, maxLength - length);
+                displayContext += separate;
             }
             else
             {
-                temp = context;
+                displayContext = context;
             }
 
-            return temp;
+            return displayContext;
         }
 
         public override void Awake()
@@ -109,13 +109,13 @@ namespace VrPlayer.UGUI
             arrowWidth = arrowRect.rect.width;
 
             var size = buttonRect.sizeDelta.x;
-            Vector3 dummy = arrowTemplate.transform.localPosition;
-            arrowTemplate.transform.localPosition = new Vector3(size, dummy.y, dummy.z);
+            Vector3 arrowPos = arrowTemplate.transform.localPosition;
+            arrowTemplate.transform.localPosition = new Vector3(size, arrowPos.y, arrowPos.z);
 
             // Place the button after the parent field and its arrow
             var parentTransform = transform.parent;
-            var monDel = parentTransform.GetComponent<UnityEngine.UI.Button>();
-            if(monDel != null)
+            var parentButton = parentTransform.GetComponent<UnityEngine.UI.Button>();
+            if(parentButton != null)
             {
                 parentRect = parentTransform.GetComponent<RectTransform>();
                 if (parentRect != null)
@@ -135,13 +135,13 @@ namespace VrPlayer.UGUI
                 // index 1 for left top position
                 // index 2 for right top position
                 // index 3 for right bottom position
-                tempPos.left = corners[1];
-                tempPos.right = corners[2];
-                tempPos.pos = buttonRect.position;
+                buttonPos.left = corners[1];
+                buttonPos.right = corners[2];
+                buttonPos.pos = buttonRect.position;
 
                 if (OnPosUpdated != null)
                 {
-                    OnPosUpdated(tempPos);
+                    OnPosUpdated(buttonPos);
                     OnPosUpdated = null;
                 }
             }
@@ -156,10 +156,10 @@ namespace VrPlayer.UGUI
             // Destroy the child button
             if (childT != null)
             {
-                GameObject obj = childT.gameObject;
+                GameObject child = childT.gameObject;
                 // Update Path infomation notify all child object about self changed,content display task and so on
-                controller.AddressFieldOptCb(obj);  // Has to be here,since the callback function may use childObject as parament
-                Destroy(obj);
+                controller.AddressFieldOptCb(child);  // Has to be here,since the callback function may use childObject as parament
+                Destroy(child);
             }
         }
 
