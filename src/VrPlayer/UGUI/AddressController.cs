@@ -253,7 +253,7 @@ namespace VrPlayer.UGUI
 
         private bool AddressChangedNotify(string path)
         {
-            bool flag = true;
+            bool notified = true;
             if (!string.IsNullOrEmpty(path))
             {
                 contents = GetContents(path);
@@ -270,9 +270,9 @@ namespace VrPlayer.UGUI
             else
             {
                 LogManager.Error("The notifies isn't be registered");
-                flag = false;
+                notified = false;
             }
-            return flag;
+            return notified;
         }
 
         void Awake()
@@ -303,8 +303,8 @@ namespace VrPlayer.UGUI
 
             if (!string.IsNullOrEmpty(addressString))
             {
-                var arr = addressString.Split(new char[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar });
-                AddButtons(arr);
+                var folders = addressString.Split(new char[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar });
+                AddButtons(folders);
             }
         }
     }

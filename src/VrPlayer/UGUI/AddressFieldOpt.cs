@@ -27,7 +27,7 @@ namespace VrPlayer.UGUI
         private AddressController controller;
         private RectTransform parentRect;
         private Vector3[] corners = new Vector3[4];
-        private BoxInfo tempPos;
+        private BoxInfo buttonPos;
         private float arrowWidth;
         private RectTransform arrowRect;
 
@@ -123,11 +123,11 @@ namespace VrPlayer.UGUI
             // Only a parent carrying a Button counts as the previous breadcrumb; this button is
             // then offset by that parent's width plus one arrow width, chaining the buttons along
             // x.
-            Transform transform = base.transform.parent;
-            UnityEngine.UI.Button btn = transform.GetComponent<UnityEngine.UI.Button>();
+            Transform parentTransform = base.transform.parent;
+            UnityEngine.UI.Button btn = parentTransform.GetComponent<UnityEngine.UI.Button>();
             if (btn != null)
             {
-                parentRect = transform.GetComponent<RectTransform>();
+                parentRect = parentTransform.GetComponent<RectTransform>();
                 if (parentRect != null)
                 {
                     float xPos = parentRect.sizeDelta.x + arrowWidth;
@@ -141,13 +141,13 @@ namespace VrPlayer.UGUI
             {
                 buttonRect.GetWorldCorners(corners);
 
-                tempPos.left = corners[1];
-                tempPos.right = corners[2];
-                tempPos.pos = buttonRect.position;
+                buttonPos.left = corners[1];
+                buttonPos.right = corners[2];
+                buttonPos.pos = buttonRect.position;
 
                 if (OnPosUpdated != null)
                 {
-                    OnPosUpdated(tempPos);
+                    OnPosUpdated(buttonPos);
                     OnPosUpdated = null;
                 }
             }
