@@ -45,7 +45,7 @@ namespace VrPlayer.UGUI
         void LoadThumbnail(string path, bool folder = false)
         {
             string faceImage = string.Empty;
-            string name = string.Empty;
+            string extension = string.Empty;
             Texture2D tex = null;
 
             //区分文件和文件夹
@@ -60,8 +60,8 @@ namespace VrPlayer.UGUI
             {
                 //加载icon
                 m_NameText.text = Path.GetFileName(path);//获取了文件名称
-                name = Path.GetExtension(path).ToLower();//获取了文件扩展名，如：.mp4
-                if (videoPostfixes.Contains(name))
+                extension = Path.GetExtension(path).ToLower();//获取了文件扩展名，如：.mp4
+                if (videoPostfixes.Contains(extension))
                 {
                     m_CurrentFileType = videoExt;//表示的是视频文件
                 }

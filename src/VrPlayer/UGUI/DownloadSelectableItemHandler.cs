@@ -31,7 +31,7 @@ namespace VrPlayer.UGUI
             Vector3 local_text_Position = Vector3.zero;
             ContentImmediate textSize = null;
             Vector2 textVector = Vector2.zero;
-            RectTransform m_StripRect = null;
+            RectTransform stripRect = null;
 
             gameObject.name = "MMDownload";
             postfx = GetComponentInChildren<Text>();
@@ -43,11 +43,11 @@ namespace VrPlayer.UGUI
             textSize = postfx.GetComponent<ContentImmediate>();
             textVector = textSize.GetPreferredSize();
 
-            m_StripRect = stripScript.GetComponent<RectTransform>();
-            if (textVector.x < m_StripRect.sizeDelta.x)
+            stripRect = stripScript.GetComponent<RectTransform>();
+            if (textVector.x < stripRect.sizeDelta.x)
             {
                 local_text_Position = postfx.rectTransform.localPosition;
-                modPos_X = (m_StripRect.sizeDelta.x - textVector.x) * 0.5f;
+                modPos_X = (stripRect.sizeDelta.x - textVector.x) * 0.5f;
                 postfx.rectTransform.localPosition = new Vector3(modPos_X, local_text_Position.y, local_text_Position.z);
             }
         }

@@ -35,7 +35,7 @@ namespace VrPlayer.UGUI
             // clear item last collection
             historyItemsDic.Clear();
 
-            GameObject obj;
+            GameObject item;
             PlayHistory history = new PlayHistory();
             List<PlayHistoryRecord> recordList = new List<PlayHistoryRecord>();
 
@@ -46,9 +46,9 @@ namespace VrPlayer.UGUI
                 {
                     if(elem.Downloading != 1)
                     {
-                        obj = AddItem(elem.FileName);
+                        item = AddItem(elem.FileName);
                         // add to history dictionary for controll item focus
-                        historyItemsDic.Add(obj, obj.GetComponent<UGUI_RecordHandle>());
+                        historyItemsDic.Add(item, item.GetComponent<UGUI_RecordHandle>());
                     }
                 }
             }

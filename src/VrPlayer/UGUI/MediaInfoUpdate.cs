@@ -24,17 +24,17 @@ namespace VrPlayer.UGUI
             transform.GetComponentsInChildren(texts);
             foreach (Text t in texts)
             {
-                string temp = t.name;
+                string textName = t.name;
 
-                if (temp.Trim().Equals(this.mediaName) ||
-                    temp.Trim().Equals(this.mediaFormat) ||
-                    temp.Trim().Equals(this.mediaTracks) ||
-                    temp.Trim().Equals(this.mediaFrameRate) ||
-                    temp.Trim().Equals(this.mediaResolution) ||
-                    temp.Trim().Equals(this.mediaSubtitles))
+                if (textName.Trim().Equals(this.mediaName) ||
+                    textName.Trim().Equals(this.mediaFormat) ||
+                    textName.Trim().Equals(this.mediaTracks) ||
+                    textName.Trim().Equals(this.mediaFrameRate) ||
+                    textName.Trim().Equals(this.mediaResolution) ||
+                    textName.Trim().Equals(this.mediaSubtitles))
                 {
                     Text context = t.transform.GetChild(0).GetComponent<Text>();
-                    this.displays.Add(temp.Trim(), context);
+                    this.displays.Add(textName.Trim(), context);
                 }
             }
         }

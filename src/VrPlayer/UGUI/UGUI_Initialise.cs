@@ -44,8 +44,8 @@ namespace VrPlayer.UGUI
             EnvironmentVariable.volume = record.Volume;
 
             StartCoroutine("SetPlayerConfiguration");
-            PlayController.MediaInfo mediainfo = PlayController.MediaInfo.GetMediaInfoController();
-            EnvironmentVariable.allVideos = mediainfo.GetMeidaList();
+            PlayController.MediaInfo mediaInfoController = PlayController.MediaInfo.GetMediaInfoController();
+            EnvironmentVariable.allVideos = mediaInfoController.GetMeidaList();
 
             if (hasInstanced)
             {

@@ -165,13 +165,13 @@ namespace VrPlayer.UGUI
             List<PlayHistoryRecord> phrList=new List<PlayHistoryRecord>();
 
             phrList = ph.GetAllRecordsDesc<PlayHistoryRecord>();
-            List<ProgramInfo> ls = new List<ProgramInfo>();
+            List<ProgramInfo> programs = new List<ProgramInfo>();
 
             if (phrList != null)
             {
                 foreach (PlayHistoryRecord value in phrList)
                 {
-                    ls.Add(new ProgramInfo() { path = value.FileName, complete = (value.Downloading == 0) });
+                    programs.Add(new ProgramInfo() { path = value.FileName, complete = (value.Downloading == 0) });
 
                 }
 
@@ -179,23 +179,23 @@ namespace VrPlayer.UGUI
 
             ph.Close();
 
-            return ls;
+            return programs;
         }
 
         //播放视频
         void PlayMedia(string file)
         {
             //设置播放列表
-            PlayContext playList;
+            PlayContext playContext;
            
             List<ProgramInfo> records = GetHistoryRecords();
 
             // The context pairs the clicked file with every history entry, and it is set on the
             // controller before Player_Start is called.
-            playList = new PlayContext(file, records);
+            playContext = new PlayContext(file, records);
 
 
-            controlActions.SetPlayContext(playList);
+            controlActions.SetPlayContext(playContext);
 
             //播放视频
             controlActions.Player_Start(false, false, false);
@@ -246,8 +246,8 @@ namespace VrPlayer.UGUI
 
 			// The row leaves its parent ContentItemHandler list before its database record is
 			// removed.
-			ContentItemHandler ph = GetComponentInParent<ContentItemHandler> ();
-            ph.RemoveItem(gameObject);
+			ContentItemHandler parentList = GetComponentInParent<ContentItemHandler> ();
+            parentList.RemoveItem(gameObject);
 
             DeleteRecordDB ();
         }

@@ -165,7 +165,7 @@ namespace VrPlayer.UGUI
 
         private void ThumbnailProcess()
         {
-            string filename = string.Empty;
+            string thumbnailName = string.Empty;
             string lastWatiteTime = string.Empty;
 
             if (this.isFile && !this.gotImageFail && !this.gotImage && !gotImageFromLocal)
@@ -206,13 +206,13 @@ namespace VrPlayer.UGUI
 
                                 //write to local DB
                                 lastWatiteTime = Library.System_DateToString(m_VideoFileInfo.LastWriteTime);
-                                ThumbnailHelper.instance.WriteThumbnailLocal(m_ImageData, this.fileName, ref filename);
+                                ThumbnailHelper.instance.WriteThumbnailLocal(m_ImageData, this.fileName, ref thumbnailName);
                                 LocalVideoRecord record = new LocalVideoRecord()
                                 {
                                     FileName = this.fileName,
                                     FileSize = m_VideoFileInfo.Length,
                                     LastWriteTime = lastWatiteTime,
-                                    ThumbName = filename
+                                    ThumbName = thumbnailName
                                 };
                                 DatabaseHelper.LocalVideo_InsertRecordOrUpdate(record);
                             }
@@ -357,9 +357,9 @@ namespace VrPlayer.UGUI
             if (displaySize.x < stripTextRect.sizeDelta.x)
             {
                 //set center
-                Vector3 temp = describe.rectTransform.localPosition;
+                Vector3 textPos = describe.rectTransform.localPosition;
                 float offset = (stripTextRect.sizeDelta.x - displaySize.x) * 0.5f;
-                describe.rectTransform.localPosition = new Vector3(offset, temp.y, temp.z);
+                describe.rectTransform.localPosition = new Vector3(offset, textPos.y, textPos.z);
             }
         }
     }

@@ -80,11 +80,11 @@ namespace VrPlayer.UGUI
                 // The array is cloned, so the contents field keeps its own copy.
                 this.contents = (string[])contents.Clone();
 
-                List<string> HttpLinkList = new List<string>(contents);
+                List<string> videoList = new List<string>(contents);
 
-                if(HttpLinkList.Count>0)
+                if(videoList.Count>0)
                 {
-                    contentTask.LoadData(HttpLinkList);
+                    contentTask.LoadData(videoList);
                 }
             }
         }
