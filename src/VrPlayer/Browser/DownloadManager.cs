@@ -402,11 +402,11 @@ namespace VrPlayer.Browser
 
         void LeaveFromDownload(string file)
         {
-            DownloadBase temp = null;
+            DownloadBase block = null;
 
-            if (downloadBlocks.TryGetValue(file, out temp))
+            if (downloadBlocks.TryGetValue(file, out block))
             {
-                temp.Download_Stop();
+                block.Download_Stop();
             }
         }
 
