@@ -748,7 +748,7 @@ namespace VrPlayer.PlayController
                 Dictionary<Transform, Vector3>.KeyCollection keys = planeItemsPos.Keys;
                 foreach (Transform key in keys)
                 {
-                    Vector3 vector3; ;
+                    Vector3 vector3;
                     if (planeItemsPos.TryGetValue(key, out vector3))
                     {
                         key.position = planeTransform.TransformPoint(vector3);
@@ -772,7 +772,7 @@ namespace VrPlayer.PlayController
                 Dictionary<Transform, Vector3>.KeyCollection keys = curveItemsPos.Keys;
                 foreach (Transform key in keys)
                 {
-                    Vector3 vector3; ;
+                    Vector3 vector3;
                     if (curveItemsPos.TryGetValue(key, out vector3))
                     {
                         key.position = curveTransform.TransformPoint(vector3);

@@ -289,7 +289,7 @@ namespace VrPlayer.UGUI
         {
             logger.Debug("--------- Button prev onClick ");
             Player_Stop(false);
-            string url = string.Empty; ;
+            string url = string.Empty;
             bool isDownload = false;
             playContext.Prev(out url, out isDownload);
             Player_Start(!isDownload, m_IsInternet);
@@ -305,7 +305,7 @@ namespace VrPlayer.UGUI
         }
         private void LoopOrder_Next(bool isCycle)
         {
-            string url = string.Empty; ;
+            string url = string.Empty;
             bool isDownload = false;
             PlayController_Loop loopMode = PlayController_Loop.None;
             
@@ -547,7 +547,7 @@ namespace VrPlayer.UGUI
         {
             string url = playContext.current;
             int position = 0;
-            string time = string.Empty; ;
+            string time = string.Empty;
 
             if (!string.IsNullOrEmpty(url))
             {
