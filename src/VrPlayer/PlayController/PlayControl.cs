@@ -748,10 +748,10 @@ namespace VrPlayer.PlayController
                 Dictionary<Transform, Vector3>.KeyCollection keys = planeItemsPos.Keys;
                 foreach (Transform key in keys)
                 {
-                    Vector3 vector3;
-                    if (planeItemsPos.TryGetValue(key, out vector3))
+                    Vector3 localPos;
+                    if (planeItemsPos.TryGetValue(key, out localPos))
                     {
-                        key.position = planeTransform.TransformPoint(vector3);
+                        key.position = planeTransform.TransformPoint(localPos);
                     }
                 }
             }
@@ -772,10 +772,10 @@ namespace VrPlayer.PlayController
                 Dictionary<Transform, Vector3>.KeyCollection keys = curveItemsPos.Keys;
                 foreach (Transform key in keys)
                 {
-                    Vector3 vector3;
-                    if (curveItemsPos.TryGetValue(key, out vector3))
+                    Vector3 localPos;
+                    if (curveItemsPos.TryGetValue(key, out localPos))
                     {
-                        key.position = curveTransform.TransformPoint(vector3);
+                        key.position = curveTransform.TransformPoint(localPos);
                     }
                 }
             }

@@ -144,75 +144,75 @@ namespace VrPlayer.UGUI
         {
             // Register Button events 
             panel_Buttons = GetComponentsInChildren<Button>(true);
-            foreach (var a in panel_Buttons)
+            foreach (var button in panel_Buttons)
             {
-                if (a.name.Equals(prevStr))
+                if (button.name.Equals(prevStr))
                 {
-                    a.onClick.AddListener(Button_Prev);
+                    button.onClick.AddListener(Button_Prev);
                 }
-                else if (a.name.Equals(playPauseStr))
+                else if (button.name.Equals(playPauseStr))
                 {
-                    a.onClick.AddListener(Button_PlayOrPause);
+                    button.onClick.AddListener(Button_PlayOrPause);
                 }
-                else if (a.name.Equals(stopStr))
+                else if (button.name.Equals(stopStr))
                 {
-                    a.onClick.AddListener(Button_Stop);
+                    button.onClick.AddListener(Button_Stop);
                 }
-                else if (a.name.Equals(nextStr))
+                else if (button.name.Equals(nextStr))
                 {
-                    a.onClick.AddListener(Button_Next);
+                    button.onClick.AddListener(Button_Next);
                 }
-                else if (a.name.Equals(dragStr))
+                else if (button.name.Equals(dragStr))
                 {
-                    a.onClick.AddListener(Button_Drag);
+                    button.onClick.AddListener(Button_Drag);
                 }
-                else if (a.name.Equals(volumeStr))
+                else if (button.name.Equals(volumeStr))
                 {
-                    a.interactable = false;  //Disable button
+                    button.interactable = false;  //Disable button
                 }
-                else if (a.name.Equals(screenStr))
+                else if (button.name.Equals(screenStr))
                 {
-                    a.onClick.AddListener(Button_ScreenSelect);
+                    button.onClick.AddListener(Button_ScreenSelect);
                 }
-                else if (a.name.Equals(video3DModeStr))
+                else if (button.name.Equals(video3DModeStr))
                 {
-                    a.onClick.AddListener(Button_ModeSelect);
+                    button.onClick.AddListener(Button_ModeSelect);
                 }
-                else if (a.name.Equals(moreStr))
+                else if (button.name.Equals(moreStr))
                 {
-                    a.onClick.AddListener(Button_MoreSelect);
+                    button.onClick.AddListener(Button_MoreSelect);
                 }
-                else if (a.name.Equals(planeStr))
+                else if (button.name.Equals(planeStr))
                 {
-                    a.onClick.AddListener(PlaneAction);
+                    button.onClick.AddListener(PlaneAction);
                 }
-                else if (a.name.Equals(camberStr))
+                else if (button.name.Equals(camberStr))
                 {
-                    a.onClick.AddListener(CamberAction);
+                    button.onClick.AddListener(CamberAction);
                 }
-                else if (a.name.Equals(sphereStr))
+                else if (button.name.Equals(sphereStr))
                 {
-                    a.onClick.AddListener(SphereAction);
+                    button.onClick.AddListener(SphereAction);
                 }
-                else if (a.name.Equals(hemisphereStr))
+                else if (button.name.Equals(hemisphereStr))
                 {
-                    a.onClick.AddListener(HemisphereAction);
+                    button.onClick.AddListener(HemisphereAction);
                 }
-                else if (a.name.Equals(cinemaStr))
+                else if (button.name.Equals(cinemaStr))
                 {
-                    a.onClick.AddListener(CinemaAction);
+                    button.onClick.AddListener(CinemaAction);
                 }
-                else if (a.name.Equals(topBottomStr))
+                else if (button.name.Equals(topBottomStr))
                 {
-                    a.onClick.AddListener(TopBottomAction);
+                    button.onClick.AddListener(TopBottomAction);
                 }
-                else if (a.name.Equals(leftRightStr))
+                else if (button.name.Equals(leftRightStr))
                 {
-                    a.onClick.AddListener(LeftRightAction);
+                    button.onClick.AddListener(LeftRightAction);
                 }
-                else if (a.name.Equals(noneStr))
+                else if (button.name.Equals(noneStr))
                 {
-                    a.onClick.AddListener(NoneAction);
+                    button.onClick.AddListener(NoneAction);
                 }
             }
         }
