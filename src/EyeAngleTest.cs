@@ -51,11 +51,11 @@ public class EyeAngleTest : MonoBehaviour
             {
                 byte[] myReadBuffer = new byte[1024];
                 stream.Read(myReadBuffer, 0, myReadBuffer.Length);
-                int i = System.BitConverter.ToInt32(myReadBuffer, 0);
-                int j = System.BitConverter.ToInt32(myReadBuffer, 4);
+                int yawTenths = System.BitConverter.ToInt32(myReadBuffer, 0);
+                int pitchTenths = System.BitConverter.ToInt32(myReadBuffer, 4);
                 fixAngles = angles;
-                fixAngles.y += i / 10.0f;
-                fixAngles.x += j / 10.0f;
+                fixAngles.y += yawTenths / 10.0f;
+                fixAngles.x += pitchTenths / 10.0f;
                 print("angle " + fixAngles.x + "   " + fixAngles.y );
             }
         }

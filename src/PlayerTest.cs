@@ -116,26 +116,26 @@ public class PlayerTest : MonoBehaviour
     {
         FileInfo fileInfo;
         player.GetInfo(out fileInfo);
-        int z = 0;
+        int index = 0;
         if(fileInfo != null)
         {
             foreach (SubtitleInfo subt in fileInfo.subtStreams)
             {
-                if (GUI.Button(new Rect(1000, 50 + 50 * z, 100, 50), "Subt:" + subt.title))
+                if (GUI.Button(new Rect(1000, 50 + 50 * index, 100, 50), "Subt:" + subt.title))
                 {
                     player.SetSubt(subt.streamIndex);
                 }
-                z++;
+                index++;
             }
 
-            z = 0;
+            index = 0;
             foreach (AudioInfo audio in fileInfo.audioStreams)
             {
-                if (GUI.Button(new Rect(1100, 50 + 50 * z, 150, 50), "Track:" + audio.title))
+                if (GUI.Button(new Rect(1100, 50 + 50 * index, 150, 50), "Track:" + audio.title))
                 {
-                    player.SetTrack(z);
+                    player.SetTrack(index);
                 }
-                z++;
+                index++;
             }
         }
     }
