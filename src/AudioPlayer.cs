@@ -43,7 +43,7 @@ public class AudioPlayer: MonoBehaviour
             return;            
         }
 
-        double diff = (double)syncSample / (double)m_samplerate;
+        double diff = (double)syncSample / m_samplerate;
         int rc =  native_getChannelData(data, data.Length, m_Channel,ref diff);
         syncSample += data.Length;
     }
@@ -60,7 +60,7 @@ public class AudioPlayer: MonoBehaviour
             
         }
 
-        double diff = (double)syncSample / (double)m_samplerate / m_ChannelNum;
+        double diff = (double)syncSample / m_samplerate / m_ChannelNum;
         int rc =  native_getAudioData(data, data.Length,m_ChannelNum, ref diff);
 
         syncSample += data.Length;

@@ -873,7 +873,7 @@ namespace VrPlayer.UGUI
                         int curr = PlayControl.instance.GetCurrentTimeInMs();
                         startTimeText.text = Library.Library.Lib_Time2Str(curr);
                         endTimeText.text = Library.Library.Lib_Time2Str(m_FileTimeInMs);
-                        currentPercent = (m_FileTimeInMs == 0) ? 0 : ((float)curr / (float)m_FileTimeInMs);
+                        currentPercent = (m_FileTimeInMs == 0) ? 0 : ((float)curr / m_FileTimeInMs);
 						currentPercent = Mathf.Clamp(currentPercent, 0, 1);
                         playSlider.value = currentPercent;
                         break;
