@@ -44,7 +44,7 @@ public class AudioPlayer: MonoBehaviour
         }
 
         double diff = (double)syncSample / m_samplerate;
-        int rc =  native_getChannelData(data, data.Length, m_Channel,ref diff);
+        native_getChannelData(data, data.Length, m_Channel,ref diff);
         syncSample += data.Length;
     }
 
@@ -61,7 +61,7 @@ public class AudioPlayer: MonoBehaviour
         }
 
         double diff = (double)syncSample / m_samplerate / m_ChannelNum;
-        int rc =  native_getAudioData(data, data.Length,m_ChannelNum, ref diff);
+        native_getAudioData(data, data.Length,m_ChannelNum, ref diff);
 
         syncSample += data.Length;
     }

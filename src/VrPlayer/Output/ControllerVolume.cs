@@ -59,8 +59,7 @@ namespace VrPlayer.Output
                 sliderTarget.SetActive(true);
             }
             pressUp = true;
-            float temp = Mathf.Clamp(PlayControl.instance.GetVolume(), 0, 255) / 255f;
-            slider.value = temp;
+            slider.value = Mathf.Clamp(PlayControl.instance.GetVolume(), 0, 255) / 255f;
             this.InvokeRepeating("Progress", 0f, 0.1f);
         }
 
@@ -77,8 +76,7 @@ namespace VrPlayer.Output
                 sliderTarget.SetActive(true);
             }
             pressDown = true;
-            float temp = Mathf.Clamp(PlayControl.instance.GetVolume(), 0, 255) / 255f;
-            slider.value = temp;
+            slider.value = Mathf.Clamp(PlayControl.instance.GetVolume(), 0, 255) / 255f;
             this.InvokeRepeating("Progress", 0f, 0.1f);
         }
 

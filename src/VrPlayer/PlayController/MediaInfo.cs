@@ -28,8 +28,7 @@ namespace VrPlayer.PlayController
 
         public bool GetInfo(out FileInfo info)
         {
-            bool result = Jo.Call<bool>("getInfoReady");
-            if (result)
+            if (Jo.Call<bool>("getInfoReady"))
             {
                 FileInfo temp = new FileInfo();
                 temp.audioStreams = new List<AudioInfo>();

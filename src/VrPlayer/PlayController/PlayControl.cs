@@ -126,8 +126,7 @@ namespace VrPlayer.PlayController
             {
                 if (isPlayOnline && m_StopOnlineHandler != null)
                 {
-                    var param = control.mSourceName;
-                    m_StopOnlineHandler(param);
+                    m_StopOnlineHandler(control.mSourceName);
                     m_StopOnlineHandler = null;
                 }
                 isPlayOnline = false;

@@ -67,7 +67,7 @@ namespace VrPlayer.UGUI
             this.subtsBtn = FindButton(subtStr, OnSubtClick);
             this.subtsCodecBtn = FindButton(subtCodecStr, OnSubtCodecClick);
             this.loopBtn = FindButton(loopStr, OnLoopClick);
-            TextColoredButton setBtn = FindButton(settingStr, OnSettingClick);            
+            FindButton(settingStr, OnSettingClick);
         }
 
         private TextColoredButton FindButton(string path, UnityAction<PointerEventData> callback)
@@ -288,9 +288,7 @@ namespace VrPlayer.UGUI
             this.currentTrack = track;
 
             int index = -1;
-            bool ret = tracksIndex.TryGetValue(track, out index);
-
-            if (ret)
+            if (tracksIndex.TryGetValue(track, out index))
             {
                 string source = PlayControl.instance.GetSource();
                 if (!string.IsNullOrEmpty(source))
@@ -307,9 +305,7 @@ namespace VrPlayer.UGUI
             this.currentSubt = subt;
 
             int index = -1;
-            bool ret = subtsIndex.TryGetValue(subt, out index);
-
-            if (ret)
+            if (subtsIndex.TryGetValue(subt, out index))
             {
                 string source = PlayControl.instance.GetSource();
                 if (!string.IsNullOrEmpty(source))

@@ -26,8 +26,7 @@ namespace VrPlayer.UGUI
         {
             LogManager.Debug("-------- GetDropdownActions -----");
             GameObject childObj = parent.transform.Find(child).gameObject;
-            UIDropdownActions  actions = childObj.GetComponent<UIDropdownActions>();
-            return actions;
+            return childObj.GetComponent<UIDropdownActions>();
         }
     }
 }

@@ -27,9 +27,8 @@ namespace VrPlayer.Views
             autoText.text = VrPlayer.Front.MenuOptionString.m_CurrentLanguage.auto;
         }
 
-        public void AspectButtonCb(PointerEventData data)
+        public void AspectButtonCb(PointerEventData eventData)
         {
-            var eventData = data;
             LogManager.Debug("-------- aspect = " + eventData.pointerPress.name);
             NotificationCenter.DefaultCenter().PostNotification(this, "RatioCb", eventData.pointerPress.name);
 
