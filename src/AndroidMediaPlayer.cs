@@ -281,7 +281,7 @@ public class AndroidMediaPlayer : MonoBehaviour
                 m_cur3Dmode = m_3DMode;
 
                 LogManager.Info("change  m_curScreenMode =  " + m_curScreenMode + " 3dmode = " + m_3DMode);
-                m_TargetRenderer[m_curScreenMode].materials[0].mainTexture = renderTex;
+                m_TargetRenderer[m_curScreenMode].materials[VideoLayer].mainTexture = renderTex;
                 if (null != m_subtInfo && null != subtTexture)
                 {
                     m_TargetRenderer[m_curScreenMode].materials[SubtLayer].mainTexture = subtTexture;
@@ -455,13 +455,13 @@ public class AndroidMediaPlayer : MonoBehaviour
         if (mode == 1)
         {
             // left right 
-            m_TargetRenderer[m_curScreenMode].materials[0].SetTextureOffset("_MainTex", new Vector2(-5.5f, 0.0f));
-            m_TargetRenderer[m_curScreenMode].materials[0].SetTextureScale("_MainTex", new Vector2(0.5f, 1.0f));
+            m_TargetRenderer[m_curScreenMode].materials[VideoLayer].SetTextureOffset("_MainTex", new Vector2(-5.5f, 0.0f));
+            m_TargetRenderer[m_curScreenMode].materials[VideoLayer].SetTextureScale("_MainTex", new Vector2(0.5f, 1.0f));
 
 
-            m_ExtRenderer[m_curScreenMode].materials[0].mainTexture = renderTex;
-            m_ExtRenderer[m_curScreenMode].materials[0].SetTextureOffset("_MainTex", new Vector2(-5.0f, 0.0f));
-            m_ExtRenderer[m_curScreenMode].materials[0].SetTextureScale("_MainTex", new Vector2(0.5f, 1.0f));
+            m_ExtRenderer[m_curScreenMode].materials[VideoLayer].mainTexture = renderTex;
+            m_ExtRenderer[m_curScreenMode].materials[VideoLayer].SetTextureOffset("_MainTex", new Vector2(-5.0f, 0.0f));
+            m_ExtRenderer[m_curScreenMode].materials[VideoLayer].SetTextureScale("_MainTex", new Vector2(0.5f, 1.0f));
 
 
             m_ExtRenderer[m_curScreenMode].materials[SubtLayer].SetTextureOffset("_MainTex", new Vector2(0.0f, 0.0f));
@@ -485,11 +485,11 @@ public class AndroidMediaPlayer : MonoBehaviour
             // top down
 
 
-            m_TargetRenderer[m_curScreenMode].materials[0].SetTextureOffset("_MainTex", new Vector2(-11.0f, 0.0f));
-            m_TargetRenderer[m_curScreenMode].materials[0].SetTextureScale("_MainTex", new Vector2(1f, 0.5f));
-            m_ExtRenderer[m_curScreenMode].materials[0].mainTexture = renderTex;
-            m_ExtRenderer[m_curScreenMode].materials[0].SetTextureOffset("_MainTex", new Vector2(-11.0f, 0.5f));
-            m_ExtRenderer[m_curScreenMode].materials[0].SetTextureScale("_MainTex", new Vector2(1f, 0.5f));
+            m_TargetRenderer[m_curScreenMode].materials[VideoLayer].SetTextureOffset("_MainTex", new Vector2(-11.0f, 0.0f));
+            m_TargetRenderer[m_curScreenMode].materials[VideoLayer].SetTextureScale("_MainTex", new Vector2(1f, 0.5f));
+            m_ExtRenderer[m_curScreenMode].materials[VideoLayer].mainTexture = renderTex;
+            m_ExtRenderer[m_curScreenMode].materials[VideoLayer].SetTextureOffset("_MainTex", new Vector2(-11.0f, 0.5f));
+            m_ExtRenderer[m_curScreenMode].materials[VideoLayer].SetTextureScale("_MainTex", new Vector2(1f, 0.5f));
 
 
 
@@ -511,9 +511,9 @@ public class AndroidMediaPlayer : MonoBehaviour
         else if (mode == 0)
         {
             //2d
-            m_TargetRenderer[m_curScreenMode].materials[0].SetTextureOffset("_MainTex", new Vector2(-11.0f, 0.0f));
-            m_TargetRenderer[m_curScreenMode].materials[0].SetTextureScale("_MainTex", new Vector2(1f, 1f));
-            m_ExtRenderer[m_curScreenMode].materials[0].mainTexture = null;
+            m_TargetRenderer[m_curScreenMode].materials[VideoLayer].SetTextureOffset("_MainTex", new Vector2(-11.0f, 0.0f));
+            m_TargetRenderer[m_curScreenMode].materials[VideoLayer].SetTextureScale("_MainTex", new Vector2(1f, 1f));
+            m_ExtRenderer[m_curScreenMode].materials[VideoLayer].mainTexture = null;
 
             m_TargetRenderer[m_curScreenMode].materials[SubtLayer].SetTextureOffset("_MainTex", new Vector2(0.0f, 0.0f));
             m_TargetRenderer[m_curScreenMode].materials[SubtLayer].SetTextureScale("_MainTex", new Vector2(1f, 1f));
@@ -555,13 +555,13 @@ public class AndroidMediaPlayer : MonoBehaviour
     public void Stop()
     {
 
-        m_TargetRenderer[m_curScreenMode].materials[0].mainTexture = m_BlankTexture;
-        m_ExtRenderer[m_curScreenMode].materials[0].mainTexture = m_BlankTexture;
+        m_TargetRenderer[m_curScreenMode].materials[VideoLayer].mainTexture = m_BlankTexture;
+        m_ExtRenderer[m_curScreenMode].materials[VideoLayer].mainTexture = m_BlankTexture;
 
 
 
-        m_TargetRenderer[m_curScreenMode].materials[1].mainTexture = m_BlankTexture;
-        m_ExtRenderer[m_curScreenMode].materials[1].mainTexture = m_BlankTexture;
+        m_TargetRenderer[m_curScreenMode].materials[SubtLayer].mainTexture = m_BlankTexture;
+        m_ExtRenderer[m_curScreenMode].materials[SubtLayer].mainTexture = m_BlankTexture;
 
 
 
@@ -779,13 +779,13 @@ public class AndroidMediaPlayer : MonoBehaviour
             return;
 
 
-        m_TargetRenderer[m_curScreenMode].materials[0].mainTexture = null;
-        m_ExtRenderer[m_curScreenMode].materials[0].mainTexture = null;
+        m_TargetRenderer[m_curScreenMode].materials[VideoLayer].mainTexture = null;
+        m_ExtRenderer[m_curScreenMode].materials[VideoLayer].mainTexture = null;
 
 
 
-        m_TargetRenderer[m_curScreenMode].materials[1].mainTexture = null;
-        m_ExtRenderer[m_curScreenMode].materials[1].mainTexture = null;
+        m_TargetRenderer[m_curScreenMode].materials[SubtLayer].mainTexture = null;
+        m_ExtRenderer[m_curScreenMode].materials[SubtLayer].mainTexture = null;
 
 
 
@@ -925,7 +925,7 @@ public class AndroidMediaPlayer : MonoBehaviour
         {
             if (renderer)
             {
-                renderer.materials[0].SetFloat("_Saturation", temp);
+                renderer.materials[VideoLayer].SetFloat("_Saturation", temp);
             }
         }
 
@@ -933,7 +933,7 @@ public class AndroidMediaPlayer : MonoBehaviour
         {
             if (renderer)
             {
-                renderer.materials[0].SetFloat("_Saturation", temp);
+                renderer.materials[VideoLayer].SetFloat("_Saturation", temp);
             }
         }
     }
@@ -958,7 +958,7 @@ public class AndroidMediaPlayer : MonoBehaviour
         {
             if (renderer)
             {
-                renderer.materials[0].SetFloat("_Brightness", temp);
+                renderer.materials[VideoLayer].SetFloat("_Brightness", temp);
             }
         }
 
@@ -966,7 +966,7 @@ public class AndroidMediaPlayer : MonoBehaviour
         {
             if (renderer)
             {
-                renderer.materials[0].SetFloat("_Brightness", temp);
+                renderer.materials[VideoLayer].SetFloat("_Brightness", temp);
             }
         }
 
@@ -994,7 +994,7 @@ public class AndroidMediaPlayer : MonoBehaviour
         {
             if (renderer)
             {
-                renderer.materials[0].SetFloat("_Contrast", temp);
+                renderer.materials[VideoLayer].SetFloat("_Contrast", temp);
             }
         }
 
@@ -1002,7 +1002,7 @@ public class AndroidMediaPlayer : MonoBehaviour
         {
             if (renderer)
             {
-                renderer.materials[0].SetFloat("_Contrast", temp);
+                renderer.materials[VideoLayer].SetFloat("_Contrast", temp);
             }
         }
 
