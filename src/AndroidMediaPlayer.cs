@@ -308,7 +308,7 @@ public class AndroidMediaPlayer : MonoBehaviour
 
     void processMeterialsDisplay()
     {
-        if (m_3DMode == 1) //HSBS
+        if (m_3DMode == (int)Video3DMode.LEFT_RIGHT) //HSBS
         {
 
             if (!mPanelAvailable)
@@ -329,7 +329,7 @@ public class AndroidMediaPlayer : MonoBehaviour
             }
 
         }
-        else if (m_3DMode == 2)
+        else if (m_3DMode == (int)Video3DMode.TOP_BOTTOM)
         {
 
             if (!mPanelAvailable)
@@ -351,7 +351,7 @@ public class AndroidMediaPlayer : MonoBehaviour
 
 
         }
-        else if (m_3DMode == 0)
+        else if (m_3DMode == (int)Video3DMode.NONE)
         {
             print("processMeterialsDisplay .........");
             m_ExtMaterial[m_curScreenMode].SetActive(false);
@@ -363,14 +363,14 @@ public class AndroidMediaPlayer : MonoBehaviour
     void process3Dmode(int mode)
     {
 
-        if (m_curScreenMode == 1)
+        if (m_curScreenMode == (int)ScreenMode.CYLINDER)
         {
             process3DmodeCylinder(mode);
 
             return;
         }
 
-        if (mode == 1)
+        if (mode == (int)Video3DMode.LEFT_RIGHT)
         {
             // left right 
 
@@ -400,7 +400,7 @@ public class AndroidMediaPlayer : MonoBehaviour
 
 
         }
-        else if (mode == 2)
+        else if (mode == (int)Video3DMode.TOP_BOTTOM)
         {
             // top down
 
@@ -431,7 +431,7 @@ public class AndroidMediaPlayer : MonoBehaviour
 
 
         }
-        else if (mode == 0)
+        else if (mode == (int)Video3DMode.NONE)
         {
             //2d
             m_TargetRenderer[m_curScreenMode].materials[VideoLayer].SetTextureScale("_MainTex", new Vector2(1f, 1f));
@@ -452,7 +452,7 @@ public class AndroidMediaPlayer : MonoBehaviour
 
     void process3DmodeCylinder(int mode)
     {
-        if (mode == 1)
+        if (mode == (int)Video3DMode.LEFT_RIGHT)
         {
             // left right 
             m_TargetRenderer[m_curScreenMode].materials[VideoLayer].SetTextureOffset("_MainTex", new Vector2(-5.5f, 0.0f));
@@ -480,7 +480,7 @@ public class AndroidMediaPlayer : MonoBehaviour
             m_TargetRenderer[m_curScreenMode].materials[SubtLayer].SetTextureScale("_MainTex", new Vector2(0.5f, 1.0f));
 
         }
-        else if (mode == 2)
+        else if (mode == (int)Video3DMode.TOP_BOTTOM)
         {
             // top down
 
@@ -508,7 +508,7 @@ public class AndroidMediaPlayer : MonoBehaviour
             m_ExtRenderer[m_curScreenMode].materials[SubtLayer].SetTextureScale("_MainTex", new Vector2(1f, 0.5f));
 
         }
-        else if (mode == 0)
+        else if (mode == (int)Video3DMode.NONE)
         {
             //2d
             m_TargetRenderer[m_curScreenMode].materials[VideoLayer].SetTextureOffset("_MainTex", new Vector2(-11.0f, 0.0f));
@@ -796,7 +796,7 @@ public class AndroidMediaPlayer : MonoBehaviour
     public void setPanelAvailable(bool available)
     {
         LogManager.Info("setPanelAvailable: " + available + " mEyeSwapEnable = " + mEyeSwapEnable);
-        if (m_cur3Dmode != 0)
+        if (m_cur3Dmode != (int)Video3DMode.NONE)
         {
 
             if (available)
@@ -844,7 +844,7 @@ public class AndroidMediaPlayer : MonoBehaviour
         }
 
 
-        if (m_cur3Dmode != 0)
+        if (m_cur3Dmode != (int)Video3DMode.NONE)
         {
 
 
