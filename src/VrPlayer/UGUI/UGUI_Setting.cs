@@ -221,12 +221,12 @@ namespace VrPlayer.UGUI
             UserSettingRecord record = DatabaseHelper.DatabaseHelper.UserSetting_GetFirstRecord();
             if (nineKey)
             {
-                record.KeyboardType = 1;
+                record.KeyboardType = (int)InputMethodMode.HandleKeyboard;
                 InputMethodManager.m_Instance.methodManager = InputMethodMode.HandleKeyboard;
             }
             else
             {
-                record.KeyboardType = 0;
+                record.KeyboardType = (int)InputMethodMode.WorldKeyboard;
                 InputMethodManager.m_Instance.methodManager = InputMethodMode.WorldKeyboard;
             }
             DatabaseHelper.DatabaseHelper.UserSetting_UpdateRecord(record);
@@ -370,27 +370,27 @@ namespace VrPlayer.UGUI
                 if (str.EndsWith("Auto"))
                 {
                     str = VrPlayer.Front.MenuOptionString.m_CurrentLanguage.auto;
-                    m_CurrentRecord.Ratio = 0;
+                    m_CurrentRecord.Ratio = (int)AspectMode.ASPECE_AUTO;
                 }
                 else if (str.EndsWith("4_3"))
                 {
                     str = "4:3";
-                    m_CurrentRecord.Ratio = 1;
+                    m_CurrentRecord.Ratio = (int)AspectMode.ASPECE_4_3;
                 }
                 else if (str.EndsWith("16_9"))
                 {
                     str = "16:9";
-                    m_CurrentRecord.Ratio = 2;
+                    m_CurrentRecord.Ratio = (int)AspectMode.ASPECE_16_9;
                 }
                 else if (str.EndsWith("221"))
                 {
                     str = "2.2:1";
-                    m_CurrentRecord.Ratio = 3;
+                    m_CurrentRecord.Ratio = (int)AspectMode.ASPECE_22_1;
                 }
                 else if (str.EndsWith("1_1"))
                 {
                     str = "1:1";
-                    m_CurrentRecord.Ratio = 4;
+                    m_CurrentRecord.Ratio = (int)AspectMode.ASPECE_1_1;
                 }
 
                 PlayControl.instance.SetAspectRate((AspectMode)m_CurrentRecord.Ratio);
@@ -577,7 +577,7 @@ namespace VrPlayer.UGUI
 
         void DisplayUserRecord(UserSettingRecord Record)
         {
-            bool nineKey = (Record.KeyboardType == 1 && SDK_Manager.instance.platformDevice == PlatformDeviceType.STEAM_VIVE);
+            bool nineKey = (Record.KeyboardType == (int)InputMethodMode.HandleKeyboard && SDK_Manager.instance.platformDevice == PlatformDeviceType.STEAM_VIVE);
             bool motionPlay = Record.ShowMirror == 1;
             DisplaySlidersValue(Record.Brightness, Record.Tinge, Record.Contrast, Record.Sample);
             DisplayButtonValue(Record.Language, Record.Exchange, Record.Ratio, nineKey, motionPlay);
