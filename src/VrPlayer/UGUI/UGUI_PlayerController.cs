@@ -884,18 +884,18 @@ namespace VrPlayer.UGUI
                         currentPlayStatus = ProgressControl.Normal;
                         break;
                     case ProgressControl.UiDragging:
-                        int sec = 0;
+                        int dragMs = 0;
 
                         if (sliderHandlerPressed)
                         {
                             fillAmount = playSlider.value;
-                            sec = (int)(m_FileTimeInMs * fillAmount);
-                            startTimeText.text = Library.Library.Lib_Time2Str(sec);
+                            dragMs = (int)(m_FileTimeInMs * fillAmount);
+                            startTimeText.text = Library.Library.Lib_Time2Str(dragMs);
                         }
                         else
                         {
-                            sec = (int)(m_FileTimeInMs * playSlider.value);
-                            PlayControl.instance.Seek(sec);
+                            dragMs = (int)(m_FileTimeInMs * playSlider.value);
+                            PlayControl.instance.Seek(dragMs);
                             currentPlayStatus = ProgressControl.Normal;
                         }
                         break;
@@ -905,8 +905,8 @@ namespace VrPlayer.UGUI
                             currentPlayStatus = ProgressControl.Normal;
                         }
 
-                        int touchSec = (int)(m_FileTimeInMs * playSlider.value);
-                        startTimeText.text = Library.Library.Lib_Time2Str(touchSec);
+                        int touchMs = (int)(m_FileTimeInMs * playSlider.value);
+                        startTimeText.text = Library.Library.Lib_Time2Str(touchMs);
                         break;
                     default:
                         break;
