@@ -735,15 +735,15 @@ namespace VrPlayer.PlayController
         private void SetScreenRatio(ScreenMode mode, float ratio)
         {
             Vector3 localSize = Vector3.zero;
-            Transform transform = null;
+            Transform screenTransform = null;
 
             if (mode == ScreenMode.PLANE)
             {
-                transform = planeTransform;
-                localSize = transform.localScale;
+                screenTransform = planeTransform;
+                localSize = screenTransform.localScale;
                 ratio = localSize.x > 0 ? ratio : -ratio;
 
-                transform.localScale = new Vector3(ratio * localSize.y, localSize.y, localSize.z);
+                screenTransform.localScale = new Vector3(ratio * localSize.y, localSize.y, localSize.z);
                 Dictionary<Transform, Vector3>.KeyCollection keys = planeItemsPos.Keys;
                 foreach (Transform key in keys)
                 {
@@ -756,18 +756,18 @@ namespace VrPlayer.PlayController
             }
             else if (mode == ScreenMode.CINEMA)
             {
-                transform = cinemaTransform;
-                localSize = transform.localScale;
+                screenTransform = cinemaTransform;
+                localSize = screenTransform.localScale;
                 ratio = localSize.x > 0 ? ratio : -ratio;
-                transform.localScale = new Vector3(ratio * localSize.y, localSize.y, localSize.z);
+                screenTransform.localScale = new Vector3(ratio * localSize.y, localSize.y, localSize.z);
             }
             else if (mode == ScreenMode.CYLINDER)
             {
-                transform = curveTransform;
-                localSize = transform.localScale;
+                screenTransform = curveTransform;
+                localSize = screenTransform.localScale;
                 ratio = localSize.x > 0 ? ratio : -ratio;
 
-                transform.localScale = new Vector3(ratio * localSize.y, localSize.y, localSize.z);
+                screenTransform.localScale = new Vector3(ratio * localSize.y, localSize.y, localSize.z);
                 Dictionary<Transform, Vector3>.KeyCollection keys = curveItemsPos.Keys;
                 foreach (Transform key in keys)
                 {
