@@ -281,7 +281,7 @@ public class AndroidMediaPlayer : MonoBehaviour
                 m_cur3Dmode = m_3DMode;
 
                 LogManager.Info("change  m_curScreenMode =  " + m_curScreenMode + " 3dmode = " + m_3DMode);
-                m_TargetRenderer[m_curScreenMode].materials[0].mainTexture = renderTex;
+                m_TargetRenderer[m_curScreenMode].materials[VideoLayer].mainTexture = renderTex;
                 if (null != m_subtInfo && null != subtTexture)
                 {
                     m_TargetRenderer[m_curScreenMode].materials[SubtLayer].mainTexture = subtTexture;
@@ -308,7 +308,7 @@ public class AndroidMediaPlayer : MonoBehaviour
 
     void processMeterialsDisplay()
     {
-        if (m_3DMode == 1) //HSBS
+        if (m_3DMode == (int)Video3DMode.LEFT_RIGHT) //HSBS
         {
 
             if (!mPanelAvailable)
@@ -329,7 +329,7 @@ public class AndroidMediaPlayer : MonoBehaviour
             }
 
         }
-        else if (m_3DMode == 2)
+        else if (m_3DMode == (int)Video3DMode.TOP_BOTTOM)
         {
 
             if (!mPanelAvailable)
@@ -351,7 +351,7 @@ public class AndroidMediaPlayer : MonoBehaviour
 
 
         }
-        else if (m_3DMode == 0)
+        else if (m_3DMode == (int)Video3DMode.NONE)
         {
             print("processMeterialsDisplay .........");
             m_ExtMaterial[m_curScreenMode].SetActive(false);
@@ -363,14 +363,14 @@ public class AndroidMediaPlayer : MonoBehaviour
     void process3Dmode(int mode)
     {
 
-        if (m_curScreenMode == 1)
+        if (m_curScreenMode == (int)ScreenMode.CYLINDER)
         {
             process3DmodeCylinder(mode);
 
             return;
         }
 
-        if (mode == 1)
+        if (mode == (int)Video3DMode.LEFT_RIGHT)
         {
             // left right 
 
@@ -400,7 +400,7 @@ public class AndroidMediaPlayer : MonoBehaviour
 
 
         }
-        else if (mode == 2)
+        else if (mode == (int)Video3DMode.TOP_BOTTOM)
         {
             // top down
 
@@ -431,7 +431,7 @@ public class AndroidMediaPlayer : MonoBehaviour
 
 
         }
-        else if (mode == 0)
+        else if (mode == (int)Video3DMode.NONE)
         {
             //2d
             m_TargetRenderer[m_curScreenMode].materials[VideoLayer].SetTextureScale("_MainTex", new Vector2(1f, 1f));
@@ -452,16 +452,16 @@ public class AndroidMediaPlayer : MonoBehaviour
 
     void process3DmodeCylinder(int mode)
     {
-        if (mode == 1)
+        if (mode == (int)Video3DMode.LEFT_RIGHT)
         {
             // left right 
-            m_TargetRenderer[m_curScreenMode].materials[0].SetTextureOffset("_MainTex", new Vector2(-5.5f, 0.0f));
-            m_TargetRenderer[m_curScreenMode].materials[0].SetTextureScale("_MainTex", new Vector2(0.5f, 1.0f));
+            m_TargetRenderer[m_curScreenMode].materials[VideoLayer].SetTextureOffset("_MainTex", new Vector2(-5.5f, 0.0f));
+            m_TargetRenderer[m_curScreenMode].materials[VideoLayer].SetTextureScale("_MainTex", new Vector2(0.5f, 1.0f));
 
 
-            m_ExtRenderer[m_curScreenMode].materials[0].mainTexture = renderTex;
-            m_ExtRenderer[m_curScreenMode].materials[0].SetTextureOffset("_MainTex", new Vector2(-5.0f, 0.0f));
-            m_ExtRenderer[m_curScreenMode].materials[0].SetTextureScale("_MainTex", new Vector2(0.5f, 1.0f));
+            m_ExtRenderer[m_curScreenMode].materials[VideoLayer].mainTexture = renderTex;
+            m_ExtRenderer[m_curScreenMode].materials[VideoLayer].SetTextureOffset("_MainTex", new Vector2(-5.0f, 0.0f));
+            m_ExtRenderer[m_curScreenMode].materials[VideoLayer].SetTextureScale("_MainTex", new Vector2(0.5f, 1.0f));
 
 
             m_ExtRenderer[m_curScreenMode].materials[SubtLayer].SetTextureOffset("_MainTex", new Vector2(0.0f, 0.0f));
@@ -480,16 +480,16 @@ public class AndroidMediaPlayer : MonoBehaviour
             m_TargetRenderer[m_curScreenMode].materials[SubtLayer].SetTextureScale("_MainTex", new Vector2(0.5f, 1.0f));
 
         }
-        else if (mode == 2)
+        else if (mode == (int)Video3DMode.TOP_BOTTOM)
         {
             // top down
 
 
-            m_TargetRenderer[m_curScreenMode].materials[0].SetTextureOffset("_MainTex", new Vector2(-11.0f, 0.0f));
-            m_TargetRenderer[m_curScreenMode].materials[0].SetTextureScale("_MainTex", new Vector2(1f, 0.5f));
-            m_ExtRenderer[m_curScreenMode].materials[0].mainTexture = renderTex;
-            m_ExtRenderer[m_curScreenMode].materials[0].SetTextureOffset("_MainTex", new Vector2(-11.0f, 0.5f));
-            m_ExtRenderer[m_curScreenMode].materials[0].SetTextureScale("_MainTex", new Vector2(1f, 0.5f));
+            m_TargetRenderer[m_curScreenMode].materials[VideoLayer].SetTextureOffset("_MainTex", new Vector2(-11.0f, 0.0f));
+            m_TargetRenderer[m_curScreenMode].materials[VideoLayer].SetTextureScale("_MainTex", new Vector2(1f, 0.5f));
+            m_ExtRenderer[m_curScreenMode].materials[VideoLayer].mainTexture = renderTex;
+            m_ExtRenderer[m_curScreenMode].materials[VideoLayer].SetTextureOffset("_MainTex", new Vector2(-11.0f, 0.5f));
+            m_ExtRenderer[m_curScreenMode].materials[VideoLayer].SetTextureScale("_MainTex", new Vector2(1f, 0.5f));
 
 
 
@@ -508,12 +508,12 @@ public class AndroidMediaPlayer : MonoBehaviour
             m_ExtRenderer[m_curScreenMode].materials[SubtLayer].SetTextureScale("_MainTex", new Vector2(1f, 0.5f));
 
         }
-        else if (mode == 0)
+        else if (mode == (int)Video3DMode.NONE)
         {
             //2d
-            m_TargetRenderer[m_curScreenMode].materials[0].SetTextureOffset("_MainTex", new Vector2(-11.0f, 0.0f));
-            m_TargetRenderer[m_curScreenMode].materials[0].SetTextureScale("_MainTex", new Vector2(1f, 1f));
-            m_ExtRenderer[m_curScreenMode].materials[0].mainTexture = null;
+            m_TargetRenderer[m_curScreenMode].materials[VideoLayer].SetTextureOffset("_MainTex", new Vector2(-11.0f, 0.0f));
+            m_TargetRenderer[m_curScreenMode].materials[VideoLayer].SetTextureScale("_MainTex", new Vector2(1f, 1f));
+            m_ExtRenderer[m_curScreenMode].materials[VideoLayer].mainTexture = null;
 
             m_TargetRenderer[m_curScreenMode].materials[SubtLayer].SetTextureOffset("_MainTex", new Vector2(0.0f, 0.0f));
             m_TargetRenderer[m_curScreenMode].materials[SubtLayer].SetTextureScale("_MainTex", new Vector2(1f, 1f));
@@ -555,13 +555,13 @@ public class AndroidMediaPlayer : MonoBehaviour
     public void Stop()
     {
 
-        m_TargetRenderer[m_curScreenMode].materials[0].mainTexture = m_BlankTexture;
-        m_ExtRenderer[m_curScreenMode].materials[0].mainTexture = m_BlankTexture;
+        m_TargetRenderer[m_curScreenMode].materials[VideoLayer].mainTexture = m_BlankTexture;
+        m_ExtRenderer[m_curScreenMode].materials[VideoLayer].mainTexture = m_BlankTexture;
 
 
 
-        m_TargetRenderer[m_curScreenMode].materials[1].mainTexture = m_BlankTexture;
-        m_ExtRenderer[m_curScreenMode].materials[1].mainTexture = m_BlankTexture;
+        m_TargetRenderer[m_curScreenMode].materials[SubtLayer].mainTexture = m_BlankTexture;
+        m_ExtRenderer[m_curScreenMode].materials[SubtLayer].mainTexture = m_BlankTexture;
 
 
 
@@ -779,13 +779,13 @@ public class AndroidMediaPlayer : MonoBehaviour
             return;
 
 
-        m_TargetRenderer[m_curScreenMode].materials[0].mainTexture = null;
-        m_ExtRenderer[m_curScreenMode].materials[0].mainTexture = null;
+        m_TargetRenderer[m_curScreenMode].materials[VideoLayer].mainTexture = null;
+        m_ExtRenderer[m_curScreenMode].materials[VideoLayer].mainTexture = null;
 
 
 
-        m_TargetRenderer[m_curScreenMode].materials[1].mainTexture = null;
-        m_ExtRenderer[m_curScreenMode].materials[1].mainTexture = null;
+        m_TargetRenderer[m_curScreenMode].materials[SubtLayer].mainTexture = null;
+        m_ExtRenderer[m_curScreenMode].materials[SubtLayer].mainTexture = null;
 
 
 
@@ -796,7 +796,7 @@ public class AndroidMediaPlayer : MonoBehaviour
     public void setPanelAvailable(bool available)
     {
         LogManager.Info("setPanelAvailable: " + available + " mEyeSwapEnable = " + mEyeSwapEnable);
-        if (m_cur3Dmode != 0)
+        if (m_cur3Dmode != (int)Video3DMode.NONE)
         {
 
             if (available)
@@ -844,7 +844,7 @@ public class AndroidMediaPlayer : MonoBehaviour
         }
 
 
-        if (m_cur3Dmode != 0)
+        if (m_cur3Dmode != (int)Video3DMode.NONE)
         {
 
 
@@ -925,7 +925,7 @@ public class AndroidMediaPlayer : MonoBehaviour
         {
             if (renderer)
             {
-                renderer.materials[0].SetFloat("_Saturation", temp);
+                renderer.materials[VideoLayer].SetFloat("_Saturation", temp);
             }
         }
 
@@ -933,7 +933,7 @@ public class AndroidMediaPlayer : MonoBehaviour
         {
             if (renderer)
             {
-                renderer.materials[0].SetFloat("_Saturation", temp);
+                renderer.materials[VideoLayer].SetFloat("_Saturation", temp);
             }
         }
     }
@@ -958,7 +958,7 @@ public class AndroidMediaPlayer : MonoBehaviour
         {
             if (renderer)
             {
-                renderer.materials[0].SetFloat("_Brightness", temp);
+                renderer.materials[VideoLayer].SetFloat("_Brightness", temp);
             }
         }
 
@@ -966,7 +966,7 @@ public class AndroidMediaPlayer : MonoBehaviour
         {
             if (renderer)
             {
-                renderer.materials[0].SetFloat("_Brightness", temp);
+                renderer.materials[VideoLayer].SetFloat("_Brightness", temp);
             }
         }
 
@@ -994,7 +994,7 @@ public class AndroidMediaPlayer : MonoBehaviour
         {
             if (renderer)
             {
-                renderer.materials[0].SetFloat("_Contrast", temp);
+                renderer.materials[VideoLayer].SetFloat("_Contrast", temp);
             }
         }
 
@@ -1002,7 +1002,7 @@ public class AndroidMediaPlayer : MonoBehaviour
         {
             if (renderer)
             {
-                renderer.materials[0].SetFloat("_Contrast", temp);
+                renderer.materials[VideoLayer].SetFloat("_Contrast", temp);
             }
         }
 

@@ -126,8 +126,7 @@ namespace VrPlayer.PlayController
             {
                 if (isPlayOnline && m_StopOnlineHandler != null)
                 {
-                    var param = control.mSourceName;
-                    m_StopOnlineHandler(param);
+                    m_StopOnlineHandler(control.mSourceName);
                     m_StopOnlineHandler = null;
                 }
                 isPlayOnline = false;
@@ -736,46 +735,46 @@ namespace VrPlayer.PlayController
         private void SetScreenRatio(ScreenMode mode, float ratio)
         {
             Vector3 localSize = Vector3.zero;
-            Transform transform = null;
+            Transform screenTransform = null;
 
             if (mode == ScreenMode.PLANE)
             {
-                transform = planeTransform;
-                localSize = transform.localScale;
+                screenTransform = planeTransform;
+                localSize = screenTransform.localScale;
                 ratio = localSize.x > 0 ? ratio : -ratio;
 
-                transform.localScale = new Vector3(ratio * localSize.y, localSize.y, localSize.z);
+                screenTransform.localScale = new Vector3(ratio * localSize.y, localSize.y, localSize.z);
                 Dictionary<Transform, Vector3>.KeyCollection keys = planeItemsPos.Keys;
                 foreach (Transform key in keys)
                 {
-                    Vector3 vector3; ;
-                    if (planeItemsPos.TryGetValue(key, out vector3))
+                    Vector3 localPos;
+                    if (planeItemsPos.TryGetValue(key, out localPos))
                     {
-                        key.position = planeTransform.TransformPoint(vector3);
+                        key.position = planeTransform.TransformPoint(localPos);
                     }
                 }
             }
             else if (mode == ScreenMode.CINEMA)
             {
-                transform = cinemaTransform;
-                localSize = transform.localScale;
+                screenTransform = cinemaTransform;
+                localSize = screenTransform.localScale;
                 ratio = localSize.x > 0 ? ratio : -ratio;
-                transform.localScale = new Vector3(ratio * localSize.y, localSize.y, localSize.z);
+                screenTransform.localScale = new Vector3(ratio * localSize.y, localSize.y, localSize.z);
             }
             else if (mode == ScreenMode.CYLINDER)
             {
-                transform = curveTransform;
-                localSize = transform.localScale;
+                screenTransform = curveTransform;
+                localSize = screenTransform.localScale;
                 ratio = localSize.x > 0 ? ratio : -ratio;
 
-                transform.localScale = new Vector3(ratio * localSize.y, localSize.y, localSize.z);
+                screenTransform.localScale = new Vector3(ratio * localSize.y, localSize.y, localSize.z);
                 Dictionary<Transform, Vector3>.KeyCollection keys = curveItemsPos.Keys;
                 foreach (Transform key in keys)
                 {
-                    Vector3 vector3; ;
-                    if (curveItemsPos.TryGetValue(key, out vector3))
+                    Vector3 localPos;
+                    if (curveItemsPos.TryGetValue(key, out localPos))
                     {
-                        key.position = curveTransform.TransformPoint(vector3);
+                        key.position = curveTransform.TransformPoint(localPos);
                     }
                 }
             }

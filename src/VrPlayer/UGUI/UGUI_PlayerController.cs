@@ -144,75 +144,75 @@ namespace VrPlayer.UGUI
         {
             // Register Button events 
             panel_Buttons = GetComponentsInChildren<Button>(true);
-            foreach (var a in panel_Buttons)
+            foreach (var button in panel_Buttons)
             {
-                if (a.name.Equals(prevStr))
+                if (button.name.Equals(prevStr))
                 {
-                    a.onClick.AddListener(Button_Prev);
+                    button.onClick.AddListener(Button_Prev);
                 }
-                else if (a.name.Equals(playPauseStr))
+                else if (button.name.Equals(playPauseStr))
                 {
-                    a.onClick.AddListener(Button_PlayOrPause);
+                    button.onClick.AddListener(Button_PlayOrPause);
                 }
-                else if (a.name.Equals(stopStr))
+                else if (button.name.Equals(stopStr))
                 {
-                    a.onClick.AddListener(Button_Stop);
+                    button.onClick.AddListener(Button_Stop);
                 }
-                else if (a.name.Equals(nextStr))
+                else if (button.name.Equals(nextStr))
                 {
-                    a.onClick.AddListener(Button_Next);
+                    button.onClick.AddListener(Button_Next);
                 }
-                else if (a.name.Equals(dragStr))
+                else if (button.name.Equals(dragStr))
                 {
-                    a.onClick.AddListener(Button_Drag);
+                    button.onClick.AddListener(Button_Drag);
                 }
-                else if (a.name.Equals(volumeStr))
+                else if (button.name.Equals(volumeStr))
                 {
-                    a.interactable = false;  //Disable button
+                    button.interactable = false;  //Disable button
                 }
-                else if (a.name.Equals(screenStr))
+                else if (button.name.Equals(screenStr))
                 {
-                    a.onClick.AddListener(Button_ScreenSelect);
+                    button.onClick.AddListener(Button_ScreenSelect);
                 }
-                else if (a.name.Equals(video3DModeStr))
+                else if (button.name.Equals(video3DModeStr))
                 {
-                    a.onClick.AddListener(Button_ModeSelect);
+                    button.onClick.AddListener(Button_ModeSelect);
                 }
-                else if (a.name.Equals(moreStr))
+                else if (button.name.Equals(moreStr))
                 {
-                    a.onClick.AddListener(Button_MoreSelect);
+                    button.onClick.AddListener(Button_MoreSelect);
                 }
-                else if (a.name.Equals(planeStr))
+                else if (button.name.Equals(planeStr))
                 {
-                    a.onClick.AddListener(PlaneAction);
+                    button.onClick.AddListener(PlaneAction);
                 }
-                else if (a.name.Equals(camberStr))
+                else if (button.name.Equals(camberStr))
                 {
-                    a.onClick.AddListener(CamberAction);
+                    button.onClick.AddListener(CamberAction);
                 }
-                else if (a.name.Equals(sphereStr))
+                else if (button.name.Equals(sphereStr))
                 {
-                    a.onClick.AddListener(SphereAction);
+                    button.onClick.AddListener(SphereAction);
                 }
-                else if (a.name.Equals(hemisphereStr))
+                else if (button.name.Equals(hemisphereStr))
                 {
-                    a.onClick.AddListener(HemisphereAction);
+                    button.onClick.AddListener(HemisphereAction);
                 }
-                else if (a.name.Equals(cinemaStr))
+                else if (button.name.Equals(cinemaStr))
                 {
-                    a.onClick.AddListener(CinemaAction);
+                    button.onClick.AddListener(CinemaAction);
                 }
-                else if (a.name.Equals(topBottomStr))
+                else if (button.name.Equals(topBottomStr))
                 {
-                    a.onClick.AddListener(TopBottomAction);
+                    button.onClick.AddListener(TopBottomAction);
                 }
-                else if (a.name.Equals(leftRightStr))
+                else if (button.name.Equals(leftRightStr))
                 {
-                    a.onClick.AddListener(LeftRightAction);
+                    button.onClick.AddListener(LeftRightAction);
                 }
-                else if (a.name.Equals(noneStr))
+                else if (button.name.Equals(noneStr))
                 {
-                    a.onClick.AddListener(NoneAction);
+                    button.onClick.AddListener(NoneAction);
                 }
             }
         }
@@ -289,7 +289,7 @@ namespace VrPlayer.UGUI
         {
             logger.Debug("--------- Button prev onClick ");
             Player_Stop(false);
-            string url = string.Empty; ;
+            string url = string.Empty;
             bool isDownload = false;
             playContext.Prev(out url, out isDownload);
             Player_Start(!isDownload, m_IsInternet);
@@ -305,7 +305,7 @@ namespace VrPlayer.UGUI
         }
         private void LoopOrder_Next(bool isCycle)
         {
-            string url = string.Empty; ;
+            string url = string.Empty;
             bool isDownload = false;
             PlayController_Loop loopMode = PlayController_Loop.None;
             
@@ -547,7 +547,7 @@ namespace VrPlayer.UGUI
         {
             string url = playContext.current;
             int position = 0;
-            string time = string.Empty; ;
+            string time = string.Empty;
 
             if (!string.IsNullOrEmpty(url))
             {
@@ -873,7 +873,7 @@ namespace VrPlayer.UGUI
                         int curr = PlayControl.instance.GetCurrentTimeInMs();
                         startTimeText.text = Library.Library.Lib_Time2Str(curr);
                         endTimeText.text = Library.Library.Lib_Time2Str(m_FileTimeInMs);
-                        currentPercent = (m_FileTimeInMs == 0) ? 0 : ((float)curr / (float)m_FileTimeInMs);
+                        currentPercent = (m_FileTimeInMs == 0) ? 0 : ((float)curr / m_FileTimeInMs);
 						currentPercent = Mathf.Clamp(currentPercent, 0, 1);
                         playSlider.value = currentPercent;
                         break;
@@ -884,18 +884,18 @@ namespace VrPlayer.UGUI
                         currentPlayStatus = ProgressControl.Normal;
                         break;
                     case ProgressControl.UiDragging:
-                        int sec = 0;
+                        int dragMs = 0;
 
                         if (sliderHandlerPressed)
                         {
                             fillAmount = playSlider.value;
-                            sec = (int)(m_FileTimeInMs * fillAmount);
-                            startTimeText.text = Library.Library.Lib_Time2Str(sec);
+                            dragMs = (int)(m_FileTimeInMs * fillAmount);
+                            startTimeText.text = Library.Library.Lib_Time2Str(dragMs);
                         }
                         else
                         {
-                            sec = (int)(m_FileTimeInMs * playSlider.value);
-                            PlayControl.instance.Seek(sec);
+                            dragMs = (int)(m_FileTimeInMs * playSlider.value);
+                            PlayControl.instance.Seek(dragMs);
                             currentPlayStatus = ProgressControl.Normal;
                         }
                         break;
@@ -905,8 +905,8 @@ namespace VrPlayer.UGUI
                             currentPlayStatus = ProgressControl.Normal;
                         }
 
-                        int touchSec = (int)(m_FileTimeInMs * playSlider.value);
-                        startTimeText.text = Library.Library.Lib_Time2Str(touchSec);
+                        int touchMs = (int)(m_FileTimeInMs * playSlider.value);
+                        startTimeText.text = Library.Library.Lib_Time2Str(touchMs);
                         break;
                     default:
                         break;
