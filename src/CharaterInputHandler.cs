@@ -59,7 +59,7 @@ public class CharaterInputHandler : MonoBehaviour
             case SmiKeyType.Key_Digit:
                 // Codes 0 to 8 map to digits 1 to 9, so code 4 appends "5"; any other code appends
                 // "0".
-                if ((int)code >= 0 && (int)code <= 8)
+                if (code >= KeyboardCode.KEY_1 && code <= KeyboardCode.KEY_9)
                 {
                     inputText.AppendWord(((int)code + 1).ToString());
                 }
@@ -78,7 +78,7 @@ public class CharaterInputHandler : MonoBehaviour
                 break;
 
             case SmiKeyType.Key_Symbol:
-                if ((int)code >= 0 && (int)code <= 8)
+                if (code >= KeyboardCode.KEY_1 && code <= KeyboardCode.KEY_9)
                 {
                     string curLineSymbols = JoystickGolbal.symbols[(int)code];
                     List<string> displayList = new List<string>();

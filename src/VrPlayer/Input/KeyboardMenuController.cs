@@ -208,7 +208,7 @@ namespace VrPlayer.Input
 
 		public void ClearColor()
 		{
-			for(int i = 0; i <= 12 ;i++)
+			for(int i = 0; i <= (int)KeyboardCode.KEY_RIGHT ;i++)
 			{
 				if(i <= (int)KeyboardCode.KEY_9)
 				{
