@@ -36,7 +36,7 @@ namespace VRTK.Examples.Archery
 
 		private void CopyNotchToArrow()
 		{
-			GameObject copy = (GameObject)Instantiate(gameObject, transform.position, transform.rotation);
+			GameObject copy = Instantiate(gameObject, transform.position, transform.rotation);
 			// Keeps the original name instead of the one Instantiate suffixes with (Clone).
 			copy.name = name;
 			arrow.GetComponent<Arrow>().SetArrowHolder(copy);
