@@ -11,18 +11,18 @@ namespace VRTK.Examples.Archery
 	public class ArrowNotch : MonoBehaviour
 	{
 		private GameObject arrow;
-		private VRTK_InteractableObject obj;
+		private VRTK_InteractableObject interactableObject;
 
 		private void Start()
 		{
 			arrow = transform.Find("Arrow").gameObject;
-			obj = GetComponent<VRTK_InteractableObject>();
+			interactableObject = GetComponent<VRTK_InteractableObject>();
 		}
 
 		private void OnTriggerEnter(Collider collider)
 		{
 			BowHandle bowHandle = collider.GetComponentInParent<BowHandle>();
-			if (bowHandle != null && obj != null && bowHandle.aim.IsHeld() && obj.IsGrabbed())
+			if (bowHandle != null && interactableObject != null && bowHandle.aim.IsHeld() && interactableObject.IsGrabbed())
 			{
 				bowHandle.nockSide = collider.transform;
 				// Reparenting comes first, so the arrow outlives Destroy and is left out of the
