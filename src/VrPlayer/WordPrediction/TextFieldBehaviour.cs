@@ -121,9 +121,9 @@ namespace VrPlayer.WordPrediction
   /// </summary>
   IEnumerator DisableHighlight()
   {
-   Color originalTextColor = this.selectionColor;
-   originalTextColor.a = 0f;
-   this.selectionColor = originalTextColor;
+   Color highlightColor = this.selectionColor;
+   highlightColor.a = 0f;
+   this.selectionColor = highlightColor;
 
    yield return null;
 
@@ -131,8 +131,8 @@ namespace VrPlayer.WordPrediction
    caretPosition = text.Length;
    selectionFocusPosition = caretPosition;
 
-   originalTextColor.a = m_SelectionAlpha;
-   this.selectionColor = originalTextColor;
+   highlightColor.a = m_SelectionAlpha;
+   this.selectionColor = highlightColor;
    ActivateInputField();
   }
  }
