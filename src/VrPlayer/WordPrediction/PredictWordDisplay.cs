@@ -289,7 +289,7 @@ namespace VrPlayer.WordPrediction
 
     /// <summary>
     /// Reorders the first min(slots, words) list entries so they fan out from the middle: for 5
-    /// entries a..e, mid is 2 and the right start is 1, so even i go to 2, 3, 4 and odd i go to 1,
+    /// entries a..e, mid is 2 and the odd start is 1, so even i go to 2, 3, 4 and odd i go to 1,
     /// 0, giving d, b, a, c, e with the first word centred.
     /// </summary>
     private void initialise()
@@ -299,11 +299,11 @@ namespace VrPlayer.WordPrediction
         if (initLen > 0)
         {
             // grab initial contexts
-            string[] left = m_ContextList.GetRange(0, initLen).ToArray();
+            string[] initial = m_ContextList.GetRange(0, initLen).ToArray();
             // middle index
             int mid = (int)Mathf.Floor(initLen / 2f);
             // odd array
-            int rightOffset = mid > 0 ? mid - 1 : mid;
+            int oddStart = mid > 0 ? mid - 1 : mid;
 
             for (int i = 0; i < initLen; i++)
             {
@@ -314,15 +314,15 @@ namespace VrPlayer.WordPrediction
                     if (mid + index < initLen)
                     {
                         // replace
-                        m_ContextList[mid + index] = left[i];
+                        m_ContextList[mid + index] = initial[i];
                     }
                 }
                 else
                 {
-                    if (rightOffset - index >= 0)
+                    if (oddStart - index >= 0)
                     {
                         // replace
-                        m_ContextList[rightOffset - index] = left[i];
+                        m_ContextList[oddStart - index] = initial[i];
                     }
                 }
             }
