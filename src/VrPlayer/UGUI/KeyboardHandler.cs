@@ -66,7 +66,7 @@ using System.Collections.Generic;
         {
             List<Text> txtComponents = new List<Text>();
             GetComponentsInChildren<Text>(true, txtComponents);
-            Transform tmpTrans = null;
+            Transform labelParent = null;
             Transform parentTrans = null;
             string nameStr = string.Empty;
 
@@ -74,8 +74,8 @@ using System.Collections.Generic;
             {
                 foreach (var item in txtComponents)
                 {
-                    tmpTrans = item.transform.parent;
-                    parentTrans = tmpTrans.parent;
+                    labelParent = item.transform.parent;
+                    parentTrans = labelParent.parent;
                     nameStr = parentTrans.name;
                     if (!string.IsNullOrEmpty(nameStr) && nameStr.Length == 1 && char.IsLetter(nameStr[0]))
                     {
@@ -150,12 +150,12 @@ using System.Collections.Generic;
         {
             if (character.Length == 1)
             {
-                char tmpC = character[0];
-                if (char.IsLetter(tmpC))
+                char keyChar = character[0];
+                if (char.IsLetter(keyChar))
                 {
                     if (isSymbol)
                     {
-                        input.text += letterSymMap[char.ToUpper(tmpC)];
+                        input.text += letterSymMap[char.ToUpper(keyChar)];
                     }
                     else
                     {
