@@ -23,7 +23,7 @@ public class Levenshtein : MonoBehaviour
     /// Candidates for the current groups. The previous list is pushed onto m_PredictionCollections
     /// before each new key press so that backspace can restore it.
     /// </summary>
-    private List<string> tempPredictionList;
+    private List<string> predictionList;
     private bool m_WordCorrect;
     private List<string> m_AlphabetList;
     private PredictWordDisplay m_PredictDisplay;
@@ -71,15 +71,15 @@ public class Levenshtein : MonoBehaviour
                     // into that array.
                     inputCollection.Add(JoystickGolbal.characters[(int)code]);
 
-                    if (tempPredictionList != null && tempPredictionList.Count > 0)
+                    if (predictionList != null && predictionList.Count > 0)
                     {
-                        m_PredictionCollections.Push(new List<string>(tempPredictionList));
+                        m_PredictionCollections.Push(new List<string>(predictionList));
                     }
-                    tempPredictionList = NGramHandler.WritePredictionList(inputCollection);
+                    predictionList = NGramHandler.WritePredictionList(inputCollection);
 
-                    if (tempPredictionList != null && tempPredictionList.Count != 0)
+                    if (predictionList != null && predictionList.Count != 0)
                     {
-                        m_PredictDisplay = new PredictWordDisplay(tempPredictionList, buttonLabels, inputText);
+                        m_PredictDisplay = new PredictWordDisplay(predictionList, buttonLabels, inputText);
                         m_CacheAlphaChars = this.m_PredictDisplay.UpdateInputText(type, inputCollection.Count);
                     }
                     else
@@ -112,13 +112,13 @@ public class Levenshtein : MonoBehaviour
                         inputCollection.RemoveAt(inputCollection.Count - 1);
                         if (m_PredictionCollections != null && m_PredictionCollections.Count > 0)
                         {
-                            this.tempPredictionList = m_PredictionCollections.Pop();
+                            this.predictionList = m_PredictionCollections.Pop();
 
                         }
-                        this.NGramHandler.SetPredictionList(tempPredictionList);
-                        this.tempPredictionList = this.NGramHandler.WritePredictionList(this.inputCollection);
+                        this.NGramHandler.SetPredictionList(predictionList);
+                        this.predictionList = this.NGramHandler.WritePredictionList(this.inputCollection);
 
-                        this.m_PredictDisplay = this.tempPredictionList.Count > 0 ? new PredictWordDisplay(this.tempPredictionList, buttonLabels, inputText) : null;
+                        this.m_PredictDisplay = this.predictionList.Count > 0 ? new PredictWordDisplay(this.predictionList, buttonLabels, inputText) : null;
                         inputText.Backspace(1);
                         this.m_CacheAlphaChars = this.m_PredictDisplay != null ? this.m_PredictDisplay.UpdateInputText(type, inputCollection.Count) : this.m_CacheAlphaChars.Substring(0, inputCollection.Count);
                         // Erasing the last group ends the word and clears the labels and the
@@ -135,7 +135,7 @@ public class Levenshtein : MonoBehaviour
                     // With no candidates, correction mode starts with the first typed group, and
                     // that group is removed from the queue as soon as its letters are on the
                     // buttons.
-                    if (tempPredictionList == null || tempPredictionList.Count == 0)
+                    if (predictionList == null || predictionList.Count == 0)
                     {
                         this.m_WordCorrect = inputCollection != null && inputCollection.Count > 0;
 
@@ -156,7 +156,7 @@ public class Levenshtein : MonoBehaviour
 
                         this.m_CacheAlphaChars = string.Empty;
                         inputCollection.Clear();
-                        tempPredictionList = null;
+                        predictionList = null;
                         this.m_PredictionCollections.Clear();
                         this.ClearPredictAndInputField();
                         inputText.ClearUnderline();
