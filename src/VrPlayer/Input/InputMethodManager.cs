@@ -35,13 +35,13 @@ namespace VrPlayer.Input
 		private GameObject worldKeyboard;
 		private Transform worldKeyboardTransform;
 		private VrPlayer.UGUI.KeyboardHandler worldKeyboardHandler = null;
-		private int worldKeyboardOldLength = 0;
+		private int inputOldLength = 0;
 		private PlatformDeviceType m_Device = PlatformDeviceType.INVALID;
 		public void RegisterInputCb(InputMethodEvent func , EndInputEvent endInputFunc, string initContext)
 		{
 			inputMethodHandler = func;
 			endInputMethodHandler = endInputFunc;
-			worldKeyboardOldLength = initContext.Length;
+			inputOldLength = initContext.Length;
 			if(methodManager == InputMethodMode.HandleKeyboard)
 			{
 				if(leftManager != null)
@@ -223,9 +223,9 @@ namespace VrPlayer.Input
 			{
 				if(inputMethodHandler != null)
 				{
-					inputMethodHandler(context , worldKeyboardOldLength);
+					inputMethodHandler(context , inputOldLength);
 				}
-				worldKeyboardOldLength = context.Length;
+				inputOldLength = context.Length;
 			}
 		}
 		private void RightInputHandler(string context)
@@ -234,9 +234,9 @@ namespace VrPlayer.Input
 			{
 				if(inputMethodHandler != null)
 				{
-					inputMethodHandler(context , worldKeyboardOldLength);
+					inputMethodHandler(context , inputOldLength);
 				}
-				worldKeyboardOldLength = context.Length;
+				inputOldLength = context.Length;
 			}
 		}
 		private void WorldInputHandler(string context)
@@ -245,9 +245,9 @@ namespace VrPlayer.Input
 			{
 				if(inputMethodHandler != null)
 				{
-					inputMethodHandler(context , worldKeyboardOldLength);
+					inputMethodHandler(context , inputOldLength);
 				}
-				worldKeyboardOldLength = context.Length;
+				inputOldLength = context.Length;
 			}
 		}
 	}
