@@ -204,16 +204,16 @@ namespace VrPlayer.Input {
         //-------------------------------------------------------------------------------------   
         private void DoTouchpadMovePressed(object sender, ControllerInteractionEventArgs e) {
             // The sender is cast directly, so it must be a VRTK_ControllerEvents.
-            VRTK_ControllerEvents cs = (VRTK_ControllerEvents)sender;
-            if (touchPadResults.controller == cs) {
+            VRTK_ControllerEvents controller = (VRTK_ControllerEvents)sender;
+            if (touchPadResults.controller == controller) {
                 touchPadResults.pressedPos = e.touchpadAxis;
             }    
         }
         //-------------------------------------------------------------------------------------
         private void DoTouchpadMoveReleased(object sender, ControllerInteractionEventArgs e) {
-            VRTK_ControllerEvents cs = (VRTK_ControllerEvents)sender;
+            VRTK_ControllerEvents controller = (VRTK_ControllerEvents)sender;
             Vector2 drag = Vector2.zero;
-            if (touchPadResults.controller == cs) {
+            if (touchPadResults.controller == controller) {
                 touchPadResults.releasePos = e.touchpadAxis;
                 // Example: a press at (0.2, -0.5) and a release at (0.6, -0.5) give a drag of
                 // (0.4, 0).
@@ -223,7 +223,7 @@ namespace VrPlayer.Input {
                 if (!drag.Equals(Vector2.zero) && (OnTouchPadDragged != null)) {
                     // The handler gets the drag vector in place of the release position.
                     e.touchpadAxis = drag;
-                    OnTouchPadDragged(cs, e);
+                    OnTouchPadDragged(controller, e);
                 }
             }
         }
