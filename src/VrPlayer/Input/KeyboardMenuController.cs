@@ -225,7 +225,7 @@ namespace VrPlayer.Input
 			var padAxis = axis;
 			Color m_Color = normalColor;
 			KeyboardCode m_KeyCode = KeyboardCode.KEY_1;
-			Sprite m_Image = normalSprie;
+			Sprite m_Sprite = normalSprie;
 			ClearColor();
 			if(padAxis.x < -0.7f)
 			{
@@ -307,19 +307,19 @@ namespace VrPlayer.Input
 			if(status == KeyboardStatus.TOUCH)
 			{
 				m_Color = hoverColor;
-				m_Image = hoverSprie;
+				m_Sprite = hoverSprie;
 				buttonTouchEvents.Invoke(m_KeyCode , keyboardMode);
 			}
 			else if(status == KeyboardStatus.UNTOUCH)
 			{
 				m_Color = normalColor;
-				m_Image = normalSprie;
+				m_Sprite = normalSprie;
 				buttonUntouchEvents.Invoke(m_KeyCode , keyboardMode);
 			}
 			else if(status == KeyboardStatus.PRESS)
 			{
 				m_Color = pressColor;
-				m_Image = pressSprie;
+				m_Sprite = pressSprie;
 				m_TouchpadPressed = true;
 				m_TouchpadPressTime = UnityEngine.Time.time;
 				m_PressKeyCode = m_KeyCode;
@@ -328,7 +328,7 @@ namespace VrPlayer.Input
 			else if(status == KeyboardStatus.UNPRESS)
 			{
 				m_Color = hoverColor;
-				m_Image = hoverSprie;
+				m_Sprite = hoverSprie;
 				m_TouchpadPressed = false;
 				m_PressKeyCode = m_KeyCode;
 				m_PressKeyType = keyboardMode;
@@ -342,7 +342,7 @@ namespace VrPlayer.Input
 			}
 			else
 			{
-				m_KeysImageDic[(int)m_KeyCode].sprite = m_Image;
+				m_KeysImageDic[(int)m_KeyCode].sprite = m_Sprite;
 			}
 		}
 		protected virtual void DoTouchpadClicked(object sender , ControllerInteractionEventArgs e)
