@@ -148,7 +148,6 @@ namespace VrPlayer.Input
 
 		private void Update()
 		{
-			Vector3 followPos = Vector3.zero;
 			if(UnityEngine.Time.frameCount % 3 == 0)
 			{
 				string currentUI = Views.ViewRoot.GetCurrentUiName();
@@ -168,8 +167,7 @@ namespace VrPlayer.Input
 				if(m_FollowReference != null)
 				{
 					relativePos = positionReference[m_FollowReference];
-					followPos = m_FollowReference.TransformPoint(relativePos);
-					worldKeyboardTransform.position = followPos;
+					worldKeyboardTransform.position = m_FollowReference.TransformPoint(relativePos);
 				}
 			}
 		}

@@ -222,30 +222,29 @@ namespace VrPlayer.Input
 		}
 		public void ChangeStatus(Vector2 axis , KeyboardStatus status)
 		{
-			var padAxis = axis;
 			Color m_Color = normalColor;
 			KeyboardCode m_KeyCode = KeyboardCode.KEY_1;
 			Sprite m_Sprite = normalSprie;
 			ClearColor();
-			if(padAxis.x < -0.7f)
+			if(axis.x < -0.7f)
 			{
 				m_KeyCode = KeyboardCode.KEY_LEFT;
 			}
-			else if(padAxis.x < -0.24)
+			else if(axis.x < -0.24)
 			{
-				if(padAxis.y > 0.7f)
+				if(axis.y > 0.7f)
 				{
 					m_KeyCode = KeyboardCode.KEY_UP;
 				}
-				else if (padAxis.y > 0.24f)
+				else if (axis.y > 0.24f)
 				{
 					m_KeyCode = KeyboardCode.KEY_1;
 				}
-				else if(padAxis.y > -0.24f)
+				else if(axis.y > -0.24f)
 				{
 					m_KeyCode = KeyboardCode.KEY_4;
 				}
-				else if(padAxis.y > -0.7f)
+				else if(axis.y > -0.7f)
 				{
 					m_KeyCode = KeyboardCode.KEY_7;
 				}
@@ -254,21 +253,21 @@ namespace VrPlayer.Input
 					m_KeyCode = KeyboardCode.KEY_DOWN;
 				}
 			}
-			else if(padAxis.x < 0.24)
+			else if(axis.x < 0.24)
 			{
-				if(padAxis.y > 0.7f)
+				if(axis.y > 0.7f)
 				{
 					m_KeyCode = KeyboardCode.KEY_UP;
 				}
-				else if (padAxis.y > 0.24f)
+				else if (axis.y > 0.24f)
 				{
 					m_KeyCode = KeyboardCode.KEY_2;
 				}
-				else if(padAxis.y > -0.24f)
+				else if(axis.y > -0.24f)
 				{
 					m_KeyCode = KeyboardCode.KEY_5;
 				}
-				else if(padAxis.y > -0.7f)
+				else if(axis.y > -0.7f)
 				{
 					m_KeyCode = KeyboardCode.KEY_8;
 				}
@@ -277,21 +276,21 @@ namespace VrPlayer.Input
 					m_KeyCode = KeyboardCode.KEY_DOWN;
 				}
 			}
-			else if (padAxis.x < 0.7)
+			else if (axis.x < 0.7)
 			{
-				if(padAxis.y > 0.7f)
+				if(axis.y > 0.7f)
 				{
 					m_KeyCode = KeyboardCode.KEY_UP;
 				}
-				else if (padAxis.y > 0.24f)
+				else if (axis.y > 0.24f)
 				{
 					m_KeyCode = KeyboardCode.KEY_3;
 				}
-				else if(padAxis.y > -0.24f)
+				else if(axis.y > -0.24f)
 				{
 					m_KeyCode = KeyboardCode.KEY_6;
 				}
-				else if(padAxis.y > -0.7f)
+				else if(axis.y > -0.7f)
 				{
 					m_KeyCode = KeyboardCode.KEY_9;
 				}
@@ -374,10 +373,9 @@ namespace VrPlayer.Input
 			{
 				return;
 			}
-			var padAxis = e.touchpadAxis;
 			if(!hasPressed)
 			{
-				ChangeStatus(padAxis , KeyboardStatus.TOUCH);
+				ChangeStatus(e.touchpadAxis , KeyboardStatus.TOUCH);
 			}
 		}
 	}
