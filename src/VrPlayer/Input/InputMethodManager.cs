@@ -35,13 +35,13 @@ namespace VrPlayer.Input
 		private GameObject worldKeyboard;
 		private Transform worldKeyboardTransform;
 		private VrPlayer.UGUI.KeyboardHandler worldKeyboardHandler = null;
-		private int worldKeyboardOldLength = 0;
+		private int inputOldLength = 0;
 		private PlatformDeviceType m_Device = PlatformDeviceType.INVALID;
 		public void RegisterInputCb(InputMethodEvent func , EndInputEvent endInputFunc, string initContext)
 		{
 			inputMethodHandler = func;
 			endInputMethodHandler = endInputFunc;
-			worldKeyboardOldLength = initContext.Length;
+			inputOldLength = initContext.Length;
 			if(methodManager == InputMethodMode.HandleKeyboard)
 			{
 				if(leftManager != null)
@@ -148,7 +148,6 @@ namespace VrPlayer.Input
 
 		private void Update()
 		{
-			Vector3 followPos = Vector3.zero;
 			if(UnityEngine.Time.frameCount % 3 == 0)
 			{
 				string currentUI = Views.ViewRoot.GetCurrentUiName();
@@ -168,8 +167,7 @@ namespace VrPlayer.Input
 				if(m_FollowReference != null)
 				{
 					relativePos = positionReference[m_FollowReference];
-					followPos = m_FollowReference.TransformPoint(relativePos);
-					worldKeyboardTransform.position = followPos;
+					worldKeyboardTransform.position = m_FollowReference.TransformPoint(relativePos);
 				}
 			}
 		}
@@ -223,9 +221,9 @@ namespace VrPlayer.Input
 			{
 				if(inputMethodHandler != null)
 				{
-					inputMethodHandler(context , worldKeyboardOldLength);
+					inputMethodHandler(context , inputOldLength);
 				}
-				worldKeyboardOldLength = context.Length;
+				inputOldLength = context.Length;
 			}
 		}
 		private void RightInputHandler(string context)
@@ -234,9 +232,9 @@ namespace VrPlayer.Input
 			{
 				if(inputMethodHandler != null)
 				{
-					inputMethodHandler(context , worldKeyboardOldLength);
+					inputMethodHandler(context , inputOldLength);
 				}
-				worldKeyboardOldLength = context.Length;
+				inputOldLength = context.Length;
 			}
 		}
 		private void WorldInputHandler(string context)
@@ -245,9 +243,9 @@ namespace VrPlayer.Input
 			{
 				if(inputMethodHandler != null)
 				{
-					inputMethodHandler(context , worldKeyboardOldLength);
+					inputMethodHandler(context , inputOldLength);
 				}
-				worldKeyboardOldLength = context.Length;
+				inputOldLength = context.Length;
 			}
 		}
 	}

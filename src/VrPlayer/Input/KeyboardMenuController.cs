@@ -208,7 +208,7 @@ namespace VrPlayer.Input
 
 		public void ClearColor()
 		{
-			for(int i = 0; i <= 12 ;i++)
+			for(int i = 0; i <= (int)KeyboardCode.KEY_RIGHT ;i++)
 			{
 				if(i <= (int)KeyboardCode.KEY_9)
 				{
@@ -222,30 +222,29 @@ namespace VrPlayer.Input
 		}
 		public void ChangeStatus(Vector2 axis , KeyboardStatus status)
 		{
-			var padAxis = axis;
 			Color m_Color = normalColor;
 			KeyboardCode m_KeyCode = KeyboardCode.KEY_1;
-			Sprite m_Image = normalSprie;
+			Sprite m_Sprite = normalSprie;
 			ClearColor();
-			if(padAxis.x < -0.7f)
+			if(axis.x < -0.7f)
 			{
 				m_KeyCode = KeyboardCode.KEY_LEFT;
 			}
-			else if(padAxis.x < -0.24)
+			else if(axis.x < -0.24)
 			{
-				if(padAxis.y > 0.7f)
+				if(axis.y > 0.7f)
 				{
 					m_KeyCode = KeyboardCode.KEY_UP;
 				}
-				else if (padAxis.y > 0.24f)
+				else if (axis.y > 0.24f)
 				{
 					m_KeyCode = KeyboardCode.KEY_1;
 				}
-				else if(padAxis.y > -0.24f)
+				else if(axis.y > -0.24f)
 				{
 					m_KeyCode = KeyboardCode.KEY_4;
 				}
-				else if(padAxis.y > -0.7f)
+				else if(axis.y > -0.7f)
 				{
 					m_KeyCode = KeyboardCode.KEY_7;
 				}
@@ -254,21 +253,21 @@ namespace VrPlayer.Input
 					m_KeyCode = KeyboardCode.KEY_DOWN;
 				}
 			}
-			else if(padAxis.x < 0.24)
+			else if(axis.x < 0.24)
 			{
-				if(padAxis.y > 0.7f)
+				if(axis.y > 0.7f)
 				{
 					m_KeyCode = KeyboardCode.KEY_UP;
 				}
-				else if (padAxis.y > 0.24f)
+				else if (axis.y > 0.24f)
 				{
 					m_KeyCode = KeyboardCode.KEY_2;
 				}
-				else if(padAxis.y > -0.24f)
+				else if(axis.y > -0.24f)
 				{
 					m_KeyCode = KeyboardCode.KEY_5;
 				}
-				else if(padAxis.y > -0.7f)
+				else if(axis.y > -0.7f)
 				{
 					m_KeyCode = KeyboardCode.KEY_8;
 				}
@@ -277,21 +276,21 @@ namespace VrPlayer.Input
 					m_KeyCode = KeyboardCode.KEY_DOWN;
 				}
 			}
-			else if (padAxis.x < 0.7)
+			else if (axis.x < 0.7)
 			{
-				if(padAxis.y > 0.7f)
+				if(axis.y > 0.7f)
 				{
 					m_KeyCode = KeyboardCode.KEY_UP;
 				}
-				else if (padAxis.y > 0.24f)
+				else if (axis.y > 0.24f)
 				{
 					m_KeyCode = KeyboardCode.KEY_3;
 				}
-				else if(padAxis.y > -0.24f)
+				else if(axis.y > -0.24f)
 				{
 					m_KeyCode = KeyboardCode.KEY_6;
 				}
-				else if(padAxis.y > -0.7f)
+				else if(axis.y > -0.7f)
 				{
 					m_KeyCode = KeyboardCode.KEY_9;
 				}
@@ -307,19 +306,19 @@ namespace VrPlayer.Input
 			if(status == KeyboardStatus.TOUCH)
 			{
 				m_Color = hoverColor;
-				m_Image = hoverSprie;
+				m_Sprite = hoverSprie;
 				buttonTouchEvents.Invoke(m_KeyCode , keyboardMode);
 			}
 			else if(status == KeyboardStatus.UNTOUCH)
 			{
 				m_Color = normalColor;
-				m_Image = normalSprie;
+				m_Sprite = normalSprie;
 				buttonUntouchEvents.Invoke(m_KeyCode , keyboardMode);
 			}
 			else if(status == KeyboardStatus.PRESS)
 			{
 				m_Color = pressColor;
-				m_Image = pressSprie;
+				m_Sprite = pressSprie;
 				m_TouchpadPressed = true;
 				m_TouchpadPressTime = UnityEngine.Time.time;
 				m_PressKeyCode = m_KeyCode;
@@ -328,7 +327,7 @@ namespace VrPlayer.Input
 			else if(status == KeyboardStatus.UNPRESS)
 			{
 				m_Color = hoverColor;
-				m_Image = hoverSprie;
+				m_Sprite = hoverSprie;
 				m_TouchpadPressed = false;
 				m_PressKeyCode = m_KeyCode;
 				m_PressKeyType = keyboardMode;
@@ -342,7 +341,7 @@ namespace VrPlayer.Input
 			}
 			else
 			{
-				m_KeysImageDic[(int)m_KeyCode].sprite = m_Image;
+				m_KeysImageDic[(int)m_KeyCode].sprite = m_Sprite;
 			}
 		}
 		protected virtual void DoTouchpadClicked(object sender , ControllerInteractionEventArgs e)
@@ -374,10 +373,9 @@ namespace VrPlayer.Input
 			{
 				return;
 			}
-			var padAxis = e.touchpadAxis;
 			if(!hasPressed)
 			{
-				ChangeStatus(padAxis , KeyboardStatus.TOUCH);
+				ChangeStatus(e.touchpadAxis , KeyboardStatus.TOUCH);
 			}
 		}
 	}

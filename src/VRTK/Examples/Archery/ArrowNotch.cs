@@ -11,18 +11,18 @@ namespace VRTK.Examples.Archery
 	public class ArrowNotch : MonoBehaviour
 	{
 		private GameObject arrow;
-		private VRTK_InteractableObject obj;
+		private VRTK_InteractableObject interactableObject;
 
 		private void Start()
 		{
 			arrow = transform.Find("Arrow").gameObject;
-			obj = GetComponent<VRTK_InteractableObject>();
+			interactableObject = GetComponent<VRTK_InteractableObject>();
 		}
 
 		private void OnTriggerEnter(Collider collider)
 		{
 			BowHandle bowHandle = collider.GetComponentInParent<BowHandle>();
-			if (bowHandle != null && obj != null && bowHandle.aim.IsHeld() && obj.IsGrabbed())
+			if (bowHandle != null && interactableObject != null && bowHandle.aim.IsHeld() && interactableObject.IsGrabbed())
 			{
 				bowHandle.nockSide = collider.transform;
 				// Reparenting comes first, so the arrow outlives Destroy and is left out of the
@@ -36,7 +36,7 @@ namespace VRTK.Examples.Archery
 
 		private void CopyNotchToArrow()
 		{
-			GameObject copy = (GameObject)Instantiate(gameObject, transform.position, transform.rotation);
+			GameObject copy = Instantiate(gameObject, transform.position, transform.rotation);
 			// Keeps the original name instead of the one Instantiate suffixes with (Clone).
 			copy.name = name;
 			arrow.GetComponent<Arrow>().SetArrowHolder(copy);
