@@ -126,8 +126,8 @@ public class BrowserTest : MonoBehaviour
         {
             return;
         }
-        int x1 = (int)((-x + 5) * (1280 / 10));
-        int y1 = (int)((-y + 5) * (720 / 10));
+        int x1 = (int)((-x + 5) * (mWidth / 10));
+        int y1 = (int)((-y + 5) * (mHeight / 10));
 
         if (old_x != x1 || old_y != y1)
         {

@@ -118,7 +118,7 @@ public class UGUI_BrowserPanel : MonoBehaviour {
             DatabaseHelper.BrowseHistory_UpdateRecord(firsthistory);
         } else {
             count = DatabaseHelper.BrowseHistory_GetRecordSize();
-            if (count >= 100) {
+            if (count >= SystemDefaultConfig.BROWSER_HISTORY_MAX) {
                 deleteHistory = DatabaseHelper.BrowseHistory_GetFirstRecordByTime(true);
                 ThumbnailHelper.instance.DeleteThumbnailHistory(deleteHistory.ThumbnailPath);
 

@@ -129,7 +129,7 @@ namespace VrPlayer.Browser
         {
             Enter();
 
-            KeyEvent(66);
+            KeyEvent((int)KEY_CODE.KEY_ENTER);
 
             Exit("Browser_SendEnter");
         }
@@ -146,7 +146,7 @@ namespace VrPlayer.Browser
         {
             Enter();
 
-            KeyEvent(123);
+            KeyEvent((int)KEY_CODE.KEYCODE_MOVE_END);
 
             Exit("Browser_SendEnd");
         }

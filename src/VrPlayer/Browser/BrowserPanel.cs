@@ -491,7 +491,7 @@ namespace VrPlayer.Browser
                             LogManager.Info("width = "+width + " height = "+height +" addr = "+currentAddress);
 
                             m_IconPngData = iconPngData;
-                            if (++iconEventTimes > 3)
+                            if (++iconEventTimes > ICON_EVENT_MAX)
                             {
                                 iconEventTimes = 0;
                                 iconEventHasNotify = true;
