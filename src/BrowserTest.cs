@@ -187,7 +187,7 @@ public class BrowserTest : MonoBehaviour
     {
         while (index < (inputText.text.Length))
         {
-            browser_sendKeyEvent((int)(inputText.text[index]), 0);
+            browser_sendKeyEvent(inputText.text[index], 0);
             index++;
         }
     }

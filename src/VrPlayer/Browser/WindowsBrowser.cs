@@ -49,8 +49,8 @@ namespace VrPlayer.Browser
 
         private void ImageScale(int dstW, int dstH, int srcW, int srcH, byte[] src, ref byte[] dst)
         {
-            float WidthRate = (float)srcW / (float)dstW;
-            float HeightRate = (float)srcH / (float)dstH;
+            float WidthRate = (float)srcW / dstW;
+            float HeightRate = (float)srcH / dstH;
 
             for (int dstY = 0; dstY < dstH; ++dstY)
             {
