@@ -86,8 +86,7 @@ public class AndroidBrowserTest : MonoBehaviour {
   int width = 0;
   int height = 0;
   
-  bool ret = mBrowser.GetFavIcon(out faviconData, ref width, ref height);
-  if(ret == true)
+  if(mBrowser.GetFavIcon(out faviconData, ref width, ref height))
   {
    print("get website icon, width = " + width + " height = " + height + " data len = " + faviconData.Length);
    if(textureIcon != null)

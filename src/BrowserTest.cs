@@ -320,8 +320,7 @@ public class BrowserTest : MonoBehaviour
 
             StringBuilder value = new StringBuilder(2048);
             bool isEditer = false;
-            bool ret = browser_isFocusOnEditer(ref isEditer, value);
-            if (ret)
+            if (browser_isFocusOnEditer(ref isEditer, value))
             {
                 if (isEditer)
                 {
@@ -386,8 +385,7 @@ public class BrowserTest : MonoBehaviour
             return;
         }
 
-        int ret1 = browser_get_image(m_imageData);
-        if (ret1 == 0)
+        if (browser_get_image(m_imageData) == 0)
         {
             m_PlaneTexture.LoadRawTextureData(m_imageData);
             m_PlaneTexture.Apply();

@@ -205,7 +205,6 @@ namespace VrPlayer.Browser
 
         public byte[] GetIconData()
         {
-            byte[] iconData = null;
             if (mBrowserInit)
             {
                 if (m_IconPngData != null)
@@ -213,7 +212,7 @@ namespace VrPlayer.Browser
                     return m_IconPngData;
                 }
             }
-            return iconData;
+            return null;
         }
 
 
@@ -224,8 +223,7 @@ namespace VrPlayer.Browser
 
         public byte[] GetShortcutPNG()
         {
-            byte[] data = BrowserBase.instance.Browser_GetImagePNG();
-            return data;
+            return BrowserBase.instance.Browser_GetImagePNG();
         }
 
         private void RegisterEvent()
@@ -429,8 +427,7 @@ namespace VrPlayer.Browser
        
         private byte[] GetIconData(byte[] rawData, int width, int height, TextureFormat format)
         {
-            Texture2D texture = null;
-            texture = new Texture2D(width, height, format, false);
+            Texture2D texture = new Texture2D(width, height, format, false);
             texture.LoadRawTextureData(rawData);
             texture.Apply();
 
@@ -449,9 +446,7 @@ namespace VrPlayer.Browser
                 string downloadUrl = string.Empty;
                 string suggestName = string.Empty;
                 string newAddress = string.Empty;
-                bool brt = false;
-                brt = BrowserBase.instance.Browser_IsFocusOnEditer(ref focused, msg);
-                if(brt)
+                if(BrowserBase.instance.Browser_IsFocusOnEditer(ref focused, msg))
                 {
                     focusEditorEvent.Invoke(focused, msg.ToString());
                     mFocusOnEditer = focused;
@@ -510,7 +505,6 @@ namespace VrPlayer.Browser
                         if (thumbDataEvent != null) thumbDataEvent.Invoke(currentAddress, thumb);
                         thumbEventHasNotify = true;
                         thumbEventTimes = 0;
-                        thumbEventHasNotify = true;
                     }
                 }
 

@@ -71,14 +71,10 @@ namespace VrPlayer.Browser
 
         public byte[] GetTextureImage()
         {
-            byte[] imageData = null;
-
             ImageScale(shortcutWidth, shortcutHeight, mWidth, mHeight, m_imageData, ref shortcutImage);
             m_ShortCutTexture.LoadRawTextureData(shortcutImage);
             m_ShortCutTexture.Apply();
-            imageData = m_ShortCutTexture.EncodeToPNG();
-
-            return imageData;
+            return m_ShortCutTexture.EncodeToPNG();
         }
 
         private void OnDestroy()
