@@ -143,7 +143,7 @@ public class UGUI_BrowserPanel : MonoBehaviour {
 
     private void BrowserAddFavourite()
     {
-        BookmarkRecord first = null;
+        BookmarkRecord existing = null;
         string dateTime = VrPlayer.Library.Library.System_GetAccurateTime();
         string address = browser.GetCurrentAddress();
 
@@ -151,8 +151,8 @@ public class UGUI_BrowserPanel : MonoBehaviour {
             return;
         }
 
-        first = DatabaseHelper.Bookmark_GetRecordByAddress(address);
-        if (first != null) {
+        existing = DatabaseHelper.Bookmark_GetRecordByAddress(address);
+        if (existing != null) {
             return;
         }
 
@@ -553,7 +553,7 @@ public class UGUI_BrowserPanel : MonoBehaviour {
         }
     }
 
-    private void AddressLoadEnd (string arg0)
+    private void AddressLoadEnd (string address)
     {
         m_ButtonDic[refreshBtnName].transform.SetAsLastSibling();
         loadingRotate.gameObject.SetActive(false);

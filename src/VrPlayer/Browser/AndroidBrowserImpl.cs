@@ -9,8 +9,8 @@ namespace VrPlayer.Browser
 
         public AndroidBrowserImpl(GameObject screen) : base(screen)
         {
-            GameObject gameObj = new GameObject("[AndroidBrowser]");
-            mBrowser = gameObj.AddComponent<AndroidBrowser>();
+            GameObject browserObject = new GameObject("[AndroidBrowser]");
+            mBrowser = browserObject.AddComponent<AndroidBrowser>();
             mBrowser.mTarget = screen;
         }
 
@@ -531,9 +531,9 @@ namespace VrPlayer.Browser
             return false;
         }
 
-        public void KeyEvent(int action)
+        public void KeyEvent(int code)
         {
-            mBrowser.KeyEvent(action);
+            mBrowser.KeyEvent(code);
         }
 
         public string GetEditText()

@@ -68,20 +68,20 @@ namespace VrPlayer.Browser
 
         private bool GetScrollDelta(out float delta)
         {
-            Vector2 s = Vector2.zero;
+            Vector2 axis = Vector2.zero;
             delta = 0;
             foreach(VRTK_Pointer pointer in m_Pointers)
             {
                 if (pointer.isActiveAndEnabled && pointer.controllerEvents != null)
                 {
-                    s = pointer.controllerEvents.GetTouchpadAxis();
-                    if(s != Vector2.zero)
+                    axis = pointer.controllerEvents.GetTouchpadAxis();
+                    if(axis != Vector2.zero)
                     {
                         if (IsLeftVaild(pointer.name) && leftHandHover
                             || IsRightVaild(pointer.name) && rightHandHover
                             || IsHeadsetVaild(pointer.name) && headsetHover)
                         {
-                            delta = s.y;
+                            delta = axis.y;
                         }
                     }
                    
@@ -273,8 +273,8 @@ namespace VrPlayer.Browser
 
         private void DoSelectionPressed(object sender, ControllerInteractionEventArgs e)
         {
-            VRTK_Pointer p = (VRTK_Pointer)sender;
-            if (IsVaild(p.name))
+            VRTK_Pointer pointer = (VRTK_Pointer)sender;
+            if (IsVaild(pointer.name))
             {
                 HandleMouseDown();
             }
@@ -303,19 +303,19 @@ namespace VrPlayer.Browser
         private void DoPointerInEvent(object sender, DestinationMarkerEventArgs e)
         {
             Vector3 pos = Vector3.zero;
-            VRTK_Pointer p = (VRTK_Pointer)sender;
+            VRTK_Pointer pointer = (VRTK_Pointer)sender;
             bool valid = false;
-            if (IsRightVaild(p.name) && e.destinationPosition != rightEnterPos)
+            if (IsRightVaild(pointer.name) && e.destinationPosition != rightEnterPos)
             {
                 valid = true;
                 rightEnterPos = e.destinationPosition;           
             }
-            else if (IsLeftVaild(p.name) && e.destinationPosition != leftEnterPos)
+            else if (IsLeftVaild(pointer.name) && e.destinationPosition != leftEnterPos)
             {
                 leftEnterPos = e.destinationPosition;
                 valid = true;
             }
-            else if (IsHeadsetVaild(p.name) && e.destinationPosition != headsetEnterPos)
+            else if (IsHeadsetVaild(pointer.name) && e.destinationPosition != headsetEnterPos)
             {
                 headsetEnterPos = e.destinationPosition;
                 valid = true;
@@ -328,28 +328,28 @@ namespace VrPlayer.Browser
 
                 pos = transform.InverseTransformPoint(e.destinationPosition);
 
-                Vector2 v2 = new Vector2((pos.x / raidus_Y) * factor, pos.z / raidus_X);
-                v2 = new Vector2(v2.x + 0.5f, v2.y + 0.5f);
-                HandleMouseHover(v2.x, v2.y, mWidth, mHeight);
+                Vector2 pagePoint = new Vector2((pos.x / raidus_Y) * factor, pos.z / raidus_X);
+                pagePoint = new Vector2(pagePoint.x + 0.5f, pagePoint.y + 0.5f);
+                HandleMouseHover(pagePoint.x, pagePoint.y, mWidth, mHeight);
             }
         }
 
         private void DoPointerExitEvent(object sender, DestinationMarkerEventArgs e)
         {
-            VRTK_Pointer p = (VRTK_Pointer)sender;
-            if (e.target == transform && p.isActiveAndEnabled)
+            VRTK_Pointer pointer = (VRTK_Pointer)sender;
+            if (e.target == transform && pointer.isActiveAndEnabled)
             {
-                if (p.name.Equals(leftHandName))
+                if (pointer.name.Equals(leftHandName))
                 {
                     leftHandHover = false;
                     leftEnterPos = Vector3.zero;
                 }
-                else if (p.name.Equals(rightHandName))
+                else if (pointer.name.Equals(rightHandName))
                 {
                     rightHandHover = false;
                     rightEnterPos = Vector3.zero;
                 }
-                else if (p.name.Equals(headsetName))
+                else if (pointer.name.Equals(headsetName))
                 {
                     headsetHover = false;
                     headsetEnterPos = Vector3.zero;
@@ -359,22 +359,22 @@ namespace VrPlayer.Browser
 
         private void DoPointerEnterEvent(object sender, DestinationMarkerEventArgs e)
         {
-            VRTK_Pointer p = (VRTK_Pointer)sender;
+            VRTK_Pointer pointer = (VRTK_Pointer)sender;
            
-            if (e.target == transform && p.isActiveAndEnabled)
+            if (e.target == transform && pointer.isActiveAndEnabled)
             {
-                if (p.name.Equals(leftHandName))
+                if (pointer.name.Equals(leftHandName))
                 {
                     leftHandHover = true;
                     leftEnterPos = e.destinationPosition;
 
                 }
-                else if (p.name.Equals(rightHandName))
+                else if (pointer.name.Equals(rightHandName))
                 {
                     rightHandHover = true;
                     rightEnterPos = e.destinationPosition;
                 }
-                else if (p.name.Equals(headsetName))
+                else if (pointer.name.Equals(headsetName))
                 {
                     headsetHover = true;
                     headsetEnterPos = e.destinationPosition;
@@ -529,10 +529,10 @@ namespace VrPlayer.Browser
                 }
                 prevLoadStatus = loadStatus;
 
-                bool brt1 = BrowserBase.instance.Browser_GetDownloadUrl(out downloadUrl,out suggestName);
-                if (brt1)
+                bool hasDownload = BrowserBase.instance.Browser_GetDownloadUrl(out downloadUrl,out suggestName);
+                if (hasDownload)
                 {
-                    LogManager.Info("Has clicked downloaded " + brt1 + " downloadUrl = " + downloadUrl + " suggestName = " + suggestName);    
+                    LogManager.Info("Has clicked downloaded " + hasDownload + " downloadUrl = " + downloadUrl + " suggestName = " + suggestName);    
                     if(downloadNotify != null)
                     {
                         downloadNotify.Invoke(downloadUrl,suggestName);

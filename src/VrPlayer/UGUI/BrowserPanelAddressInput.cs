@@ -22,15 +22,15 @@ namespace VrPlayer.UGUI
         //--------------------------------------------------------Logic---------------------------------------
         protected void Awake()
         {
-            Transform tDummy = transform.Find(enterStr);
-            if (tDummy)
-                enterBtn = tDummy.GetComponent<Button>();
+            Transform child = transform.Find(enterStr);
+            if (child)
+                enterBtn = child.GetComponent<Button>();
 
-            tDummy = transform.Find(addressStr);
-            if (tDummy)
+            child = transform.Find(addressStr);
+            if (child)
             {
-                addressBtn = tDummy.GetComponent<Button>();
-                addressText = tDummy.GetComponentInChildren<Text>(true);
+                addressBtn = child.GetComponent<Button>();
+                addressText = child.GetComponentInChildren<Text>(true);
             }
 
             browserPanel = GetComponentInParent<UGUI_BrowserPanel>();
