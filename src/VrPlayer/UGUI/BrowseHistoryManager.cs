@@ -31,12 +31,12 @@ namespace VrPlayer.UGUI
             //加载数据库里的历史记录到内存中
             browseHistoryRecords = DatabaseHelper.DatabaseHelper.BrowseHistory_GetAllRecordsDescByTime();
             //加载到ui并显示
-            List<string> addrs = new List<string>();
+            List<string> ids = new List<string>();
             browseHistoryRecords.ForEach(param =>
             {
-                addrs.Add(param.Id.ToString());//将历史记录的唯一id加载到我们现实的内容上
+                ids.Add(param.Id.ToString());//将历史记录的唯一id加载到我们现实的内容上
             });
-            uiLoopContent.LoadData(addrs);
+            uiLoopContent.LoadData(ids);
         }
 
         void OnDisable()
