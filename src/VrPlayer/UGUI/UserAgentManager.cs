@@ -28,18 +28,18 @@ namespace VrPlayer.UGUI
         // Use this for initialization
         void Awake()
         {
-            List<TextColoredButton> tcbList = new List<TextColoredButton>();
-            GetComponentsInChildren<TextColoredButton>(true, tcbList);
+            List<TextColoredButton> buttons = new List<TextColoredButton>();
+            GetComponentsInChildren<TextColoredButton>(true, buttons);
 
-            if (tcbList != null && tcbList.Count > 0)
+            if (buttons != null && buttons.Count > 0)
             {
-                foreach (TextColoredButton tcb in tcbList)
+                foreach (TextColoredButton button in buttons)
                 {
                     // Buttons are keyed by GameObject name, which must equal the enum names. When
                     // two share a name, the first one found is kept.
-                    if (!textColorButtons.ContainsKey(tcb.name))
+                    if (!textColorButtons.ContainsKey(button.name))
                     {
-                        textColorButtons.Add(tcb.name, tcb);
+                        textColorButtons.Add(button.name, button);
                     }
                 }
             }
@@ -108,17 +108,17 @@ namespace VrPlayer.UGUI
         }
 
         /// <summary>
-        /// The parameter hides the m_ModeStr field, which this method leaves unchanged.
+        /// Leaves the m_ModeStr field unchanged.
         /// Deactivating the object at the end runs OnDisable.
         /// </summary>
-        void UserAgentHandler(UserAgent m_ModeStr)
+        void UserAgentHandler(UserAgent mode)
         {
             //设置user agent
-            BrowserBase.instance.Browser_SetUserAgent(m_ModeStr);
+            BrowserBase.instance.Browser_SetUserAgent(mode);
 
             //数据库中更新UserAgent
             VrPlayer.DatabaseHelper.UserSettingRecord usrRecord = VrPlayer.DatabaseHelper.DatabaseHelper.UserSetting_GetFirstRecord();
-            usrRecord.UserAgent = (int)m_ModeStr;
+            usrRecord.UserAgent = (int)mode;
 
             VrPlayer.DatabaseHelper.DatabaseHelper.UserSetting_UpdateRecord(usrRecord);
             gameObject.SetActive(false);
