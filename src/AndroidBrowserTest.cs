@@ -45,7 +45,7 @@ public class AndroidBrowserTest : MonoBehaviour {
  }
  // Update is called once per frame
  void Update () {
-  int m_action = 0;
+  int action = 0;
 
   cnt++;
 
@@ -60,23 +60,23 @@ public class AndroidBrowserTest : MonoBehaviour {
     // is sent once all touches end, at the last mapped point.
     if(touchStatus == 0){
      touchStatus = 1; // pressed set
-     m_action = 0;
+     action = 0;
     } else {
-     m_action = 2;
+     action = 2;
     }
 
     lastx = (touch.position.x - 320)*1280 / (screenWidth - 320);
     lasty = 720 - touch.position.y * 720 / screenHeight;
 
-    mBrowser.TouchEvnet(m_action, lastx, lasty);
+    mBrowser.TouchEvnet(action, lastx, lasty);
    }
   }
   else
   {   if(touchStatus == 1)
    {
     touchStatus = 0;
-    m_action = 1;
-    mBrowser.TouchEvnet(m_action, lastx, lasty);
+    action = 1;
+    mBrowser.TouchEvnet(action, lastx, lasty);
    } 
 
   }

@@ -126,19 +126,19 @@ public class BrowserTest : MonoBehaviour
         {
             return;
         }
-        int x1 = (int)((-x + 5) * (mWidth / 10));
-        int y1 = (int)((-y + 5) * (mHeight / 10));
+        int pageX = (int)((-x + 5) * (mWidth / 10));
+        int pageY = (int)((-y + 5) * (mHeight / 10));
 
-        if (old_x != x1 || old_y != y1)
+        if (old_x != pageX || old_y != pageY)
         {
-            browser_sendMouseEvnet(512, x1 | (y1 << 16));
+            browser_sendMouseEvnet(512, pageX | (pageY << 16));
             if (press_status == 1)
             {
-                browser_sendMouseEvnet(522, (y1 - old_y) << 16);
+                browser_sendMouseEvnet(522, (pageY - old_y) << 16);
             }
         }
-        old_x = x1;
-        old_y = y1;
+        old_x = pageX;
+        old_y = pageY;
     }
 
     public void GuiMouseEvent(int x, int y)
@@ -217,23 +217,23 @@ public class BrowserTest : MonoBehaviour
 
     private void startProcess()
     {
-        ProcessStartInfo p = new ProcessStartInfo();
-        p.EnvironmentVariables["Path"] = Application.dataPath + "\\VrPlayer\\Plugins\\x86_64;" + Environment.GetEnvironmentVariable("Path");
-        print("key = " + p.EnvironmentVariables["Path"]);
+        ProcessStartInfo startInfo = new ProcessStartInfo();
+        startInfo.EnvironmentVariables["Path"] = Application.dataPath + "\\VrPlayer\\Plugins\\x86_64;" + Environment.GetEnvironmentVariable("Path");
+        print("key = " + startInfo.EnvironmentVariables["Path"]);
         print("appication path = " + Application.streamingAssetsPath);
         print("data path = " + Application.dataPath);
 
-        p.UseShellExecute = false;
-        p.FileName = Application.streamingAssetsPath + "/external/cef/browser.exe";
+        startInfo.UseShellExecute = false;
+        startInfo.FileName = Application.streamingAssetsPath + "/external/cef/browser.exe";
         String path = Application.streamingAssetsPath + "/external/cef/";
-        p.Arguments = "--locales-dir-path=\"" + path + "locales/\"";
-        p.Arguments = p.Arguments + "  --resources-dir-path=\"" + path + "\"";
-        p.Arguments = p.Arguments + " --user-data-dir=C:\\work\\cef_user_data1\\";
+        startInfo.Arguments = "--locales-dir-path=\"" + path + "locales/\"";
+        startInfo.Arguments = startInfo.Arguments + "  --resources-dir-path=\"" + path + "\"";
+        startInfo.Arguments = startInfo.Arguments + " --user-data-dir=C:\\work\\cef_user_data1\\";
         print("Application.persistentDataPath : " + Application.persistentDataPath);
-        print("arg = " + p.Arguments);
-        p.WindowStyle = ProcessWindowStyle.Hidden;
-        p.CreateNoWindow = true;
-        mProcess = Process.Start(p);
+        print("arg = " + startInfo.Arguments);
+        startInfo.WindowStyle = ProcessWindowStyle.Hidden;
+        startInfo.CreateNoWindow = true;
+        mProcess = Process.Start(startInfo);
     }
 
     private void stopprocess()
@@ -327,16 +327,16 @@ public class BrowserTest : MonoBehaviour
                     print("editer value : " + value);
                 }
                 mFocusOnEditer = isEditer;
-                ControllerMenuManager cm = ControllerMenu.GetComponentInChildren<ControllerMenuManager>(includeInactive: true);
+                ControllerMenuManager menuManager = ControllerMenu.GetComponentInChildren<ControllerMenuManager>(includeInactive: true);
 
                 if (mFocusOnEditer)
                 {
                     index = 0;
-                    cm.JoystickModeHandler(Joystick_MenuMode.JoystickInput);
+                    menuManager.JoystickModeHandler(Joystick_MenuMode.JoystickInput);
                 }
                 else
                 {
-                    cm.JoystickModeHandler(Joystick_MenuMode.JoystickNormal);
+                    menuManager.JoystickModeHandler(Joystick_MenuMode.JoystickNormal);
                 }
             }
 
