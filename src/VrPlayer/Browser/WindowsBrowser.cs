@@ -49,8 +49,8 @@ namespace VrPlayer.Browser
 
         private void ImageScale(int dstW, int dstH, int srcW, int srcH, byte[] src, ref byte[] dst)
         {
-            float WidthRate = (float)srcW / (float)dstW;
-            float HeightRate = (float)srcH / (float)dstH;
+            float WidthRate = (float)srcW / dstW;
+            float HeightRate = (float)srcH / dstH;
 
             for (int dstY = 0; dstY < dstH; ++dstY)
             {
@@ -71,14 +71,10 @@ namespace VrPlayer.Browser
 
         public byte[] GetTextureImage()
         {
-            byte[] imageData = null;
-
             ImageScale(shortcutWidth, shortcutHeight, mWidth, mHeight, m_imageData, ref shortcutImage);
             m_ShortCutTexture.LoadRawTextureData(shortcutImage);
             m_ShortCutTexture.Apply();
-            imageData = m_ShortCutTexture.EncodeToPNG();
-
-            return imageData;
+            return m_ShortCutTexture.EncodeToPNG();
         }
 
         private void OnDestroy()
