@@ -187,46 +187,44 @@ namespace VrPlayer.UGUI
             // entry of each table; OculusRift with LEFT gives 0.
             int idx = (int)sdk * 2 + (int)hand;
 
-            // This local hides the component's transform property, which is why the lookups below
-            // go through base.transform.
-            Transform transform = null;
+            Transform part = null;
 
             // adjust RadialMenu  position
-            transform = base.transform.Find(radialMenu);
-            transform.localPosition = oculusSdkRadiaMenuPos[idx];
-            transform.localEulerAngles = oculusSdkRadiaMenuRot[idx];
+            part = base.transform.Find(radialMenu);
+            part.localPosition = oculusSdkRadiaMenuPos[idx];
+            part.localEulerAngles = oculusSdkRadiaMenuRot[idx];
 
             // adjust Panel transform
-            transform = base.transform.Find(panel);
-            transform.localPosition = oculusSdkPanelPos[idx];
-            transform.localEulerAngles = oculusSdkPanelRot[idx];
+            part = base.transform.Find(panel);
+            part.localPosition = oculusSdkPanelPos[idx];
+            part.localEulerAngles = oculusSdkPanelRot[idx];
 
             // adjust Progress transform
-            transform = base.transform.Find(progress);
-            transform.localPosition = oculusSdkProgressPos[idx];
-            transform.localEulerAngles = oculusSdkProgressRot[idx];
+            part = base.transform.Find(progress);
+            part.localPosition = oculusSdkProgressPos[idx];
+            part.localEulerAngles = oculusSdkProgressRot[idx];
 
             // adjust Volume transform
-            transform = base.transform.Find(volume);
-            transform.localPosition = oculusSdkVolumePos[idx];
-            transform.localEulerAngles = oculusSdkVolumeRot[idx];
+            part = base.transform.Find(volume);
+            part.localPosition = oculusSdkVolumePos[idx];
+            part.localEulerAngles = oculusSdkVolumeRot[idx];
 
             // adjust TooltipCanvas position
-            transform = base.transform.Find(trigger);
-            transform.localPosition = oculusSdkTriggerCanvasPos[idx];
-            transform.localEulerAngles = oculusSdkTriggerCanvasRot[idx];
+            part = base.transform.Find(trigger);
+            part.localPosition = oculusSdkTriggerCanvasPos[idx];
+            part.localEulerAngles = oculusSdkTriggerCanvasRot[idx];
 
             // adjust TooltipCanvas/Menu transform
-            transform = base.transform.Find(menu);
+            part = base.transform.Find(menu);
             // The cast assumes Menu carries a RectTransform; its size is then fixed at 60 by 60
             // for every device and hand.
-            transform.localPosition = oculusSdkMenuPos[idx];
-            transform.localEulerAngles = oculusSdkMenuRot[idx];
-            (transform as RectTransform).sizeDelta = new Vector2(60, 60);
+            part.localPosition = oculusSdkMenuPos[idx];
+            part.localEulerAngles = oculusSdkMenuRot[idx];
+            (part as RectTransform).sizeDelta = new Vector2(60, 60);
 
             // adjust LineStart transform
-            transform = base.transform.Find(startLine);
-            transform.localPosition = oculusSdkStartLinePos[idx];
+            part = base.transform.Find(startLine);
+            part.localPosition = oculusSdkStartLinePos[idx];
 
             // adjust RadialMenu
             RectTransform rectMenu = base.transform.Find(radialMenuUI) as RectTransform;

@@ -9,16 +9,16 @@ namespace VrPlayer.Views
     {
 		public virtual void NextCallBack(BaseContext nextContext)
 		{
-			GameObject gameObject = ContextManager.Instance.GetCurrentUI ();
-			if (gameObject == base.gameObject) {
+			GameObject currentUI = ContextManager.Instance.GetCurrentUI ();
+			if (currentUI == base.gameObject) {
 				ContextManager.Instance.Push (nextContext);
 			}
 		}
 
 		public virtual void BackCallBack()
 		{
-			GameObject gameObject = ContextManager.Instance.GetCurrentUI ();
-			if (gameObject == base.gameObject) {
+			GameObject currentUI = ContextManager.Instance.GetCurrentUI ();
+			if (currentUI == base.gameObject) {
 				LogManager.Debug ("----------- UGUI_BaseView BackCallBack " + base.name);
 				ContextManager.Instance.Pop ();
 			}
@@ -26,20 +26,20 @@ namespace VrPlayer.Views
 
 		public virtual void LoopCallBack()
 		{
-			GameObject gameObject = ContextManager.Instance.GetCurrentUI ();
-			if (gameObject == base.gameObject) {
+			GameObject currentUI = ContextManager.Instance.GetCurrentUI ();
+			if (currentUI == base.gameObject) {
 				LogManager.Debug ("----------- UGUI_BaseView LoopCallBack " + base.name);
-				gameObject.SetActive (!gameObject.activeSelf);
+				currentUI.SetActive (!currentUI.activeSelf);
 			}
 		}
 
 		public virtual void HeaderCallBack()
 		{
-			GameObject gameObject = ContextManager.Instance.GetCurrentUI ();
-			if (gameObject == base.gameObject) {
+			GameObject currentUI = ContextManager.Instance.GetCurrentUI ();
+			if (currentUI == base.gameObject) {
 				LogManager.Debug ("----------- UGUI_BaseView HeaderCallBack " + base.name);
-				if (gameObject == ContextManager.Instance.GetHeader ()) {
-					gameObject.SetActive (!base.gameObject.activeSelf);
+				if (currentUI == ContextManager.Instance.GetHeader ()) {
+					currentUI.SetActive (!base.gameObject.activeSelf);
 				} else {
 					ContextManager.Instance.Head ();
 				}
@@ -48,22 +48,22 @@ namespace VrPlayer.Views
 
 		public virtual void DisappearCallback()
 		{
-			GameObject gameObject = ContextManager.Instance.GetCurrentUI ();
-			if (gameObject == base.gameObject) {
+			GameObject currentUI = ContextManager.Instance.GetCurrentUI ();
+			if (currentUI == base.gameObject) {
 				LogManager.Debug ("----------- UGUI_BaseView DisappearCallback " + base.name);
-				if (gameObject.activeSelf) {
-					gameObject.SetActive (!gameObject.activeSelf);
+				if (currentUI.activeSelf) {
+					currentUI.SetActive (!currentUI.activeSelf);
 				}
 			}
 		}
 
 		public virtual void DisplayCallback()
 		{
-			GameObject gameObject = ContextManager.Instance.GetCurrentUI ();
-			if (gameObject == base.gameObject) {
+			GameObject currentUI = ContextManager.Instance.GetCurrentUI ();
+			if (currentUI == base.gameObject) {
 				LogManager.Debug ("----------- UGUI_BaseView DisplayCallback " + base.name);
-				if (!gameObject.activeSelf) {
-					gameObject.SetActive (!gameObject.activeSelf);
+				if (!currentUI.activeSelf) {
+					currentUI.SetActive (!currentUI.activeSelf);
 				}
 			}
 		}
