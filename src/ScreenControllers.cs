@@ -39,9 +39,9 @@ public class ScreenControllers : MonoBehaviour
         SetDragController(false);
     }
     List<T> GetChild<T>(Transform root){
-        List<T> var = new List<T>();
-        root.GetComponentsInChildren(true, var);
-        return var;
+        List<T> components = new List<T>();
+        root.GetComponentsInChildren(true, components);
+        return components;
     }
     void SetDragController(bool enable)
     {

@@ -30,8 +30,8 @@ public class SimpleJsonWrapper
         var serializer = new JsonSerializer();
         TextReader trd = new StringReader(str);
         var reader = new JsonTextReader(trd);
-        object obj = serializer.Deserialize(reader);
-        if (obj != null)
+        object parsed = serializer.Deserialize(reader);
+        if (parsed != null)
         {
             StringWriter textWriter = new StringWriter();
             JsonTextWriter jsonWriter = new JsonTextWriter(textWriter)
@@ -40,7 +40,7 @@ public class SimpleJsonWrapper
                 Indentation = 4,
                 IndentChar = ' '
             };
-            serializer.Serialize(jsonWriter, obj);
+            serializer.Serialize(jsonWriter, parsed);
             return textWriter.ToString();
         }
         else
@@ -80,9 +80,9 @@ public class SimpleJsonWrapper
             return str;
         }
 
-        IDictionary<string, JToken> obj = json;
+        IDictionary<string, JToken> properties = json;
 
-        if (obj.Keys.Contains(steamVrStr))
+        if (properties.Keys.Contains(steamVrStr))
         {
             JObject steamVRJson;
             steamVRJson = (JObject)json[steamVrStr];
@@ -114,9 +114,9 @@ public class SimpleJsonWrapper
 
         json = GetJsonContext(languagelocalization, true);
 
-        IDictionary<string, JToken> obj = json;
+        IDictionary<string, JToken> properties = json;
 
-        return new List<string>(obj.Keys).ToArray();
+        return new List<string>(properties.Keys).ToArray();
     }
 
     public static JObject GetLanguageJson(LanguageType language)
@@ -138,12 +138,12 @@ public class SimpleJsonWrapper
 
     public static JObject GetJsonContext(string path, bool bundle)
     {
-        string textsAsset = string.Empty;
+        string jsonText = string.Empty;
 
         if (bundle)
         {
             TextAsset asset = Resources.Load<TextAsset>(string.Format("{0}", path));
-            textsAsset = asset.text;
+            jsonText = asset.text;
         }
         else
         {
@@ -156,10 +156,10 @@ public class SimpleJsonWrapper
                 Debug.LogFormat("size = {0} length = {1}", len, size);
             }
             file.Close();
-            textsAsset = Encoding.Default.GetString(buffer);
+            jsonText = Encoding.Default.GetString(buffer);
         }
 
-        return JObject.Parse(textsAsset);
+        return JObject.Parse(jsonText);
     }
 
     public static List<string> GetCodecAllLanguages()
@@ -168,9 +168,9 @@ public class SimpleJsonWrapper
 
         json = GetJsonContext(codeclocalization, true);
 
-        IDictionary<string, JToken> obj = json;
+        IDictionary<string, JToken> properties = json;
 
-        return new List<string>(obj.Keys);
+        return new List<string>(properties.Keys);
     }
 
     public static bool TryGetArray(LanguageType language, out JArray array)
@@ -183,9 +183,9 @@ public class SimpleJsonWrapper
 
         array = null;
         
-        IDictionary<string, JToken> obj = codecJson;
+        IDictionary<string, JToken> properties = codecJson;
 
-        if (obj.ContainsKey(languageStr))
+        if (properties.ContainsKey(languageStr))
         {
             array = (JArray)codecJson[languageStr];
             result = true;

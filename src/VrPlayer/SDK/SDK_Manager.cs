@@ -93,23 +93,23 @@ namespace VrPlayer.SDK
 
         private void LoadedSetupChanged(VRTK_SDKManager sender, VRTK_SDKManager.LoadedSetupChangeEventArgs e)
         {
-            string _tempStr = string.Empty;
+            string setupName = string.Empty;
 
             if(e.currentSetup)
             {
-                _tempStr = e.currentSetup.name;
-                if (!string.IsNullOrEmpty(_tempStr))
+                setupName = e.currentSetup.name;
+                if (!string.IsNullOrEmpty(setupName))
                 {
                     hasSetup = true;
-                    if (_tempStr.StartsWith("OculusVR"))
+                    if (setupName.StartsWith("OculusVR"))
                     {
                         platformDevice = PlatformDeviceType.OCULUS_RIFT;
                     }
-                    else if (_tempStr.StartsWith("GearVR"))
+                    else if (setupName.StartsWith("GearVR"))
                     {
                         platformDevice = PlatformDeviceType.OCULUS_GEAR;
                     }
-                    else if (_tempStr.StartsWith("SteamVR") && XRDevice.model.ToLower().Contains(htcManufacturer))
+                    else if (setupName.StartsWith("SteamVR") && XRDevice.model.ToLower().Contains(htcManufacturer))
                     {
                         platformDevice = PlatformDeviceType.STEAM_VIVE;
                     }

@@ -65,17 +65,17 @@ namespace VrPlayer.UGUI
         }
 
         private void AdjustScrollRect() {
-            int a, b;
-            a = m_ContentLineCount;
-            b = (int) (a * templateHeight);
+            int lineCount, contentHeight;
+            lineCount = m_ContentLineCount;
+            contentHeight = (int) (lineCount * templateHeight);
             if(verticalLayout != null)
             {
-                b += (int)(verticalLayout.padding.top + a * verticalLayout.spacing);
+                contentHeight += (int)(verticalLayout.padding.top + lineCount * verticalLayout.spacing);
             }
-            if (contentSize.y < b) // content增加之后实际高度大于viewport高度：让content具有可滑动
+            if (contentSize.y < contentHeight) // content增加之后实际高度大于viewport高度：让content具有可滑动
             {
-                a++;
-                m_ContentRect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Bottom, 0, b);
+                lineCount++;
+                m_ContentRect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Bottom, 0, contentHeight);
                 m_ScrollRect.vertical = true;
             }
             else // content增加之后实际高度小于viewport高度：让content不可滑动

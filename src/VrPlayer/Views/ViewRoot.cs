@@ -432,11 +432,11 @@ namespace VrPlayer.Views
         private bool hoverChair(Transform target)
         {
             bool isChair = false;
-            string str = string.Empty;
+            string targetName = string.Empty;
             if (!!target)
             {
-                str = target.name;
-                if (str.StartsWith("chair") || str.Equals("armrest_L") || str.Equals("armrest_R") || str.Equals("seat"))
+                targetName = target.name;
+                if (targetName.StartsWith("chair") || targetName.Equals("armrest_L") || targetName.Equals("armrest_R") || targetName.Equals("seat"))
                     isChair = true;
             }
 
