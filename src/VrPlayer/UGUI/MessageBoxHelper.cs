@@ -6,7 +6,7 @@ namespace VrPlayer.UGUI
     public class MessageBoxHelper : MonoBehaviour
     {
         public static MessageBoxHelper instance = null;
-        private Text input;
+        private Text messageText;
         private int displayTimes;
         private bool isDisplay;
         private const int MAX_TIME = 20;
@@ -23,7 +23,7 @@ namespace VrPlayer.UGUI
                 Destroy(this);
             }
 
-            input = GetComponentInChildren<Text>(true);
+            messageText = GetComponentInChildren<Text>(true);
 
             InvokeRepeating("ThreadProccess", 0.0f, 0.1f);
         }
@@ -41,15 +41,15 @@ namespace VrPlayer.UGUI
             {
                 if (displayTimes == 0)
                 {  
-                    input.text = context;
-                    input.gameObject.SetActive(true);
+                    messageText.text = context;
+                    messageText.gameObject.SetActive(true);
                 }
                 //increase display times
                 if ((displayTimes++) >= MAX_TIME)
                 {
                     displayTimes = 0;
                     isDisplay = false;
-                    input.gameObject.SetActive(false);
+                    messageText.gameObject.SetActive(false);
                 }
             }
         }
