@@ -8,8 +8,7 @@ public class MenuOptionSelect : MonoBehaviour {
     void Start() {
         Transform video = transform.Find(videoStr);
         Transform local = transform.Find(localStr);
-        bool param = true;
-        video.gameObject.SetActive(param);
-        local.gameObject.SetActive(!param);
+        video.gameObject.SetActive(true);
+        local.gameObject.SetActive(false);
     }
 }

@@ -86,7 +86,7 @@ namespace VrPlayer.UGUI
         }
 
         public GameObject AddItem(string name) {
-            GameObject newItem = Instantiate(template, contentObject.transform) as GameObject;
+            GameObject newItem = Instantiate(template, contentObject.transform);
             newItem.name = name;
             newItem.SetActive(true);
 

@@ -354,16 +354,13 @@ namespace VrPlayer.Views
         {
             BaseView baseView = contextInstance.Peek();
 
-            UGUI_BaseView baseView_UGUI = null;
-
             // Returns null both for an empty stack and for a top view that is not a UGUI_BaseView,
             // so callers treat both cases as having no current UI.
             if (baseView != null)
             {
                 if ((baseView as UGUI_BaseView) != null)
                 {
-                    baseView_UGUI = (baseView as UGUI_BaseView);
-                    return baseView_UGUI;
+                    return baseView as UGUI_BaseView;
                 }
                 else
                     return null;
