@@ -57,7 +57,7 @@ namespace VrPlayer.Drag
             float dpos = 0;
             if (type == ScreenIndex.BROWSER || type == ScreenIndex.PANEL || type == ScreenIndex.CURVE || type == ScreenIndex.CINEMA) {
                 dpos = Vector3.Distance(headset.position, pos);
-                if (dpos > 4f && dpos < 20f)
+                if (dpos > DragController.MIN_DISTANCE && dpos < DragController.MAX_DISTANCE)
                     return true;
                 return false;
             }

@@ -16,7 +16,7 @@ namespace VrPlayer.UGUI
         private float m_StartTime;
         const float distanceDelta = 1.0f;
         const float timeDelta = 0.2f;
-        float clickDelta = 1.0f;
+        float clickDelta = distanceDelta;
 
         private RectTransform m_ThisRt;
 
@@ -42,7 +42,7 @@ namespace VrPlayer.UGUI
 
             // The tap threshold is the height capped at 1 world unit: a 0.4-high row allows 0.4 of
             // movement, and a 3-high row allows 1.
-            clickDelta = Mathf.Min(rectHeight, 1.0f);
+            clickDelta = Mathf.Min(rectHeight, distanceDelta);
             LogManager.Debug(gameObject.name + " clickDelta = " + clickDelta + " rectHeight = " + rectHeight);
         }
 
