@@ -93,8 +93,6 @@ namespace VrPlayer.Front
             {
                 Destroy(gameObject);
             }
-
-            return ;
         }
 
         void Start()
