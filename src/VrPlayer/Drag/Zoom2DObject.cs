@@ -68,8 +68,8 @@ namespace VrPlayer.Drag
             dragTransform.rotation = transform.rotation;
             dragTransform.localScale = transform.localScale;
             Vector3 localPosition = screenTransform.InverseTransformPoint(transform.position);
-            float trigr = localPosition.y > 0 ? 1f : -1f;
-            m_EndPointer = screenTransform.TransformPoint(new Vector3(0, boxcollider.size.y, 0)*trigr);
+            float side = localPosition.y > 0 ? 1f : -1f;
+            m_EndPointer = screenTransform.TransformPoint(new Vector3(0, boxcollider.size.y, 0)*side);
         }
 
         public override void OnDrag(PointerEventData eventData)
