@@ -354,16 +354,13 @@ namespace VrPlayer.Views
         {
             BaseView baseView = contextInstance.Peek();
 
-            UGUI_BaseView baseView_UGUI = null;
-
             // Returns null both for an empty stack and for a top view that is not a UGUI_BaseView,
             // so callers treat both cases as having no current UI.
             if (baseView != null)
             {
                 if ((baseView as UGUI_BaseView) != null)
                 {
-                    baseView_UGUI = (baseView as UGUI_BaseView);
-                    return baseView_UGUI;
+                    return baseView as UGUI_BaseView;
                 }
                 else
                     return null;
@@ -432,11 +429,11 @@ namespace VrPlayer.Views
         private bool hoverChair(Transform target)
         {
             bool isChair = false;
-            string str = string.Empty;
+            string targetName = string.Empty;
             if (!!target)
             {
-                str = target.name;
-                if (str.StartsWith("chair") || str.Equals("armrest_L") || str.Equals("armrest_R") || str.Equals("seat"))
+                targetName = target.name;
+                if (targetName.StartsWith("chair") || targetName.Equals("armrest_L") || targetName.Equals("armrest_R") || targetName.Equals("seat"))
                     isChair = true;
             }
 
